@@ -1,0 +1,20 @@
+namespace QuaroFen.OSDP
+{
+	[OSDPMessageAttribute(OSDPMessageType.Command)]
+	public class LocalStatusReportRequest : OSDPMessage
+	{
+		public LocalStatusReportRequest()
+			: base(0x64)
+		{
+			data = new byte[0];
+		}
+
+		/// <summary>
+		/// The fragment is not read, because the request carries no payload.
+		/// </summary>
+		public static LocalStatusReportRequest FromXml(string xmlFragment)
+		{
+			return new LocalStatusReportRequest();
+		}
+	}
+}

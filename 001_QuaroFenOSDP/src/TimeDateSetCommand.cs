@@ -1,0 +1,16 @@
+namespace QuaroFen.OSDP
+{
+    [OSDPMessage(OSDPMessageType.Command)]
+    public class TimeDateSetCommand : OSDPMessage
+    {
+        #region Constructors
+
+        public TimeDateSetCommand() : base(0x6D)
+        {
+            // Fixed seven-byte payload, all zero until filled.
+            base.data = new byte[7];
+        }
+
+        #endregion
+    }
+}

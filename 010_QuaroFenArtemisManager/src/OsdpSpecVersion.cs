@@ -1,0 +1,15 @@
+using System;
+namespace QuaroFen.ArtemisManager
+{
+    /// <summary>
+    /// OSDP Protocol Version
+    /// </summary>
+    public enum OSDPSpecVersion : byte
+    {
+        /// <summary>
+        /// Values match the protocol version numbers.
+        /// </summary>
+        V1 = 1, // Default
+        V2 = 2,
+    }
+}

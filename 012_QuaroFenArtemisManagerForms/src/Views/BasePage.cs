@@ -1,0 +1,80 @@
+using System;
+using QuaroFen.ArtemisManager.Mvvm;
+using Xamarin.Forms;
+
+namespace QuaroFen.ArtemisManager.Forms.Views
+{
+    /// <summary>
+    /// Base page that gives a platform-specific background and forwards appearing, disappearing and
+    /// back-button events to an IViewModel binding context.
+    /// </summary>
+    public abstract class BasePage : ContentPage, IPage, IDisposable
+    {
+        bool _isDisposed;
+
+        public BasePage()
+        {
+            // On other platforms the background stays unchanged. Both resource keys have to exist
+            // in the application resources or the lookup throws.
+            switch (Device.RuntimePlatform)
+            {
+                case Device.iOS:
+                    BackgroundColor = (Color)Application.Current.Resources["WindowBackgroundforiOS"];
+                    break;
+                case Device.Android:
+                    BackgroundColor = (Color)Application.Current.Resources["WindowBackgroundforAndroid"];
+                    break;
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Binding contexts that are not IViewModel get no activation calls.
+            if (BindingContext is IViewModel vm)
+            {
+                vm.OnDeactivate();
+            }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (BindingContext is IViewModel vm)
+            {
+                vm.OnActivate();
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            if (BindingContext is IViewModel viewModel)
+            {
+                // The view model decides whether the back press is consumed; true means the page
+                // stays.
+                return viewModel.OnBack();
+            }
+            // Without a view model the back press is always consumed, so the hardware back button
+            // does nothing.
+            return true;
+        }
+
+        /// <summary>
+        /// Disposes the view model once; repeated calls do nothing.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            if (_isDisposed)
+            {
+                return;
+            }
+
+            if (BindingContext != null)
+            {
+                ((IDisposable)(BindingContext as IViewModel))?.Dispose();
+            }
+
+            _isDisposed = true;
+        }
+    }
+}

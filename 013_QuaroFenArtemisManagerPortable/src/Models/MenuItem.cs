@@ -1,0 +1,25 @@
+using System.Windows.Input;
+
+namespace QuaroFen.ArtemisManager.Portable.Models
+{
+    /// <summary>
+    /// Provides an information item for use in overview lists
+    /// </summary>
+    public class MenuItem : InformationItem
+    {
+        /// <summary>
+        /// Command run on tap, with Parameter as its argument; both may be null.
+        /// </summary>
+        public ICommand Command { get; private set; }
+        public object Parameter { get; private set; }
+
+        // Creates a new information item
+        public MenuItem(string title , string pageKey = null, ICommand command = null, object parameter = null, string description = null,
+            string icon = "ic_chevron_right.png")
+            : base(title ,pageKey, description, icon)
+        {
+            Command = command;
+            Parameter = parameter;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace QuaroFen.ArtemisManager.Portable.Models
+{
+    /// <summary>
+    /// Authentication result object when authenticating with User/Password against Firebase
+    /// </summary>
+    [JsonObject(MemberSerialization.OptIn)]
+    public class UserAuthenticationInfo
+    {
+        [JsonProperty]
+        public UserInfo UserInfo { get; set; }
+        
+        // Not serializable
+        public string AuthenticationToken { get; set; }
+        
+        /// <summary>
+        /// SIS public key, allowing us to request AccountAuthorizationInfo, related to this authentication
+        /// </summary>
+        public string SISAuthenticationToken { get; set; }
+
+        /// <summary>
+        /// None of the three tokens is serialised; only the user and account references are
+        /// written.
+        /// </summary>
+        public string FBAuthenticationToken { get; set; }
+
+        [JsonProperty]
+        public List<AuthorizedAccountInfo> References { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace QuaroFen.Smartcard.GlobalPlatform
+{
+	public enum Privelege3 : byte {
+		/// <summary>
+		/// Only bit defined for the third privilege byte.
+		/// </summary>
+		ReceiptGeneration = 0x80
+	}
+}

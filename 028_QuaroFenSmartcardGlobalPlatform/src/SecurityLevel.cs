@@ -1,0 +1,11 @@
+namespace QuaroFen.Smartcard.GlobalPlatform
+{
+	/// <summary>
+	/// MacEncrypt includes the Mac bit.
+	/// </summary>
+	public enum SecurityLevel : byte {
+		Clear = 0x00,
+		Mac = 0x01,
+		MacEncrypt = 0x03
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Plugin.BLE.Abstractions
+{
+    public interface IBluetoothLEScanner
+    {
+        IObservable<BLEDeviceInfo> Scan();
+    }
+}
