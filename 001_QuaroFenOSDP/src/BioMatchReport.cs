@@ -15,7 +15,7 @@ namespace QuaroFen.OSDP
         ///<code source="..\..\Tests\Code\Security\SecureChannel\BioMatchReport.cs" region="BioMatchReport" lang="cs" />
         ///</example>
         public BioMatchReport()
-            : base(ReplyType.COM_BIO_MATCH)
+            : base((byte)ReplyCode.BIO_MATCH_REPORT)
         {
             // The payload is fixed at three bytes, one per property in order: reader number,
             // status, quality. Each property reads and writes its own offset directly, so the

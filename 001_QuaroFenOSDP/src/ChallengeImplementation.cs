@@ -44,7 +44,7 @@ namespace QuaroFen.OSDP
 			{
 				byte[] scbkType = new byte[1];
 				scbkType[0] = (byte) value;
-				SetSecurityBlock(SecurityBlockType.SCBK, scbkType);
+				SetSecurityBlock(SecurityBlockType.SCS_11, scbkType);
 			}
 		}
 		

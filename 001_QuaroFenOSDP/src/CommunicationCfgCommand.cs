@@ -15,7 +15,7 @@ namespace QuaroFen.OSDP
         ///<code source="..\..\Tests\Code\Comunication\CommCfgCmd.cs" region="CommCfgCmd" lang="cs" />
         ///</example>
         public CommunicationCfgCommand()
-            : base(CommandType.COM_COMMUNICATION_CONFIGURATION_CMD)
+            : base((byte)CommandCode.COMMUNICATION_CFG)
         {
             // Five bytes: the address at offset 0, then the baud rate as a four-byte little-endian
             // value at offsets 1 to 4.

@@ -15,7 +15,7 @@ namespace QuaroFen.OSDP
         ///<code source="..\..\Tests\Code\Comunication\CommCfgReport.cs" region="CommCfgReport" lang="cs" />
         ///</example>
         public CommunicationCfgReport()
-            : base(ReplyType.COM_COMMUNICATION_CONFIGURATION_REPORT)
+            : base((byte)ReplyCode.COMMUNICATION_CFG_REPORT)
         {
             // Same five-byte layout as the configuration command: the address at offset 0, then
             // the little-endian baud rate at offsets 1 to 4.

@@ -17,7 +17,7 @@ namespace QuaroFen.OSDP
         ///<code source="..\..\Tests\Code\Communication\DeviceIdCmd.cs" region="DeviceIdCmd" lang="cs" />
         ///</example>
         public DeviceIDCommand()
-            : base(CommandType.COM_DEVICE_ID)
+            : base((byte)CommandCode.ID_REPORT)
         {
             // The payload holds only the one request code byte.
             data = new byte[1];

@@ -15,7 +15,7 @@ namespace QuaroFen.OSDP
         ///<code source="..\..\Tests\Code\Comunication\NAKReply.cs" region="NAKReply" lang="cs" />
         ///</example>
         public GeneralAcknowledgeReply()
-            : base(ReplyType.COM_ACK)
+            : base((byte)ReplyCode.GENERAL_ACK)
         {
             // An acknowledgement carries no fields, so the payload is empty rather than null, and
             // code that reads its length sees zero.

@@ -15,7 +15,7 @@ namespace QuaroFen.OSDP
         ///<code source="..\..\Tests\Code\CardHolderInterfaces\InputStatusReport.cs" region="InputStatusReport" lang="cs"/>
         /// </example>
         public InputStatusReport()
-            : base(ReplyType.SEC_INPUT_STATUS_REPORT)
+            : base((byte)ReplyCode.INPUT_STATUS_REPORT)
         {
             // One byte holds the whole input status value.
             data = new byte[1];

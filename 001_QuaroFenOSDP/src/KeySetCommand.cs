@@ -11,10 +11,10 @@ namespace QuaroFen.OSDP
 	public class KeySetCommand : OSDPMessage
 	{
         /// <summary>
-        /// A key given alone is sent as the MODE_ENCRYPTION type.
+        /// A key given alone is sent as the SEC_CHAN_BASE type.
         /// </summary>
         public KeySetCommand(byte[] key)
-            :this(OsdpKeyType.MODE_ENCRYPTION, key)
+            :this(OsdpKeyType.SEC_CHAN_BASE, key)
         {
         }
 		public KeySetCommand(OsdpKeyType keyType, byte[] key)

@@ -9,7 +9,7 @@ namespace QuaroFen.OSDP
     public class LocalStatusReport:OSDPMessage
     {
         public LocalStatusReport()
-            : base(ReplyType.SEC_LOCAL_STATUS_REPORT)
+            : base((byte)ReplyCode.LOCAL_STATUS_REPORT)
         {
             // Two bytes: tamper status at offset 0 and power status at offset 1.
             data = new byte[2]; 

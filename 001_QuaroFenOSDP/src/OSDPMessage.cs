@@ -489,5 +489,29 @@ namespace QuaroFen.OSDP
 
             return System.Convert.ToUInt16(xmlValue, 16);
         }
+
+        /// <summary>
+        /// The names the FromXml factories use: the byte readers parse decimal like DecodeByte,
+        /// the UInt16 reader parses hex like DecodeUInt16.
+        /// </summary>
+        internal static byte ReadXmlElementAsByte(XmlNode parentNode, string childName)
+        {
+            return DecodeByte(parentNode, childName);
+        }
+
+        internal static ushort ReadXmlElementAsUInt16(XmlNode parentNode, string childName)
+        {
+            return DecodeUInt16(parentNode, childName);
+        }
+
+        internal static byte GetValue(XmlNode parentNode, string childName)
+        {
+            return DecodeByte(parentNode, childName);
+        }
+
+        internal static byte GetByteValue(XmlNode parentNode, string childName)
+        {
+            return DecodeByte(parentNode, childName);
+        }
     }
 }

@@ -6,6 +6,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 using HDP6600.DriverUI.dvm;
 using HDP6600.DriverUI.utl.Properties;
+using IBidiImport;
 
 namespace HDP6600.DriverUI.utl.PrinterControls;
 

@@ -6,6 +6,7 @@ using DevExpress.XtraTab;
 using DevExpress.XtraTab.ViewInfo;
 using HDP6600.DriverUI.dvm;
 using HDP6600.DriverUI.utl.Properties;
+using IBidiImport;
 
 namespace HDP6600.DriverUI.utl.PrinterControls;
 

@@ -33,6 +33,24 @@ namespace QuaroFen.Smartcard.Reader
         /// </summary>
         HIDRF_SPEED_424K = 4,
         /// <summary>
+        /// Names used by the reader and finder libraries for the speeds above.
+        /// </summary>
+        Rfs_0 = HIDRF_SPEED_NOT_SET,
+        BR_26 = HIDRF_SPEED_26K,
+        BR_106 = HIDRF_SPEED_106K,
+        rfSpeed_106kHz = HIDRF_SPEED_106K,
+        Rfs_212 = HIDRF_SPEED_212K,
+        SPEED_212 = HIDRF_SPEED_212K,
+        RF_SPEED_212K = HIDRF_SPEED_212K,
+        Rfs_424 = HIDRF_SPEED_424K,
+        RF_SPEED_424K = HIDRF_SPEED_424K,
+        Rfs_847 = HIDRF_SPEED_848K,
+        RF_SPEED_848K = HIDRF_SPEED_848K,
+        /// <summary>
+        /// 1695 kbps
+        /// </summary>
+        Rfs_1695 = 6,
+        /// <summary>
         /// 848 kbps
         /// </summary>
         HIDRF_SPEED_848K = 5
@@ -111,6 +129,50 @@ namespace QuaroFen.Smartcard.Reader
         /// APDU OVER BLE FOR HFM, UASE THIS AS THE RFPROTOCOL
         /// </summary>
         HIDRF_PROTOCOL_APDU_OVER_BLE = 0x15,
+        /// <summary>
+        /// Names used by the reader and finder libraries for the protocols above. The ISO 14443-A
+        /// names that stop at layer 3 (anticollision and select only) stand for ISO14443A Type3.
+        /// </summary>
+        NONE = HIDRF_PROTOCOL_NONE,
+        None = HIDRF_PROTOCOL_NONE,
+        Rfp_NONE = HIDRF_PROTOCOL_NONE,
+        RF_NO_PROTOCOL = HIDRF_PROTOCOL_NONE,
+        Rfp_1 = HIDRF_PROTOCOL_ISO15693,
+        ISO15693 = HIDRF_PROTOCOL_ISO15693,
+        ISO_15693 = HIDRF_PROTOCOL_ISO15693,
+        RF_ISO_15693 = HIDRF_PROTOCOL_ISO15693,
+        Rfp_2 = HIDRF_PROTOCOL_ISO14443A,
+        TypeA = HIDRF_PROTOCOL_ISO14443A,
+        MIFARE = HIDRF_PROTOCOL_ISO14443A,
+        ISO_14443A = HIDRF_PROTOCOL_ISO14443A,
+        RF_ISO_14443_A_ONLY = HIDRF_PROTOCOL_ISO14443A,
+        TypeACL1 = HIDRF_PROTOCOL_ISO14443A3,
+        PROXIMITY = HIDRF_PROTOCOL_ISO14443A3,
+        ISO_14443A_MIFARE = HIDRF_PROTOCOL_ISO14443A3,
+        Rfp_3 = HIDRF_PROTOCOL_ISO14443B,
+        ISO14443_B = HIDRF_PROTOCOL_ISO14443B,
+        ISO_14443B = HIDRF_PROTOCOL_ISO14443B,
+        RF_ISO_14443_B_ONLY = HIDRF_PROTOCOL_ISO14443B,
+        Rfp_4 = HIDRF_PROTOCOL_PICO15693,
+        ISO15693_PICO = HIDRF_PROTOCOL_PICO15693,
+        PICOPASS_15693 = HIDRF_PROTOCOL_PICO15693,
+        RF_PICO_15693 = HIDRF_PROTOCOL_PICO15693,
+        Rfp_5 = HIDRF_PROTOCOL_PICO14443B,
+        BPICO = HIDRF_PROTOCOL_PICO14443B,
+        PICO_ISO14443_B = HIDRF_PROTOCOL_PICO14443B,
+        PICOPASS_14443B = HIDRF_PROTOCOL_PICO14443B,
+        RF_PICO_14443_B_ONLY = HIDRF_PROTOCOL_PICO14443B,
+        FELICA_OCTO_C = HIDRF_PROTOCOL_FELICA_OCTO_C,
+        RF_FELICA_OCTO_C = HIDRF_PROTOCOL_FELICA_OCTO_C,
+        FELICA_OCTO_NON_C = HIDRF_PROTOCOL_FELICA_OCTO_NON_C,
+        RF_FELICA_OCTO_NON_C = HIDRF_PROTOCOL_FELICA_OCTO_NON_C,
+        FELICA_EASY_LINK = HIDRF_PROTOCOL_FELICA_OCTO_EASY_LINK,
+        RF_FELICA_EASY_LINK = HIDRF_PROTOCOL_FELICA_OCTO_EASY_LINK,
+        ISO7816_T0T1 = HIDRF_PROTOCOL_ISO7816T0T1,
+        /// <summary>
+        /// NFC devices (card emulation) over ISO 14443-A
+        /// </summary>
+        RF_NFC = 0x18,
         /// <summary>
         /// Generic FSK RAW mode
         /// </summary>

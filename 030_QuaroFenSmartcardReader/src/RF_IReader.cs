@@ -38,6 +38,37 @@ namespace QuaroFen.Smartcard.Reader
         /// </summary>
         RX_NO_EOF = 1 << 5,
         /// <summary>
+        /// Names used by the reader and finder libraries for the flags of this enum. CRCOff
+        /// (CRC offload) has the reader add and check the CRC.
+        /// </summary>
+        CRC_SEND = TX_CRC,
+        RF_CRC_TX = TX_CRC,
+        CALC_TX_CRC_ON_DATA = TX_CRC,
+        CRC_RECV = RX_CRC,
+        RF_CRC_RX = RX_CRC,
+        CHECK_RX_CRC_ON_DATA = RX_CRC,
+        CRCOff = TX_CRC | RX_CRC,
+        RF_PARITY_TX = TX_PARITY,
+        PARITY_ON_DATA = TX_PARITY,
+        RF_PARITY_RX = RX_PARITY,
+        CHECK_RX_PARITY_ON_DATA = RX_PARITY,
+        EVEN_PARITY = PARITY_EVEN,
+        RF_SOF_TX = TX_ONLY_SOF,
+        RF_EOF_TX = TX_ONLY_EOF,
+        RF_ONLY_SOF_RX = RX_ONLY_SOF,
+        /// <summary>
+        /// The reply is stored from the start of the receive buffer.
+        /// </summary>
+        BufferStartRX = 1 << 11,
+        /// <summary>
+        /// The frame is not sent again when no reply comes.
+        /// </summary>
+        NoRetransmission = 1 << 12,
+        /// <summary>
+        /// The RF field stays on after the exchange.
+        /// </summary>
+        NeverDropRF = 1 << 13,
+        /// <summary>
         /// Generates a frame with Parity bits.
         /// </summary>
         TX_PARITY = 1 << 6,
@@ -98,6 +129,26 @@ namespace QuaroFen.Smartcard.Reader
         /// Timeout. No start-of-frame detected. No other bits will indicate a valid response detection.
         /// </summary>
         TIMEOUT = 1 << 5,
+        /// <summary>
+        /// Names used by the reader and finder libraries for the states of this enum.
+        /// </summary>
+        Ok = OK,
+        RX_OK = OK,
+        SUCCESS = OK,
+        RF_PICC_RECEIVE_SUCCESSFUL = OK,
+        RX_BAD_CRC = CRC_ERROR,
+        Collision = COLLISION,
+        RX_COLLISION = COLLISION,
+        RF_PICC_COLLISION_ERROR = COLLISION,
+        RX_TIMEOUT = TIMEOUT,
+        NORESP = TIMEOUT,
+        RF_PICC_TIMEOUT_ERROR = TIMEOUT,
+        RF_PICC_TRANSMISSION_ERROR = FRAMING_ERROR,
+        OVERFLOW = FIFO_OVERRUN,
+        /// <summary>
+        /// All the error states above.
+        /// </summary>
+        RXBITMASK = RX_ONLY_SOF | FRAMING_ERROR | CRC_ERROR | PARITY_ERROR | COLLISION | TIMEOUT | FIFO_OVERRUN,
 
         /// <summary>
         /// Still receiving data. Expects a call to update the status parameter.

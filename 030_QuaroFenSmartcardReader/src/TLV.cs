@@ -110,7 +110,7 @@ namespace QuaroFen.Smartcard.Reader
 
                         // Guards against reading length bytes past the end before they are
                         // assembled.
-                        if (iLength > byteReader.Length - byteReader.Position)
+                        if (iBytesLen > byteReader.Length - byteReader.Position)
                             throw new MalformedTlvException("Invalid TLV length! Remaining data is not enough to fulfill the declared TLV length.");
 
                         iLength = 0;

@@ -10,7 +10,7 @@ namespace Plugin.BLE.Abstractions
         public const int DEFAULT_EXPIRATION_TIME_IN_MS = 25000;
         public const int EXPIRATION_TIME_AT_95_DBM_IN_MS = 5000;
         public const int EXPIRATION_TIME_AT_85_DBM_IN_MS = 10000;
-        public DeviceCommunicationType DeviceCommunicationType { get { return DeviceCommunicationType.BluetoothLE; } }
+        public DeviceCommunicationType DeviceCommunicationType { get { return DeviceCommunicationType.BLE; } }
 
         /// <summary>
         /// Occurs when property is changed.

@@ -12,6 +12,9 @@ namespace Plugin.BLE.Abstractions
         LengthError = 0xE107,        // Length returned by SAM exceeds the length of the provided buffer
         DfuError = 0xE108,
         FlashError = 0xE109,
+        ERROR_COMMAND_CHAINING_WAITING_NEXT = 0xE10B,
+        ALREADY_ACTIVATED_WIRED_POWERED = 0xE10C,
+        BUFFER_OVERFLOW = 0xE10D,
         ConfigForbidden = 0xE10A    // Can be triggered by trying to save an invalid configuration (e.g. direct mode on, port number = 0)
     }
 }

@@ -8,6 +8,7 @@ namespace Plugin.BLE.Abstractions
         InitialWithMore = 1,
         Final = 2,
         InitialAndFinal = 3,
+        END_OF_TRANSACTION = 5,
         Extension = 4
     }
 
@@ -108,6 +109,13 @@ namespace Plugin.BLE.Abstractions
 
         public static ProtocolV1FragmentType GetFragmentType(byte firstByte)
         {
+            // The extension fragment E1 carries the reader's end-of-transaction code in its
+            // second byte.
+            if (firstByte == 0xE1)
+            {
+                return ProtocolV1FragmentType.END_OF_TRANSACTION;
+            }
+
             if ((firstByte & 0xE0) == 0xE0)
             {
                 return ProtocolV1FragmentType.Extension;

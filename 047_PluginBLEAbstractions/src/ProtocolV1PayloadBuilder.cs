@@ -19,7 +19,8 @@ namespace Plugin.BLE.Abstractions
 
             LastProcessedFragmentType = fragment.FragmentType;
 
-            if (LastProcessedFragmentType == ProtocolV1FragmentType.Extension)
+            if (LastProcessedFragmentType == ProtocolV1FragmentType.Extension ||
+                LastProcessedFragmentType == ProtocolV1FragmentType.END_OF_TRANSACTION)
             {
                 m_scratchBufferOffset = 0;
                 EnsureCapacity(fragment.Encoded.Length);

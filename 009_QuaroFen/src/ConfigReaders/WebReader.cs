@@ -38,13 +38,17 @@ namespace QuaroFen.ConfigReaders
         /// <returns>A string containing response string.</returns>
         public virtual async Task<string> GetContentAsync(string resourcePath)
         {
-            var request = WebRequest.CreateHttp(new Uri(baseUrl + resourcePath));
-            request.Method = "GET";
             var retry = new Retry();
 
             // The interval and attempt count come from PacsConfigService. With the defaults this
             // means up to 3 attempts, 1000 ms apart.
-            using (var response = await retry.RetryAsync(() => request.GetResponseAsync(), this.retryIntervalMs, this.retryAttempts))
+            // Each attempt sends a new request: a failed request object keeps its failure.
+            using (var response = await retry.RetryAsync(() =>
+            {
+                var request = WebRequest.CreateHttp(new Uri(baseUrl + resourcePath));
+                request.Method = "GET";
+                return request.GetResponseAsync();
+            }, this.retryIntervalMs, this.retryAttempts))
             using (var stream = response.GetResponseStream())
             using (var reader = new StreamReader(stream))
             {

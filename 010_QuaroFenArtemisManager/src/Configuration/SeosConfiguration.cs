@@ -6,8 +6,8 @@ using QuaroFen.ArtemisManager.Interfaces;
 using QuaroFen.ArtemisManager.Models;
 using Newtonsoft.Json;
 using Plugin.SeosAdmin.Abstractions;
-using ASN1Util = QuaroFen.SDI.ASN1.ASN1Util;
-using Util = QuaroFen.SDI.ASN1.Util;
+using ASN1Util = QuaroFen.ASN1Util;
+using Util = QuaroFen.Util;
 
 namespace QuaroFen.ArtemisManager.Configuration
 {

@@ -134,7 +134,7 @@ namespace QuaroFen.ArtemisManager.Models
 
             // For an SPP link to a reader whose BLE module is an EX250KAPRIL at I2C address 0x20,
             // this upgrade is never done, whatever the versions.
-            if (commType == DeviceCommunicationType.SPP &&
+            if (commType == DeviceCommunicationType.BLE &&
               HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType._0x20 &&
               HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.EX250KAPRIL)
             {
@@ -161,7 +161,7 @@ namespace QuaroFen.ArtemisManager.Models
         {
             Version redeemDispatcherVersion = default;
 
-            if (commType == DeviceCommunicationType.SPP &&
+            if (commType == DeviceCommunicationType.BLE &&
               HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType._0x20 &&
               HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.EX250KAPRIL)
             {
@@ -226,7 +226,7 @@ namespace QuaroFen.ArtemisManager.Models
             if (HardwareInfo.BLE != FeatureState.HasSupport)
                 return false;
 
-            if (commType != DeviceCommunicationType.SPP)
+            if (commType != DeviceCommunicationType.BLE)
                 return false;
 
             // A missing core version means nothing can be compared, so the upgrade goes ahead.
@@ -270,7 +270,7 @@ namespace QuaroFen.ArtemisManager.Models
             if (HardwareInfo.BLE != FeatureState.HasSupport)
                 return false;
 
-            if (commType != DeviceCommunicationType.SPP)
+            if (commType != DeviceCommunicationType.BLE)
                 return false;
 
             // Only the EX250KAPRIL front-end CPU takes this upgrade.

@@ -226,7 +226,7 @@ namespace QuaroFen.ArtemisManager.Services
                                 break;
                             }                            
                             // Over NFC the device-to-reader PDU length is capped at 128 bytes.
-                            if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Nfc) { m_readerConnector.OverrideMaxDeviceToReaderPduLength(128); }                            
+                            if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.NFC) { m_readerConnector.OverrideMaxDeviceToReaderPduLength(128); }                            
                             // Revision E boards skip base loading and go straight to the
                             // additional stage.
                             if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.E)
@@ -902,7 +902,7 @@ namespace QuaroFen.ArtemisManager.Services
                                 {
                                     await WaitForBleExtensionMessageAsync();
                                 }
-                                if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                                if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
                                 {
                                     await m_readerConnector.ReleaseConnection();
                                 }
@@ -913,7 +913,7 @@ namespace QuaroFen.ArtemisManager.Services
                                 {
                                     await WaitForBleExtensionMessageAsync();
                                 }
-                                if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                                if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
                                 {
                                     await m_readerConnector.ReleaseConnection();
                                 }
@@ -1028,7 +1028,7 @@ namespace QuaroFen.ArtemisManager.Services
             // Over Bluetooth the APDU-over-BLE protocol must exist and carry hive code 2243138236;
             // a missing protocol record is inserted first in the table, so it precedes every other
             // protocol when serialized.
-            if (m_deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth)
+            if (m_deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
             {
                 if (fb == false)
                 {
@@ -1537,7 +1537,7 @@ namespace QuaroFen.ArtemisManager.Services
                 {
                     AddAssemblyIfNotPresent(assemblies, "quarofen.blenodeimplementation");
                 }
-                if (m_deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                if (m_deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
                 {
                     AddAssemblyIfNotPresent(assemblies, "quarofen.blenodeimplementation");
                 }

@@ -55,7 +55,7 @@ namespace QuaroFen.ArtemisManager.Services
         // A BLE link always counts as resumable. Other links rely on the version check done in
         // SelectNativeFirmwareAsync.
         if (m_readerConnector != null && m_readerConnector.DeviceContext.DeviceInfo != null &&
-          m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Ble)
+          m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
         {
           return true;
         }
@@ -498,7 +498,7 @@ namespace QuaroFen.ArtemisManager.Services
                   await m_readerConnector.ReceiveInputFromReader(true);
                   await m_readerConnector.ExchangeWithGetResponse(Util.HexStringToByteArray(cab2), false);
 
-                  m_log.Info(m_log, "Waiting for 200 ms");
+                  m_log.Info(LOG_SENDER, "Waiting for 200 ms");
                   // Gives the reader time to act on the global delete before the connection is
                   // released.
                   await Task.Delay(200);
@@ -713,7 +713,7 @@ namespace QuaroFen.ArtemisManager.Services
       // 150 bytes, encoded as "0096".
       string apdu = "A0DA800000" + (inputSnmpMessage.Length / 2).ToString("X4") + inputSnmpMessage;
 
-      if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Ble)
+      if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
       {
         // BLE needs the APDU wrapped in an extra header and octet string. The same wrapping is
         // applied to the get-data APDU below.
@@ -730,7 +730,7 @@ namespace QuaroFen.ArtemisManager.Services
 
       //get data
       apdu = "A0CA800000" + "FFFF"; // means get authoritative EngineId
-      if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Ble)
+      if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
       {
         apdu = "445844000000" + ASN1Util.BuildOctectString(apdu, false);
       }
@@ -1079,7 +1079,7 @@ namespace QuaroFen.ArtemisManager.Services
     var inputSnmpMessage = SNMPLOADER_KEYROLLING_PACKET;
     string apdu = "A0DA800000" + (inputSnmpMessage.Length / 2).ToString("X4") + inputSnmpMessage;
 
-    if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Ble)
+    if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
     {
       apdu = "445844000000" + ASN1Util.BuildOctectString(apdu, false);
     }
@@ -1190,7 +1190,7 @@ namespace QuaroFen.ArtemisManager.Services
                 var complete = true;
 
                 bool checkAnswer; // On R8.3 onward no response is provided on BLE so we don't expect one
-                if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Ble)
+                if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE)
                 {
                   checkAnswer = false;
                 }
@@ -1324,7 +1324,7 @@ namespace QuaroFen.ArtemisManager.Services
 
                 // This flag is passed as the checkAnswer argument of ExecuteLastFirmwareRecord.
                 var sendingLastRecordAndSkipWaitingForResponse = false;
-                if ((m_deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Ble) &&
+                if ((m_deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE) &&
                     (m_currentReaderInfo.FirmwareInfo.SmartModule != null) &&
                     (m_currentReaderInfo.FirmwareInfo.SmartModule >=
                      Versions.MIN_SMARTMODULE_VERSION_WHICH_SUPPORTS_BLE_RESPONSE_WHILE_IN_BOOTLOAD_MODE))

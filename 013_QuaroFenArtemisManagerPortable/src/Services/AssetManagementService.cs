@@ -183,7 +183,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 
                         // Over Bluetooth each record is sent as raw hex with a two-byte trailer,
                         // and every other link wraps the record instead.
-                        if (deviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                        if (deviceCommunicationType == DeviceCommunicationType.BLE)
                         {
                             //The last record needs to be sent with a special sw
                             if (total == count - 1) 
@@ -435,7 +435,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                         string record = item.Value.Trim();
 
 
-                        if (deviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                        if (deviceCommunicationType == DeviceCommunicationType.BLE)
                         {
                             //The last record needs to be sent with a special sw
                             if (total == count - 1)
@@ -497,7 +497,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                         string record = item.Value.Trim();
 
 
-                        if (deviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                        if (deviceCommunicationType == DeviceCommunicationType.BLE)
                         {
                             //The last record needs to be sent with a special sw
                             if (total == count - 1)
@@ -571,7 +571,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                         // The counter is incremented but is not read anywhere.
                         recordNumber++;
 
-                        if (deviceCommunicationType == DeviceCommunicationType.Bluetooth)
+                        if (deviceCommunicationType == DeviceCommunicationType.BLE)
                         {
                             // This drops 4 hex characters from each end (2 bytes each); for a
                             // 20-character record the 12 characters from index 4 remain.

@@ -367,7 +367,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
 			// USB connections skip the radio firmware entirely, but the phase still counts as done
 			// and advances the phase counter.
-			if (_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Usb)
+			if (_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.USB)
 			{
 				return LocalProcessNavigation.Next;
 			}
@@ -451,7 +451,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 double phaseProgress = 0;
 
 				// performing this phase fix first because this process can reset the device on some phone models.
-				if(_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth &&  _hostDeviceInfoService.Model.Contains("Nexus 7"))
+				if(_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE &&  _hostDeviceInfoService.Model.Contains("Nexus 7"))
 				{
 					// The prepare and restore steps around the main loop count as two extra
 					// phases, e.g. 5 + 2 = 7 on Rev4.
@@ -677,7 +677,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 while (nextProcessing != LocalProcessNavigation.Complete);
 
                 // performing this phase fix as a last because this process can reset the device on some phone models.
-				if (_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth && _hostDeviceInfoService.Model.Contains("Nexus 7"))
+				if (_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE && _hostDeviceInfoService.Model.Contains("Nexus 7"))
                 {
                     var start = Environment.TickCount;
 					try
@@ -742,7 +742,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
                 // The adjust time is reported only when the prepare and restore steps were
                 // applicable, so other devices do not log an always-zero entry.
-                if (_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Bluetooth && _hostDeviceInfoService.Model.Contains("Nexus 7"))
+                if (_globalInfo.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE && _hostDeviceInfoService.Model.Contains("Nexus 7"))
                 {
                     insights.Add("Slow BLE Device Adjust-time", timeSlowBleDeviceAdjust);
                     _log.Info(LOG_SENDER, "UPGRADE METRICS - Adjust - {0}", timeSlowBleDeviceAdjust);

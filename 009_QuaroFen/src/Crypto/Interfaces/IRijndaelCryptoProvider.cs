@@ -9,6 +9,7 @@ namespace QuaroFen.Crypto.Interfaces
     {
         Cbc = 0x01,
         Ecb = 0x02,
+        CBC = Cbc,
     }
 
     public enum Padding
@@ -19,6 +20,7 @@ namespace QuaroFen.Crypto.Interfaces
         None = 0x01,
         Zeros = 0x02,
         MsCrypto = 0x03,
+        PKCS5 = 0x04,
     }
 
     public interface IRijndaelCryptoProvider

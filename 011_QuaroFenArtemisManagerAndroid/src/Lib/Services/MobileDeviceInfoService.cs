@@ -180,10 +180,10 @@ namespace QuaroFen.ArtemisManager.Android.Lib.Services
                 // A missing adapter counts as Off.
                 if (adapter?.IsEnabled == true)
                 {
-                    return BLEState.On;
+                    return BLEState.PoweredOn;
                 }
 
-                return BLEState.Off;
+                return BLEState.PoweredOff;
             }
         }
 

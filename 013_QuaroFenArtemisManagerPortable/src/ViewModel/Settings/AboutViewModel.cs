@@ -181,7 +181,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Settings
         private void ReloadDeviceInfo()
         {
 			DeviceInfo.Clear();	
-			bool isBluetoothON = this.mobDeviceInfoService.BLEState == BLEState.On;
+			bool isBluetoothON = this.mobDeviceInfoService.BLEState == BLEState.PoweredOn;
             bool isBLESupported = this.mobDeviceInfoService.HasBLESupport;
             string message = string.Empty;
 

@@ -1,0 +1,11 @@
+namespace Plugin.Serial.Abstractions
+{
+    /// <summary>
+    /// Whether a serial adapter usable for a reader is attached.
+    /// </summary>
+    public enum SerialState
+    {
+        Disconnected,
+        Connected
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace IBidiImport
+{
+    /// <summary>
+    /// Sends a command to a bidirectional printer through its spooler queue and reads back the
+    /// printer's reply.
+    /// </summary>
+    public static class BidiPrinter
+    {
+        /// <summary>
+        /// Writes the command as a RAW document and returns all bytes the printer sends back. The
+        /// reply is empty when the queue cannot be opened, the document is refused or the printer
+        /// answers nothing.
+        /// </summary>
+        public static byte[] QueryPrinter(string strPrinterName, byte[] arCommand)
+        {
+            IntPtr hPrinter;
+            if (!OpenPrinter(strPrinterName, out hPrinter, IntPtr.Zero))
+                return new byte[0];
+            try
+            {
+                var docInfo = new DOC_INFO_1 { pDocName = "BidiQuery", pOutputFile = null, pDatatype = "RAW" };
+                if (0 == StartDocPrinter(hPrinter, 1, ref docInfo))
+                    return new byte[0];
+                int nWritten;
+                var bWritten = WritePrinter(hPrinter, arCommand, arCommand.Length, out nWritten);
+                EndDocPrinter(hPrinter);
+                if (!bWritten)
+                    return new byte[0];
+
+                using (var reply = new MemoryStream())
+                {
+                    var arBuffer = new byte[4096];
+                    int nRead;
+                    while (ReadPrinter(hPrinter, arBuffer, arBuffer.Length, out nRead) && nRead > 0)
+                    {
+                        reply.Write(arBuffer, 0, nRead);
+                    }
+                    return reply.ToArray();
+                }
+            }
+            finally
+            {
+                ClosePrinter(hPrinter);
+            }
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private struct DOC_INFO_1
+        {
+            public string pDocName;
+            public string pOutputFile;
+            public string pDatatype;
+        }
+
+        [DllImport("winspool.drv", EntryPoint = "OpenPrinterW", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern bool OpenPrinter(string pPrinterName, out IntPtr phPrinter, IntPtr pDefault);
+        [DllImport("winspool.drv", EntryPoint = "ClosePrinter", SetLastError = true)]
+        private static extern bool ClosePrinter(IntPtr hPrinter);
+        [DllImport("winspool.drv", EntryPoint = "StartDocPrinterW", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern int StartDocPrinter(IntPtr hPrinter, int Level, ref DOC_INFO_1 pDocInfo);
+        [DllImport("winspool.drv", EntryPoint = "EndDocPrinter", SetLastError = true)]
+        private static extern bool EndDocPrinter(IntPtr hPrinter);
+        [DllImport("winspool.drv", EntryPoint = "WritePrinter", SetLastError = true)]
+        private static extern bool WritePrinter(IntPtr hPrinter, byte[] pBuf, int cbBuf, out int pcWritten);
+        [DllImport("winspool.drv", EntryPoint = "ReadPrinter", SetLastError = true)]
+        private static extern bool ReadPrinter(IntPtr hPrinter, [Out] byte[] pBuf, int cbBuf, out int pNoBytesRead);
+    }
+}

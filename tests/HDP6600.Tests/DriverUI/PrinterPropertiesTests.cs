@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using HDP6600.DriverUI.dvm;
+using Xunit;
+
+namespace HDP6600.Tests.DriverUI
+{
+    public class PrinterPropertiesTests : IDisposable
+    {
+        private readonly string _ripIni = Path.GetTempFileName();
+
+        public void Dispose()
+        {
+            File.Delete(_ripIni);
+        }
+
+        private PrinterProperties WithRipIni(string text)
+        {
+            File.WriteAllText(_ripIni, text);
+            var props = new PrinterProperties { PrinterName = "HDP6600 Card Printer", ModelName = "HDP6600" };
+            props.RipConfig.Load(_ripIni);
+            return props;
+        }
+
+        [Fact]
+        public void IsDirty_IsSetByAChangeAfterTheBaselineOnly()
+        {
+            var props = WithRipIni("[Card]\nCardWidth=85600\n");
+            props.AutoColor = true;
+            Assert.False(props.IsDirty);
+
+            props.IsDirty = false;
+            Assert.False(props.IsDirty);
+
+            props.EnableAreaInhibit[1] = true;
+            Assert.True(props.IsDirty);
+        }
+
+        [Fact]
+        public void IsDirty_IsSetWhenTheRipIniChanges()
+        {
+            var props = WithRipIni("[Card]\nCardWidth=85600\n");
+            props.IsDirty = false;
+
+            File.WriteAllText(_ripIni, "[Card]\nCardWidth=86000\n");
+            props.RipConfig.Load(_ripIni);
+
+            Assert.True(props.IsDirty);
+        }
+
+        [Fact]
+        public void CardSize_IsTheRipIniValueInMillimetres()
+        {
+            var props = WithRipIni("; card size in micrometres\n[Card]\nCardWidth = 85600\r\nCardLength=54000\n");
+
+            Assert.Equal(85.6f, props.CardWidth_mm());
+            Assert.Equal(54f, props.CardLength_mm());
+        }
+
+        [Fact]
+        public void CardSize_MissingFromRipIni_Throws()
+        {
+            var props = WithRipIni("[Card]\nCardWidth=85600\n");
+
+            Assert.Throws<ArgumentException>(() => props.CardLength_mm());
+        }
+    }
+}
