@@ -359,7 +359,7 @@ namespace QuaroFen.Smartcard.Discovery
 	            else if ((SAK & 0x20) == 0x20 && !stopAtLevel3) // UID complete, PICC compliant with ISO14443-4
 	            {
 		            // RATS with parameter 0x80 asks for FSDI 8 and CID 0.
-		            byte[] cmd2 = Util.HexStringToByteArray("E0 80");
+		            byte[] cmd2 = Util.HexStringToByteArray("E080");
 
 		            byte[] buf = new Byte[100];
 		            m_reader.Transceive(cmd2,
@@ -480,7 +480,7 @@ namespace QuaroFen.Smartcard.Discovery
             UInt32 timeout;
 
             // HLTA command
-            byte[] command = Util.HexStringToByteArray("50 00");
+            byte[] command = Util.HexStringToByteArray("5000");
             byte[] response = new Byte[100];
 
             timeout = 1000;

@@ -33,11 +33,11 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
                 byte[] buf = Util.HexStringToByteArray( raw );
                 if( buf[0] != MessageType )
                     throw new CCIDException( "Data block reply expected" );
-                Slot = buf[1];
-                Seq = buf[2];
-                Status = buf[3];
-                Error = buf[4];
-                ChainParameter = buf[5];
+                Slot = buf[5];
+                Seq = buf[6];
+                Status = buf[7];
+                Error = buf[8];
+                ChainParameter = buf[9];
                 CheckErrors();
             }
 

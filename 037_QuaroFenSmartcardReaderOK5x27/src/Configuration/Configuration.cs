@@ -1,7 +1,4 @@
-using QuaroFen.Smartcard.Driver.AID;
-using QuaroFen.Smartcard.Entities;
 using QuaroFen.Smartcard.PCSC;
-using QuaroFen.Smartcard.Reader.Entities;
 using QuaroFen.Smartcard.Reader.OK5x27.Configuration;
 using System;
 using System.Text;

@@ -410,5 +410,26 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
             return ret;
         }
 
+        /// <summary>
+        /// EAX' has no associated text: the cleartext header is part of the nonce given to Init.
+        /// </summary>
+        public virtual void ProcessAadByte(byte input)
+        {
+            throw new NotSupportedException("EAX' takes no associated text; pass it as part of the nonce");
+        }
+
+        /// <summary>
+        /// EAX' has no associated text: the cleartext header is part of the nonce given to Init.
+        /// </summary>
+        public virtual void ProcessAadBytes(byte[] inBytes, int inOff, int len)
+        {
+            throw new NotSupportedException("EAX' takes no associated text; pass it as part of the nonce");
+        }
+
+        public virtual IBlockCipher GetUnderlyingCipher()
+        {
+            return cipher;
+        }
+
     }
 }

@@ -535,6 +535,34 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
             if (carry == 1)
                 output[input.Length - 1] ^= (input.Length == 16 ? (byte)135 : (byte)27);
         }
+
+        /// <summary>
+        /// Adds one more associated text component to S2V, after those given to Init.
+        /// </summary>
+        public virtual void ProcessAadBytes(byte[] inBytes, int inOff, int len)
+        {
+            byte[] tmp = new byte[blockSize];
+            this.doubleLu(tag, tmp);
+            this.mac.BlockUpdate(inBytes, inOff, len);
+            this.mac.DoFinal(this.tag, 0);
+            for (int i = 0; i < blockSize; i++)
+            {
+                this.tag[i] ^= tmp[i];
+            }
+        }
+
+        /// <summary>
+        /// Adds a one-byte associated text component to S2V.
+        /// </summary>
+        public virtual void ProcessAadByte(byte input)
+        {
+            ProcessAadBytes(new byte[] { input }, 0, 1);
+        }
+
+        public virtual IBlockCipher GetUnderlyingCipher()
+        {
+            return ctrCipher.GetUnderlyingCipher();
+        }
  
 
           

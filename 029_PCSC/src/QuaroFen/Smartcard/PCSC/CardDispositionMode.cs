@@ -20,6 +20,11 @@ namespace QuaroFen.Smartcard.PCSC
 		/// </summary>
 		SCARD_UNPOWER_CARD = 2,
 		/// <summary>
+		/// Other names of SCARD_RESET_CARD and SCARD_UNPOWER_CARD.
+		/// </summary>
+		Reset = SCARD_RESET_CARD,
+		UnpowerCard = SCARD_UNPOWER_CARD,
+		/// <summary>
 		/// Eject the card.
 		/// </summary>
 		SCARD_EJECT_CARD = 3
