@@ -1,6 +1,7 @@
 namespace QuaroFen.SDI.WebServices.ViewProfile
 {
     using System.Xml.Serialization;
+    using QuaroFen.SDI.WebServices.VaultGenerateSNMP;
 
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
