@@ -27,6 +27,15 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
             ArtemisMessage = error;
         }
         public ArtemisMessageException(ArtemisMessage error) : this(error, string.Empty) { }
+        /// <summary>
+        /// The message names the status byte that came back with the error response.
+        /// </summary>
+        public ArtemisMessageException(Payload error, byte status)
+            : this(error, string.Format("Status 0x{0:X2}", status)) { }
+        /// <summary>
+        /// For a failure that has no error response; ArtemisMessage stays null.
+        /// </summary>
+        public ArtemisMessageException(string message) : base(message) { }
         public ErrorCode.EnumType ErrorCode
         {
             get

@@ -83,8 +83,8 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
                 catch { }
 
                 // Index 0 is used twice, giving for example "(0x0012) 18", and index 2 shows the
-                // enum as 0x{X4} and as its name.
-                return string.Format("Command failed. Error Code: (0x{0:X4}) {0}, Exception id: {1}, Status: 0x{2:X4} ({2}), {3}",
+                // enum as 0x{X} and as its name.
+                return string.Format("Command failed. Error Code: (0x{0:X4}) {0}, Exception id: {1}, Status: 0x{2:X} ({2}), {3}",
                 MessageBuilder.GetEnumTag(error.ErrorResponse.ErrorCode.Value),
                 Util.GetUInt16(error.ErrorResponse.Data),
                 error.ErrorResponse.ErrorCode.Value,

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+using org.bn;
+using org.bn.attributes;
+using org.bn.attributes.constraints;
+using org.bn.coders;
+using org.bn.types;
+
+namespace QuaroFen.Asn1.Messaging.Artemis {
+	/**
+	 * <code>
+     * FrameProtocolList ::= OCTET STRING
+     * </code>
+     */
+	[ASN1PreparedElement][ASN1BoxedType(Name = "FrameProtocolList")]
+	public class FrameProtocolList : IASN1PreparedElement {
+		
+		private byte[] val;
+		
+		[ASN1OctetString(Name = "")]
+		public byte[] Value {
+			get {
+				return val;
+			}
+			set {
+				val = value;
+			}
+		}
+		
+		public FrameProtocolList() {
+		}
+		
+		public FrameProtocolList(byte[] value) {
+			this.Value = value;
+		}
+		
+		public void initWithDefaults() {
+			
+		}
+		
+		private static IASN1PreparedElementData preparedData = CoderFactory.getInstance().newPreparedElementData(typeof(FrameProtocolList));
+		
+		public IASN1PreparedElementData PreparedData {
+			get {
+				return preparedData;
+			}
+		}
+	}
+
+}

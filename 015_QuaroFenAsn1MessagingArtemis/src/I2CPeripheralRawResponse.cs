@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+using org.bn;
+using org.bn.attributes;
+using org.bn.attributes.constraints;
+using org.bn.coders;
+using org.bn.types;
+
+namespace QuaroFen.Asn1.Messaging.Artemis {
+	/**
+	 * <code>
+     * I2CPeripheralRawResponse ::= NULL
+     * </code>
+     */
+	[ASN1PreparedElement][ASN1Null(Name = "I2CPeripheralRawResponse")]
+	public class I2CPeripheralRawResponse : IASN1PreparedElement {
+		
+		public void initWithDefaults() {
+			
+		}
+		
+		private static IASN1PreparedElementData preparedData = CoderFactory.getInstance().newPreparedElementData(typeof(I2CPeripheralRawResponse));
+		
+		public IASN1PreparedElementData PreparedData {
+			get {
+				return preparedData;
+			}
+		}
+	}
+
+}

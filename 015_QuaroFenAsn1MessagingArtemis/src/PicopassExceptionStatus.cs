@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+
+using org.bn;
+using org.bn.attributes;
+using org.bn.attributes.constraints;
+using org.bn.coders;
+using org.bn.types;
+
+namespace QuaroFen.Asn1.Messaging.Artemis {
+	/**
+	 * <code>
+     * PicopassExceptionStatus ::= ENUMERATED {
+     * }
+     * </code>
+     */
+	[ASN1PreparedElement][ASN1Enum(Name = "PicopassExceptionStatus")]
+	public class PicopassExceptionStatus : IASN1PreparedElement {
+		public enum EnumType {
+		}
+		
+		private EnumType val;
+		
+		public EnumType Value {
+			get {
+				return val;
+			}
+			set {
+				val = value;
+			}
+		}
+		
+		public void initWithDefaults() {
+			
+		}
+		
+		private static IASN1PreparedElementData preparedData = CoderFactory.getInstance().newPreparedElementData(typeof(PicopassExceptionStatus));
+		
+		public IASN1PreparedElementData PreparedData {
+			get {
+				return preparedData;
+			}
+		}
+	}
+
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+using org.bn;
+using org.bn.attributes;
+using org.bn.attributes.constraints;
+using org.bn.coders;
+using org.bn.types;
+
+namespace QuaroFen.Asn1.Messaging.Artemis {
+	/**
+	 * <code>
+     * SamResponse ::= OCTET STRING
+     * </code>
+     */
+	[ASN1PreparedElement][ASN1BoxedType(Name = "SamResponse")]
+	public class SamResponse : IASN1PreparedElement {
+		
+		private byte[] val;
+		
+		[ASN1OctetString(Name = "")]
+		public byte[] Value {
+			get {
+				return val;
+			}
+			set {
+				val = value;
+			}
+		}
+		
+		public SamResponse() {
+		}
+		
+		public SamResponse(byte[] value) {
+			this.Value = value;
+		}
+		
+		public void initWithDefaults() {
+			
+		}
+		
+		private static IASN1PreparedElementData preparedData = CoderFactory.getInstance().newPreparedElementData(typeof(SamResponse));
+		
+		public IASN1PreparedElementData PreparedData {
+			get {
+				return preparedData;
+			}
+		}
+	}
+
+}

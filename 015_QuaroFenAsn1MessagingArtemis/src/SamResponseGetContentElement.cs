@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+using org.bn;
+using org.bn.attributes;
+using org.bn.attributes.constraints;
+using org.bn.coders;
+using org.bn.types;
+
+namespace QuaroFen.Asn1.Messaging.Artemis {
+	/**
+	 * <code>
+     * SamResponseGetContentElement ::= SEQUENCE {
+     * }
+     * </code>
+     */
+	[ASN1PreparedElement][ASN1Sequence(Name = "SamResponseGetContentElement", IsSet = false)]
+	public class SamResponseGetContentElement : IASN1PreparedElement {
+		
+		public void initWithDefaults() {
+			
+		}
+		
+		private static IASN1PreparedElementData preparedData = CoderFactory.getInstance().newPreparedElementData(typeof(SamResponseGetContentElement));
+		
+		public IASN1PreparedElementData PreparedData {
+			get {
+				return preparedData;
+			}
+		}
+	}
+
+}
