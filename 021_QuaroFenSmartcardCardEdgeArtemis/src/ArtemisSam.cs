@@ -196,7 +196,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             // flag and loops, and a second one in the same call is thrown.
             bool triggerObjectReload = true;
             String syncEncoding = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.host, destNodeId, NodeID.EnumType.host)
+                .WithRoute(NodeID.EnumType.Host, destNodeId, NodeID.EnumType.Host)
                 .Build(messageToSam);
             String strAnswer;
             Payload decodedResponse;
@@ -572,7 +572,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             //convert the parameters to a byte array list instead...
             foreach (FrameProtocol.EnumType headerFrame in protocols)
             {
-                headerFramesAsByte.Add(MessageBuilder.GetEnumTag(headerFrame));
+                headerFramesAsByte.Add((byte)MessageBuilder.GetEnumTag(headerFrame));
             }
             root.SamCommand.SamCommandScanFieldForCard.FrameProtocolList = new FrameProtocolList(headerFramesAsByte.ToArray());
             byte[] chainingStatus;
@@ -984,7 +984,7 @@ public SamResponseSetContentElement SetContentElement(
                 root.SamCommand.SamCommandSecureChannelInitAuth.StartTransactionForCardAPI = startTransactionForCardAPI;
                 Payload decodedResponse;
                 String syncEncoding = MessageBuilder.Create()
-                    .WithRoute(NodeID.EnumType.host, NodeID.EnumType.store, NodeID.EnumType.host)
+                    .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.store, NodeID.EnumType.Host)
                     .Build(root);
                 String strAnswer;
                 Transmit(syncEncoding, out strAnswer);
@@ -1012,7 +1012,7 @@ public SamResponseSetContentElement SetContentElement(
                     root.SamCommand.SamCommandSecureChannelContinueAuth.ClientCryptogram = clientCryptogram;
                     root.SamCommand.SamCommandSecureChannelContinueAuth.C_Mac = cmac;
                     syncEncoding = MessageBuilder.Create()
-                        .WithRoute(NodeID.EnumType.host, NodeID.EnumType.store, NodeID.EnumType.host, 0, clientSecureChannel.secureChannelUID)
+                        .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.store, NodeID.EnumType.Host, 0, clientSecureChannel.secureChannelUID)
                         .Build(root);
                     Transmit(syncEncoding, out strAnswer);
                     decodedResponse = MessageBuilder.Create()
@@ -1061,7 +1061,7 @@ public SamResponseSetContentElement SetContentElement(
                 root.SamCommand.SamCommandSecureChannelTerminate = new NoArgument();
                 Payload decodedResponse;
                 String syncEncoding = MessageBuilder.Create()
-                    .WithRoute(NodeID.EnumType.host, NodeID.EnumType.store, NodeID.EnumType.host, 0, clientSecureChannel.secureChannelUID)
+                    .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.store, NodeID.EnumType.Host, 0, clientSecureChannel.secureChannelUID)
                     .Build(root);
                 // The internal close path (sendOverSC false) sends the terminate in plain form.
                 // This is used when the channel may never have been established.
@@ -1250,8 +1250,8 @@ public SamResponseSetContentElement SetContentElement(
             Payload decodedResponse;
             String strAnswer;
             String syncEncoding = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.host, NodeID.EnumType.store,
-                    expectAnswer ? NodeID.EnumType.host : NodeID.EnumType.none)
+                .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.store,
+                    expectAnswer ? NodeID.EnumType.Host : NodeID.EnumType.none)
                 .Build(root);
 
             while(true) {

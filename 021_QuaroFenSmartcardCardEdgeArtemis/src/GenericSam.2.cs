@@ -136,7 +136,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             // The request is sent with no username, key, context engine ID or context name, so the
             // SAM answers with a report that carries its own context engine ID.
             SnmpV3 snmpV3 = new SnmpV3();
-            snmpV3.SetConfiguration(username: null, authKey: null, contextEngineId: null, contextName: null);
+            snmpV3.SetConfiguration(username: null, authKey: null, contextEngineId: null, privKey: null);
             const uint zeroValue = 0;
             return snmpV3.buildSnmpMessage(
                 type: PDUType.SNMP_V3_GET_REQ_MSG,
@@ -185,7 +185,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             string engineIdListSnmpOid = "<registered engine ids OID>";
 
             SnmpV3 snmpContext = new SnmpV3();
-            snmpContext.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, contextName: null);
+            snmpContext.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
 
             // Only the first VarBind whose OID matches is decoded. Other VarBinds in the reply are
             // skipped.
@@ -227,7 +227,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             // The query runs in the context of the given engine ID. If that engine is not
             // registered, no matching VarBind comes back and the method throws.
             SnmpV3 snmpVarBind = new SnmpV3();
-            snmpVarBind.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, contextName: null);
+            snmpVarBind.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
 
             List<VarBind> myAnswer = ExecuteSnmpRequestInContext(snmpVarBind, getUsernameSnmpOid);
 
@@ -330,7 +330,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             string engineIdRequestNumber = "2B0601040181E438010103040601";
 
             SnmpV3 snmpVarBind = new SnmpV3();
-            snmpVarBind.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, contextName: null);
+            snmpVarBind.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
 
             List<VarBind> myAnswer = ExecuteSnmpRequestInContext(snmpVarBind, engineIdRequestNumber);
 

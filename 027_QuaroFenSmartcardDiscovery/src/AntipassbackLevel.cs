@@ -12,6 +12,10 @@ namespace QuaroFen.Smartcard.Discovery
     {
         One,
         Two,
-        Three
+        Three,
+        /// <summary>
+        /// Picopass cards run with the ISO anticollision.
+        /// </summary>
+        PicopassISO
     }
 }

@@ -39,6 +39,9 @@ namespace QuaroFen.Smartcard.GlobalPlatform
 		/// appending keeps them stable.
 		/// </summary>
 		[System.ComponentModel.Description ("Changing of the security domain keys failed.")]
-		ChangeSecurityDomainKeysFailed
+		ChangeSecurityDomainKeysFailed,
+
+		[System.ComponentModel.Description ("Select failed.")]
+		SelectFailed
 	}
 }

@@ -223,7 +223,7 @@ namespace QuaroFen.Smartcard.GlobalPlatform
 
 
             byte[] myHostCryptogram = _secureChannel.ComputeCryptogram(cardCryptogram, hostChallenge);
-            CommandAPDU extAuth = new CommandAPDU(CLA.CLA_84, INS.EXTERNAL_AUTHENTICATE, securityLevel, 0, myHostCryptogram);
+            CommandAPDU extAuth = new CommandAPDU(CLA.CLA_84, INS.EXTERNAL_AUTHENTICATE, (P1)securityLevel, 0, myHostCryptogram);
             byte[] apdu = _secureChannel.GenerateCommandMAC(extAuth.ToBytes());
             result = Transmit(apdu, out output);
 
@@ -454,14 +454,14 @@ namespace QuaroFen.Smartcard.GlobalPlatform
         public List<AID> GetStatus(GetStatusSubset subset)
         {
 
-            CommandAPDU cmd = new CommandAPDU(CLA.CLA_80, INS.GET_STATUS, subset,
+            CommandAPDU cmd = new CommandAPDU(CLA.CLA_80, INS.GET_STATUS, (P1)subset,
                 (P2)GetStatusOccurrence.ResponseDataPerGroupInTLVFormat,
                 new byte[] { 0x4F, 0x00 }); // Get all
             String output;
             StatusWord result = Send(cmd, out output);
             if (!result.Success)
             {
-                if (result.SW == 0x6A88)
+                if (result.SW == (StatusWords)0x6A88)
                 {
                     // Return empty list
                     return new List<AID>();

@@ -485,6 +485,14 @@ namespace QuaroFen.Smartcard.GlobalPlatform
 		}
 
 		/// <summary>
+		/// Encrypts the data with the (triple) DES key in ECB mode, as Encrypt does.
+		/// </summary>
+		internal static byte[] PerformDes3Operation (byte[] key, byte[] data, int dataOffset, int dataSize)
+		{
+			return Encrypt (key, data, dataOffset, dataSize);
+		}
+
+		/// <summary>
 		/// Encrypt the specified key, data, dataOffset and dataSize.
 		/// </summary>
 		/// <returns>The encrypt.</returns>

@@ -6,6 +6,11 @@ namespace QuaroFen.Smartcard.GlobalPlatform
 	public enum SecurityLevel : byte {
 		Clear = 0x00,
 		Mac = 0x01,
-		MacEncrypt = 0x03
+		MacEncrypt = 0x03,
+		/// <summary>
+		/// Names used by the manager and the updaters for Clear.
+		/// </summary>
+		None = Clear,
+		NoSecurity = Clear
 	}
 }

@@ -46,6 +46,9 @@ namespace QuaroFen.Smartcard.Reader
         RF_SPEED_424K = HIDRF_SPEED_424K,
         Rfs_847 = HIDRF_SPEED_848K,
         RF_SPEED_848K = HIDRF_SPEED_848K,
+        _26KBit = HIDRF_SPEED_26K,
+        _106KBit = HIDRF_SPEED_106K,
+        _212KBit = HIDRF_SPEED_212K,
         /// <summary>
         /// 1695 kbps
         /// </summary>

@@ -134,6 +134,7 @@ namespace QuaroFen.Smartcard.Reader
         /// </summary>
         Ok = OK,
         RX_OK = OK,
+        RX_STAT_OK = OK,
         SUCCESS = OK,
         RF_PICC_RECEIVE_SUCCESSFUL = OK,
         RX_BAD_CRC = CRC_ERROR,

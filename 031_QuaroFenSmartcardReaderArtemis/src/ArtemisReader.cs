@@ -4,7 +4,6 @@ using org.bn;
 using QuaroFen.Asn1.Messaging.Artemis;
 using QuaroFen.Smartcard.Reader.Artemis.Modules;
 using QuaroFen.Smartcard.Reader.Artemis.DataModels;
-using QuaroFen.Smartcard.CardEdge.Artemis.Services.Utils;
 using QuaroFen.Asn1.Messaging.Artemis.Support;
 
 namespace QuaroFen.Smartcard.Reader.Artemis

@@ -28,7 +28,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis
         /// </summary>
         public const int DEFAULT_PORT_DISCOVERY_TIMEOUT_IN_MS = 200;
         public const int DEFAULT_TIMEOUT_IN_MS = 15000;
-        public const BaudRate DEFAULT_BAUDRATE = BaudRate.BR_9600;
+        public const BaudRate DEFAULT_BAUDRATE = BaudRate._9600;
         public const System.IO.Ports.Parity DEFAULT_PARITY = System.IO.Ports.Parity.None;
         public const System.IO.Ports.StopBits DEFAULT_STOP_BITS = System.IO.Ports.StopBits.One;
 

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using QuaroFen.Smartcard.CardEdge.Artemis.Interpreter;
 using QuaroFen.Smartcard.GlobalPlatform;
-using QuaroFen.Smartcard.GlobalPlatform.StaticKeys;
 using log4net;
 
 namespace QuaroFen.Smartcard.Reader.Artemis.Updater

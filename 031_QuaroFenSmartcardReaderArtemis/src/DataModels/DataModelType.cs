@@ -26,12 +26,12 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
             AcceptedProtocols(true),]
         Demo_app = 0xC8EBDBCE,// 3370900430
         [DescriptionAttribute("HF/HF Migration (.Net)"),
-            AcceptedProtocols(FrameProtocol.EnumType.ISO14443_A,
+            AcceptedProtocols(FrameProtocol.EnumType.iso14443A,
                               FrameProtocol.EnumType.DESFire,
                               FrameProtocol.EnumType.DESFireEV1)]
         HfHfMigration_app = 0xB8045320,//3087291168
         [DescriptionAttribute("ChUID (.Net)"),
-           AcceptedProtocols(FrameProtocol.EnumType.ISO14443_A,
+           AcceptedProtocols(FrameProtocol.EnumType.iso14443A,
                              FrameProtocol.EnumType.ISO14443_B,
                              FrameProtocol.EnumType.Secure_ChUID)]
         ChUID_app = 0x5805BAA0,//1476770464
@@ -40,7 +40,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
         [DescriptionAttribute("Csn Only (.Net)"),
             AcceptedProtocols(FrameProtocol.EnumType.iClass,
                               FrameProtocol.EnumType.iClassBio,
-                              FrameProtocol.EnumType.ISO14443_A,
+                              FrameProtocol.EnumType.iso14443A,
                               FrameProtocol.EnumType.DESFire,
                               FrameProtocol.EnumType.ISO14443_B,
                               FrameProtocol.EnumType.ElbetoProx,
@@ -66,7 +66,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
         [DescriptionAttribute("ELBETO Mifare (.Net)")]
         ElbetoMifare_app = 0xF1B1EF44,// 4054970180
         [DescriptionAttribute("SecureObject (.Net)"),
-            AcceptedProtocols(FrameProtocol.EnumType.ISO14443_A,
+            AcceptedProtocols(FrameProtocol.EnumType.iso14443A,
                               FrameProtocol.EnumType.DESFire,
                               FrameProtocol.EnumType.iClass,
                               FrameProtocol.EnumType.iClassBio,
@@ -146,13 +146,13 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
         /// </summary>
         [NativeTranslated(DataModelType.ChUID_app),
                 DescriptionAttribute("ChUID (native)"),
-                AcceptedProtocols(FrameProtocol.EnumType.ISO14443_A,
+                AcceptedProtocols(FrameProtocol.EnumType.iso14443A,
                                  FrameProtocol.EnumType.ISO14443_B,
                                  FrameProtocol.EnumType.Secure_ChUID)]
         ChUID = 4,
         [NativeTranslated(DataModelType.SecureObject_app),
             DescriptionAttribute("SecureObject (native)"),
-            AcceptedProtocols(FrameProtocol.EnumType.ISO14443_A,
+            AcceptedProtocols(FrameProtocol.EnumType.iso14443A,
                               FrameProtocol.EnumType.DESFire,
                               FrameProtocol.EnumType.iClass,
                               FrameProtocol.EnumType.iClassBio,
@@ -171,7 +171,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
             DescriptionAttribute("Csn Only (native)"),
             AcceptedProtocols(FrameProtocol.EnumType.iClass,
                                 FrameProtocol.EnumType.iClassBio,
-                   FrameProtocol.EnumType.ISO14443_A,
+                   FrameProtocol.EnumType.iso14443A,
                    FrameProtocol.EnumType.DESFire,
                    FrameProtocol.EnumType.ISO14443_B,
                    FrameProtocol.EnumType.ElbetoProx,

@@ -1,5 +1,4 @@
 using QuaroFen.Asn1.Messaging.Artemis;
-using QuaroFen.Smartcard.CardEdge.Artemis.Services.Utils;
 using QuaroFen.Smartcard.Reader.Artemis.Modules;
 
 namespace QuaroFen.Smartcard.Reader.Artemis.DataModels

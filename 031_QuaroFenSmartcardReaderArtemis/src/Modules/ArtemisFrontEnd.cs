@@ -37,7 +37,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Modules
                 payload.HfCommand.HfCommandSetFieldOff = new HFCommandSetFieldOff();
 
                 String encoded = MessageBuilder.Create()
-                    .WithRoute(NodeID.EnumType.HOST, NodeID.EnumType.HF, NodeID.EnumType.HOST)
+                    .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.HF, NodeID.EnumType.Host)
                     .Build(payload);
 
                 String response = String.Empty;
@@ -153,7 +153,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Modules
             payload.HfCommand.selectHfCommandScanFieldForCard(scanParameters);
 
             String encoded = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.HOST, NodeID.EnumType.HF, NodeID.EnumType.HOST)
+                .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.HF, NodeID.EnumType.Host)
                 .Build(payload);
 
             String response = String.Empty;

@@ -66,7 +66,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Loaders
 
             // With no external flash fitted, records go straight over the module bus as the
             // SideCar target.
-            if (flash.Info.Type.Value == QuaroFen.Asn1.Messaging.Artemis.ExternalFlashType.EnumType.NONE)
+            if (flash.Info.Type.Value == QuaroFen.Asn1.Messaging.Artemis.ExternalFlashType.EnumType.None)
             {
                 DoBootloadDirectI2c(firmware, Target.SideCar);
             }
