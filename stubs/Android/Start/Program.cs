@@ -1,0 +1,11 @@
+// The app's program entry on the phone stand-in: hands the command line to the launcher, which
+// reads the app's AndroidManifest.xml and starts its launcher activity. Compiled into the app
+// (not into the stand-in library), since an app built for Android has no entry point of its own.
+//   ReaderManager.exe [MANIFEST] [--data DIR] [--assets DIR]
+namespace Android.StandIn
+{
+    internal static class Program
+    {
+        static int Main(string[] args) => Launcher.Main(args);
+    }
+}
