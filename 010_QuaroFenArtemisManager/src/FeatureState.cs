@@ -12,5 +12,6 @@ namespace QuaroFen.ArtemisManager
         NotSupported,
         HasSupport,
         NotDetermined,
+        Available
     }
 }

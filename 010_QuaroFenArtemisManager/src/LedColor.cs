@@ -17,5 +17,17 @@ namespace QuaroFen.ArtemisManager
 
         Transparent = 0x08, //no active pixels, used to turn a logo off.
         Default     = 0x09, //revert to factory default 
+        HOST,
+        IDLE,
+        ByInputLevelPolarization,
+        OverriddenByReaderStatus,
+        RED = Red,
+        GREEN = Green,
+        BLUE = Blue,
+        YELLOW = Amber,
+        MAGENTA = Magenta,
+        CYAN = Cyan,
+        WHITE = White,
+        DEFAULT = Default,
     }
 }

@@ -28,6 +28,15 @@ namespace QuaroFen.ArtemisManager
         StandardKeySet,
         Mob,
         Elite_With_Soft_Credentials,
-        Elite_With_Soft_Credentials_And_Has_MOB
+        Elite_With_Soft_Credentials_And_Has_MOB,
+        ICE,
+        MOB,
+        ICE_MOB,
+        STD,
+        NOT_AUTHORIZED,
+        MOB_DISABLED,
+        MOB_ELITE_ENABLED,
+        MOB_ENABLED_ELITE_DISABLED,
+        MOB_DISABLED_ELITE_ENABLED
     }
 }

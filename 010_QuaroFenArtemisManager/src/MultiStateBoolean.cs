@@ -12,5 +12,6 @@ namespace QuaroFen.ArtemisManager
         No,
         NotDetermined,
         CanNotDetermine,
+        MS_FALSE = No,
     }
 }

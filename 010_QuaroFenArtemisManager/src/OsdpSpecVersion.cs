@@ -11,5 +11,7 @@ namespace QuaroFen.ArtemisManager
         /// </summary>
         V1 = 1, // Default
         V2 = 2,
+        Version1 = V1,
+        Version2 = V2,
     }
 }

@@ -22,6 +22,20 @@ namespace QuaroFen.ArtemisManager
         AllAssembliesLoading,
         Complete,
         FatalError,
-        NotApplicable
+        NotApplicable,
+        Next,
+        Error,
+        Cancel,
+        StartUpgrade,
+        SamUpgrade,
+        SmartModuleUpgrade,
+        NordicUpgrade,
+        AssemblyUpgrade,
+        AssemblyTail,
+        AssemblyFinalization,
+        ProvisioningAssembly,
+        PageInspectionReport,
+        PageNativeUpgradeStatus,
+        ToDetailConfigurationInspectionList
     }
 }

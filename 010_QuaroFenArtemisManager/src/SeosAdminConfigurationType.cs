@@ -29,6 +29,14 @@ namespace QuaroFen.ArtemisManager
         Mob,
         Elite_With_Soft_Credentials,
         Elite_With_Soft_Credentials_And_Has_MOB,
-        StandardKeySet
+        StandardKeySet,
+        None,
+        ARTEMIS_MANAGER_DISABLED,
+        ARTEMIS_MANAGER_ENABLED_IN_LOW_SECURITY,
+        ARTEMIS_MANAGER_MOB_ELITE_ENABLED,
+        ARTEMIS_MANAGER_ENABLED_MOB_DISABLED_ELITE,
+        ARTEMIS_MANAGER_DISABLED_MOB_ENABLED_ELITE,
+        ArtemisProfile,
+        StandardProfile
     }
 }

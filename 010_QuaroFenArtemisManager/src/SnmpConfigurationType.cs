@@ -24,5 +24,9 @@ namespace QuaroFen.ArtemisManager
         Elite,
         Custom,
         Elite_Out_Of_Sync_From_SDI,
+        ELBETO_STANDARD,
+        V1_V2_ONLY,
+        V3_WITH_V1_V2,
+        CUSTOM
     }
 }

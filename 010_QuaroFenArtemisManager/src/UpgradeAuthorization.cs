@@ -22,6 +22,9 @@ namespace QuaroFen.ArtemisManager
         NotDetermined,
         NotSupported,
         RequiresPowerCycle,
-        RequiresSeosAdminCredential
+        RequiresSeosAdminCredential,
+        SNMP_SETTINGS_INTEGRITY_BREACHED,
+        RESERT_SNMP_SETTINGS_FULLY_AUTHORIZED,
+        SNMP_SETTINGS_REMAIN_PROTECTED_NOT_AUTHORIZED
     }
 }

@@ -22,5 +22,8 @@ namespace QuaroFen.ArtemisManager
         SleepMilliseconds   = 0x85,
         SetLedColor         = 0x86,
         SetBeeper           = 0x87,
+        LEDMILLISECONDSLEEP = SleepMilliseconds,
+        VISUALCOLOR = SetLedColor,
+        BEEPROND = SetBeeper,
     }
 }

@@ -11,6 +11,6 @@ namespace QuaroFen.ArtemisManager.Portable
 		/// Reads the platform battery through MAUI each time; the value is a fraction from 0.0 to
 		/// 1.0, not a percentage.
 		/// </summary>
-		public double ChargeLevel { get => Microsoft.Maui.Devices.Battery.ChargeLevel; }
+		public double ChargeLevel { get => Xamarin.Essentials.Battery.ChargeLevel; }
 	}
 }

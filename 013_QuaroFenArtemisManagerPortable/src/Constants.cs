@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Portable.Exceptions;
 
@@ -127,6 +128,34 @@ namespace QuaroFen.ArtemisManager.Portable
             public const string Privacy_Policy_URL = "https://policies.example/RM_PrivacyPolicy.html";
             public const string EULA_iOS_URL = "https://policies.example/RM_EULA.html";
             public const string Licenese_URL = "https://policies.example/RM_License.html";
+        }
+
+        /// <summary>
+        /// Work-order codes of the Vento readers, which do not follow the Signo work-order pattern.
+        /// The entry at index 2 is the contactless reader with the black panel.
+        /// </summary>
+        public static class VentoHWModelVersion
+        {
+            public static readonly List<string> HWVersions = new List<string> { "V20NK", "V20NW", "V20TK", "V20TW" };
+        }
+
+        /// <summary>
+        /// Texts shown while a DCID is requested and applied, and the outcomes that stop it.
+        /// </summary>
+        public static class ApplyDCIDMessage
+        {
+            public const string DCID_PREPARING_MSG = "Preparing the configuration...";
+            public const string DCID_REQUESTING_MSG = "Requesting the configuration...";
+            public const string Checking_If_Ready = "Checking if the configuration is ready...";
+            public const string Applying_DCID = "Applying the configuration to the reader...";
+            public const string DCID_CANNOT_BE_APPLIED = "This configuration cannot be applied to the reader.";
+            public const string DCID_API_INVALID_RESPONSE = "The server returned an invalid response.";
+            public const string DCID_NOT_AUTHORISED = "You are not authorised to apply this configuration.";
+            public const string DCID_CONFIGURATION_NOT_FOUND = "The configuration was not found.";
+            public const string DCID_COULD_NOT_RETRIEVE = "The configuration could not be retrieved.";
+            public const string DCID_APPLY_ERR_MSG = "The configuration could not be applied to the reader.";
+            public const string DCID_APPLY_ODM_500_ERROR = "The device management server could not process the request.";
+            public const string DCID_ERR_MSG = "An error occurred while applying the configuration.";
         }
     }
 }

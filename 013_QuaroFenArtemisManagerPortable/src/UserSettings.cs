@@ -1,4 +1,4 @@
-using Microsoft.Maui.Storage;
+using Xamarin.Essentials;
 
 namespace QuaroFen.ArtemisManager.Portable
 {

@@ -136,12 +136,12 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
         }
 
-        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(Readerinfo readerInfo)
+        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo)
         {
             throw new NotImplementedException();
         }
 
-        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(Readerinfo readerInfo, List<OidValue> currentOidValues, bool overwrite)
+        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo, List<OidValue> currentOidValues, bool overwrite)
         {
             if (currentOidValues != null && currentOidValues.Count > 0)
             {
@@ -177,12 +177,12 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
         }
 
-        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(Readerinfo readerInfo)
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
         {
             throw new NotImplementedException();
         }
 
-        public List<string> OIDsToRead(Readerinfo readerInfo)
+        public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
             return new List<string> { snmpOid };
         }

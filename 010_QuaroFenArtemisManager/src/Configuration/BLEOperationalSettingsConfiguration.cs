@@ -521,6 +521,11 @@ namespace QuaroFen.ArtemisManager.Configuration
 			return itemInfo;
 		}
 
+		public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+		{
+			throw new NotSupportedException();
+		}
+
 		public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
 	        // use this method to specify which base OIDs are read from the reader

@@ -33,7 +33,7 @@ namespace QuaroFen.ArtemisManager.Configuration
       this.Props = ((JToken) itemInfo.Properties).ToObject<ConfigCardConfiguration.Properties>();
     }
 
-    public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(Readerinfo readerInfo)
+    public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo)
     {
       // The item is built once and cached, so later changes to Props.Raw do not reach the item
       // written to the reader.
@@ -48,7 +48,7 @@ namespace QuaroFen.ArtemisManager.Configuration
     }
 
     public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(
-      Readerinfo readerInfo,
+      ReaderInfo readerInfo,
       List<OidValue> currentOidValues,
       bool overwrite)
     {
@@ -68,7 +68,12 @@ namespace QuaroFen.ArtemisManager.Configuration
       };
     }
 
-    public List<string> OIDsToRead(Readerinfo readerInfo) => new List<string>()
+    public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+    {
+      throw new System.NotSupportedException();
+    }
+
+    public List<string> OIDsToRead(ReaderInfo readerInfo) => new List<string>()
     {
       "0301070129"
     };

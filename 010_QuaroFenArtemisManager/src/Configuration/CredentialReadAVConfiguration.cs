@@ -166,6 +166,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return configurationItemList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new System.NotSupportedException();
+        }
+
         /// <summary>
         /// Only the standard OIDs are listed here. The SEOS parts list their own OIDs but are left
         /// out of this list.

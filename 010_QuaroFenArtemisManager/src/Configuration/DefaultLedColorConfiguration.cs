@@ -209,6 +209,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return readerConfigList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new NotSupportedException();
+        }
+
         public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
             var oids = new List<string>();

@@ -116,9 +116,9 @@ namespace QuaroFen.ArtemisManager.Configuration
                 // before the failure, possibly none.
                 try
                 {
-                    Props.dataModelsAndProtocolsTable = new DataModelsAndProtocolsTable(Core.Util.HexStringToByteArray(currentOidValues[0].Value));
-					readerInfo.DataModelVsProtocolTable_R8 = Core.Util.HexStringToByteArray(currentOidValues[0].Value);
-                    cfgItem = new GenericConfigurationItem(DATAMODELS_VS_PROTOCOL_TABLE_OID_R8, Core.Util.ByteArrayToBinaryString(Props.dataModelsAndProtocolsTable.Encode()), "");
+                    Props.dataModelsAndProtocolsTable = new DataModelsAndProtocolsTable(Util.HexStringToByteArray(currentOidValues[0].Value));
+					readerInfo.DataModelVsProtocolTable_R8 = Util.HexStringToByteArray(currentOidValues[0].Value);
+                    cfgItem = new GenericConfigurationItem(DATAMODELS_VS_PROTOCOL_TABLE_OID_R8, Util.ByteArrayToBinaryString(Props.dataModelsAndProtocolsTable.Encode()), "");
 					configurationItems.Add(cfgItem);
 					// The DESFire sub-configurations are built only when more than the table value
 					// was read. Each one gets only the values for its own OID.
@@ -279,7 +279,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 							// card type, the same hive code on iso14443B only with card type 0,
 							// and hive code 4054970180 on iso14443A.
 							if ((objProtocolEntry.Protocol == ProtocolType.iso15693 && objProtocolEntry.DataModels[intIndex].hivecode == 2270514240)
-                                   || (objProtocolEntry.Protocol == ProtocolType.iso14443B && objProtocolEntry.DataModels[intIndex].hivecode == 2270514240 && objProtocolEntry.DataModels[intIndex].cardType == 0)
+                                   || (objProtocolEntry.Protocol == ProtocolType.ISO14443_B && objProtocolEntry.DataModels[intIndex].hivecode == 2270514240 && objProtocolEntry.DataModels[intIndex].cardType == 0)
                                    || (objProtocolEntry.Protocol == ProtocolType.iso14443A && objProtocolEntry.DataModels[intIndex].hivecode == 4054970180))
 							{
 								dataModelsAndProtocolsTable.RemoveDataModel(objProtocolEntry.Protocol, objProtocolEntry.DataModels[intIndex].hivecode, objProtocolEntry.DataModels[intIndex].cardType);
@@ -591,7 +591,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
 				// The else-if chain adds at most one assembly. iso14443B wins over felica, and
 				// felica wins over the iso14443A hive code 3098945879 check.
-				if (ConfigurationItems.Any(Configuration => Configuration.Selected && Configuration.DataModelProtocol == ProtocolType.iso14443B))
+				if (ConfigurationItems.Any(Configuration => Configuration.Selected && Configuration.DataModelProtocol == ProtocolType.ISO14443_B))
 				{
 					assemblies.Add("cepasapp");
 				}

@@ -99,6 +99,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return readerConfigurationItemList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new System.NotSupportedException();
+        }
+
         public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
             List<string> result = new List<string>();

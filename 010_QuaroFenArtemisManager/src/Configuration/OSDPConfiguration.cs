@@ -360,6 +360,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return cfgItemList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// Only the packed parameters are read back. Every other item is written without being
         /// read.

@@ -63,7 +63,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         /// <param name="readerInfo">Readerinfo</param>
         /// <returns>List IReaderConfigurationItem</returns>
-        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(Readerinfo readerInfo)
+        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo)
         {
             // This throws NullReferenceException unless the three-argument overload has already
             // filled the dictionary.
@@ -76,7 +76,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// <param name="readerInfo">Readerinfo</param>
         /// <returns>List IReaderConfigurationItem</returns>
         /// <exception cref="NotImplementedException"></exception>
-        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(Readerinfo readerInfo)
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
         {
             throw new NotImplementedException();
         }
@@ -88,7 +88,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// <param name="currentOidValues">List of oidValues</param>
         /// <param name="overwrite">set the new values or the current values</param>
         /// <returns>List IReaderConfigurationItem</returns>
-        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(Readerinfo readerInfo, List<OidValue> currentOidValues, 
+        public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo, List<OidValue> currentOidValues, 
             bool overwrite)
         {
             // The dictionary is built once. Later calls return the cached items and ignore new
@@ -134,7 +134,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         /// <param name="readerInfo">Readerinfo</param>
         /// <returns>List oids</returns>
-        public List<string> OIDsToRead(Readerinfo readerInfo)
+        public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
             // These three OIDs are the ones the three-argument overload knows how to turn into
             // items. Any others are skipped.
@@ -276,7 +276,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         public class DataModelConfigurationItem : BaseReaderConfigurationItem
         {
-            Readerinfo readerInfo;
+            ReaderInfo readerInfo;
 
             PivclassConfiguration configuration;
             /// <summary>
@@ -291,7 +291,7 @@ namespace QuaroFen.ArtemisManager.Configuration
             /// </summary>
             /// <param name="value">value</param>
             /// <param name="overwrite">set the new values or reset the current values</param>
-            internal DataModelConfigurationItem(PivclassConfiguration ths, string value, bool overwrite, Readerinfo readerInfo) : this()
+            internal DataModelConfigurationItem(PivclassConfiguration ths, string value, bool overwrite, ReaderInfo readerInfo) : this()
             {
                 configuration = ths;
                 this.readerInfo = readerInfo;
@@ -375,7 +375,7 @@ namespace QuaroFen.ArtemisManager.Configuration
             /// <summary>
             /// Get DataModelsAndProtocolsTable
             /// </summary>
-            public  DataModelsAndProtocolsTable GetDataModelsAndProtocolsTable(Readerinfo readerInfo)
+            public  DataModelsAndProtocolsTable GetDataModelsAndProtocolsTable(ReaderInfo readerInfo)
             {
                 // When the reader did not report an R8 table, a built-in default table is used.
                 if (readerInfo.DataModelVsProtocolTable_R8 == null)
@@ -405,7 +405,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         {
             string currentValue;
             PivclassConfiguration configuration;
-            Readerinfo readerInfo;
+            ReaderInfo readerInfo;
 
             /// <summary>
             /// Initializes a new instance of the <see cref="ContactlessSettingsReaderConfigurationItem"/> class
@@ -420,7 +420,7 @@ namespace QuaroFen.ArtemisManager.Configuration
             /// <param name="value">The expected OID value</param>
             /// <param name="overwrite">set the new values or reset the current values</param>
             /// <param name="readerInfo">Readerinfo</param>
-            internal ContactlessSettingsReaderConfigurationItem(PivclassConfiguration ths, string value, bool overwrite, Readerinfo readerInfo) : this()
+            internal ContactlessSettingsReaderConfigurationItem(PivclassConfiguration ths, string value, bool overwrite, ReaderInfo readerInfo) : this()
             {
                 configuration = ths;
                 this.readerInfo = readerInfo;

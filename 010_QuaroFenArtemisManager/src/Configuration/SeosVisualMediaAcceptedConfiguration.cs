@@ -69,6 +69,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return configurationItemList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new System.NotSupportedException();
+        }
+
         public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
             List<string> list = new List<string>();

@@ -82,13 +82,13 @@ namespace QuaroFen.ArtemisManager.Configuration
                 // Encode.
                 Props.Raw = new Properties(currentOidValues[0].Value).Encode();
 
-                Props.BaudRate = (BaudRate)UInt32.Parse(currentOidValues[0].Value.Substring(0, 8), System.Globalization.NumberStyles.AllowHexSpecifier | System.Globalization.NumberStyles.AllowLeadingSign);
+                Props.BaudRate = (BaudRate)UInt32.Parse(currentOidValues[0].Value.Substring(0, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
                 // Parsing reads the byte after the baud rate as StopBit and the last byte as
                 // Parity, while Encode writes Parity first. A value that is decoded and then
                 // encoded therefore swaps those two bytes. Example: "000025800102" becomes
                 // "000025800201".
-                Props.StopBit = (StopBit)Byte.Parse(currentOidValues[0].Value.Substring(8, 2), System.Globalization.NumberStyles.AllowHexSpecifier | System.Globalization.NumberStyles.AllowLeadingSign);
-                Props.Parity = (Parity)Byte.Parse(currentOidValues[0].Value.Substring(10, 2), System.Globalization.NumberStyles.AllowHexSpecifier | System.Globalization.NumberStyles.AllowLeadingSign);
+                Props.StopBit = (StopBit)Byte.Parse(currentOidValues[0].Value.Substring(8, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                Props.Parity = (Parity)Byte.Parse(currentOidValues[0].Value.Substring(10, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
 
                 // Any board except Quasar uses 030107014C; Quasar uses 0301070179. OIDsToRead must
                 // pick the same OID.
@@ -109,6 +109,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             List<IReaderConfigurationItem> l = new List<IReaderConfigurationItem>();
             l.Add(_cfgItem);
             return l;
+        }
+
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new NotSupportedException();
         }
 
         public List<string> OIDsToRead(ReaderInfo readerInfo)
@@ -167,9 +172,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             {
                 if (value != null)
                 {
-                    BaudRate = (BaudRate)UInt32.Parse(value.Substring(0, 8), System.Globalization.NumberStyles.AllowHexSpecifier | System.Globalization.NumberStyles.AllowLeadingSign);
-                    StopBit = (StopBit)Byte.Parse(value.Substring(8, 2), System.Globalization.NumberStyles.AllowHexSpecifier | System.Globalization.NumberStyles.AllowLeadingSign);
-                    Parity = (Parity)Byte.Parse(value.Substring(10, 2), System.Globalization.NumberStyles.AllowHexSpecifier | System.Globalization.NumberStyles.AllowLeadingSign);
+                    BaudRate = (BaudRate)UInt32.Parse(value.Substring(0, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
+                    StopBit = (StopBit)Byte.Parse(value.Substring(8, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                    Parity = (Parity)Byte.Parse(value.Substring(10, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
                 }
             }
 

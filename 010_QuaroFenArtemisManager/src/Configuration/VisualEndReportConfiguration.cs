@@ -95,6 +95,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return cfgItemList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new System.NotSupportedException();
+        }
+
         public List<string> OIDsToRead(ReaderInfo readerInfo)
         {
             List<string> oids = new List<string>();

@@ -100,6 +100,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             return cfgItemList;
         }
 
+        public List<IReaderConfigurationItem> OverwriteBuildReaderConfigurationItemList(ReaderInfo readerInfo)
+        {
+            throw new System.NotSupportedException();
+        }
+
         /// <summary>
         /// Lists this template's OID even though SkipReading is true. Whether it is read depends on
         /// how the caller uses SkipReading.

@@ -23,6 +23,14 @@ namespace QuaroFen.ArtemisManager.Enums
     /// <summary>
     /// Failed to apply - SNMP message request
     /// </summary>
-    FAILED_TO_APPLY_SNMP_MESSAGE = 3
+    FAILED_TO_APPLY_SNMP_MESSAGE = 3,
+
+    IN_PROGRESS = 4,
+
+    COMPLETED = 5,
+
+    FAILED = 6,
+
+    NOT_REQUIRED = 7
   }
 }

@@ -8,6 +8,7 @@ namespace QuaroFen.ArtemisManager.Exceptions
     {
         AUTHENTICATION_FAILED,
         UNKNOWN,
-        INVALID_GET_RESPONSE
+        INVALID_GET_RESPONSE,
+        WRITE_ERROR
     }
 }

@@ -64,7 +64,7 @@ namespace QuaroFen.ArtemisManager.Interfaces
         /// <summary>
         /// Autonomous-mode calls return the raw reader response bytes, not a success flag.
         /// </summary>
-        Task<byte[]> SetAutoResetDelayAsync(int delayInMilliseconds);
+        Task<byte[]> SetAutoResetDelayAsync(int delayInMilliseconds = Constants.AUTO_RESET_DELAY_IN_MILLISECONDS);
         Task<byte[]> CancelAutoResetDelayAsync();
         Task<byte[]> SuspendAutonomousModeAsync();
         /// <summary>

@@ -23,9 +23,8 @@ namespace QuaroFen.ArtemisManager.Interfaces
         /// <summary>
         /// Takes several customer references, where the admin variant takes one.
         /// </summary>
-        Task<List<string>> FetchSeosSoftConfigurationAsync(string engineID, string userName, string existingSeosConfig, List<CustomerReference> references, bool mfaEnabled, bool ecpEnabled, CoreBoardRev boardRev);
-        Task<List<string>> FetchSeosAdminConfigurationAsync(string engineID, string userName, string existingSeosConfig, CustomerReference reference,  CoreBoardRev boardRev);
-        Task<List<string>> FetchELITEConfigurationAsync(string engineID, string userName, List<CustomerReference> references, CoreBoardRev boardRev);
+        Task<List<string>> FetchSeosSoftConfigurationAsync(string engineID, string userName, string existingSeosConfig, List<CustomerReference> references);
+        Task<List<string>> FetchSeosAdminConfigurationAsync(string engineID, string userName, string existingSeosConfig, CustomerReference reference);
         /// <summary>
         /// Maps each DER-encoded OID string to its description.
         /// </summary>
@@ -36,18 +35,11 @@ namespace QuaroFen.ArtemisManager.Interfaces
         /// the messages to send.
         /// </summary>
         Task<bool> TriggerKeyRollOnSDIAsync(string engineID, CustomerReference reference, string verificationData);
-        Task<List<string>> KeyRollOnSDIAsync(string engineID, string reference, string verificationData, CoreBoardRev boardRev);
 
 
-        Task<List<string>>  iCLASSKeyManagementAsync(string engineID, string userName, CoreBoardRev boardRev, string version);
 
 
         Task<List<string>> FetchDesfireEV3ProximityCheckKeysConfigurationAsync(ReaderInfo readerInfo);
 
-        /// <summary>
-        /// Checks the reference against the board revision before any DER-based configuration is
-        /// made.
-        /// </summary>
-        Task<bool> ValidateDER(CoreBoardRev boardRev,string reference);
     }
 }

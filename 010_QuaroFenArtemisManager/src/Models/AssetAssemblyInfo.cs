@@ -77,7 +77,7 @@ namespace QuaroFen.ArtemisManager.Models
          
             return MessageBuilder
                 .Create()
-                .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.Sam, NodeID.EnumType.Host)
+                .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.sam, NodeID.EnumType.Host)
                 .Build<Payload>(_cahcedInterpreterPayload);
         }
         
@@ -92,7 +92,7 @@ namespace QuaroFen.ArtemisManager.Models
 
             return MessageBuilder
                 .Create()
-                 .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.Sam, NodeID.EnumType.Host)
+                 .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.sam, NodeID.EnumType.Host)
                 .Build<Payload>(_cahcedInterpreterPayload);
         }
 
@@ -129,7 +129,7 @@ namespace QuaroFen.ArtemisManager.Models
 
             return MessageBuilder
                  .Create()
-                .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.Sam, NodeID.EnumType.Host)
+                .WithRoute(NodeID.EnumType.Host, NodeID.EnumType.sam, NodeID.EnumType.Host)
                 .Build<Payload>(_cahcedInterpreterPayload);
         }
 

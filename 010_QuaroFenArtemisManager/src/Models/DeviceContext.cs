@@ -40,6 +40,11 @@ namespace QuaroFen.ArtemisManager.Models
         public string MixPanelSessionID { get; set; }
 
         /// <summary>
+        /// Name of the firmware release loaded into the reader, reported with analytics events.
+        /// </summary>
+        public string LoadedReaderFWReleaseName { get; set; }
+
+        /// <summary>
         /// Boolean to flag that we are resuming the firmware
         /// this flag is lost after turning off the reader
         /// </summary>

@@ -4,6 +4,8 @@ namespace QuaroFen.ArtemisManager.Models
     {
         Library = 0,
         Application = 1,
+        System = 2,
+        User = 3,
     }
 
     /// <summary>
@@ -22,7 +24,8 @@ namespace QuaroFen.ArtemisManager.Models
         White = 0,
         Black = 1,
         Silver = 2,
-        Metalic = 3
+        Metalic = 3,
+        Metal
     }
 
     public enum SignoType
@@ -30,7 +33,12 @@ namespace QuaroFen.ArtemisManager.Models
         Normal = 0,
         Express = 1,
         PIV = 2,
-        White = 3
+        White = 3,
+        SignoSdkTest,
+        SignoReader,
+        VentoReader,
+        SignoLegacyReader,
+        Unknown
     }
 
     /// <summary>
@@ -47,6 +55,8 @@ namespace QuaroFen.ArtemisManager.Models
     public enum TerminalType
     {
         TerminalStripe = 0,
-        Pigtail = 1
+        Pigtail = 1,
+        Contact,
+        Contactless
     }
 }

@@ -56,7 +56,7 @@ namespace QuaroFen.ArtemisManager.Models
         {
             if (commType == DeviceCommunicationType.BLE &&
                 this.HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType.Address_2E &&
-                this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.RF52)
+                this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF52)
             {
                 return false;
             }
@@ -73,7 +73,7 @@ namespace QuaroFen.ArtemisManager.Models
         {
             if (commType == DeviceCommunicationType.BLE &&
                 this.HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType.Address_2E &&
-                this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.RF52)
+                this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF52)
             {
                 return false;
             }
@@ -95,7 +95,7 @@ namespace QuaroFen.ArtemisManager.Models
             if (this.FirmwareInfo.Nordic == null)
                 return false;
             if (this.HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType.Address_2E &&
-                this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.RF52)
+                this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF52)
             {
                 return false;
             }
@@ -118,7 +118,7 @@ namespace QuaroFen.ArtemisManager.Models
                 return false;
             if (commType != DeviceCommunicationType.BLE)
                 return false;
-            if (this.HardwareInfo.BLECPUType != BLEFrontEndCPUType.EnumType.RF51)
+            if (this.HardwareInfo.BLECPUType != BLEFrontEndCPUType.EnumType.NRF51)
                 return false;
             if (this.FirmwareInfo.Core == null)
                 return true; //Always Upgrade, in case we are not able to determine version.
@@ -159,7 +159,7 @@ namespace QuaroFen.ArtemisManager.Models
                 return false;
             if (commType != DeviceCommunicationType.BLE)
                 return false;
-            if (this.HardwareInfo.BLECPUType != BLEFrontEndCPUType.EnumType.RF52)
+            if (this.HardwareInfo.BLECPUType != BLEFrontEndCPUType.EnumType.NRF52)
                 return false;
             if (this.FirmwareInfo.Nordic == null)
                 return true; //Always Upgrade, in case we are not able to determine version.
@@ -196,7 +196,7 @@ namespace QuaroFen.ArtemisManager.Models
         {
             if ((this.HardwareInfo.CoreBoardInfo.BoardType.Value == CoreBoardType.EnumType.v1) &&
                 (this.HardwareInfo.BLE == FeatureState.HasSupport) &&
-                (this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.RF52) &&
+                (this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF52) &&
                 (this.HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType.Address_2E) &&
                 (this.HardwareInfo.Lm3532 == FeatureState.HasSupport))
             {
@@ -306,6 +306,7 @@ namespace QuaroFen.ArtemisManager.Models
         public List<ResidentAssemblyInfo> ResidentAssemblies { get; set; }
         public Configuration.SeosConfiguration SeosAdminCardAppConfiguration { get; set; }
         public Configuration.SeosConfiguration SeosPACSConfiguration { get; set; }
+        public Configuration.AidOrderListconfiguration aidOrderListconfiguration { get; set; }
 
         public CustomerReference SelectedKeyReference { get; set; }
 

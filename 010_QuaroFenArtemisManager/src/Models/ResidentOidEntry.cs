@@ -42,7 +42,7 @@ namespace QuaroFen.ArtemisManager.Models
         {
             // Runs after the one-argument constructor, so this replaces the empty value set for
             // "2B" OIDs.
-            Value = QuaroFen.ArtemisManager.Util.HexStringToByteArray(value);
+            Value = QuaroFen.Util.HexStringToByteArray(value);
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using static QuaroFen.ArtemisManager.Models.Constants;
-using static QuaroFen.ArtemisManager.Models.Constants.SignoSoftChargingLicenseProfileName;
-using static QuaroFen.ArtemisManager.Models.Constants.SignoExpressCredentialProfile;
+using static QuaroFen.ArtemisManager.Constants;
+using static QuaroFen.ArtemisManager.Constants.SignoSoftChargingLicenseProfileName;
+using static QuaroFen.ArtemisManager.Constants.SignoExpressCredentialProfile;
 namespace QuaroFen.ArtemisManager.Models
 {
     /// <summary>

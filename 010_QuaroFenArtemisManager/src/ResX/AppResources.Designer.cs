@@ -52,6 +52,15 @@ namespace QuaroFen.ArtemisManager.ResX {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to ConfigCard.
+        /// </summary>
+        internal static string ConfigCard {
+            get {
+                return ResourceManager.GetString("ConfigCard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to SeosCardEdgeKeySetR8Configuration.
         /// </summary>
         internal static string SeosCardEdgeKeySetR8Configuration {

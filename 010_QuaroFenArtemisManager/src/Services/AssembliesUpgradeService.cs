@@ -1001,7 +1001,7 @@ namespace QuaroFen.ArtemisManager.Services
                     case FskRawModulation:
                     case AskRawModulation:
                         {
-                            if (m_currentReaderInfo.HardwareInfo.LF == FeatureState.NoSupport && m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardType.Value == CoreBoardType.EnumType.M5)
+                            if (m_currentReaderInfo.HardwareInfo.LF == FeatureState.NotSupported && m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardType.Value == CoreBoardType.EnumType.M5)
                             {
                                 break;
                             }

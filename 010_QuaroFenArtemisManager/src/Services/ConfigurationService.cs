@@ -17,7 +17,7 @@ using System.Security;
 using System.Linq;
 using BinaryNotes;
 using QuaroFen.Asn1.ConfigurationItems;
-using Constants = QuaroFen.ArtemisManager.Models.Constants;
+using Constants = QuaroFen.ArtemisManager.Constants;
 
 namespace QuaroFen.ArtemisManager.Services
 {

@@ -117,7 +117,7 @@ namespace QuaroFen.ArtemisManager.Services
             {
                 // Proximity-key messages are written before the user configuration messages, in
                 // the order they were added.
-                await WriteConfigurationItemsAsync(snmpMessages, progress);
+                await WriteConfigurationItemsAsync(snmpMessages, progress, false);
             }
 
             return ProcessNavigation.Complete;

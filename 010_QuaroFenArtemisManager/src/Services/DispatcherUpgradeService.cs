@@ -99,7 +99,7 @@ namespace QuaroFen.ArtemisManager.Services
             Payload finalSnmpMess = new Payload();
             finalSnmpMess.SamCommand = new SAMCommand();
             finalSnmpMess.SamCommand.SamCommandProcessSNMPMessage = Util.HexStringToByteArray(coreBootloadModeMessage);
-            m_switchToCoreBootloadModeSnmpMessage = MessageBuilder.Create().WithRoute(NodeID.EnumType.endpoint, NodeID.EnumType.core, NodeID.EnumType._default).Build(finalSnmpMess);
+            m_switchToCoreBootloadModeSnmpMessage = MessageBuilder.Create().WithRoute(NodeID.EnumType.endpoint, NodeID.EnumType.Core, NodeID.EnumType._default).Build(finalSnmpMess);
             m_minimalInspectionPerformed = true;
             return true;
         }

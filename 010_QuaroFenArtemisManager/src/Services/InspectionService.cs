@@ -566,8 +566,8 @@ namespace QuaroFen.ArtemisManager.Services
             };
 
             var artemisMsg = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.IDS_R8_ARTEMIS_NODEID__INTERNAL, NodeID.EnumType.IDS_R8_ARTEMIS_NODEID_RESIDENT_SAM,
-                    NodeID.EnumType.IDS_R8_ARTEMIS_NODEID__INTERNAL)
+                .WithRoute(NodeID.EnumType.DisplaySam, NodeID.EnumType.Mobile,
+                    NodeID.EnumType.DisplaySam)
                 .Build(payload);
 
             await m_readerConnector.ReceiveInputFromReader();
@@ -584,8 +584,8 @@ namespace QuaroFen.ArtemisManager.Services
             SEGMENT_PAYLOAD.SamCommand.SamCommandInterpreter.GetSegmentInfo = segNumber;
 
             var artemisMsg = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.IDS_R8_ARTEMIS_NODEID__INTERNAL, NodeID.EnumType.IDS_R8_ARTEMIS_NODEID_RESIDENT_SAM,
-                    NodeID.EnumType.IDS_R8_ARTEMIS_NODEID__INTERNAL)
+                .WithRoute(NodeID.EnumType.DisplaySam, NodeID.EnumType.Mobile,
+                    NodeID.EnumType.DisplaySam)
                     .Build(SEGMENT_PAYLOAD);
 
             await m_readerConnector.ReceiveInputFromReader();
@@ -609,8 +609,8 @@ namespace QuaroFen.ArtemisManager.Services
             };
 
             var artemisMsg = MessageBuilder.Create()
-                        .WithRoute(NodeID.EnumType.IDS_R8_ARTEMIS_NODEID__INTERNAL, NodeID.EnumType.IDS_R8_ARTEMIS_NODEID_RESIDENT_SAM,
-                            NodeID.EnumType.IDS_R8_ARTEMIS_NODEID__INTERNAL)
+                        .WithRoute(NodeID.EnumType.DisplaySam, NodeID.EnumType.Mobile,
+                            NodeID.EnumType.DisplaySam)
                             .Build(payload);
 
             await m_readerConnector.ReceiveInputFromReader();
@@ -710,7 +710,7 @@ namespace QuaroFen.ArtemisManager.Services
                         // Assemblies that map to a known interface asset are left out of
                         // ResidentAssemblies. Unknown hive codes and non-interface assets are
                         // kept, with AssociatedAsset possibly null.
-                        var assetInfo = Firmwares.LookupAssetAssemblyFromEncodedName((uint)segmentInfo.HiveCode, m_currentReaderInfo.HardwareInfo.CoreBoardInfo);
+                        var assetInfo = Firmwares.LookupAssetAssemblyFromEncodedName((uint)segmentInfo.HiveCode, m_currentReaderInfo.HardwareInfo.CoreBoardInfo, false);
                         if (assetInfo == null || !IsKnownInterface(assetInfo.AssemblyName))
                         {
                             var assemblyInfo = await GetResidentAssemblyInfoFromHivecode((uint)segmentInfo.HiveCode);

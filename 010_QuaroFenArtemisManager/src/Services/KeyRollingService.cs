@@ -17,7 +17,7 @@ using QuaroFen.Asn1.Messaging.Artemis.Support;
 
 using System.Collections.Generic;
 
-using static QuaroFen.ArtemisManager.Helpers.Util;
+using static QuaroFen.Util;
 using System.Threading;
 
 namespace QuaroFen.ArtemisManager.Services
@@ -190,7 +190,7 @@ namespace QuaroFen.ArtemisManager.Services
             payload.SamCommand = new SAMCommand();
             payload.SamCommand.SamCommandProcessSNMPMessage = Util.HexStringToByteArray(snmpMessage);
             string message = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.ANDROID, NodeID.EnumType.SAM, NodeID.EnumType.ANDROID)
+                .WithRoute(NodeID.EnumType.ANDROID, NodeID.EnumType.sam, NodeID.EnumType.ANDROID)
                 .Build(payload);
 
             try

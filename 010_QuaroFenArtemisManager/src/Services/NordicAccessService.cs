@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Threading;using QuaroFen.Asn1.Messaging.Codec;
-using QuaroFen.ArtemisManager.Services.Extensions;using QuaroFen.ArtemisManager.Helpers;using QuaroFen.ArtemisManager.Helpers.Firmwares;
+using QuaroFen.ArtemisManager.Services.Extensions;using QuaroFen.ArtemisManager.Helpers;using static QuaroFen.ArtemisManager.Helpers.Firmwares;
 using QuaroFen.ArtemisManager.BleModule;
 using System.Linq;using QuaroFen.ArtemisManager.Interfaces;using Plugin.SeosAdmin.Abstractions;
 

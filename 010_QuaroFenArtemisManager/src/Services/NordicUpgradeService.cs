@@ -13,7 +13,7 @@ using QuaroFen.ArtemisManager.Models;
 using Plugin.BLE.Abstractions;
 using System.Linq;
 using QuaroFen.Asn1.Messaging.Artemis.Support;
-using QuaroFen.ArtemisManager.Helpers.Firmwares;
+using static QuaroFen.ArtemisManager.Helpers.Firmwares;
 using QuaroFen.ArtemisManager.BleModule;
 using QuaroFen.ArtemisManager.Helpers;
 using Plugin.SeosAdmin.Abstractions;
@@ -400,7 +400,7 @@ namespace QuaroFen.ArtemisManager.Services
           progress?.Report (gp); // Initial report
           NordicAccessService.SelectedOperation selectedOperation = await this.WaitForSelectionNordicFirmwareUpgradeAsync (allowIdenticalUpgrade,token);
           m_log.Info (LOG_SENDER, "selectedOperation: " + selectedOperation, null);
-          if (selectedOperation == NordicAccessService.SelectedOperation.ReadUpgradeChoice)
+          if (selectedOperation == NordicAccessService.SelectedOperation.ReadyForNordicAccessOperation)
           {
             List < byte[] > FirmwareRecords = this.SelectNordicFirmware ();
             if (m_currentReaderInfo.HardwareInfo.BLECPUType == QuaroFen.Asn1.Messaging.Artemis.BLEFrontEndCPUType.EnumType.NRF51) //1

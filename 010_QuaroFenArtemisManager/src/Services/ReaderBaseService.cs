@@ -103,6 +103,15 @@ namespace QuaroFen.ArtemisManager.Services
             }
         }
         /// <summary>
+        /// Forgets the known reader state only; whether Seos authentication is expected stays as
+        /// it was.
+        /// </summary>
+        protected void ResetKnownReaderState()
+        {
+            m_currentReaderState = ReaderState.NotDetermined;
+        }
+
+        /// <summary>
         /// Writes the backing field directly so the transition checks in the CurrentReaderState
         /// setter do not run and no reset prompt is shown or hidden.
         /// </summary>

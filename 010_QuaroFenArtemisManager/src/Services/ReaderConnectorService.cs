@@ -1076,13 +1076,13 @@ namespace QuaroFen.ArtemisManager.Services
                        (version.Major.Equals(2) || version.Major.Equals(19))
                        )
                     {
-                        this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.Rf52;
+                        this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.NRF52;
                     }
 
                 }
                 else
                 {
-                    this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.Rf52;
+                    this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.NRF52;
                 }
             }
             return result;
@@ -1204,7 +1204,7 @@ namespace QuaroFen.ArtemisManager.Services
                     {
                         resumeUpgradeBoardRev.Value = CoreBoardRev.EnumType.Rev5;
                         coreBoardType.Value = CoreBoardType.EnumType.Util;
-                        this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.Rf52;
+                        this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.NRF52;
                     }
                     else if (bleVersion.Major.Equals(16))
                     {
@@ -1235,7 +1235,7 @@ namespace QuaroFen.ArtemisManager.Services
                     }
                     else
                     {
-                        this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.Rf52;
+                        this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.NRF52;
                     }
 
                    

@@ -20,6 +20,8 @@ using QuaroFen.ArtemisManager.Extensions;
 using QuaroFen.ArtemisManager.Helpers;
 using QuaroFen.ArtemisManager.Resources;
 using QuaroFen.Asn1.Messaging.Artemis.GeneratedFiles;
+using Code;
+using QuaroFen.SDI.SnmpV3;
 
 namespace QuaroFen.ArtemisManager.Services {
     public partial class ReaderConnectorService {
@@ -82,7 +84,7 @@ namespace QuaroFen.ArtemisManager.Services {
             var data = ASN1Util.GetNextObject(Util.ByteArrayToHexString(content), out tag, out length);
 
 
-            SoftwareChargingLicensePayload softLicensePayload = Decoder.Decode<SoftwareChargingLicensePayload>(Util.HexStringToByteArray(data));
+            SoftwareChargingLicensePayload softLicensePayload = QuaroFen.Asn1.Decoder.Decode<SoftwareChargingLicensePayload>(Util.HexStringToByteArray(data));
 
             var softChargingProfile = new SoftChargingProfile();
 

@@ -144,20 +144,20 @@ namespace QuaroFen.ArtemisManager.Services
             string chipInformationDotName = null;
             // The dotted-name prefix is rewritten per board revision. For any other revision
             // chipInformationDotName stays null before it is encoded.
-            if ((m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev5) || 
-              (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev2))
+            if ((m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev5) || 
+              (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev2))
             {
               chipInformationDotName = dotName.Replace("1.3.6.1.4.1.29240.1.1.3.5.12.", "1.3.6.1.4.1.29240.1.1.3.5.15.");
             }
-            else if (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev6)
+            else if (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev6)
              {
                chipInformationDotName = dotName.Replace("1.3.6.1.4.1.29240.1.1.4.8.20.", "1.3.6.1.4.1.29240.1.1.3.5.21.");
              }
-             else if (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev7)
+             else if (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev7)
              {
                chipInformationDotName = dotName.Replace("1.3.6.1.4.1.29240.1.1.4.8.20.", "1.3.6.1.4.1.29240.1.1.3.5.21.");
              }
-             else if (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev8)
+             else if (m_currentReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev8)
              {
              chipInformationDotName = dotName.Replace("1.3.6.1.4.1.29240.1.1.3.5.12.4.", "1.3.6.1.4.1.29240.1.1.3.5.30.");
              }
@@ -358,7 +358,7 @@ namespace QuaroFen.ArtemisManager.Services
       }
 
       // A smart module version is needed only if the hardware reports a smart module.
-      if ((m_currentReaderInfo.HardwareInfo.SmartModule != SmartModule.NotPresent) && (info.SmartModule == null))
+      if ((m_currentReaderInfo.HardwareInfo.SmartModule != FeatureState.NotSupported) && (info.SmartModule == null))
       {
         allInfoAvailable = false;
       }
@@ -494,7 +494,7 @@ namespace QuaroFen.ArtemisManager.Services
 
                   // The global delete message is nested inside a core command, because legacy
                   // SeosAdmin readers route it through the core node.
-                  var cab2 = MessageBuilder.Create().WithRoute(NodeID.EnumType.network, NodeID.EnumType.core, NodeID.EnumType.network).Build(cab);
+                  var cab2 = MessageBuilder.Create().WithRoute(NodeID.EnumType.network, NodeID.EnumType.Core, NodeID.EnumType.network).Build(cab);
                   await m_readerConnector.ReceiveInputFromReader(true);
                   await m_readerConnector.ExchangeWithGetResponse(Util.HexStringToByteArray(cab2), false);
 
@@ -507,7 +507,7 @@ namespace QuaroFen.ArtemisManager.Services
                 {
                   // legacy seos admin card does not need that because previous message had handled it.
                   // and we don't want it to occur because the test app doesn't handle that state.
-                  await this.TerminateSeosAdminCardAppSessionAsync(contextIsBootload: false);
+                  await this.TerminateSeosAdminCardAppSessionAsync(false);
                 }
                 await m_readerConnector.ReleaseConnection(false);
                 waitForNextState = true; // CONTINUE LOOPING HERE !
@@ -537,7 +537,7 @@ namespace QuaroFen.ArtemisManager.Services
                 await m_readerConnector.SendOperationSelectionResponse(AdminOperation.EnableInspection, SamBootloadAdditionalParameter.None);
                 await ReceiveSystemInfoDataFromSeosAdminCardAppAsync();
                 await RetrieveMinimalInformationFromReader();
-                await this.TerminateSeosAdminCardAppSessionAsync(contextIsBootload: false);
+                await this.TerminateSeosAdminCardAppSessionAsync(false);
                 await m_readerConnector.ReleaseConnection(false);
                 waitForNextState = true; // CONTINUE LOOPING HERE !
                 break;
@@ -790,7 +790,7 @@ namespace QuaroFen.ArtemisManager.Services
         // On rev5 an unknown SAM version falls back to the post-R8 images. For a known version, R8
         // or later picks post-R8 and anything older picks pre-R8. UART picks the NFC image and
         // other links pick the BLE image.
-        if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev5)
+        if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev5)
         {
         if (currentSamVersionInfo != null)
           {
@@ -829,7 +829,7 @@ namespace QuaroFen.ArtemisManager.Services
             }
           }
       }
-        else if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev2)
+        else if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev2)
       {
           if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Uart)
           {
@@ -840,11 +840,11 @@ namespace QuaroFen.ArtemisManager.Services
             m_selectedFwInfo = Firmwares.PostR8BLESamFirmwareInfo_Zaldavel;
           }
         }
-      else if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev6)
+      else if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev6)
         {
           m_selectedFwInfo = Firmwares.PostR8BLESamFirmwareInfo_RevF;
       }
-      else if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.rev8)
+      else if (m_readerConnector.DeviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev8)
       {
         if (m_readerConnector.DeviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.Uart)
         {

@@ -196,17 +196,17 @@ namespace QuaroFen.ArtemisManager.Services
                                         // inner message's hex string must therefore be converted
                                         // back to bytes.
                                         var pduForLegacySeosAdmin = QuaroFen.Asn1.Messaging.Artemis.Support.MessageBuilder.Create().WithRoute(
-                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.IDENTIFIER_SAM,
-                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.IDENTIFIER_CORE,
-                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.IDENTIFIER_SAM).Build(p);
+                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.sam,
+                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.Core,
+                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.sam).Build(p);
                         
                                         QuaroFen.Asn1.Messaging.Artemis.Payload p2 = new QuaroFen.Asn1.Messaging.Artemis.Payload();
                                         p2.CoreCommand = new QuaroFen.Asn1.Messaging.Artemis.CoreCommand();
                                         p2.CoreCommand.CoreCommandPreR8600SamBootload = Util.HexStringToByteArray(pduForLegacySeosAdmin);
                                         var message = QuaroFen.Asn1.Messaging.Artemis.Support.MessageBuilder.Create().WithRoute(
-                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.IDENTIFIER_SAM,
-                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.IDENTIFIER_CONTROLLER,
-                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.IDENTIFIER_SAM).Build(p2);
+                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.sam,
+                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.controller,
+                                            QuaroFen.Asn1.Messaging.Artemis.NodeID.EnumType.sam).Build(p2);
                         
                                         // Reader input is taken before each exchange here and in
                                         // the record senders, so the exchange reply is not mixed

@@ -2,7 +2,7 @@ namespace QuaroFen.ArtemisManager.Portable.Exceptions
 {
     public static class ErrorUtils
     {
-        public static string GetDescription(MicroServiceStatus status)
+        public static string GetDescription(this MicroServiceStatus status)
         {
 			// Only ENDPOINT_INTERNAL_ERROR has its own text, and every other status gets the
 			// generic message.
@@ -18,17 +18,17 @@ namespace QuaroFen.ArtemisManager.Portable.Exceptions
 		/// Overloads bind at compile time, so a variable typed as System.Exception matches none of
 		/// them. The instance is never read.
 		/// </summary>
-		public static string GetDescription(NetworkNotAvailableException ex)
+		public static string GetDescription(this NetworkNotAvailableException ex)
 		{
 			return "There does not seem to be an internet connection !";
 		}
 
-		public static string GetDescription (BackendNotReachableException ex)
+		public static string GetDescription (this BackendNotReachableException ex)
 		{		
 			return "Problem connecting to Servers";
 		}
 
-        public static string GetDescription (MicroServiceNotReachableException ex)
+        public static string GetDescription (this MicroServiceNotReachableException ex)
         {        
             return "Problem connecting to Fabrikam Servers";
         }

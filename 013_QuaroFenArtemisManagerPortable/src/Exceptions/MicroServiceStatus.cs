@@ -25,6 +25,9 @@ namespace QuaroFen.ArtemisManager.Portable.Exceptions
         NOT_FIRST_TIME_APP_USER,
         UPDATE_PROFILE_SUCCESS,
         UPDATE_PROFILE_ERROR,
-        SDI_INVALID_RESPONSE_ERROR
+        SDI_INVALID_RESPONSE_ERROR,
+        ENDPOINT_INTERNAL_ERROR_KEY_PUSH,
+        SSL_ERROR,
+        ACCOUNT_IS_NOT_ACTIVATED
     }
 }

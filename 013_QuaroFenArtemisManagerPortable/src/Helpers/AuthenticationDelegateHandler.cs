@@ -91,7 +91,7 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
                     // an outer caller's context survives.
                     if (context == null)
                     {
-                        context = new Context();
+                        context = new Context(string.Empty);
                         request.Properties[PolicyExecutionContext] = context;
                         createdContext = true;
                     }
@@ -168,7 +168,7 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
                 }
                 return false;
             })
-                .WaitAndRetryAsync(3, (attempts) => baseTimeSpan * Delay(attempts),
+                .WaitAndRetryAsync(3, (attempts) => TimeSpan.FromTicks((long)(baseTimeSpan.Ticks * Delay(attempts))),
                     
                     (result, timespan, retryCount, context) =>
                     {
@@ -211,9 +211,9 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
                
                 case HttpStatusCode.RequestTimeout:
                
-                case HttpStatusCode.TooManyRequests:
+                case (HttpStatusCode)429:
                   
-                case HttpStatusCode.InsufficientStorage:
+                case (HttpStatusCode)507:
                     return true;
                 default:
                     return false;

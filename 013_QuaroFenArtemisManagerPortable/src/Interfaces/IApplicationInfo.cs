@@ -13,5 +13,15 @@ namespace QuaroFen.ArtemisManager.Portable.Interfaces
         string DisplayedVersion { get; }
 
         string LicenseData { get; }
+
+        /// <summary>
+        /// The application's identifier in the app stores.
+        /// </summary>
+        string PackageName { get; }
+
+        /// <summary>
+        /// The English privacy policy, as HTML.
+        /// </summary>
+        string PrivacyPolicyENData { get; }
     }
 }

@@ -12,11 +12,11 @@ namespace QuaroFen.ArtemisManager.Portable.Models
         public bool IsDirty => PageParameter != null && PageParameter.IsDirty;
 
         // Creates a new configuration item
-        public ConfigurationInformationItem(string title, string pageKey, IConfigurationViewModel pageParameter = null,
-            bool isApplicable = true, string description = null, string icon = "ic_chevron_right.png")
-            : base(title, pageKey, description, icon)
+        public ConfigurationInformationItem(string title, string pagekey, IConfigurationViewModel pageParameter = null,
+            bool isEnabled = true, string imageName = null, string imageNameDark = "ic_chevron_right.png")
+            : base(title, pagekey, imageName, imageNameDark)
         {
-            IsApplicable = isApplicable;
+            IsApplicable = isEnabled;
             PageParameter = pageParameter;
             if (PageParameter != null)
             {

@@ -33,6 +33,12 @@ namespace QuaroFen.ArtemisManager.Portable.Models
         [JsonProperty]
         public InspectionResult InspectionResult { get; set; }
 
+        /// <summary>
+        /// Where the reader communication log of this inspection was uploaded.
+        /// </summary>
+        [JsonProperty]
+        public ReaderCommunicationLogInfo ReaderCommunicationLogInfo { get; set; }
+
         // Audit
 
         [JsonProperty]

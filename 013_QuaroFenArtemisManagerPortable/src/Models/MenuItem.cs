@@ -15,8 +15,8 @@ namespace QuaroFen.ArtemisManager.Portable.Models
 
         // Creates a new information item
         public MenuItem(string title , string pageKey = null, ICommand command = null, object parameter = null, string description = null,
-            string icon = "ic_chevron_right.png")
-            : base(title ,pageKey, description, icon)
+            string imageSource = "ic_chevron_right.png")
+            : base(title ,pageKey, description, imageSource)
         {
             Command = command;
             Parameter = parameter;

@@ -28,5 +28,15 @@ namespace QuaroFen.ArtemisManager.Portable.Models
 
         [JsonProperty]
         public List<AuthorizedAccountInfo> References { get; set; }
+
+        /// <summary>
+        /// The user's account for readers with the standard or Artemis Seos admin profile.
+        /// </summary>
+        public AuthorizedAccountInfo StandardKeyReference { get; set; }
+
+        /// <summary>
+        /// The organizations the user belongs to, each with the accounts it holds.
+        /// </summary>
+        public List<Organization> organizations { get; set; }
     }
 }

@@ -6,6 +6,7 @@ namespace QuaroFen.ArtemisManager.Portable.Results
     public enum UpgradeResult
     {
         Success,
-        Failed
+        Failed,
+        Error
     }
 }

@@ -19,6 +19,9 @@ using QuaroFen.Asn1.Messaging.Artemis.Extensions;
 
 namespace QuaroFen.ArtemisManager.Portable.Services
 {
+    using Models = QuaroFen.ArtemisManager.Models;
+    using FileAccess = PCLStorage.FileAccess;
+
     /// <summary>
     /// Reads firmware and assembly packages from XML files in the given folder and turns them into
     /// ordered lists of byte records, which are sent in list order.

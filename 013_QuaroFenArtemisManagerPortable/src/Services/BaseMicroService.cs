@@ -9,6 +9,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
     {
         private readonly string apiKeyValue;
         protected readonly string baseUrl;
+        protected readonly string odmUrl;
         protected readonly UserAuthenticationInfo userInfo;
 
         protected const string RFP_API_KEY_HEADER = "X-RFP-API-KEY";
@@ -19,6 +20,15 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             this.apiKeyValue = apiKeyValue;
             this.baseUrl = baseUrl;
             userInfo = info;
+        }
+
+        /// <summary>
+        /// For services that talk to the device management (ODM) server as well.
+        /// </summary>
+        protected BaseMicroService(string baseUrl, string odmUrl, string apiKeyValue, UserAuthenticationInfo info)
+            : this(baseUrl, apiKeyValue, info)
+        {
+            this.odmUrl = odmUrl;
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using QuaroFen.ArtemisManager;
 using QuaroFen.ArtemisManager.Helpers.JsonConverters;
 using QuaroFen.ArtemisManager.Models;
-using QuaroFen.ArtemisManager.Portable.Constants;
+using static QuaroFen.ArtemisManager.Portable.Constants;
 using QuaroFen.ArtemisManager.Portable.Exceptions;
 using QuaroFen.ArtemisManager.Portable.Helpers;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
@@ -333,8 +333,8 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             {
                 // These checks throw inside the try, so a null or empty dcid or requestId is
                 // logged and the method returns false.
-                ArgumentException.ThrowIfNullOrEmpty(dcid, "dcid");
-                ArgumentException.ThrowIfNullOrEmpty(requestId, "requestId");
+                if (string.IsNullOrEmpty(dcid)) throw new ArgumentException("Value cannot be null or empty.", "dcid");
+                if (string.IsNullOrEmpty(requestId)) throw new ArgumentException("Value cannot be null or empty.", "requestId");
 
                 var statusData = new
                 {

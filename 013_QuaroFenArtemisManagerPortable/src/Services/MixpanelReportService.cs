@@ -17,7 +17,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime;
 using System.Threading.Tasks;
-using Microsoft.Maui.Devices;
+using Xamarin.Essentials;
 
 namespace QuaroFen.ArtemisManager.Portable.Services
 {
@@ -190,7 +190,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             if (deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE) { properties.Add("RSSI", deviceContext.RSSI.ToString()); } else { properties.Add("RSSI", "Not Applicable"); }
             // Battery level is skipped when the platform is unknown, so config events may lack the
             // "Battery Percentage" key.
-            if (Microsoft.Maui.Devices.DeviceInfo.Platform != DevicePlatform.Unknown)
+            if (Xamarin.Essentials.DeviceInfo.Platform != DevicePlatform.Unknown)
             {
                 var batteryPercentage = (int)(Battery.ChargeLevel * 100);
                 properties.Add("Battery Percentage", batteryPercentage.ToString());
@@ -213,7 +213,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         {
             Dictionary<string, string> properties = new Dictionary<string, string>();
             if (deviceContext.DeviceInfo.DeviceCommunicationType == DeviceCommunicationType.BLE) { properties.Add("RSSI", deviceContext.RSSI.ToString()); } else { properties.Add("RSSI", "Not Applicable"); }
-            if (Microsoft.Maui.Devices.DeviceInfo.Platform != DevicePlatform.Unknown)
+            if (Xamarin.Essentials.DeviceInfo.Platform != DevicePlatform.Unknown)
             {
                 var batteryPercentage = (int)(Battery.ChargeLevel * 100);
                 properties.Add("Battery Percentage", batteryPercentage.ToString());
@@ -544,7 +544,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             }
 
             // As in the config events, battery is omitted on an unknown platform.
-            if (Microsoft.Maui.Devices.DeviceInfo.Platform != DevicePlatform.Unknown)
+            if (Xamarin.Essentials.DeviceInfo.Platform != DevicePlatform.Unknown)
             {
                 var batteryPercentage = (int)(Battery.ChargeLevel * 100);
                 properties.Add("Battery Percentage", batteryPercentage.ToString());

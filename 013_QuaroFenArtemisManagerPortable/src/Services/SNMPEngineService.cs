@@ -33,6 +33,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         private const string API_ENDPOINT_SEOSADMINCONFIG = "api/seosadminboarding";
         private const string API_ENDPOINT_OIDINFO = "api/oidInfo";
         private const string API_ENDPOINT_KEYROLL_SYNC = "api/keyrollsync";
+        private const string API_ENDPOINT_DESFIRE_EV3_KEYS = "api/desfireEv3KeyManagement";
 
         public SNMPEngineService(string baseUrl, string apiKeyValue, IConnectivityService networkConnectivity, UserAuthenticationInfo info, ICredentialCache credentialCache, IUserManagementService userManagementService)
             : base(baseUrl, apiKeyValue, info)
@@ -171,7 +172,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         /// Hex-encoded values over 64 bytes are split into chunks of up to 64 bytes. Each chunk is
         /// wrapped as a sequence of (OID, total length, byte offset, chunk) under a fixed OID.
         /// </summary>
-        public async Task<List<string>> EncryptConfigurationAsyncInternal(string engineID, string userName, List<OidValue> configs)
+        public async Task<List<string>> EncryptConfigurationAsyncInternal(string engineID, string userName, List<OidValue> configs, object walletData = null)
         {
             await networkConnectivity.CheckMicroServiceConnectivity();
 
@@ -213,7 +214,12 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                         newConfigs.Add(config);
                     }
                 }
-                var httpContent = new StringContent(JsonConvert.SerializeObject(new { engineID = engineID, userName = userName, configs = newConfigs }), Encoding.UTF8, "application/json");
+                var body = JObject.FromObject(new { engineID = engineID, userName = userName, configs = newConfigs });
+                if (walletData != null)
+                {
+                    body.Merge(JObject.FromObject(walletData));
+                }
+                var httpContent = new StringContent(body.ToString(Formatting.None), Encoding.UTF8, "application/json");
                 var responseMessage = await client.PostAsync(API_ENDPOINT_ENCRYPTCONFIG, httpContent);
                 if (responseMessage.StatusCode == HttpStatusCode.OK)
                 {
@@ -226,6 +232,31 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         public Task<List<string>> EncryptConfigurationAsync(string engineID, string userName, List<OidValue> configs)
         {
             return retryPolicy.ExecuteAsync(() => EncryptConfigurationAsyncInternal(engineID, userName, configs));
+        }
+
+        /// <summary>
+        /// EncryptConfigurationAsync for a reader with a wallet: the wallet's customer reference,
+        /// the reader's Seos configuration and the MFA lookup flag go with the configurations when
+        /// a reference or a Seos configuration is given.
+        /// </summary>
+        public Task<List<string>> WalletEncryptConfigurationAsync(string engineID, string userName, List<OidValue> configs, string reference, string existingSeosConfig, bool mfaLookup, CoreBoardRev boardRev)
+        {
+            object walletData = null;
+            if (!string.IsNullOrEmpty(reference) || !string.IsNullOrEmpty(existingSeosConfig))
+            {
+                walletData = new { customerReference = reference, existingSeosConfig = existingSeosConfig, mfaLookup = mfaLookup };
+            }
+            return retryPolicy.ExecuteAsync(() => EncryptConfigurationAsyncInternal(engineID, userName, configs, walletData));
+        }
+
+        /// <summary>
+        /// The SNMP messages that put the DESFire EV3 proximity-check keys on the reader, for the
+        /// reader's final admin engine id and the admin user of its board.
+        /// </summary>
+        public Task<List<string>> FetchDesfireEV3ProximityCheckKeysConfigurationAsync(ReaderInfo readerInfo)
+        {
+            return retryPolicy.ExecuteAsync(() => FetchAsync(API_ENDPOINT_DESFIRE_EV3_KEYS, readerInfo.ComputedFinalElbetoAdminEngineId,
+                QuaroFen.ArtemisManager.Helpers.SNMPUtils.GetAdminUsername(readerInfo.HardwareInfo.CoreBoardInfo.BoardRev), null, new List<CustomerReference>()));
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             string ssl = null;
             try
             {
-                ssl = await Microsoft.Maui.Storage.SecureStorage.GetAsync(secureStorageKey);
+                ssl = await Xamarin.Essentials.SecureStorage.GetAsync(secureStorageKey);
                 // An empty or missing stored value yields null rather than a tuple holding an
                 // empty string.
                 return !string.IsNullOrEmpty(ssl) ? Tuple.Create(ssl) : null;
@@ -53,9 +53,9 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             {
                 // Writes only when nothing is stored yet, so an existing value under the key is
                 // never overwritten.
-                if (await Microsoft.Maui.Storage.SecureStorage.GetAsync(item.Key) == null)
+                if (await Xamarin.Essentials.SecureStorage.GetAsync(item.Key) == null)
                 {
-                    await Microsoft.Maui.Storage.SecureStorage.SetAsync(item.Key, item.Value);
+                    await Xamarin.Essentials.SecureStorage.SetAsync(item.Key, item.Value);
                 }
             }
         }

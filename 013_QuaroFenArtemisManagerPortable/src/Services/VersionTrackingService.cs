@@ -1,7 +1,7 @@
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Helpers;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
-using Microsoft.Maui.ApplicationModel;
+using Xamarin.Essentials;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -352,7 +352,7 @@ namespace QuaroFen.ArtemisManager.Configuration.DataModel
 								);
 							}
 						}
-						else if (targetProtocol == FrameProtocol.EnumType.ISO15693 && HivCode == Hivecode.SRX04_1_UID)
+						else if (targetProtocol == FrameProtocol.EnumType.iso15693 && HivCode == Hivecode.SRX04_1_UID)
 						{
 							// An ISO15693 wildcard for this hive code is dropped without being
 							// replaced.

@@ -22,7 +22,7 @@ namespace QuaroFen.ArtemisManager.Mvvm
 
         Task PushPopupAsync(string pageKey, object parameter = null, bool animated = true);
 
-        Task PopPopupAsync(bool animated = true);
+        Task PopPopupAsync(bool isAnimation = true, bool forceHide = false);
 
         Task PopToRootAsync(bool animated = true);
     }

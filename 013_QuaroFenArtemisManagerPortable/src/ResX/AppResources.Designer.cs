@@ -1,0 +1,93 @@
+namespace QuaroFen.ArtemisManager.Portable.ResX {
+    using System;
+    using System.Reflection;
+    
+    
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class AppResources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal AppResources() {
+        }
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.Equals(null, resourceMan)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("QuaroFen.ArtemisManager.Portable.ResX.AppResources", typeof(AppResources).GetTypeInfo().Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Overrides the current thread's CurrentUICulture property for all
+        ///   resource lookups using this strongly typed resource class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to AppStoreUrl.
+        /// </summary>
+        internal static string AppStoreUrl {
+            get {
+                return ResourceManager.GetString("AppStoreUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DefaultUuid.
+        /// </summary>
+        internal static string DefaultUuid {
+            get {
+                return ResourceManager.GetString("DefaultUuid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to GooglePlayUrl.
+        /// </summary>
+        internal static string GooglePlayUrl {
+            get {
+                return ResourceManager.GetString("GooglePlayUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to IosAppUrl.
+        /// </summary>
+        internal static string IosAppUrl {
+            get {
+                return ResourceManager.GetString("IosAppUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to KeyConfigurationProgressTitle.
+        /// </summary>
+        internal static string KeyConfigurationProgressTitle() {
+            return ResourceManager.GetString("KeyConfigurationProgressTitle", resourceCulture);
+        }
+    }
+}

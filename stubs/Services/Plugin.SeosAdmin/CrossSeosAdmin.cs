@@ -1,0 +1,17 @@
+// Stand-in for the Plugin.SeosAdmin SDK's entry point: one mobile-keys API and one secure element
+// per process.
+using System;
+using Plugin.SeosAdmin.Abstractions;
+
+namespace Plugin.SeosAdmin
+{
+    public static class CrossSeosAdmin
+    {
+        private static readonly Lazy<MobileKeysApi> s_mobileKeyApi = new Lazy<MobileKeysApi>(() => new MobileKeysApi());
+        private static readonly Lazy<SeosSecureElement> s_secureElement = new Lazy<SeosSecureElement>(() => new SeosSecureElement());
+
+        public static IMobileKeysApi CurrentMobileKeyApi => s_mobileKeyApi.Value;
+
+        public static ISeosSecureElement CurrentSecureElement => s_secureElement.Value;
+    }
+}
