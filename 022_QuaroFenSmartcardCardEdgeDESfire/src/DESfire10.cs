@@ -46,7 +46,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             // The fields go in this order: the AID after Util.Swap3, key settings, then the packed
             // key byte. The optional ISO file ID and DF name are appended after them, in that
             // order.
-            string cmdData = Util.Swap3(aid) + keySettings.ToString("2X") + key16Bytes.ToString("2X");
+            string cmdData = Util.Swap3(aid) + keySettings.ToString("X2") + key16Bytes.ToString("X2");
             if (!string.IsNullOrEmpty(isoFileID))
             {
                 // The length is counted in hex characters, so 4 characters make a 2-byte ID.
@@ -146,7 +146,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                         if ((configurationData[0] & 0xFC) != 0)
                             throw new ArgumentException("Only the two lowest bits of the configuration byte may be set.", "configurationData");
 
-                        options = ((byte)option).ToString("2X");
+                        options = ((byte)option).ToString("X2");
                         configData = Util.ByteArrayToHexString(configurationData);
                         break;
                     }
@@ -156,7 +156,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                         if ((configurationData.Length != 17) && (configurationData.Length != 25))
                             throw new ArgumentException(Resources.ERR_ARG_PERSONALIZEUIDUSAGE, "configurationData");
 
-                        options = ((byte)option).ToString("2X");
+                        options = ((byte)option).ToString("X2");
                         configData = Util.ByteArrayToHexString(configurationData);
                         break;
                     }
@@ -175,7 +175,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             else                        // Non-Authenticated Cases
             {
                 // Cipher the data together with the command header
-                configData = m_cryptoProvider.EncryptDataToSend(configData, ((byte)DESFireCommandCode.SetConfiguration).ToString("2X") + options);
+                configData = m_cryptoProvider.EncryptDataToSend(configData, ((byte)DESFireCommandCode.SetConfiguration).ToString("X2") + options);
             }
             string result;
             DESfireStatus desfireStatus = SendISOWrap(DESFireCommandCode.SetConfiguration, options + configData, out result);
@@ -199,7 +199,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             string createStdDataFileCommand;
             string cmdHeaderDataFields;
 
-            cmdHeaderDataFields = ((byte)fileNumber).ToString("2X");
+            cmdHeaderDataFields = ((byte)fileNumber).ToString("X2");
 
             if (!string.IsNullOrEmpty(isoFileID))
             {
@@ -209,9 +209,9 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             }
             // The order is file number, optional ISO file ID, communication settings, access
             // rights after Util.Swap2, then file size after Util.Swap3.
-            createStdDataFileCommand = cmdHeaderDataFields + ((byte)communicationSettings).ToString("2X") +
-                Util.Swap2(accessRights.EncodedValue).ToString("4X") +
-                Util.Swap3(fileSize).ToString("6X");
+            createStdDataFileCommand = cmdHeaderDataFields + ((byte)communicationSettings).ToString("X2") +
+                Util.Swap2(accessRights.EncodedValue).ToString("X4") +
+                Util.Swap3(fileSize).ToString("X6");
             desfireStatus = SendISOWrap(DESFireCommandCode.CreateStdDataFile, createStdDataFileCommand);
             if (desfireStatus != DESfireStatus.Success)
                 throw new DESfireException(desfireStatus);
@@ -229,7 +229,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             uint previousTimeOut = m_nextTimeOut;
 
             // Send 1st part (step 1) of authentication procedure
-            desfireStatus = SendSimpleISOWrap(DESFireCommandCode.AuthenticateISO, ((byte)keyId).ToString("2X"), out getChallengeResult);
+            desfireStatus = SendSimpleISOWrap(DESFireCommandCode.AuthenticateISO, ((byte)keyId).ToString("X2"), out getChallengeResult);
             if (desfireStatus != DESfireStatus.AdditionalFrame)
                 throw new DESfireException(Resources.ERRMSG_STEP1_AUTHENTICATION + desfireStatus);
             // This snapshot of the frame time list, taken after step 1, is appended to the list
@@ -286,7 +286,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             uint previousTimeOut = m_nextTimeOut;
 
             // Send 1st part (step 1) of authentication procedure
-            desfireStatus = SendSimpleISOWrap(DESFireCommandCode.AuthenticateAES, ((byte)keyId).ToString("2X"), out getChallengeResult);
+            desfireStatus = SendSimpleISOWrap(DESFireCommandCode.AuthenticateAES, ((byte)keyId).ToString("X2"), out getChallengeResult);
             if (desfireStatus != DESfireStatus.AdditionalFrame)
                 throw new DESfireException(Resources.ERRMSG_STEP1_AUTHENTICATION + desfireStatus);
             List<uint> frameNumber = new List<uint>(m_frameTimeList);
@@ -327,14 +327,14 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             }
             // Build the command
             string readDataCommand;
-            readDataCommand = ((byte)fileNumber).ToString("2X") + Util.Swap3(offset).ToString("6X") + Util.Swap3(length).ToString("6X");
+            readDataCommand = ((byte)fileNumber).ToString("X2") + Util.Swap3(offset).ToString("X6") + Util.Swap3(length).ToString("X6");
 
             // Generate CMAC if necessary
             if ((commSettings == DESfireCommunicationSettings.MAC) ||
                 ((m_cryptoProvider.AuthenticationMode != DESfireAuthenticationMode.Authenticate) && ((byte)m_cryptoProvider.AuthenticationMode != 0)))
             {
                 string toBeMaced;
-                toBeMaced = ((byte)DESFireCommandCode.ReadData).ToString("2X") + readDataCommand;
+                toBeMaced = ((byte)DESFireCommandCode.ReadData).ToString("X2") + readDataCommand;
                 m_cryptoProvider.ComputeMac(toBeMaced);
             }
 
@@ -362,7 +362,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
 
             // Build the command
             uint length = (uint)data.Length / 2;
-            string cmdDataHeader = ((byte)fileNumber).ToString("2X") + Util.Swap3(offset).ToString("6X") + Util.Swap3(length).ToString("6X");
+            string cmdDataHeader = ((byte)fileNumber).ToString("X2") + Util.Swap3(offset).ToString("X6") + Util.Swap3(length).ToString("X6");
 
             // The settings below branch on this flag. The response MAC at the end is checked only
             // when it is false.
@@ -376,7 +376,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     if (!isAuthenticated)
                     {
                         string toBeMaced;
-                        toBeMaced = ((byte)DESFireCommandCode.WriteData).ToString("2X") + cmdDataHeader + data;
+                        toBeMaced = ((byte)DESFireCommandCode.WriteData).ToString("X2") + cmdDataHeader + data;
                         m_cryptoProvider.ComputeMac(toBeMaced);
                     }
                     break;
@@ -388,7 +388,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     if (!isAuthenticated)
                     {
                         string toBeMaced;
-                        toBeMaced = ((byte)DESFireCommandCode.WriteData).ToString("2X") + cmdDataHeader + data;
+                        toBeMaced = ((byte)DESFireCommandCode.WriteData).ToString("X2") + cmdDataHeader + data;
                         mac = m_cryptoProvider.ComputeMac(toBeMaced);
                     }
                     else
@@ -408,7 +408,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     {
                         // Outside Authenticate mode, the command code and header are given to the
                         // cipher alongside the data.
-                        data = m_cryptoProvider.EncryptDataToSend(data, ((byte)DESFireCommandCode.WriteData).ToString("2X") + cmdDataHeader);
+                        data = m_cryptoProvider.EncryptDataToSend(data, ((byte)DESFireCommandCode.WriteData).ToString("X2") + cmdDataHeader);
                     }
                     break;
             }

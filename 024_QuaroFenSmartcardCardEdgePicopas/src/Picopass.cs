@@ -88,7 +88,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                 payload.SamCommand = new SAMCommand();
                 payload.SamCommand.SamCommandScanFieldForCard = new HFScanParameters();
                 HFScanParameters param = payload.SamCommand.SamCommandScanFieldForCard;
-                param.FrameProtocolList = new FrameProtocolList(new byte[] {MessageBuilder.GetEnumTag(FrameProtocol.EnumType.picopass)});
+                param.FrameProtocolList = new FrameProtocolList(new byte[] {(byte)MessageBuilder.GetEnumTag(FrameProtocol.EnumType.picopass)});
 
                 // Build the message wrapper and transmit
                 string request = MessageBuilder.Create()

@@ -180,6 +180,8 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         CLA_NOT_SUPPORTED = 0x6E00,
         [System.ComponentModel.Description("No precise diagnosis")]
         UNKNOWN_ERROR = 0x6F00,
+        [System.ComponentModel.Description("The card's privacy cryptogram (global challenge) is not valid")]
+        MSCSESCP_LIB_apduGenSecureMsg_GlobalChallengeValidationFailed = 0x0001,
     }
 
     /// <summary>
@@ -192,6 +194,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         THREE_KEY_3DES_CBC_MODE = 0x04,
         SHA1 = 0x06,
         SHA256 = 0x07,
+        SHA_256 = SHA256,
         AES_128_CBC = 0x09,
     }
     #endregion

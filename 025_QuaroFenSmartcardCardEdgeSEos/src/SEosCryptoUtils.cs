@@ -171,12 +171,12 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
 		                                  SEosAlgoID algoIdCipher, SEosAlgoID algoIdKDF, SEosKeyID keyNumber,
 		                                  Boolean forEnc)
 		{
-			string purpose = "\x04";
-			string constant = "\x01\x80";
+			string purpose = "04";
+			string constant = "0180";
 
 			if (forEnc)
 			{
-				constant += "\x06";
+				constant += "06";
 			}
 			else
 			{

@@ -177,6 +177,10 @@ namespace QuaroFen.Smartcard.Reader
         /// </summary>
         RF_NFC = 0x18,
         /// <summary>
+        /// NFC host card emulation; the value is the frame protocol tag the reader uses for it.
+        /// </summary>
+        OSS_NFC_HCE_Protocol = 0x2E,
+        /// <summary>
         /// Generic FSK RAW mode
         /// </summary>
         HIDRF_PROTOCOL_FSKRAW       =0x17

@@ -6,10 +6,7 @@ using log4net;
 using QuaroFen;
 using QuaroFen.Smartcard.Cryptography;
 using QuaroFen.Asn1.Messaging.Artemis;
-using QuaroFen.Smartcard.CardEdge.Artemis.Commands;
 using QuaroFen.Asn1.Messaging.Artemis.Support;
-using QuaroFen.Smartcard.CardEdge.Artemis.Utility;
-using QuaroFen.Smartcard.CardEdge.Artemis.Commands.ConfigurationTemplate;
 using QuaroFen.Smartcard.Reader.Artemis.Configuration.Oids;
 
 
@@ -338,7 +335,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
 
             List<byte> data = new List<byte>();
             // Protocol Tag
-            data.Add(MessageBuilder.GetEnumTag(this.Protocol));
+            data.Add((byte)MessageBuilder.GetEnumTag(this.Protocol));
             // Number of Data Models
             data.Add((byte)this.DataModels_R3.Count);
 
@@ -357,7 +354,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
 
             List<byte> data = new List<byte>();
             // Protocol Tag
-            data.Add(MessageBuilder.GetEnumTag(this.Protocol));
+            data.Add((byte)MessageBuilder.GetEnumTag(this.Protocol));
             // Number of Data Models
             data.Add((byte)this.DataModels.Count);
 

@@ -13,6 +13,9 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         /// <summary>
         /// Configuration version Contains a valid configuration version
         /// </summary>
+        /// <summary>Folder of the configuration files: the folder of this assembly.</summary>
+        protected static readonly string DATA_FOLDER = Path.GetDirectoryName(typeof(BaseConfigIo).Assembly.Location);
+
         private string version;
 
         /// <summary>

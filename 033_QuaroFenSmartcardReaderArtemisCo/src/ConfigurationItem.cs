@@ -7,6 +7,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
   /// </summary>
   public class ConfigurationItem : System.IEquatable<ConfigurationItem>
   {
+    /// <summary>Format of one byte in an item value.</summary>
+    public const string HexFormat = "X2";
+    protected const string COMMAND_CODE_SET_MEDIA_OUTPUT = Data.MEDIA_OUTPUT;
+    protected const string COMMAND_CODE_READ_MIFARE_OUTPUT_FORMAT = Data.MIFARE_SIO;
+
     private string _value, _expectedKCV, _oid, _description;
 
     /// <summary>

@@ -12,7 +12,6 @@ using QuaroFen.Smartcard.Reader.Artemis.DataModels;
 using QuaroFen.Asn1.Messaging.Artemis.Support;
 using QuaroFen.Asn1.Messaging.Artemis;
 using QuaroFen.Smartcard.CardEdge.Artemis;
-using QuaroFen.Smartcard.Reader.Artemis.DataModels.Block;
 using QuaroFen.Smartcard.Media;
 
 namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
@@ -1222,7 +1221,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
             try
             {
                 string request = MessageBuilder.Create()
-                .WithRoute(NodeID.EnumType.SAM, NodeID.EnumType.APP, NodeID.EnumType.SAM, 0, secureChannelClient.secureChannelUID)
+                .WithRoute(NodeID.EnumType.sam, NodeID.EnumType.APP, NodeID.EnumType.sam, 0, secureChannelClient.secureChannelUID)
                 .Build(payload);
 
                 string ret = null;

@@ -268,7 +268,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
                 // Protocols with no models are skipped, so an empty protocol leaves no bytes.
                 if (protocol.DataModels.Any())
                 {
-                    data.Add(MessageBuilder.GetEnumTag(protocol.Protocol));
+                    data.Add((byte)MessageBuilder.GetEnumTag(protocol.Protocol));
                     // The count is written in one byte, so more than 255 models would wrap around.
                     data.Add((byte)protocol.DataModels.Count);
                     foreach (DataModelEntry dm in protocol.DataModels)

@@ -18,7 +18,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         Cyan = 0x06,
         White = 0x07,
         Transparent = 0x08,
-        Default = 0x09
+        Default = 0x09,
+        Orange = Amber,
+        RF_Card_Activity_Proximity_Sign_Yellow = Amber,
+        RF_Card_Activity_Proximity_Sign_Blue = Blue
     }
 
     /// <summary>
@@ -148,7 +151,12 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         /// <summary>
         /// The SEOS
         /// </summary>
-        SEos = 0x07
+        SEos = 0x07,
+
+        All_RF_Card_Types = Any,
+        CL_RF_Type_A_Only = MIFARE,
+        IClass = Picopass,
+        CL_RF_Type_A_ISO14443_4 = Iso14443_L4
     }
 
     /// <summary>
@@ -220,7 +228,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         None = 0x00,
         ReportOnAccepted = 0x01,
         PositiveAudioVisualFeedback = 0x02,
-        NegativeAudioVisualFeedback = 0x04
+        NegativeAudioVisualFeedback = 0x04,
+        Mifare_Classic_Authentication_Enabled = 0x08,
+        Mifare_Senior_Card_IDs_Enabled = 0x10,
+        Wiegand_Facility_Code_Enabled = 0x20
     }
 
     /// <summary>
@@ -241,6 +252,9 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         [DecimalValue(3.0)]
         [Description("3.0")]
         R3 = 3,
+        [DecimalValue(3.0)]
+        [Description("3.0")]
+        Release3 = R3,
         [DecimalValue(4.0)]
         [Description("4.0")]
         R4 = 4,

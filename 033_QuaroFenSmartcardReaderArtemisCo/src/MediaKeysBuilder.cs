@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using QuaroFen;
 using QuaroFen.SDI.WebServices;
 using QuaroFen.SDI.WebServices.Helpers;
+using GenerateDataItem = QuaroFen.SDI.WebServices.GenerateDataItem;
 
 
 namespace QuaroFen.Smartcard.Reader.Artemis.Configuration

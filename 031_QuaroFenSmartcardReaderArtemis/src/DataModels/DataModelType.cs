@@ -227,5 +227,21 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
                                FrameProtocol.EnumType.MifareUltralightEV1)]
         BlackBoard = 20,
         #endregion
+
+        #region Data models of the configuration tables
+        /// <summary>
+        /// Numbered after the native ids, in the order the configuration tables list them.
+        /// </summary>
+        MonomediaQuaroFen = 21,
+        MultimediaQuaroFen = 22,
+        SimpleBlockQuaroFen = 23,
+        ExtendedBlockQuaroFen = 24,
+        CPS_Number = 25,
+        CSN_Number = 26,
+        DESFire_UID = 27,
+        Mifare_Plus_UID = 28,
+        Mifare_Wiegand_facility_Code = 29,
+        SELECT_OCS3_CPS_Number = 30,
+        #endregion
     };
 }

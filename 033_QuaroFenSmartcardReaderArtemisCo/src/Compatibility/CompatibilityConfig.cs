@@ -129,7 +129,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
             }
             // Here the converted entry comes after the kept old one, which is the opposite order
             // to the ConfigurationItem overload.
-            entries.Add(new SimpleConfigEntry(entry.Oid + ".31", QuaroFen.Util.ByteArrayToHexString(exValue), entry.DisplayName, false, false, string.Empty, string.Empty));
+            entries.Add(new SimpleConfigEntry(entry.OID + ".31", QuaroFen.Util.ByteArrayToHexString(exValue), entry.DisplayName, false, false, string.Empty, string.Empty));
             return entries;
         }
 
@@ -224,7 +224,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                 entry.DisplayName = entry.DisplayName + " (old value)";
                 entries.Add(entry);
             }
-            entries.Add(new SimpleConfigEntry(entry.Oid + ".41", QuaroFen.Util.ByteArrayToHexString(exValue), entry.DisplayName, false, false, string.Empty, string.Empty));
+            entries.Add(new SimpleConfigEntry(entry.OID + ".41", QuaroFen.Util.ByteArrayToHexString(exValue), entry.DisplayName, false, false, string.Empty, string.Empty));
             return entries;
         }
 

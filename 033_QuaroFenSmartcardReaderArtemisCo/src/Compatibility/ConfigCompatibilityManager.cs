@@ -218,9 +218,9 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                     Type[] types = assembly.GetTypes();
                     foreach (Type type in types)
                     {
-                        // Only concrete classes in a namespace containing "MIB.Compatibility" are
+                        // Only concrete classes in a namespace containing "Configuration.Compatibility" are
                         // picked up; each needs a public parameterless constructor.
-                        if (type.IsClass == true && LibType.IsAssignableFrom(type) == true && type.Namespace != null && type.Namespace.Contains("MIB.Compatibility"))
+                        if (type.Namespace != null && type.Namespace.Contains("Configuration.Compatibility") && type.IsClass == true && LibType.IsAssignableFrom(type) == true)
                             compatibilityHandlers.Add((IConfigCompatibility)Activator.CreateInstance(type));
                     }
                 }

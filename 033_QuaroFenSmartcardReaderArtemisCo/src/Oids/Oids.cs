@@ -532,6 +532,23 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Oids
     /// </summary>
     public class OidNames
     {
+        /// <summary>Value of a key item whose key is taken from the SDI key store.</summary>
+        public const string VAL_INTERNAL_KEY = "INTERNAL";
+        public const string VAL_INTERNAL_DELETE_VALUE = StoreOperation.DELETE;
+        public const string VAL_USERNAME_OEM = Usernames.OEM_ADMIN_USERNAME;
+        public const string VAL_USERNAME_QUAROFEN = Usernames.ELBETO_ADMIN_USERNAME;
+        public const string VAL_ENGINEID_LOCALCLEAR = EngineIds.OEM_ADMIN_ENGINEID;
+        /// <summary>Prefix of the identifier holding the description of a key.</summary>
+        public const string OIDM_KEY_DESCRIPTION_PREFIX = StoreOperation.KEY_DESCRIPTION;
+        /// <summary>Prefix of an identifier kept in the volatile store.</summary>
+        public const string OIDM_RAM_PREFIX = StoreOperation.USE_VOLATILE_STORE;
+        public const string OIDM_VOLATILE_ENUM_START = StoreOperation.ENUMERATE;
+        public const string OIDM_OEM_ADMIN_EXPORT_SECRET = StoreOperation.EXPORT_KEY;
+        public const string OIDM_REVOKED_OIDS_LIST = Data.REVOKED_LIST;
+        public const string OIDM_OEM_QUAROFEN_DYNMC_AUTHNTCTR = "0301070170";
+        public const string OID_OEM_ADMIN_DATA_MODEL = Data.DATAMODELS_VS_PROTOCOLS;
+        public const string OID_OEM_ADMIN_USBHID_MOC_MODE = Data.MEDIA_OUTPUT;
+
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         private static readonly object syncRoot = new object();

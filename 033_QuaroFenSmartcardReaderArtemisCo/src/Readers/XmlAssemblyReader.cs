@@ -52,12 +52,12 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Readers
             // that domain, absent means executable.
             if (assemblyNode.Attributes["AppDomain"] != null)
             {
-                assemblyInfo.Type = AssemblyType.SharedAssembly_AppDomain;
+                assemblyInfo.Type = AssemblyType.Library;
                 assemblyInfo.AppDomainName = assemblyNode.Attributes["AppDomain"].Value;
             }
             else
             {
-                assemblyInfo.Type = AssemblyType.ExecutableAssmebly;
+                assemblyInfo.Type = AssemblyType.Application;
             }
 
             assemblyInfo.KeyReferenceOid = assemblyNode.Attributes["SigningOID"].Value;

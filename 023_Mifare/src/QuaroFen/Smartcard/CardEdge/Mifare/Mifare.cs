@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using QuaroFen.OK.Helpers;
 
 namespace QuaroFen.Smartcard.CardEdge.Mifare
 {

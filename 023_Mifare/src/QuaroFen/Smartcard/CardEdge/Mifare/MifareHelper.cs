@@ -327,7 +327,7 @@ namespace QuaroFen.Smartcard.CardEdge.Mifare
             for (int i = 0; i < 3; i++)
             {
                 ACSummary[2] = AC2[4 + i];
-                ACSummary[1] = AC3[0];
+                ACSummary[1] = AC3[i];
                 ACSummary[0] = AC3[4 + i];
                 dataBlockAccessCondition[i] = (DataBlockAccessCondition)GetByteValue(ACSummary);
             }

@@ -217,8 +217,7 @@ namespace QuaroFen.Smartcard.CardEdge.Mifare
 
             cipher = new CbcBlockCipher(new AesEngine());
             cipher.Init(true, new KeyParameter(clearKey));
-            cipher.ProcessBlock(sv, 0, rotatedRndA, 0);
-            mMifarePlusCryptoContext.Kenc = rotatedRndA;
+            cipher.ProcessBlock(sv, 0, mMifarePlusCryptoContext.Kenc, 0);
             byte[] msv = new byte[16];
 
             // MAC session vector: RndA[7..11], RndB[7..11], RndA[0..4] XOR RndB[0..4], then the
@@ -233,8 +232,7 @@ namespace QuaroFen.Smartcard.CardEdge.Mifare
 
             cipher = new CbcBlockCipher(new AesEngine());
             cipher.Init(true, new KeyParameter(clearKey));
-            cipher.ProcessBlock(msv, 0, rotatedRndA, 0);
-            mMifarePlusCryptoContext.Kmac = rotatedRndA;
+            cipher.ProcessBlock(msv, 0, mMifarePlusCryptoContext.Kmac, 0);
         }
 
 

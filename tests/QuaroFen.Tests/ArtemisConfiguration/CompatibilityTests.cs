@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.Linq;
+using QuaroFen.Smartcard.Reader.Artemis.Configuration;
+using QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility;
+using Xunit;
+
+namespace QuaroFen.Tests.ArtemisConfiguration
+{
+    [Collection("ConfigCompatibilityManager")]
+    public class CompatibilityTests
+    {
+        public CompatibilityTests()
+        {
+            ConfigCompatibilityManager.LoadDefaultCompatibility();
+            ConfigCompatibilityManager.KeepOldEntries = false;
+        }
+
+        [Fact]
+        public void TheDefaultHandlersAreFoundByNamespace()
+        {
+            List<string> names = ConfigCompatibilityManager.CompatibilityHandlers.Select(h => h.GetType().Name).ToList();
+
+            Assert.Contains("KeypadConfigCompatibility", names);
+            Assert.Contains("AntiPassBackConfigCompatibility", names);
+            Assert.Contains("AutonomousModePollingCompatibility", names);
+            Assert.Contains("ClockAndDataCompatibility", names);
+            Assert.Contains("CsnConfigCompatibility", names);
+        }
+
+        [Fact]
+        public void EntriesAreRewrittenForTheTargetRelease()
+        {
+            List<ConfigurationItem> entries = new List<ConfigurationItem>
+            {
+                new ConfigurationItem(MobileIdConfigurator.OID_C4_TEST_APB_STATUS, "0000001E11", "apb"),
+                new ConfigurationItem(MobileIdConfigurator.OID_AUTONOMOUS_MODE_GENERAL_POLLING, "010203", "poll"),
+                new ConfigurationItem("0301070113", "AA", "untouched"),
+            };
+
+            bool changed = ConfigCompatibilityManager.Process(ref entries, Release.R8_3);
+
+            Assert.True(changed);
+            Assert.Equal(3, entries.Count);
+            Assert.Equal(MobileIdConfigurator.OID_APB_CONFIGURATION, entries[0].Oid);
+            Assert.Equal("0000001E03", entries[0].Value);
+            Assert.Equal(MobileIdConfigurator.OID_AUTONOMOUS_MODE_MULTI_APP_POLLING, entries[1].Oid);
+            Assert.Equal("01020300000000", entries[1].Value);
+            Assert.Equal("AA", entries[2].Value);
+        }
+
+        [Fact]
+        public void HandlersForALaterReleaseLeaveOlderReleasesAlone()
+        {
+            List<ConfigurationItem> entries = new List<ConfigurationItem>
+            {
+                new ConfigurationItem(MobileIdConfigurator.OID_READER_ASK_CLOCK_DATA, "0203"),
+                new ConfigurationItem(MobileIdConfigurator.OID_C4_TEST_CSN_STATUS, "01"),
+            };
+
+            Assert.False(ConfigCompatibilityManager.Process(ref entries, Release.R3));
+            Assert.Equal("0203", entries[0].Value);
+
+            Assert.True(ConfigCompatibilityManager.Process(ref entries, Release.R8_3));
+            Assert.Equal(MobileIdConfigurator.OID_WIEGAND_ASK_CLOCK_DATA, entries[0].Oid);
+            Assert.Equal("020301", entries[0].Value);
+            Assert.Equal(MobileIdConfigurator.OID_CHUID_FASCN_VALIDATION, entries[1].Oid);
+            Assert.Equal("0100", entries[1].Value);
+        }
+
+        [Fact]
+        public void KeptOldEntriesAreMarkedDeprecated()
+        {
+            ConfigCompatibilityManager.KeepOldEntries = true;
+            List<ConfigurationItem> entries = new List<ConfigurationItem>
+            {
+                new ConfigurationItem(MobileIdConfigurator.OID_AUTONOMOUS_MODE_GENERAL_POLLING, "01", "poll"),
+            };
+
+            ConfigCompatibilityManager.Process(ref entries, Release.R8);
+
+            Assert.Equal(2, entries.Count);
+            Assert.Equal(MobileIdConfigurator.OID_AUTONOMOUS_MODE_GENERAL_POLLING, entries[0].Oid);
+            Assert.Equal("POLL - V1 VERSION (DEPRECATED)", entries[0].Description);
+            Assert.Equal(MobileIdConfigurator.OID_AUTONOMOUS_MODE_MULTI_APP_POLLING, entries[1].Oid);
+        }
+
+        [Theory]
+        [InlineData("00000000040000000000", false)]
+        [InlineData("00000000080000000001", true)]
+        public void TheKeypadHandlerForcesMinimumBitsAndDecodingMode(string value, bool rewritten)
+        {
+            List<ConfigurationItem> entries = new List<ConfigurationItem>
+            {
+                new ConfigurationItem(MobileIdConfigurator.OID_KEYPAD_CONFIGURATION, value),
+            };
+
+            bool changed = ConfigCompatibilityManager.Process(ref entries, Release.R3);
+
+            Assert.Equal(rewritten, changed);
+            Assert.Equal("00000000040000000000", entries[0].Value);
+            if (rewritten)
+            {
+                Assert.Equal(MobileIdConfigurator.OID_KEYPAD_CONFIGURATION_APPLIED, entries[1].Oid);
+                Assert.Equal("0801", entries[1].Value);
+            }
+            else
+                Assert.Single(entries);
+        }
+
+        [Fact]
+        public void HandlersAreAddedOnceAndRemovedByDescription()
+        {
+            IConfigCompatibility keypad = ConfigCompatibilityManager.CompatibilityHandlers.First(h => h is KeypadConfigCompatibility);
+
+            Assert.Throws<System.Exception>(() => ConfigCompatibilityManager.AddHandler(new KeypadConfigCompatibility()));
+
+            ConfigCompatibilityManager.RemoveHandler(new KeypadConfigCompatibility());
+
+            Assert.DoesNotContain(keypad, ConfigCompatibilityManager.CompatibilityHandlers);
+            Assert.Null(ConfigCompatibilityManager.MatchEntry(MobileIdConfigurator.OID_KEYPAD_CONFIGURATION, Release.R8));
+        }
+    }
+}
