@@ -103,13 +103,13 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 
 		public FrameProtocol.EnumType[] SupportedProtocols {
 			get {
-				return new FrameProtocol.EnumType[] { FrameProtocol.EnumType.Iso14443A };
+				return new FrameProtocol.EnumType[] { FrameProtocol.EnumType.iso14443A };
 			}
 		}
 
 		public CardInfo ScanFieldForCard()
 		{
-			return base.ScanFieldForCard(FrameProtocol.EnumType.Iso14443A);
+			return base.ScanFieldForCard(FrameProtocol.EnumType.iso14443A);
 		}
 
 		private InterpreterResponse Transmit(byte[] command)

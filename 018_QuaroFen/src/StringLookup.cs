@@ -6,7 +6,7 @@ using QuaroFen.PAC.Formats.CDF;
 /// <summary>
 /// Holds only field declarations. The q lookup used by the converters is not declared here.
 /// </summary>
-internal static class StringLookup
+internal static partial class StringLookup
 {
     private static readonly Dictionary<int, string> cache = new Dictionary<int, string>(121);
     private static BinaryReader reader;

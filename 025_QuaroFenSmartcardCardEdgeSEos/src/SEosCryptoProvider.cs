@@ -54,6 +54,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         UseForContactInterface = 1 << 1,
         UseForContactLessInterface = 1 << 2,
         UsePseudoRandomNumbers = 1 << 3,
+        IsEncrypted = 1 << 4,
         EnforceSecureMessaging = 1 << 7,
     }
 
@@ -63,8 +64,10 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
     public enum SEosKeyID : byte
     {
         Key00 = 0x00,
+        KEY_0 = Key00,
         Key01 = 0x01,
         Key02 = 0x02,
+        KEY_2 = Key02,
         Key03 = 0x03,
         Key04 = 0x04,
         Key05 = 0x05,
@@ -191,11 +194,14 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
     {
         None = 0x00,
         TWO_KEY_3DES_CBC_MODE = 0x02,
+        ALGO_TDEA2 = TWO_KEY_3DES_CBC_MODE,
         THREE_KEY_3DES_CBC_MODE = 0x04,
+        ALGO_TDEA3 = THREE_KEY_3DES_CBC_MODE,
         SHA1 = 0x06,
         SHA256 = 0x07,
         SHA_256 = SHA256,
         AES_128_CBC = 0x09,
+        ALGO_AES128 = AES_128_CBC,
     }
     #endregion
 }

@@ -426,7 +426,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         /// <summary>
         /// PIVMAN DATA OID - Prox - Genuine
         /// </summary>
-        PROX_GENUINE = 0x23
+        PROX_GENUINE = 0x23,
+
+        MIFARE_SO_APP_CRED_GENUINE_CUST_DATA = 0x24,
+
+        SmokeKeyCounter = 0x25
     }
 
     /// <summary>
@@ -445,7 +449,9 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
     {
         Local,
         LocalClear,
-        SDI
+        SDI,
+        ONLINE,
+        Secure
     }
 
     /// <summary>
@@ -758,6 +764,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         OEM_USER_KEY = 0x82,
         OEM_ADMIN_KEY = 0x83,
         ELBETO_USER_KEY = 0x84,
-        ELBETO_ADMIN_KEY = 0x85
+        ELBETO_ADMIN_KEY = 0x85,
+        ART_BACKEND = 0x86
     }
 }

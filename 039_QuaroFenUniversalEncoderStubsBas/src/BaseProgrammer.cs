@@ -116,7 +116,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.BaseProgrammer
             payload.SamCommand = new SAMCommand();
             payload.SamCommand.SamCommandScanFieldForCard = new HFScanParameters();
             payload.SamCommand.SamCommandScanFieldForCard.FrameProtocolList
-                = new FrameProtocolList(new byte[] { MessageBuilder.GetEnumTag(protocol) });
+                = new FrameProtocolList(new byte[] { (byte)MessageBuilder.GetEnumTag(protocol) });
 
             // prepare channel and send it
             artemisSAM.CurrentClientSecureChannel = secClient;

@@ -92,14 +92,14 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
             {
                 // A new array is built on every call, so callers can change the result without
                 // affecting later calls.
-                FrameProtocol.EnumType[] supportedProtocols = {FrameProtocol.EnumType.iso14443a};
+                FrameProtocol.EnumType[] supportedProtocols = {FrameProtocol.EnumType.iso14443A};
                 return supportedProtocols;
             }
         }
         public new CardInfo ScanFieldForCard()
         {
             // Scanning is limited to ISO 14443A, the only protocol listed in SupportedProtocols.
-            return base.ScanFieldForCard(FrameProtocol.EnumType.iso14443a);
+            return base.ScanFieldForCard(FrameProtocol.EnumType.iso14443A);
         }
         private InterpreterResponse ExecuteCommand(byte[] command)
         {
@@ -107,7 +107,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
             // The SAM has to point at this programmer's secure channel before the request, because
             // the response is looked up by that channel's UID.
             artemisSAM.CurrentClientSecureChannel = secClient;
-            Payload rspPayload = GetResponse(NodeID.EnumType.reader, cmdPayload, secClient.secureChannelUID);
+            Payload rspPayload = GetResponse(NodeID.EnumType.Reader, cmdPayload, secClient.secureChannelUID);
             if (rspPayload.isErrorResponseSelected())
             {
                 // A two-byte command_error payload that matches a known status becomes a typed

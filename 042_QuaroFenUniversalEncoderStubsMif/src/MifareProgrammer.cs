@@ -122,15 +122,15 @@ namespace QuaroFen.UniversalEncoder.Stubs.MifareProgrammer
                 confMgr.ConfigurationMode = ConfigurationMode.ONLINE;
                 return confMgr.GetCounters(
                             new List<CounterType>{
-                                CounterType.MIFARE_LEGACY_APP_CRED, 
-                                CounterType.MIFARE_LEGACY_APP_CRED_GENUINE, 
-                                CounterType.MIFARE_SO_APP_CRED, 
-                                CounterType.MIFARE_SO_APP_CRED_ELITE, 
-                                CounterType.MIFARE_SO_APP_CRED_ELITE_GENUINE, 
-                                CounterType.MIFARE_SO_APP_CRED_GENUINE, 
+                                CounterType.MIFARE_LEGACY_APP, 
+                                CounterType.MIFARE_LEGACY_APP_GENUINE, 
+                                CounterType.MIFARE_SO, 
+                                CounterType.MIFARE_SO_ELITE, 
+                                CounterType.MIFARE_SO_ELITE_GENUINE, 
+                                CounterType.MIFARE_SO_GENUINE, 
                                 CounterType.MIFARE_SO_APP_CRED_GENUINE_CUST_DATA, 
-                                CounterType.MIFARE_CUST_DATA_CRED, 
-                                CounterType.MIFARE_CUST_DATA_CRED_GENUINE
+                                CounterType.MIFARE_CUSTOM_DATA, 
+                                CounterType.MIFARE_CUSTOM_DATA_GENUINE
                                                 }
                     );
             }
@@ -363,7 +363,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.MifareProgrammer
 
             // A version 2 MAD needs a second authentication at block 16 before its extra blocks
             // can be added to the directory.
-            if (mad.Version == MadVersion.V2)
+            if (mad.Version == MadVersion.MAD_V2)
             {
                 Authenticate(16,
                              MifareKeyType.KeyA,

@@ -207,9 +207,9 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             Guard.NullOrEmptyString(AuthenticationKeyOID, "AuthenticationKeyOID");
 			// Byte 00 - 10 for reads, 0B for writes.
 			if (UseBlockRead)
-				commandBuilder.Append(((byte)0x10).ToString("x"));
+				commandBuilder.Append(((byte)0x10).ToString("x2"));
 			else
-				commandBuilder.Append(((byte)0x0B).ToString("x"));
+				commandBuilder.Append(((byte)0x0B).ToString("x2"));
 
             // Values are logged only after the OID check passes, so a missing OID throws before
             // anything is logged.
@@ -220,14 +220,14 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
 			// Byte 02- Book number of where the custom data should be written to.  
 			// NOTE: At this time you can only write custom data to Book 0.  Data written to other books will
 			// function but will not be visible when viewing the card using the Moxy Config Utility.
-			commandBuilder.Append(((byte)this.BookNumber).ToString("x"));
+			commandBuilder.Append(((byte)this.BookNumber).ToString("x2"));
 			// Byte 03 - Page number of where the custom data should be written to.  
-			commandBuilder.Append(((byte)this.PageNumber).ToString("x"));
+			commandBuilder.Append(((byte)this.PageNumber).ToString("x2"));
 			// Byte 04 - Starting block of where the data should be written.  Note - the data will write
 			// from the Starting block until the end og the page, or you run out of data.  This by design.
-			commandBuilder.Append(this.StartBlock.ToString("x"));
+			commandBuilder.Append(this.StartBlock.ToString("x2"));
 			// Byte 05 - Length of the Authentication Key OID
-			commandBuilder.Append((this.AuthenticationKeyOID.Length / 2).ToString("x"));
+			commandBuilder.Append((this.AuthenticationKeyOID.Length / 2).ToString("x2"));
 			// Bytes 06 - (n - 1)(n = Length of the Authentication Key OID)
 			commandBuilder.Append(this.AuthenticationKeyOID);
 			// A write carries the encryption key field and then the data; a read carries the block
@@ -241,7 +241,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
 				{
 					// OIDs are held as hex text, so the length sent is half the character count: a
 					// 16-character OID is sent as length 8.
-					commandBuilder.Append((this.EncryptionKeyOID.Length / 2).ToString("x"));
+					commandBuilder.Append((this.EncryptionKeyOID.Length / 2).ToString("x2"));
 					// Bytes (n + 1) - (n + n) (n = Length of the Encryption Key OID)
 					commandBuilder.Append(this.EncryptionKeyOID);
 				}
@@ -260,12 +260,12 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
                 // A read with zero blocks is refused before building, so the block count must be
                 // set from the page size first.
                 Guard.Against<ArgumentException>(NumberOfBlocksToRead == 0, "Please call PicopassUtility.Utils.GetPageSize(Book, Page) and properly set NumberOfBlocksToRead");
-				commandBuilder.Append(this.NumberOfBlocksToRead.ToString("x"));
+				commandBuilder.Append(this.NumberOfBlocksToRead.ToString("x2"));
 				// Reads send the encryption key field after the block count, with zero standing
 				// for no key.
 				if (!string.IsNullOrEmpty(this.EncryptionKeyOID))
 				{
-					commandBuilder.Append((this.EncryptionKeyOID.Length / 2).ToString("x"));
+					commandBuilder.Append((this.EncryptionKeyOID.Length / 2).ToString("x2"));
 					commandBuilder.Append(this.EncryptionKeyOID);
 				}
 				else

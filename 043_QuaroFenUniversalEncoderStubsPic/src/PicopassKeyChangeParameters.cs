@@ -143,25 +143,25 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             StringBuilder commandBuilder = new StringBuilder();
 
             // Byte 00 - Only 0E for key change commands.
-            commandBuilder.Append(((byte)0x0E).ToString("x"));
+            commandBuilder.Append(((byte)0x0E).ToString("x2"));
 
             // Byte 01 - Media Book Index
-            commandBuilder.Append(((byte)this.Book).ToString("x"));
+            commandBuilder.Append(((byte)this.Book).ToString("x2"));
 
             // Byte 02 - Media Book Page
-            commandBuilder.Append(((byte)this.Page).ToString("x"));
+            commandBuilder.Append(((byte)this.Page).ToString("x2"));
 
             // Byte 03 - 0 = Credit, 1 = Debit
             commandBuilder.Append(this.IsDebit ? "01" : "00");
 
             // Byte 04 - Current Authentication Key Object Identifier Length
-            commandBuilder.Append((this.CurrentMediaAuthenitcationKeyOID.Length / 2).ToString("x"));
+            commandBuilder.Append((this.CurrentMediaAuthenitcationKeyOID.Length / 2).ToString("x2"));
 
             // Byte nn - Current Authentication Key Object Identifier
             commandBuilder.Append(this.CurrentMediaAuthenitcationKeyOID);
 
             // Byte nn - New Authentication Key Object Identifier Length
-            commandBuilder.Append((this.NewMediaAuthenicationKeyOID.Length / 2).ToString("x"));
+            commandBuilder.Append((this.NewMediaAuthenicationKeyOID.Length / 2).ToString("x2"));
 
             // Byte nn - New Authentication Key Object Identifier
             commandBuilder.Append(this.NewMediaAuthenicationKeyOID);

@@ -240,7 +240,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             int numToPad = (Util.RoundUpN(8, this.SelectionBitmap.Length) - this.SelectionBitmap.Length);
 
             // Convert boolean array to byte array.
-            string credReply = numToPad.ToString("x") + Util.ByteArrayToHexString(
+            string credReply = numToPad.ToString("x2") + Util.ByteArrayToHexString(
                 Util.BooleanArrayToByteArray(this.SelectionBitmap, false));
             return credReply; ;
         }
@@ -277,22 +277,22 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             StringBuilder commandBuilder = new StringBuilder();
 
             // Byte 00 - Only 16 for key roll.
-            commandBuilder.Append(((byte)0x16).ToString("x"));
+            commandBuilder.Append(((byte)0x16).ToString("x2"));
 
             // Byte 01 - Credential Type - Possible values below when this command is performed:
             //			 Moxy =							01
             //			 Legacy ELBETO App with no SO =	02
             //			 Legacy ELBETO App with SO	=		03
-            commandBuilder.Append(((byte)this.CredentialType).ToString("x"));
+            commandBuilder.Append(((byte)this.CredentialType).ToString("x2"));
 
             // Byte 02 - Length of the current authentication key oid for this card in this format.
-            commandBuilder.Append((this.CurrentMediaAuthenitcationKeyOID.Length / 2).ToString("x"));
+            commandBuilder.Append((this.CurrentMediaAuthenitcationKeyOID.Length / 2).ToString("x2"));
 
             // Byte 03 - n(where n = Length of the current authentication key oid)
             commandBuilder.Append(this.CurrentMediaAuthenitcationKeyOID);
 
             // Byte n - Length of the new authentication key oid for this card in this format.
-            commandBuilder.Append((this.NewMediaAuthenicationKeyOID.Length / 2).ToString("x"));
+            commandBuilder.Append((this.NewMediaAuthenicationKeyOID.Length / 2).ToString("x2"));
 
             // Byte n + 1 - n(where n = Length of the new authentication key oid)
             commandBuilder.Append(this.NewMediaAuthenicationKeyOID);
@@ -314,7 +314,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
                     {
                         // With no new encryption key, an encrypted legacy directory keeps its
                         // current key, which is sent in its place.
-                        commandBuilder.Append((this.CurrentEncryptionKeyOID.Length / 2).ToString("x"));
+                        commandBuilder.Append((this.CurrentEncryptionKeyOID.Length / 2).ToString("x2"));
 
                         // Byte n + n + 1 - n + n + (n - 1) (where n = Length of the new encryption key oid)
                         commandBuilder.Append(this.CurrentEncryptionKeyOID);
@@ -326,7 +326,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
                 }
                 else
                 {
-                    commandBuilder.Append((this.NewEncryptionKeyOID.Length / 2).ToString("x"));
+                    commandBuilder.Append((this.NewEncryptionKeyOID.Length / 2).ToString("x2"));
 
                     // Byte n + n + 1 - n + n + (n - 1) (where n = Length of the new encryption key oid)
                     commandBuilder.Append(this.NewEncryptionKeyOID);
@@ -350,7 +350,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             else
             {
                 // Byte n + n + 1 + 1 - (+) n + n + 1 + 1 + (n - 1) (where n = Length of the secure object encryption key oid)
-                commandBuilder.Append((this.SOEncryptionKeyOID.Length / 2).ToString("x"));
+                commandBuilder.Append((this.SOEncryptionKeyOID.Length / 2).ToString("x2"));
                 commandBuilder.Append(this.SOEncryptionKeyOID);
             }
 
@@ -364,7 +364,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             else
             {
                 // Byte n + n + 1 + 1 - (+) n + n + 1 + (n - 1) (where n = Length of the secure object OID)
-                commandBuilder.Append((this.ObjectIdentifier.Length / 2).ToString("x"));
+                commandBuilder.Append((this.ObjectIdentifier.Length / 2).ToString("x2"));
                 commandBuilder.Append(this.ObjectIdentifier);
             }
 
@@ -376,7 +376,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
                 string defaultCredential = GetDefaultCredentialText();
                 // Byte n - 1 - (+) n - 1 + 1 + (n + 1) (where n = Length of the 
                 // default credential flag field and the field of length 1)
-                commandBuilder.Append(((defaultCredential.Length) / 2).ToString("x"));
+                commandBuilder.Append(((defaultCredential.Length) / 2).ToString("x2"));
                 commandBuilder.Append(defaultCredential);
             }
             else
@@ -393,7 +393,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             {
                 // Length is taken from the converted name, not from LegacyAppName itself.
                 string legacyAppName = EmptyMarker.g(this.LegacyAppName);
-                commandBuilder.Append(((legacyAppName.Length) / 2).ToString("x"));
+                commandBuilder.Append(((legacyAppName.Length) / 2).ToString("x2"));
                 commandBuilder.Append(legacyAppName);
             }
 
@@ -406,7 +406,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
 
                 // Byte n + n + 1 - (+) n + n + 1 + 1 + (n + 1) (where n = Length of the 
                 // changing credential flag field and the field of length 1)
-                commandBuilder.Append(((changingCredential.Length) / 2).ToString("x"));
+                commandBuilder.Append(((changingCredential.Length) / 2).ToString("x2"));
                 commandBuilder.Append(changingCredential);
             }
             else
@@ -420,12 +420,12 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             if (this.LegacyAppDirectory != null)
             {
                 // Adaptive provisioning can send the encryption type back
-                commandBuilder.Append(((byte)this.LegacyAppDirectory.EncryptionType).ToString("x"));
+                commandBuilder.Append(((byte)this.LegacyAppDirectory.EncryptionType).ToString("x2"));
             }
             else
             {
                 // End by sending the encryption type to the reader.
-                commandBuilder.Append(((byte)this.EncryptionType).ToString("x"));
+                commandBuilder.Append(((byte)this.EncryptionType).ToString("x2"));
             }
 
 

@@ -137,23 +137,23 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             StringBuilder commandBuilder = new StringBuilder();
 
             // Byte 00 - Only 11 for this command.
-            commandBuilder.Append(((byte)0x11).ToString("x"));
+            commandBuilder.Append(((byte)0x11).ToString("x2"));
 
             // Byte 01 - Media Book Index
-            commandBuilder.Append(((byte)this.Book).ToString("x"));
+            commandBuilder.Append(((byte)this.Book).ToString("x2"));
 
             // Byte 02 - Media Book Index Page
-            commandBuilder.Append(((byte)this.Page).ToString("x"));
+            commandBuilder.Append(((byte)this.Page).ToString("x2"));
 
             // Byte 03 - Number of blocks the debit application data occupies.
-            commandBuilder.Append(_appArea1Limit.ToString("x"));
+            commandBuilder.Append(_appArea1Limit.ToString("x2"));
 
             // Byte 04 - Flag determining if the configuration block should be fused, i.e. not 
             // allowed to be configured again.
             commandBuilder.Append(_shouldFuse ? "01" : "00");
 
             // Byte 05 - Length of the application authentication key OID.
-            commandBuilder.Append((this.CurrentAuthenticationKeyOID.Length / 2).ToString("x"));
+            commandBuilder.Append((this.CurrentAuthenticationKeyOID.Length / 2).ToString("x2"));
 
             // Bytes 06 - (n - 1)(n = Length of the authentication Key OID)
             commandBuilder.Append(this.CurrentAuthenticationKeyOID);

@@ -484,12 +484,12 @@ namespace QuaroFen.UniversalEncoder.Stubs.SeosProgrammer
             {
                 cfg.ConfigurationMode = ConfigurationMode.Secure;
                 return cfg.GetCounters(new List<CounterType>() {CounterType.SmokeKeyCounter
-                                                              , CounterType.UsageKeyRollOverWriteCounter
-                                                              , CounterType.UsageCustomDataWriteCounter
-                                                              , CounterType.UsageSOWriteCounter
-                                                              , CounterType.UsageSOEliteWriteCounter
-                                                              , CounterType.UsageSOGenuineWriteCounter
-                                                              , CounterType.UsageCustomDataWriteGenuineCounter});
+                                                              , CounterType.SEOS_KEY_ROLLING
+                                                              , CounterType.SEOS_CUSTOM_DATA
+                                                              , CounterType.SEOS_SO
+                                                              , CounterType.SEOS_SO_ELITE
+                                                              , CounterType.SEOS_SO_GENUINE
+                                                              , CounterType.SEOS_CUSTOM_DATA_GENUINE});
             }
         }
 

@@ -14,6 +14,72 @@ namespace QuaroFen.PAC.Formats.CDF.Parser
 		{
 		}
 
+		/// <summary>
+		/// Reads a format definition file, one entry per line (trimmed): 0 customer name,
+		/// 1 creation date, 2 template revision, 5 customer number, 6 active fields count,
+		/// 7 card number field, 8 active parity count, 9 offset, 10 card style flag, 11 reserved,
+		/// 12 to 19 the field definitions 'A' to 'H' (blank when undefined), then blocks of ten
+		/// mask lines (output, fixed, eight parity) at 20 (48 bits), 30 (up to 96) and 40 (up to 144).
+		/// The full masks join the blocks present.
+		/// </summary>
+		public static CDFFileParser LoadFile(string filePath)
+		{
+			string[] lines = System.IO.File.ReadAllLines(filePath);
+			for (int i = 0; i < lines.Length; i++)
+				lines[i] = lines[i].Trim();
+
+			CDFFileParser format = new CDFFileParser();
+			format.customerName = lines[0];
+			format.creationDate = DateTime.Parse(lines[1], System.Globalization.CultureInfo.InvariantCulture);
+			format.templateRevision = lines[2];
+			format.customerNumber = UInt32.Parse(lines[5]);
+			format.activeFieldsCount = Int32.Parse(lines[6]);
+			format.cardNrField = lines[7];
+			format.activeParityCount = Int32.Parse(lines[8]);
+			format.offset = lines[9];
+			format.cardStyleFlag = Int32.Parse(lines[10]);
+			format.reserve11 = lines[11];
+
+			format.fieldsDefinition = new FieldDefinition[MaxFieldsCount];
+			for (int i = 0; i < MaxFieldsCount; i++)
+				format.fieldsDefinition[i] = new FieldDefinition(format, i, lines[12 + i]);
+
+			format.outputBitMask48 = lines[20];
+			format.fixedBitMask48 = lines[21];
+			format.parityBitMask48 = ReadParityMasks(lines, 22);
+			if (lines.Length > 30 && lines[30] != string.Empty)
+			{
+				format.outputBitMaskEx96 = lines[30];
+				format.fixedBitMaskEx96 = lines[31];
+				format.parityBitMaskEx96 = ReadParityMasks(lines, 32);
+			}
+			if (lines.Length > 40 && lines[40] != string.Empty)
+			{
+				format.outputBitMaskEx144 = lines[40];
+				format.fixedBitMaskEx144 = lines[41];
+				format.parityBitMaskEx144 = ReadParityMasks(lines, 42);
+			}
+
+			format.outputBitMask = format.outputBitMask48 + format.outputBitMaskEx96 + format.outputBitMaskEx144;
+			format.fixedBitMask = format.fixedBitMask48 + format.fixedBitMaskEx96 + format.fixedBitMaskEx144;
+			format.parityBitMask = new string[MaxFieldsCount];
+			for (int i = 0; i < MaxFieldsCount; i++)
+			{
+				format.parityBitMask[i] = format.parityBitMask48[i]
+					+ (format.parityBitMaskEx96 == null ? null : format.parityBitMaskEx96[i])
+					+ (format.parityBitMaskEx144 == null ? null : format.parityBitMaskEx144[i]);
+			}
+			return format;
+		}
+
+		static string[] ReadParityMasks(string[] lines, int first)
+		{
+			string[] masks = new string[MaxFieldsCount];
+			for (int i = 0; i < MaxFieldsCount; i++)
+				masks[i] = lines[first + i];
+			return masks;
+		}
+
 		#region Header Section
 
 		public string CustomerName

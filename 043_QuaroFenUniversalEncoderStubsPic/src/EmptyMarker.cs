@@ -1,0 +1,24 @@
+namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
+{
+    /// <summary>
+    /// Text conversions for the PIN and the legacy application name: the text is sent as the hex
+    /// of its ASCII bytes and read back the same way.
+    /// </summary>
+    internal static class EmptyMarker
+    {
+        internal static string g(this string value)
+        {
+            return value.StringPICOPasetoHex();
+        }
+
+        internal static string StringPICOPasetoHex(this string value)
+        {
+            return Util.AsciiStringToHexString(value);
+        }
+
+        internal static string HexPICOPasetoASCII(this string value)
+        {
+            return Util.HexStringToAsciiString(value);
+        }
+    }
+}
