@@ -405,6 +405,46 @@ namespace QuaroFen.ArtemisManager
             public static readonly string Custom_Profile = QuaroFen.ArtemisManager.ResX.AppResources.CustomProfile;
             public static readonly string Full_Profile = QuaroFen.ArtemisManager.ResX.AppResources.FullProfile;
         }
+        /// <summary>
+        /// The reader types offered when a template is built without a reader.
+        /// </summary>
+        public static class ReaderTypes
+        {
+            public const string ICLASS_SE = "iCLASS SE";
+            public const string MULTI_CLASS_SE = "multiCLASS SE";
+            public const string ICLASS_SE_MULTI_CLASS_SE = "iCLASS SE / multiCLASS SE";
+            public const string SE_EXPRESS = "SE Express";
+            public const string ELBETO_SIGNO = "Signo";
+            public const string ELBETO_SIGNO_NO_LF = "Signo without LF";
+            public const string ELBETO_SIGNO_EXPRESS = "Signo Express";
+            public const string ELBETO_SIGNO_EXPRESS_TM = "Signo Express TM";
+        }
+
+        /// <summary>
+        /// The soft-charging profiles offered per reader type when a template is built without a
+        /// reader.
+        /// </summary>
+        public static class ReaderProfiles
+        {
+            public const string RAPTOR_SEOS_ONLY_PROFILE = "Seos only";
+            public const string RAPTOR_SEOS_MOBILE_BLE_NFC_ONLY = "Seos and mobile (BLE, NFC)";
+            public const string RAPTOR_SEOS_CSN = "Seos and CSN";
+            public const string RAPTOR_SEOS_MOBILE_BLE_NFC_and_CSN = "Seos, mobile (BLE, NFC) and CSN";
+            public const string STINGRAY_SEOS_PROFILE = "Seos Profile";
+            public const string STINGRAY_SMART_PROFILE = "Smart Profile";
+            public const string STINGRAY_STANDARD_PROFILE = "Standard Profile";
+            public const string STINGRAY_CUSTOM_PROFILE = "Custom Profile";
+            public const string Priority_SEOS_Profile = "Priority Seos Profile";
+            public const string Priority_Smart_Profile = "Priority Smart Profile";
+            public const string Priority_Standard_Profile = "Priority Standard Profile";
+            public const string Priority_Custom_Profile = "Priority Custom Profile";
+        }
+
+        /// <summary>
+        /// The soft-charging choice of reader types that have no profile to pick.
+        /// </summary>
+        public const string REVE_NOT_APPLICABLE = "Not Applicable";
+
         public static class SignoExpressCredentialProfile
         {
             public static readonly string Seos_Only_Profile = QuaroFen.ArtemisManager.ResX.AppResources.SeosWithoutBLE;

@@ -37,6 +37,11 @@ namespace QuaroFen.ArtemisManager
         ARTEMIS_MANAGER_ENABLED_MOB_DISABLED_ELITE,
         ARTEMIS_MANAGER_DISABLED_MOB_ENABLED_ELITE,
         ArtemisProfile,
-        StandardProfile
+        StandardProfile,
+        Unique,
+        CustomPrivate,
+        CustomOpen,
+        StandardPrivate,
+        StandardOpen
     }
 }

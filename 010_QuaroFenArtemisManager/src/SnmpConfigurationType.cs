@@ -27,6 +27,7 @@ namespace QuaroFen.ArtemisManager
         ELBETO_STANDARD,
         V1_V2_ONLY,
         V3_WITH_V1_V2,
-        CUSTOM
+        CUSTOM,
+        MutualAuthentication
     }
 }

@@ -25,6 +25,10 @@ namespace QuaroFen.ArtemisManager
         RequiresSeosAdminCredential,
         SNMP_SETTINGS_INTEGRITY_BREACHED,
         RESERT_SNMP_SETTINGS_FULLY_AUTHORIZED,
-        SNMP_SETTINGS_REMAIN_PROTECTED_NOT_AUTHORIZED
+        SNMP_SETTINGS_REMAIN_PROTECTED_NOT_AUTHORIZED,
+        StandardReadersOnlyApproved,
+        EvaluationModeOrNoSNMPConfigSet,
+        Unsolicited,
+        SAM_IS_CLASSIC
     }
 }

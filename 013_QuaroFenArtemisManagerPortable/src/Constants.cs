@@ -157,5 +157,51 @@ namespace QuaroFen.ArtemisManager.Portable
             public const string DCID_APPLY_ODM_500_ERROR = "The device management server could not process the request.";
             public const string DCID_ERR_MSG = "An error occurred while applying the configuration.";
         }
+
+        /// <summary>
+        /// Option titles of the express-mode data format; the editor matches the selected title.
+        /// </summary>
+        public static class ECP_MODE_TITLE
+        {
+            public const string ASCII = "ASCII";
+            public const string BINARY = "Binary";
+        }
+
+        /// <summary>
+        /// Option titles of the EM4102 proximity output formats; the editor maps the selected title to its format code.
+        /// </summary>
+        public static class EM_PROXIMITY_OUTPUT_TITLE
+        {
+            public const string EM4102_ABA10DIGBCD = "EM4102 ABA 10 Digit BCD";
+            public const string EM4102_26_BIT = "EM4102 26-BIT";
+            public const string EM4102_32_BIT = "EM4102 32-BIT";
+            public const string EM4102_34_BIT = "EM4102 34-BIT";
+            public const string EM4102_34_BIT_MLF = "EM4102 34-BIT MLF";
+            public const string EM4102_40_BIT_RAW = "EM4102 40-BIT RAW";
+            public const string EM4102_42_BIT = "EM4102 42-BIT";
+            public const string EM4102_42_BIT_MLF = "EM4102 42-BIT MLF";
+        }
+
+        /// <summary>
+        /// Option titles of the CHUID FASC-N output formats; the editor switches on the selected title.
+        /// </summary>
+        public static class FASCN_FORMATS
+        {
+            public const string FASCN_200_BIT_RAW = "FASC-N 200-BIT RAW";
+            public const string FASCN_128_BIT = "FASC-N 128-BIT";
+            public const string FASCN_75_BIT_GSA = "FASC-N 75-BIT GSA";
+            public const string FASCN_64_BIT = "FASC-N 64-BIT";
+            public const string FASCN_58_BIT_AMAG = "FASC-N 58-BIT AMAG";
+            public const string FASCN_40_BIT = "FASC-N 40-BIT";
+        }
+
+        /// <summary>
+        /// Option titles of the FASC-N BCD bit order.
+        /// </summary>
+        public static class FASCN_BCD_MODIFIER
+        {
+            public const string LSB = "LSB";
+            public const string REVERSEMSB = "REVERSE MSB";
+        }
     }
 }

@@ -1,10 +1,10 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
-namespace QuaroFen.ArtemisManager.Portable
+namespace QuaroFen.ArtemisManager.ViewModels
 {
     // See http://www.mvvmlight.net
-    public static class ViewModelLocator
+    public static class PageKeys
     {
         // PAGE KEYS - Used for registration
         public const string LoginPageKey = "LoginPageKey";
@@ -69,13 +69,27 @@ namespace QuaroFen.ArtemisManager.Portable
         public const string ActivityIndicatorPopupPageKey = "ActivityIndicatorPopupPageKey";
         public const string LearnContentPageKey = "LearnContentPageKey";
         public const string SketchPage1Key = "SketchPage1Key";
+        public const string ApplyDCIDPopupPageKey = "ApplyDCIDPopupPageKey";
+        public const string CHUIDConfigPageKey = "CHUIDConfigPageKey";
+        public const string DCIDListPageKey = "DCIDListPageKey";
+        public const string ECPMFAPageKey = "ECPMFAPageKey";
+        public const string ECPModePageKey = "ECPModePageKey";
+        public const string ECPTCIPopupPageKey = "ECPTCIPopupPageKey";
+        public const string ECPTCIValuePageKey = "ECPTCIValuePageKey";
+        public const string EMProximityOutputConfigurationPageKey = "EMProximityOutputConfigurationPageKey";
+        public const string FirmwareDownloadPopupPageKey = "FirmwareDownloadPopupPageKey";
+        public const string KeypadPageKey = "KeypadPageKey";
+        public const string KeysPageKey = "KeysPageKey";
+        public const string PivClassBLEPageKey = "PivClassBLEPageKey";
+        public const string PrivacyPolicyPageKey = "PrivacyPolicyPageKey";
+        public const string TemplateOptionPopupPageKey = "TemplateOptionPopupPageKey";
 
         /// <summary>
         /// Points ServiceLocator.Current at SimpleIoc.Default, so it resolves the same
         /// registrations as IoC.Get. Reading a page key does not run this constructor, because
         /// const values are copied into the calling code at compile time.
         /// </summary>
-        static ViewModelLocator()
+        static PageKeys()
         {
             ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
         }

@@ -42,6 +42,11 @@ namespace QuaroFen.ArtemisManager.Configuration
         public SignoType SignoReaderType { get; set; }
 		public List<ConfigurationItem> ConfigurationItems { get; set; }
 
+        /// <summary>
+        /// The mobile-access key references the reader holds; null when none were read.
+        /// </summary>
+        public List<CustomerReference> KeyReferences { get; set; }
+
 		/// <summary>
 		/// The chained constructor runs first, so SignoReaderType is already Normal here. This body
 		/// then creates the lists, Props and both DESFire sub-configurations.
@@ -64,6 +69,12 @@ namespace QuaroFen.ArtemisManager.Configuration
         {
             iCLASSKeySetVersion = true;
             SignoReaderType = SignoType.Normal;
+        }
+
+        public ELBETOMobileAccessConfiguration(bool isBleEnabled, List<CustomerReference> keyReferences) : this()
+        {
+            IsBLEEnabled = isBleEnabled;
+            KeyReferences = keyReferences;
         }
 
 		public ELBETOMobileAccessConfiguration(ConfigurationItemInfo itemInfo)

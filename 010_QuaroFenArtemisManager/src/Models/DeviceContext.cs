@@ -25,6 +25,26 @@ namespace QuaroFen.ArtemisManager.Models
         /// </summary>
         public bool IsOfflineCreateTemplate { get; set; }
 
+        /// <summary>
+        /// Set when a template is being associated with a device offline.
+        /// </summary>
+        public bool IsOfflineAssociateTemplate { get; set; }
+
+        /// <summary>
+        /// Set when the reader is handled in the factory.
+        /// </summary>
+        public bool IsFactory { get; set; }
+
+        /// <summary>
+        /// Set when the reader takes mobile keys as a MOB DCO.
+        /// </summary>
+        public bool IsMobDCO { get; set; }
+
+        /// <summary>
+        /// Protocol the reader is configured with.
+        /// </summary>
+        public ConnectionProtocol ConnectionProtocol { get; set; }
+
         public IDeviceInfo DeviceInfo { get; set; }
         public ICommunicationChannel CommunicationChannel { get; set; }
         public ReaderInfo ReaderInfo { get; set; }

@@ -17,6 +17,7 @@ namespace QuaroFen.ArtemisManager.Models
         AllKeysAllowed = 0,
         MobKeyAllowed = 1,
         NoKeysAllowed = 2,
+        Elite = 3,
     }
 
     public enum PanelColor
@@ -38,7 +39,8 @@ namespace QuaroFen.ArtemisManager.Models
         SignoReader,
         VentoReader,
         SignoLegacyReader,
-        Unknown
+        Unknown,
+        Signo25K
     }
 
     /// <summary>

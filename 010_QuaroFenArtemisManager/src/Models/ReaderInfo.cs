@@ -335,6 +335,11 @@ namespace QuaroFen.ArtemisManager.Models
 
         public KeyStoreConfiguration allowedKeyConfiguration { get; set; }
 
+        /// <summary>
+        /// Whether the reader supports provisioning with authentication.
+        /// </summary>
+        public bool SupportAuthProvisioning { get; set; }
+
         public PersistentStoreInfo persistentStoreInfo { get; set; }
         /// <summary>
         /// Clears everything derived from the SAM, including ConfigurationItems and

@@ -544,6 +544,30 @@ namespace QuaroFen.ArtemisManager.Services
         }
 
         /// <summary>
+        /// Writes the SNMP messages of a DCID in one configuration session: first the messages set
+        /// for single OIDs (their Value), then the admin messages. The result lists the OIDs and
+        /// admin messages written; when the session does not complete, the OIDs are listed as
+        /// failed and nothing as written.
+        /// </summary>
+        public async Task<ConfigurationResult> WriteDCIDConfigurationItemsAsync(List<OidValue> oidMessages, List<String> snmpAdminMessages, IProgress<GenericProgress> progress, bool applydcidflag, CancellationToken token = default(CancellationToken))
+        {
+            var result = new ConfigurationResult();
+            var snmpMessages = oidMessages.Select(oid => oid.Value).Concat(snmpAdminMessages).ToList();
+
+            var navigation = await WriteConfigurationItemsAsync(snmpMessages, progress, applydcidflag, token);
+            if (navigation == ProcessNavigation.Complete)
+            {
+                result.ProcessedOIDs.AddRange(oidMessages.Select(oid => oid.OID));
+                result.ProcessedSNMPAdminMsgs.AddRange(snmpAdminMessages);
+            }
+            else
+            {
+                result.FailedOIDs.AddRange(oidMessages.Select(oid => oid.OID));
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Reads each OID in the list into its own Value field, so the caller's objects are changed
         /// in place. A null response here goes straight to ByteArrayToHexString with no null check.
         /// </summary>

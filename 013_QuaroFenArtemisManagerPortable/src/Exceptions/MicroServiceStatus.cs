@@ -28,6 +28,7 @@ namespace QuaroFen.ArtemisManager.Portable.Exceptions
         SDI_INVALID_RESPONSE_ERROR,
         ENDPOINT_INTERNAL_ERROR_KEY_PUSH,
         SSL_ERROR,
-        ACCOUNT_IS_NOT_ACTIVATED
+        ACCOUNT_IS_NOT_ACTIVATED,
+        RETRIEVE_DCID_INTERNAL_SERVER_ERROR
     }
 }

@@ -8,6 +8,7 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
         private static Regex ValidInvitationCodeRegex = CreateValidInvitationCodeRegex();
         private static Regex ValidNumericOnlyRegex = CreateValidNumericOnlyRegex();
         private static Regex ValidAlphaNumericRegex = CreateAlphaNumericRegex();
+        private static Regex ValidHexaDecimalRegex = new Regex(@"^[0-9a-fA-F]+$");
 
         private static Regex CreateAlphaNumericRegex()
         {
@@ -53,6 +54,15 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
                 }
             }
             return ValidNumericOnlyRegex.IsMatch(numeric);
+        }
+
+        public static bool IsValidHexaDecimal(string hexaDecimal)
+        {
+            if (string.IsNullOrEmpty(hexaDecimal))
+            {
+                return false;
+            }
+            return ValidHexaDecimalRegex.IsMatch(hexaDecimal);
         }
 
         public static bool IsValidAlphaNumeric(string alphaNumric)

@@ -53,5 +53,33 @@ namespace QuaroFen.ArtemisManager.Portable.Interfaces
         string LastName { get; set; }
 
         String SelectedLearnWebViewURL { get; set; }
+
+        /// <summary>
+        /// The express-mode TCI value of the reader being configured, as hex text.
+        /// </summary>
+        string ecpTCIValue { get; set; }
+
+        bool ecpEnabledInReader { get; set; }
+
+        bool mfaEnabledInReader { get; set; }
+
+        bool mfaEnabledByUser { get; set; }
+
+        /// <summary>
+        /// Name of the admin key reference the connected reader is configured with.
+        /// </summary>
+        string currentSeosAdminConfig { get; set; }
+
+        /// <summary>
+        /// The reader type, soft-charging profile and options chosen for a template built without
+        /// a reader.
+        /// </summary>
+        string SelectedUserReaderTypeForTemplate { get; set; }
+
+        string SelectedUserSCProfileTypeForTemplate { get; set; }
+
+        bool KeyPadSupport { get; set; }
+
+        bool LFSupport { get; set; }
     }
 }

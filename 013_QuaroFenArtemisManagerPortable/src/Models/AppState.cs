@@ -15,6 +15,10 @@ namespace QuaroFen.ArtemisManager.Portable.Models
         public Dictionary<AssetReleaseType, AssetInfo> AllAssetInfo { get; set; }
         public bool FirstTimeAppUser { get; set; }
         public bool IsDowngradeFirmware { get; set; }
+        /// <summary>
+        /// The account whose key the express-mode settings were taken from.
+        /// </summary>
+        public AuthorizedAccountInfo AuthorizedAccountInfo { get; set; }
 
         public AppState()
         {

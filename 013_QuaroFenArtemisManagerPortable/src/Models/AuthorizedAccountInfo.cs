@@ -35,5 +35,10 @@ namespace QuaroFen.ArtemisManager.Portable.Models
         /// Account name / description
         /// </summary>
         public string CustomerName { get; set; }
+
+        /// <summary>
+        /// Express-mode frame of the account as hex text; its characters 8 to 15 are the TCI value. May be absent.
+        /// </summary>
+        public string EcpFrame { get; set; }
     }
 }

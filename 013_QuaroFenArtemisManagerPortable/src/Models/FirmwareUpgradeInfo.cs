@@ -31,6 +31,12 @@ namespace QuaroFen.ArtemisManager.Portable.Models
         [JsonProperty]
         public AssetInfo AvailableRelease { get; set; }
 
+        /// <summary>
+        /// Whether the upgrade ended in success.
+        /// </summary>
+        [JsonProperty]
+        public bool Successful { get; set; }
+
         // Audit
         [JsonProperty]
         public GeoLocationInfo GeoLocationInfo { get; set; }

@@ -89,5 +89,72 @@ namespace QuaroFen.ArtemisManager.Portable.ResX {
         internal static string KeyConfigurationProgressTitle() {
             return ResourceManager.GetString("KeyConfigurationProgressTitle", resourceCulture);
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to GoogleWalletAID.
+        /// </summary>
+        internal static string GoogleWalletAID() {
+            return ResourceManager.GetString("GoogleWalletAID", resourceCulture);
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to readerTypeText.
+        /// </summary>
+        internal static string readerTypeText {
+            get {
+                return ResourceManager.GetString("readerTypeText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to softCahrgingProfile.
+        /// </summary>
+        internal static string softCahrgingProfile {
+            get {
+                return ResourceManager.GetString("softCahrgingProfile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to keypadOptionText.
+        /// </summary>
+        internal static string keypadOptionText {
+            get {
+                return ResourceManager.GetString("keypadOptionText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Texts put into composed messages.
+        /// </summary>
+        internal static class ResXPlaceHolders {
+            
+            /// <summary>
+            ///   Looks up a localized string similar to WAS_notSelected.
+            /// </summary>
+            internal static string WAS_notSelected {
+                get {
+                    return ResourceManager.GetString("WAS_notSelected", resourceCulture);
+                }
+            }
+            
+            /// <summary>
+            ///   Looks up a localized string similar to eCP_device_message.
+            /// </summary>
+            internal static string eCP_device_message {
+                get {
+                    return ResourceManager.GetString("eCP_device_message", resourceCulture);
+                }
+            }
+            
+            /// <summary>
+            ///   Looks up a localized string similar to nodevice_status.
+            /// </summary>
+            internal static string nodevice_status {
+                get {
+                    return ResourceManager.GetString("nodevice_status", resourceCulture);
+                }
+            }
+        }
     }
 }

@@ -113,6 +113,24 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         public string LastName { get; set; }
         public string SelectedLearnWebViewURL { get; set; }
 
+        /// <summary>
+        /// Not persisted either: they describe the reader being configured.
+        /// </summary>
+        public string ecpTCIValue { get; set; }
+        public bool ecpEnabledInReader { get; set; }
+        public bool mfaEnabledInReader { get; set; }
+        public bool mfaEnabledByUser { get; set; }
+        public string currentSeosAdminConfig { get; set; }
+
+        /// <summary>
+        /// Not persisted either: the reader type, soft-charging profile and options of the template
+        /// being built without a reader.
+        /// </summary>
+        public string SelectedUserReaderTypeForTemplate { get; set; }
+        public string SelectedUserSCProfileTypeForTemplate { get; set; }
+        public bool KeyPadSupport { get; set; }
+        public bool LFSupport { get; set; }
+
         public static bool EnableNFCVibrationFeedbackInternal
         {
             get => AppSettings.GetValueOrDefault(EnableNFCVibrationFeedbackKey, false);

@@ -9,7 +9,6 @@ using Acr.UserDialogs;
 
 using QuaroFen.Asn1.Messaging.Artemis;
 using QuaroFen.ArtemisManager.Mvvm;
-using QuaroFen.ArtemisManager.Util;
 using QuaroFen.ArtemisManager.Configuration;
 using QuaroFen.ArtemisManager.Exceptions;
 using QuaroFen.ArtemisManager.Models;
@@ -19,7 +18,6 @@ using static QuaroFen.ArtemisManager.Configuration.SeosConfiguration;
 
 using QuaroFen.ArtemisManager.Portable.Models;
 using QuaroFen.ArtemisManager.Portable.Exceptions;
-using IREXT = QuaroFen.ArtemisManager.Configuration.Extensions.IReaderConfigurationExtensions;
 
 using static QuaroFen.ArtemisManager.Portable.Exceptions.ErrorUtils;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
@@ -641,7 +639,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                             try
                             {
                                 await _cfgService.WriteConfigurationItemsAsync(snmpMessages,
-                                                                               _progress, 
+                                                                               _progress, false,
                                                                                CancellationToken.None);
                             }
                             catch (SnmpMessagesNotSynchronizedException)

@@ -17,7 +17,7 @@ using QuaroFen.ArtemisManager.Portable.ResX;
 using Language = QuaroFen.ArtemisManager.Portable.ResX.a;
 
 using QuaroFen.ArtemisManager.Exceptions;
-using Microsoft.Maui.Controls;
+using Xamarin.Forms;
 using Plugin.Logging.Abstractions;
 
 namespace QuaroFen.ArtemisManager.Portable.ViewModel
@@ -289,7 +289,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             return _navigationService.PopPopupAsync(isAnimation: true);
         }
 
-        private async Task<ApplyConfigStatusInfo> CheckAndProcessEncryptAPI(Polly.AsyncPolicy ddmPolicy, string encryptedString)
+        private async Task<ApplyConfigStatusInfo> CheckAndProcessEncryptAPI(Polly.Policy ddmPolicy, string encryptedString)
         {
             DCIDEncryptResponse dcidEncryptprocessStatus = null;
             var status = new ApplyConfigStatusInfo();
@@ -440,7 +440,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             return;
         }
 
-        private async Task ExecuteAsync(Polly.AsyncPolicy ddmPolicy)
+        private async Task ExecuteAsync(Polly.Policy ddmPolicy)
         {
             await ddmPolicy.ExecuteAsync<bool>(UpdateDCIDWithUUIDAsync);
         }

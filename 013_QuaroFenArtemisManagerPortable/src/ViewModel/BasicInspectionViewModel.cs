@@ -21,7 +21,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using static QuaroFen.ArtemisManager.Portable.Utils.Helper;
 
 namespace QuaroFen.ArtemisManager.Portable.ViewModel
 {
@@ -372,13 +371,13 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
         {
             switch (configType)
             {
-                case SNMPConfigurationType.StandardConfig:
+                case SNMPConfigurationType.Standard:
                     return "Standard";
-                case SNMPConfigurationType.CustomConfig:
+                case SNMPConfigurationType.Custom:
                     return iceReference.Name;
                 default:
                     return "Unknown";
-                case SNMPConfigurationType.Undetermined:
+                case SNMPConfigurationType.NotDetermined:
                     return "Not Determined";
             }
         }
@@ -401,7 +400,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                     return "Standard";
                 default:
                     return "Unknown";
-                case SeosAdminConfigurationType.Undetermined:
+                case SeosAdminConfigurationType.NotDetermined:
                     return "Not Determined";
             }
         }
@@ -432,7 +431,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             switch (boardType)
             {
                 case Asn1.Messaging.Artemis.CoreBoardType.EnumType.Radionix:                    
-                    if(_deviceContext.ReaderInfo.IsIxrazoBoard())
+                    if(_deviceContext.ReaderInfo.IsJingdeBoard())
                     {
                         readerFullName = IXRAZO_READER_NAME;
                     }
@@ -462,16 +461,16 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             bool hasBLE = (boardType == Asn1.Messaging.Artemis.CoreBoardType.EnumType.Radionix || boardType == Asn1.Messaging.Artemis.CoreBoardType.EnumType.OEM && (boardRev == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.RevE0))
                 ? true : false;
             List<HWSupportBooleanItem> items = new List<HWSupportBooleanItem>();
-            items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_HF_TITLE, FeatureState.Applicable));
+            items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_HF_TITLE, FeatureState.HasSupport));
             if (boardType == Asn1.Messaging.Artemis.CoreBoardType.EnumType.Radionix)
                 items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_UHF_TITLE, readerInfo.HardwareInfo.UHF));
             items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_LF_TITLE, readerInfo.HardwareInfo.LF));
             if (boardType == Asn1.Messaging.Artemis.CoreBoardType.EnumType.Radionix)
             {
                 items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_KEYPAD_TITLE, readerInfo.HardwareInfo.Keypad));                
-                if (readerInfo.HardwareInfo.Lm3532 == FeatureState.Applicable)
+                if (readerInfo.HardwareInfo.Lm3532 == FeatureState.HasSupport)
                     items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_ILLUMINATION_TITLE, readerInfo.HardwareInfo.Lm3532));
-                if(readerInfo.HardwareInfo.Sound == FeatureState.Applicable)
+                if(readerInfo.HardwareInfo.Sound == FeatureState.HasSupport)
                     items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_SOUND_TITLE, readerInfo.HardwareInfo.Sound));
             }
             if (hasBLE)
@@ -481,7 +480,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 switch (boardRev)
                 {
                     case Asn1.Messaging.Artemis.CoreBoardRev.EnumType.RevC0:
-                        items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_PINGER_TITLE, FeatureState.Applicable));
+                        items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_PINGER_TITLE, FeatureState.HasSupport));
                         break;
                     case Asn1.Messaging.Artemis.CoreBoardRev.EnumType.RevE0:
                         items.Add(new HWSupportBooleanItem(HARDWARE_ITEM_PINGER_TITLE, readerInfo.HardwareInfo.OemPinger));
@@ -882,7 +881,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
         public string ExportDotGraph()
         {
-            return _stateMachine.ToDotGraph();
+            return Stateless.Graph.UmlDotGraph.Format(_stateMachine.GetInfo());
         }
 
         #endregion

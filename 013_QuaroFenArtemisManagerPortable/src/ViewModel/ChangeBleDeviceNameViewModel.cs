@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Plugin.BLE.Abstractions;
 using Plugin.Logging.Abstractions;
 using GalaSoft.MvvmLight.Command;
@@ -160,7 +160,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                             {
                                 // A fresh default token cannot be cancelled, so only the service
                                 // itself can end the write early.
-                                await _configurationService.WriteConfigurationItemsAsync(encryptedConfigurationList, _progress, new System.Threading.CancellationToken());
+                                await _configurationService.WriteConfigurationItemsAsync(encryptedConfigurationList, _progress, false, new System.Threading.CancellationToken());
                                 break;
                             }
                             catch (SnmpMessagesNotSynchronizedException)

@@ -102,11 +102,11 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             // CustomerOptionsItems empty. X loads with the 1440 profile off, W with it on.
             if (_deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.Rev5_Artemis_X)
             {
-                ConfigurationListHelper.LoadControllerCustomerOptionsViewModels(CustomerOptionsItems, viewModels, secure_1440_profile_enabled: false);
+                ConfigurationListHelper.LoadControllerCustomerOptionsViewModels(CustomerOptionsItems, viewModels, IsRevF: false);
             }
             else if (_deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.Rev5_Artemis_W)
             {
-                ConfigurationListHelper.LoadControllerCustomerOptionsViewModels(CustomerOptionsItems, viewModels, secure_1440_profile_enabled: true);
+                ConfigurationListHelper.LoadControllerCustomerOptionsViewModels(CustomerOptionsItems, viewModels, IsRevF: true);
             }
         }
 

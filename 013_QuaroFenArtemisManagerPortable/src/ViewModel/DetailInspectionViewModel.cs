@@ -6,7 +6,7 @@ using Plugin.Logging.Abstractions;
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight.Messaging;
 using QuaroFen.ArtemisManager.Models;
-using QuaroFen.ArtemisManager.Constants;
+using static QuaroFen.ArtemisManager.Constants;
 using QuaroFen.ArtemisManager.Interfaces;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Configuration;
@@ -159,7 +159,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             //Declare all configurations that can be set
             var configToPost = new List<IReaderConfiguration>();
             var ledConfiguration = new DefaultLedColorConfiguration();
-            var bleOperationalSettingsConfiguration = new BLEOperationalSettingsConfiguration();
+            var bleOperationalSettingsConfiguration = new BLEOperationalSettingsConfiguration(_deviceContext);
             var credentialReadConfiguration = new CredentialReadAVConfiguration();
             var cSNOutputConfiguration = new CSNOutputConfiguration();
             var intelligentPowerManagementConfiguration = new IntelligentPowerManagementConfiguration();
@@ -172,7 +172,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
             // BLE settings are read only when the hardware reports BLE, and metal tuning only on
             // BR2v1.
-            if (readerInfo.HardwareInfo.BLE == FeatureState.PRESENT)
+            if (readerInfo.HardwareInfo.BLE == FeatureState.HasSupport)
             {
                 configToPost.Add(bleOperationalSettingsConfiguration);
             }
@@ -233,7 +233,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 // BR2v1 boards.
                 softChargingProfile = _deviceContext.ReaderInfo.FirmwareInfo.SCProfile;
 
-                if (readerInfo.HardwareInfo.BLE == FeatureState.PRESENT)
+                if (readerInfo.HardwareInfo.BLE == FeatureState.HasSupport)
                 {
                     if (bleOperationalSettingsConfiguration.ConfigurationParameters != null)
                     {
@@ -269,7 +269,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 }
                 else
                 {
-                    hostProtocolConfiguration = new HostProtocolConfiguration(new OSDPConfiguration(osdpConfig.ToHex()));
+                    hostProtocolConfiguration = new HostProtocolConfiguration(new OSDPConfiguration(osdpConfig.ToHex()), new UARTConfiguration());
                 }
                 viewModels.Add("HostProtocolPageKey", new HostProtocolViewModel(true, _navService, hostProtocolConfiguration, _deviceContext));
 

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.Messaging;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
-using QuaroFen.OK.Logging;
 
 namespace QuaroFen.ArtemisManager.Portable.ViewModel
 {

@@ -1,7 +1,7 @@
 using GalaSoft.MvvmLight.Helpers;
 using QuaroFen.Asn1.Messaging;
 using QuaroFen.Asn1.Messaging.Artemis;
-using QuaroFen.ArtemisManager.Helpers.Firmwares;
+using static QuaroFen.ArtemisManager.Helpers.Firmwares;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Models;
@@ -131,25 +131,25 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             FirmwareInfo readerFirmwareInfo = readerInfo.FirmwareInfo;
             strItems.Add(new StringItem(COMPONENT_ITEM_ROUTER_TITLE, RenderComponentVersion(readerFirmwareInfo.Core.Version, NRF51FirmwareInfo.FirmwareVersion)));
             strItems.Add(new StringItem(COMPONENT_ITEM_SAM_TITLE, RenderComponentVersion(readerFirmwareInfo.Sam.Version, PostR8NFCSamFirmwareInfo.FirmwareVersion)));
-            if (readerInfo.HardwareInfo.SmartModule == FeatureState.Enabled)
+            if (readerInfo.HardwareInfo.SmartModule == FeatureState.HasSupport)
             {
                 strItems.Add(new StringItem(COMPONENT_ITEM_MODULE_TITLE, RenderComponentVersion(readerFirmwareInfo.SmartModule, NewWriteAPIViaSamModuleFirmwareInfo.FirmwareVersion)));
             }
             // No Bluetooth Smart row is shown when the core CPU is atsamg55b, even if BLE is
             // enabled. The row's asset version is chosen by the BLE front-end CPU type, and any
             // type other than nRF51 or nRF52 adds no row.
-            if (readerInfo.HardwareInfo.BLE == FeatureState.Enabled && readerInfo.FirmwareInfo.Core.CoreVersionInfo.CoreCPUType.Value != Asn1.Messaging.Artemis.CoreCPUType.EnumType.atsamg55b)
+            if (readerInfo.HardwareInfo.BLE == FeatureState.HasSupport && readerInfo.FirmwareInfo.Core.CoreVersionInfo.CoreCPUType.Value != Asn1.Messaging.Artemis.CoreCPUType.EnumType.atsamg55b)
             {
-                if (readerInfo.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.nRF51)
+                if (readerInfo.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF51)
                 {
                     strItems.Add(new StringItem(COMPONENT_ITEM_BLUETOOTH_SMART_TITLE, RenderComponentVersion(readerFirmwareInfo.Nordic, NRF51FirmwareInfo.FirmwareVersion)));
                 }
-                if (readerInfo.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.nRF52)
+                if (readerInfo.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF52)
                 {
                     strItems.Add(new StringItem(COMPONENT_ITEM_BLUETOOTH_SMART_TITLE, RenderComponentVersion(readerFirmwareInfo.Nordic, NRF52FirmwareInfo.FirmwareVersion)));
                 }
             }
-            if (readerInfo.HardwareInfo.SideCar == FeatureState.Enabled)
+            if (readerInfo.HardwareInfo.SideCar == FeatureState.HasSupport)
             {
                 // SideCar has no bundled version to compare against, so this row never carries the
                 // " (*)" mark.

@@ -12,7 +12,7 @@ using GalaSoft.MvvmLight.Messaging;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Diagnostics.CodeAnalysis;
 using QuaroFen.ArtemisManager.Portable.Models;
 

@@ -5,7 +5,7 @@ using QuaroFen.ArtemisManager.Interfaces;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Models;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Plugin.BLE.Abstractions;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Logging.Abstractions;

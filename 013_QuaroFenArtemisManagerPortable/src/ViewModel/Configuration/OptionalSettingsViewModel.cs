@@ -26,7 +26,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration
             if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo != null)
             {
                 //rev F
-                if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == QuaroFen.Asn1.Messaging.Artemis.CoreBoardRev.EnumType.Rev_F)
+                if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == QuaroFen.Asn1.Messaging.Artemis.CoreBoardRev.EnumType.RevF)
                 {
                     // Rev_F passes false, so Metal Tuning is left out for that board.
                     ConfigurationListHelper.LoadOptionalSettings(OptionalSettingsItems, dic, false);

@@ -4,6 +4,7 @@ using GalaSoft.MvvmLight.Messaging;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
+using QuaroFen.ArtemisManager.Configuration;
 using QuaroFen.ArtemisManager.Portable.Models;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration;
 using System;

@@ -5,6 +5,7 @@ using GalaSoft.MvvmLight.Messaging;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using QuaroFen.ArtemisManager.Configuration;
+using QuaroFen.ArtemisManager.Models;
 using Acr.UserDialogs;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using QuaroFen.ArtemisManager.Portable.Exceptions;

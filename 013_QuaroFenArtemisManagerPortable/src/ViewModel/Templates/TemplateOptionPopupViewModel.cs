@@ -4,7 +4,7 @@ using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using QuaroFen.ArtemisManager.Portable.Models;
-using Microsoft.Maui.Controls;
+using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -203,16 +203,16 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
 							string selectedItem = ((MultiChoiceItem)sender).SelectedItem;
 							switch (selectedItem)
 							{
-								case SignoExpressCredentialProfile.Seos_Csn_Profile:
+								case string s when s == SignoExpressCredentialProfile.Seos_Csn_Profile:
 									appSettingsService.SelectedUserSCProfileTypeForTemplate =SignoExpressCredentialProfile.Seos_Csn_Profile;
 									break;
-								case SignoExpressCredentialProfile.Seos_Only_Profile:
+								case string s when s == SignoExpressCredentialProfile.Seos_Only_Profile:
 									appSettingsService.SelectedUserSCProfileTypeForTemplate = SignoExpressCredentialProfile.Seos_Only_Profile;
 									break;
-								case SignoExpressCredentialProfile.Seos_Ble_Profile:
+								case string s when s == SignoExpressCredentialProfile.Seos_Ble_Profile:
 									appSettingsService.SelectedUserSCProfileTypeForTemplate =SignoExpressCredentialProfile.Seos_Ble_Profile;
 									break;
-								case SignoExpressCredentialProfile.Seos_Csn_Ble_Profile:
+								case string s when s == SignoExpressCredentialProfile.Seos_Csn_Ble_Profile:
 									appSettingsService.SelectedUserSCProfileTypeForTemplate = SignoExpressCredentialProfile.Seos_Csn_Ble_Profile;
 									break;
 								default:
@@ -496,16 +496,16 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
             }
             switch (selectedItem)
             {
-                case SignoExpressCredentialProfile.Seos_Csn_Profile:
+                case string s when s == SignoExpressCredentialProfile.Seos_Csn_Profile:
                     appSettingsService.SelectedUserSCProfileTypeForTemplate = SignoExpressCredentialProfile.Seos_Csn_Profile;
                     break;
-                case SignoExpressCredentialProfile.Seos_Only_Profile:
+                case string s when s == SignoExpressCredentialProfile.Seos_Only_Profile:
                     appSettingsService.SelectedUserSCProfileTypeForTemplate = SignoExpressCredentialProfile.Seos_Only_Profile;
                     break;
-                case SignoExpressCredentialProfile.Seos_Ble_Profile:
+                case string s when s == SignoExpressCredentialProfile.Seos_Ble_Profile:
                     appSettingsService.SelectedUserSCProfileTypeForTemplate = SignoExpressCredentialProfile.Seos_Ble_Profile;
                     break;
-                case SignoExpressCredentialProfile.Seos_Csn_Ble_Profile:
+                case string s when s == SignoExpressCredentialProfile.Seos_Csn_Ble_Profile:
                     appSettingsService.SelectedUserSCProfileTypeForTemplate = SignoExpressCredentialProfile.Seos_Csn_Ble_Profile;
                     break;
 

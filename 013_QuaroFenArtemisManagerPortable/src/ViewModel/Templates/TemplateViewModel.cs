@@ -79,6 +79,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
 
         public ObservableRangeCollection<ConfigurationInformationItem> VelocityCheckItems { get; } = new ObservableRangeCollection<ConfigurationInformationItem>();
 
+        public ObservableRangeCollection<ConfigurationInformationItem> EMProximityItems { get; } = new ObservableRangeCollection<ConfigurationInformationItem>();
+
+        public ObservableRangeCollection<ConfigurationInformationItem> KeypadSettingsItems { get; } = new ObservableRangeCollection<ConfigurationInformationItem>();
+
+        public ObservableRangeCollection<ConfigurationInformationItem> CHUIDItems { get; } = new ObservableRangeCollection<ConfigurationInformationItem>();
+
         public TemplateViewModel(AppState appState, ILogService logService, IAppSettingsService settingService,
             INavigator navigationService, IUserDialogs dialogService, ITemplateManagementService templateManagementService, ConfigurationTemplateInfo templateInfo, IMessenger messenger)
         {

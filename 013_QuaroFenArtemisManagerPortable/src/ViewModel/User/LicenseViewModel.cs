@@ -22,7 +22,6 @@ using System.Reactive.Threading.Tasks;
 using QuaroFen.ArtemisManager.Portable.Helpers.Json;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Device;
-using QuaroFen.ArtemisManager.Portable.Mvvm;
 
 
 

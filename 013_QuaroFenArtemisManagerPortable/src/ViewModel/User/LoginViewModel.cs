@@ -28,7 +28,6 @@ using System.Reactive.Threading.Tasks;
 using QuaroFen.ArtemisManager.Portable.Helpers.Json;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Device;
-using QuaroFen.ArtemisManager.Portable.Mvvm;
 
 namespace QuaroFen.ArtemisManager.Portable.ViewModel.User
 {
@@ -192,17 +191,17 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.User
           if (_appSettings.DownloadNextUpcomingRelease)
           {
               availableRelease =
-              await _assetDownloadService.RetrieveReleaseInfoAsync(releaseType: AssetReleaseType.RevEUpcoming);
+              await _assetDownloadService.RetrieveReleaseInfoAsync(progress: null, releaseType: AssetReleaseType.RevEUpcoming);
           }
           else if (_appSettings.DownloadNextUpcomingRolledRelease)
           {
               availableRelease =
-                  await _assetDownloadService.RetrieveReleaseInfoAsync(releaseType: AssetReleaseType.RevEUpcomingRolled);
+                  await _assetDownloadService.RetrieveReleaseInfoAsync(progress: null, releaseType: AssetReleaseType.RevEUpcomingRolled);
           }
           else
           {
               allAvailableReaderFirmwareReleases =
-                    await _assetDownloadService.RetrieveAllReleaseInfoAsync(releaseType: new List<AssetReleaseType>() {AssetReleaseType.RevEFinal, AssetReleaseType.RaptorFinal});
+                    await _assetDownloadService.RetrieveAllReleaseInfoAsync(progress: null, allreleaseType: new List<AssetReleaseType>() {AssetReleaseType.RevEFinal, AssetReleaseType.RaptorFinal});
           }
 
           if (allAvailableReaderFirmwareReleases != null)

@@ -1,8 +1,7 @@
 using System;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
-using Microsoft.Maui.Controls;
-using QuaroFen.OK.Logging;
-using Microsoft.Maui.Storage;
+using Xamarin.Forms;
+using Xamarin.Essentials;
 using Acr.UserDialogs;
 using System.Net.NetworkInformation;
 using QuaroFen.ArtemisManager.Mvvm;

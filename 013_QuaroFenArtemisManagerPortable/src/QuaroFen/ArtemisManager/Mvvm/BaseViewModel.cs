@@ -151,8 +151,15 @@ namespace QuaroFen.ArtemisManager.Mvvm
 		bool isWrongConfigurationMetal;
 		bool isWrongLedColor;
 
+		/// <summary>
+		/// Set once Dispose has run, so a page can drop its binding context after its view model
+		/// is disposed.
+		/// </summary>
+		public bool IsDispose { get; private set; }
+
 		public virtual void Dispose()
 		{
+			IsDispose = true;
 		}
 	}
 }

@@ -69,6 +69,10 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Credentials
 
 		public ObservableRangeCollection<BooleanItem> MHzPRIORITYCredentials { get; } = new ObservableRangeCollection<BooleanItem>();
 
+        public ObservableRangeCollection<BooleanItem> MIFAREDESFireCredentials { get; } = new ObservableRangeCollection<BooleanItem>();
+
+        public ObservableRangeCollection<BooleanItem> MIFAREClassicCredentials { get; } = new ObservableRangeCollection<BooleanItem>();
+
         public ObservableRangeCollection<CustomerReferenceMenuItem> KeyReferences { get; } = new ObservableRangeCollection<CustomerReferenceMenuItem>();
 
 		public bool IsCSNEnabled { get; set; } = true;

@@ -8,9 +8,9 @@ using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using QuaroFen.ArtemisManager.Portable.Models;
+using QuaroFen.ArtemisManager.Portable.ResX;
 using System.Linq.Expressions;
 using Acr.UserDialogs;
-using QuaroFen.ArtemisManager.Plugin.Abstractions;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.SDM_Authentication;
 
 namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptions
@@ -20,7 +20,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
         public ECPTCIValueViewModel(bool isEditable,
                                 INavigator navService,
                                 ECPTCIValueConfiguration eCPTCIValueConfiguration,
-                                Readerinfo readerinfo,
+                                ReaderInfo readerinfo,
                                 IAppSettingsService appSettingsService,
                                 UserAuthenticationInfo userAuthenticationInfo,
                                 AppState appState,
@@ -378,7 +378,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
         private bool _shouldVisibleTRATextValue;
         private bool _shouldVisibleAddTemplate;
         private string _tCIValueLabel;
-        private QuaroFen.ArtemisManager.Models.Readerinfo _readerinfo;
+        private QuaroFen.ArtemisManager.Models.ReaderInfo _readerinfo;
         private IAppSettingsService _appSettingsService;
         private UserAuthenticationInfo _userAuthenticationInfo;
         private AppState _appState;

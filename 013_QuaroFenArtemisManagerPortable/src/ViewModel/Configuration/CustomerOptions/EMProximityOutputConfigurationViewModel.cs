@@ -33,7 +33,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 		{
 			ReaderConfiguration = emProximityOutputConfiguration;
 
-			var parityItem = new BooleanItem(Settings.Parity, this.IsEditable, emProximityOutputConfiguration.Props.IsParityEnabled);
+			var parityItem = new BooleanItem(Properties.Settings.Parity, this.IsEditable, emProximityOutputConfiguration.Props.IsParityEnabled);
 			this.ParityItems.AddRange(new[] { parityItem }, NotifyCollectionChangedAction.Add);
 
 			parityItem.PropertyChanged += (sender, e) =>

@@ -16,12 +16,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 		base(isEditable, navService) {
 			ReaderConfiguration = metalTuningConfiguration;
 			// Only "01" counts as on; any other stored value shows as off.
-			BooleanItem item1 = new BooleanItem("Enabled", IsEditable, metalTuningConfiguration.Props.Raw == "01" ? true : false);
+			BooleanItem item1 = new BooleanItem("Enabled", IsEditable, metalTuningConfiguration.Props.RAW == "01" ? true : false);
 			item1.PropertyChanged += (sender, e) => {
 				metalTuningConfiguration.Props.IsEnabled = ((BooleanItem)sender).Selected ? true : false;
 				// IsEnabled and Raw change together, so turning the toggle off writes "00" and
 				// also disables the setting.
-				metalTuningConfiguration.Props.Raw = ((BooleanItem)sender).Selected ? "01" : "00";
+				metalTuningConfiguration.Props.RAW = ((BooleanItem)sender).Selected ? "01" : "00";
 			};
 			MetalTuningItems.AddRange(new BooleanItem[] { item1 });
 		}

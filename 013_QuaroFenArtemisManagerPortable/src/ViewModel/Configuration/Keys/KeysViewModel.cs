@@ -237,7 +237,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keys
                     this.deviceContext.ConnectionProtocol != ConnectionProtocol.SNMP && !deviceContext.IsFactory)
                 {
                     // Warning AUTH Provisioning will be deleted
-                    if (!string.IsNullOrEmpty(this.deviceContext.ReaderInfo.SerialNumber) ||
+                    if (!string.IsNullOrEmpty(this.deviceContext.ReaderInfo.ProductSerialNumber) ||
                         this.deviceContext.ReaderInfo.SupportAuthProvisioning)
                     {
                         // A Non CARDAGENT key is selected but we still have to clear AUTH provisioning
@@ -259,7 +259,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keys
                     if (this.deviceContext.IsMobDCO) // MOBDCO
                     {
                         // MOB DCO keys with serial numbers
-                        if (!string.IsNullOrEmpty(this.deviceContext.ReaderInfo.SerialNumber))
+                        if (!string.IsNullOrEmpty(this.deviceContext.ReaderInfo.ProductSerialNumber))
                         {
                             // A MOB key is setected but we still have to clear serial number
                             await this.dialogService.AlertAsync(Resource.MOB_KEY_WITH_SERIALNUMBER);
