@@ -10,12 +10,13 @@ namespace Xamarin.Essentials
 {
     internal class KeyValueFile
     {
-        private readonly string m_path;
+        private readonly string m_fileName;
+        private string m_path;
         private Dictionary<string, string> m_values;
 
         public KeyValueFile(string fileName)
         {
-            m_path = Path.Combine(FileSystem.AppDataDirectory, fileName);
+            m_fileName = fileName;
         }
 
         public string Get(string key)
@@ -47,8 +48,10 @@ namespace Xamarin.Essentials
         {
             get
             {
-                if (m_values == null)
+                var path = Path.Combine(FileSystem.AppDataDirectory, m_fileName);
+                if (m_values == null || path != m_path)
                 {
+                    m_path = path;
                     m_values = new Dictionary<string, string>();
                     if (File.Exists(m_path))
                     {
