@@ -34,7 +34,6 @@ namespace QuaroFen.ArtemisManager
         AssemblyTail,
         AssemblyFinalization,
         ProvisioningAssembly,
-        PageInspectionReport,
         PageNativeUpgradeStatus,
         ToDetailConfigurationInspectionList
     }

@@ -31,12 +31,12 @@ namespace QuaroFen.ArtemisManager.Forms
         {
             switch (backEnd)
             {
-                case BackEndType.Dev:
-                    return _dev;
-                case BackEndType.PreProd:
-                    return _preProd;
-                case BackEndType.Prod:
-                    return _prod;
+                case BackEndType.DEV:
+                    return WithBackEndUrl(_dev);
+                case BackEndType.PREPROD:
+                    return WithBackEndUrl(_preProd);
+                case BackEndType.PROD:
+                    return WithBackEndUrl(_prod);
                 default:
                     // Any BackEndType value other than Dev, PreProd or Prod ends up here,
                     // including values cast from an int.
@@ -45,10 +45,32 @@ namespace QuaroFen.ArtemisManager.Forms
         }
 
         /// <summary>
+        /// Name of the environment variable that points the app at other servers: a base URL such
+        /// as http://localhost:5055/ that then serves the Firebase database, the RFP microservice
+        /// and the ODM microservice alike. Without it the fixed URLs above are used.
+        /// </summary>
+        public const string BackEndUrlVariable = "READERMANAGER_BACKEND_URL";
+
+        /// <summary>
+        /// The given configuration, or, when the variable is set, one with its URL in place of the
+        /// three URLs and the same API key. The variable is read on every call.
+        /// </summary>
+        private static IBackEndConfiguration WithBackEndUrl(IBackEndConfiguration configuration)
+        {
+            var url = Environment.GetEnvironmentVariable(BackEndUrlVariable);
+            if (string.IsNullOrEmpty(url))
+            {
+                return configuration;
+            }
+
+            return new ConfigurationImpl(url, url, url, configuration.RFP_API_KEY);
+        }
+
+        /// <summary>
         /// All properties are set only in the constructor and have private setters, so each
         /// configuration cannot be changed after it is created.
         /// </summary>
-        private class ConfigurationImpl : IBackEndConfiguration
+        private class ConfigurationImpl : IBackEndConfiguration, Portable.Interfaces.IBackEndConfiguration
         {
             public ConfigurationImpl(string fbDbUrl, string rfpUrl, string odmUrl, string rfpApiKey)
             {
@@ -62,6 +84,11 @@ namespace QuaroFen.ArtemisManager.Forms
             public string RFP_API_KEY { get; private set; }
             public string RFP_MICROSERVICE_URL { get; private set; }
             public string ODM_MICROSERVICE_URL { get; private set; }
+
+            // The device-management clients (HttpClientManager) read these.
+            public string BACKEND_URL => ODM_MICROSERVICE_URL;
+            public string API_KEY => RFP_API_KEY;
+            public string APPLICATION_ID => DependencyService.Get<Portable.Interfaces.IApplicationInfo>()?.PackageName;
         }
     }
 }

@@ -25,6 +25,7 @@ using QuaroFen.ArtemisManager.Portable.Services;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using QuaroFen.ArtemisManager.Portable.Models;
 using Plugin.BLE.Abstractions;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace QuaroFen.ArtemisManager.Forms
 {
@@ -81,6 +82,14 @@ namespace QuaroFen.ArtemisManager.Forms
             // the URLs already passed to the services stay the same until Build runs again. An
             // unknown value throws ArgumentException here.
             var backEndConfiguration = BackEndConfiguration.GetBackEndConfiguration(appSettingsService.BackEndType);
+            // The device-management clients (HttpClientManager) are built on first use from the
+            // backend configuration, the device description and the platform's TLS client.
+            IoC.RegisterIfNotPresent(() => (Portable.Interfaces.IBackEndConfiguration)backEndConfiguration);
+            IoC.RegisterIfNotPresent(() => DependencyService.Get<IDeviceInfoWrapper>());
+            var platformServices = new ServiceCollection();
+            platformServices.AddSingleton(DependencyService.Get<IHttpClientHandlerService>());
+            Portable.Helpers.ServiceHelper.Initialize(platformServices.BuildServiceProvider());
+            Portable.Helpers.HttpClientManager.InitializeHttpClients();
 
             // Local and remote services caches management
             var combinedCache = new AppCacheService("ArtemisAppCache");
@@ -206,6 +215,7 @@ namespace QuaroFen.ArtemisManager.Forms
             IoC.RegisterIfNotPresent(() => CrossSeosAdmin.CurrentSecureElement);
             IoC.RegisterIfNotPresent(() => mixPanelApiService);
             IoC.RegisterIfNotPresent<IBattery>(() => new BatteryImplementation());
+            IoC.RegisterIfNotPresent<IBusyStackService>(() => new BusyStackService());
         }
     }
 }

@@ -782,7 +782,8 @@ namespace Plugin.BLE
                         // read wait in HandleCharacteristicChange.
                         channel.m_isConnected = false;
 
-                        // Make sure that task source is cancelled..
+                        // Make sure that task source is cancelled, and that the next connection arms its own read.
+                        channel.characteristicReadTaskSourceCreated = false;
                         if (null != channel.characterisiticReadTaskSource)
                         {
                             if (IsAwaitingState(channel.characterisiticReadTaskSource.Task))

@@ -196,13 +196,15 @@ namespace Backend
             x.Json(201, new JObject { ["id"] = dcid });
         }
 
+        /// <summary>Six upper-case letters and digits, the form the app's DCID entry takes.</summary>
         private string NewDcid()
         {
+            const string characters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
             string dcid;
             var random = new Random();
             do
             {
-                dcid = "DC" + random.Next(0x1000000, int.MaxValue).ToString("X8");
+                dcid = new string(Enumerable.Range(0, 6).Select(i => characters[random.Next(characters.Length)]).ToArray());
             } while (store.Configurations.ContainsKey(dcid));
             return dcid;
         }

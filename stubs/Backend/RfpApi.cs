@@ -274,15 +274,17 @@ namespace Backend
             var body = x.JsonBody() as JObject;
             var engineId = Field(body, "engineID");
             var configs = body?["configs"] as JArray;
+            // The app names the members in camel case (oid, value).
+            Func<JToken, string, string> member = (c, name) => (string)(c as JObject)?.GetValue(name, StringComparison.OrdinalIgnoreCase);
             if (!SnmpMessages.IsHex(engineId) || configs == null ||
-                configs.Any(c => !SnmpMessages.IsHex((string)c["OID"]) || !(((string)c["Value"]) == string.Empty || SnmpMessages.IsHex((string)c["Value"]))))
+                configs.Any(c => !SnmpMessages.IsHex(member(c, "OID")) || !(member(c, "Value") == string.Empty || SnmpMessages.IsHex(member(c, "Value")))))
             {
                 x.Message(400, "engineID and configs of hex OID and Value are required");
                 return;
             }
 
             var userName = Field(body, "userName");
-            x.Json(200, new JArray(configs.Select(c => SnmpMessages.BuildSet(engineId, userName, (string)c["OID"], (string)c["Value"]))));
+            x.Json(200, new JArray(configs.Select(c => SnmpMessages.BuildSet(engineId, userName, member(c, "OID"), member(c, "Value")))));
         }
 
         /// <summary>

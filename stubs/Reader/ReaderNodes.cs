@@ -28,11 +28,13 @@ namespace Reader
     {
         private readonly ReaderSettings m_settings;
         private readonly ConfigurationStore m_store;
+        private readonly InterpreterLoader m_loader;
 
         public ReaderNodes(ReaderSettings settings, ConfigurationStore store)
         {
             m_settings = settings;
             m_store = store;
+            m_loader = new InterpreterLoader(settings.Interpreter);
         }
 
         /// <summary>The SAM serial number.</summary>
@@ -138,7 +140,7 @@ namespace Reader
             }
             else
             {
-                return Error(ErrorCode.EnumType.INTERPRETER_ERROR);
+                return m_loader.Answer(command) ?? Error(ErrorCode.EnumType.INTERPRETER_ERROR);
             }
             var response = new SamResponse2();
             response.ResponseInterpreter = result;

@@ -35,7 +35,7 @@ namespace Reader
         public bool EndsLink { get; }
     }
 
-    public class SimulatedReader
+    public partial class SimulatedReader
     {
         public const string ServiceUuid = BLEConstants.SEOS_SERVICE_UUID;
         public const string CharacteristicUuid = BLEConstants.SEOS_COMMAND_RESP_CHAR_UUID;
@@ -162,7 +162,8 @@ namespace Reader
                 if (!enable || !IsConnected)
                     return ReaderOutput.None;
                 var output = new List<byte[]>();
-                Select(m_freshBoot ? AidOperationSelectorPostReset : AidSeosAdminAuthentication, output);
+                if (!SelectUpdater(output) && !AnnounceBleSpecialMode(output))
+                    Select(m_freshBoot ? AidOperationSelectorPostReset : AidSeosAdminAuthentication, output);
                 m_freshBoot = false;
                 return new ReaderOutput(output, false);
             }
@@ -214,6 +215,8 @@ namespace Reader
         /// </summary>
         private void OnExtension(byte[] message, List<byte[]> output)
         {
+            if (OnBleSpecialModeExtension(message, output))
+                return;
             if (message[0] != BleModuleConfiguration)
                 return;
             m_bleModuleConfiguration = true;
@@ -235,6 +238,10 @@ namespace Reader
         /// <summary>Handles the phone's answer to the reader's last command; true when the reader ends the link.</summary>
         private bool OnResponseApdu(byte[] apdu, List<byte[]> output)
         {
+            if (m_bootloadStep != BootloadStep.None)
+                return OnBootloadApdu(apdu, output);
+            if (m_bleSpecialMode)
+                return OnDfuRecord(apdu, output);
             if (apdu.Length < 2)
                 return true;
             var sw = (ushort)((apdu[apdu.Length - 2] << 8) | apdu[apdu.Length - 1]);
@@ -359,7 +366,9 @@ namespace Reader
                 Send(command, output);
                 return false;
             }
-            // Exit (Illegal) and the bootload modes, which this reader does not offer, end the session.
+            if (OnBootloadOperation(operation, OperationParameter(data), output) || OnBleSpecialModeOperation(operation))
+                return false;
+            // Exit (Illegal) and the operations this reader does not offer end the session.
             return true;
         }
 
@@ -459,6 +468,7 @@ namespace Reader
             m_phoneChunks.Clear();
             m_pendingAnswerPieces.Clear();
             m_bleModuleConfiguration = false;
+            m_bootloadStep = BootloadStep.None;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 using QuaroFen.ArtemisManager.Forms.Views;
 using QuaroFen.ArtemisManager.Forms.Views.Configuration.AudioVisual;
 using QuaroFen.ArtemisManager.Forms.Views.Configuration.Credentials;
@@ -131,7 +132,7 @@ namespace QuaroFen.ArtemisManager.Forms.Services
             await PopupNavigation.PushAsync(GetOrCreatePage(pageKey, parameter) as Rg.Plugins.Popup.Pages.PopupPage, animated);
         }
 
-        public async Task PopPopupAsync(bool animated = true)
+        public async Task PopPopupAsync(bool animated = true, bool forceHide = false)
         {
             await PopupNavigation.PopAsync(animated);
         }

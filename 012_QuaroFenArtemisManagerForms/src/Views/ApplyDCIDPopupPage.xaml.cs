@@ -36,7 +36,8 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                                             snmpEngine,
                                             globalInfo,
                                             readerConnectorSvc,
-                                            mixPanelApi);
+                                            mixPanelApi,
+                                            dcidEntry);
 
             // Pressing the keyboard's done key applies the entered configuration only if the
             // command is currently allowed, which matches the button's enabled state.

@@ -18,7 +18,6 @@ using static QuaroFen.ArtemisManager.Portable.ViewModel.BasicInspectionViewModel
 
 namespace QuaroFen.ArtemisManager.Forms.Views
 {
-    [XamlFilePath("Views/BasicInspectionReportPage.xaml")]
     public partial class BasicInspectionReportPage : BasePage
     {
         public BasicInspectionReportPage()
@@ -79,8 +78,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             this.firmwareDowngradeAvailableView.IsVisible = false;
 
             var viewModel = new BasicInspectionViewModel(deviceContext, appState, userAuthenticationInfo, dialogService, appInsights, reportingService,
-                                                          appSetting, nav, mixPanelApi, connectivtyService, messenger, firmwareUpDownstate, artemisConnectorServices,
-                                                          storageBackSerivices, distributedDeviceManagementService, logger);
+                                                          appSetting, nav, messenger, firmwareUpDownstate, artemisConnectorServices);
 
             // The hardware list is resized on every collection change so its height follows the
             // current item count.
@@ -96,38 +94,38 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 
                 switch (obj.Destination)
                 {
-                    case State.SHOW_FIRMWARE_INSTALL_FAILED:
+                    case State.InspectionFailed:
 
                         inspectionFailedView.IsVisible = true;
                         this.shareWithSupportButton.IsVisible = true;
                         break;
 
-                    case State.SHOW_UNSUPPORTED_READER_VERSION:
-                    case State.SHOW_FIRMWARE_INSTALL_UNSUPPORTED_MODULE:
-                    case State.SHOW_FIRMWARE_INSTALL_CUSTOM_ADMIN_KEYS:
+                    case State.UnsupportedReader:
+                    case State.UnsupportedModule:
+                    case State.CustomSNMPReader:
                         this.firmwareInfoView.IsVisible = true;
                         this.notSupportedView.IsVisible = true;
                         this.shareWithSupportButton.IsVisible = true;
 
                         // The three states share one layout and differ only in the message. The
                         // unsupported reader version gets a dialog instead of label text.
-                        if (obj.Destination == State.SHOW_FIRMWARE_INSTALL_UNSUPPORTED_MODULE)
+                        if (obj.Destination == State.UnsupportedModule)
                             unsupportedModuleReaderLabel.Text = AppResources.Err_UpgradeFailed_Unsupported_Module;
-                        else if (obj.Destination == State.SHOW_FIRMWARE_INSTALL_CUSTOM_ADMIN_KEYS)
+                        else if (obj.Destination == State.CustomSNMPReader)
                             unsupportedModuleReaderLabel.Text = AppResources.Err_UpgradeFailed_CustomAdminKeys;
-                        else if (obj.Destination == State.SHOW_UNSUPPORTED_READER_VERSION)
+                        else if (obj.Destination == State.UnsupportedReader)
                             dialogService.AlertAsync(AppResources.Err_UpgradeFailed_UnsupportedReader,
                                                      AppResources.Warning, AppResources.Button_Ok);
                         break;
 
-                    case State.SHOW_FIRMWARE_INSTALL_INTERNAL_KEYS:
+                    case State.NotAuthorized:
                         notAuthorizedView.IsVisible = true;
                         this.adminConfigView.IsVisible = true;
                         this.adminConfigTitle.Text = AppResources.Authorization_Detail;
                         this.shareWithSupportButton.IsVisible = true;
                         break;
 
-                    case State.SHOW_FIRMWARE_INSTALL_AVAILABLE:
+                    case State.MandatoryUpgrade:
                         this.firmwareInfoView.IsVisible = true;
                         this.firmwareUpgradeAvailableView.IsVisible = true;
                         this.shareWithSupportButton.IsVisible = true;
@@ -141,7 +139,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                         deviceContext.IsResumeFW = false;
                         break;
 
-                    case State.SHOW_RESUME_FIRMWARE_INSTALLATION:
+                    case State.ResumeUpgrade:
                         this.firmwareUpgradeAvailableView.IsVisible = true;
                         this.shareWithSupportButton.IsVisible = true;
                         FirmwareUpgradeButton.Text = AppResources.Button_Resume_Upgrade;
@@ -150,10 +148,10 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                         deviceContext.IsResumeFW = true;
                         break;
 
-                    case State.SHOW_INSPECTION_SUCCESS:
+                    case State.ShowReport:
                         this.adminConfigView.IsVisible = true;
                         this.firmwareInfoView.IsVisible = true;
-                        this.readerInformation.IsVisible = viewModel.IsReaderUUIDSectionVisible;
+                        this.readerInformation.IsVisible = !string.IsNullOrEmpty(deviceContext.ReaderInfo.ReaderUUID);
                         this.hwInfoView.IsVisible = true;
                         this.swInfoView.IsVisible = true;
                         this.applyTemplateView.IsVisible = true;
@@ -173,32 +171,32 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                         deviceContext.IsResumeFW = false;
                         break;
 
-                    case State.SHOW_INSPECTION_SUCCESS_RE_INSTALL_AVAILABLE:
+                    case State.Upgraded:
                         this.adminConfigView.IsVisible = true;
                         this.firmwareInfoView.IsVisible = true;
 
-                        this.readerInformation.IsVisible = viewModel.IsReaderUUIDSectionVisible;
+                        this.readerInformation.IsVisible = !string.IsNullOrEmpty(deviceContext.ReaderInfo.ReaderUUID);
 
                         this.hwInfoView.IsVisible = true;
                         // In this state the software section and the template view are optional
                         // and both follow the view model flag.
-                        this.swInfoView.IsVisible = viewModel.IsSwConfigurationSectionVisible;
-                        this.applyTemplateView.IsVisible = viewModel.IsSwConfigurationSectionVisible;
+                        this.swInfoView.IsVisible = viewModel.SWConfiguration.Count > 0;
+                        this.applyTemplateView.IsVisible = viewModel.SWConfiguration.Count > 0;
                         this.shareWithSupportButton.IsVisible = true;
 
                         this.FirmwareUpgradeButton.Text = AppResources.Button_Upgrade_Firmware;
                         this.FirmwareUpgradeButton.IsEnabled = true;
 
                         this.firmwareUpgradeAvailableView.IsVisible = viewModel.IsGeneralFirmwareUpdateAvailable;
-                        this.sameFirmwareUpgradeAvailableView.IsVisible = viewModel.IsReInstallFirmwareUpdateAvailable;
+                        this.sameFirmwareUpgradeAvailableView.IsVisible = !viewModel.IsGeneralFirmwareUpdateAvailable;
                         this.firmwareDowngradeAvailableView.IsVisible = false;
 
                         this.ChangeReaderNameButtonAndroid.IsVisible = viewModel.CanChangeBLEDeviceName;
                         this.ChangeReaderNameButtoniOS.IsVisible = viewModel.CanChangeBLEDeviceName;
                         // Both DCID views follow IsSigno; the platform-specific view is presumably
                         // chosen in the XAML.
-                        this.applyDCIDViewAndroid.IsVisible = viewModel.IsSigno;
-                        this.applyDCIDViewiOS.IsVisible = viewModel.IsSigno;
+                        this.applyDCIDViewAndroid.IsVisible = deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo?.BoardRev.Value == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.SignoAB;
+                        this.applyDCIDViewiOS.IsVisible = deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo?.BoardRev.Value == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.SignoAB;
                         // The reinstall-available state also starts a new analytics session and
                         // clears the resume flag.
                         sessionId = System.Guid.NewGuid().ToString();

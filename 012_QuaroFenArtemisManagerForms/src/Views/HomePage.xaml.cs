@@ -4,7 +4,7 @@ using QuaroFen.ArtemisManager.Portable.Models;
 using QuaroFen.ArtemisManager.Portable.ViewModel;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
-using Constants = QuaroFen.ArtemisManager.Portable.Constants;
+using Constants = QuaroFen.ArtemisManager.Constants;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using QuaroFen.ArtemisManager.Services;
@@ -52,7 +52,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 			ListViewLearnOptions.ItemTapped += (sender, e) => {
 				OnLearnItemsTapped(sender, e);
 			};
-            var homeViewModel = new HomeViewModel(deviceContext, n, userAuthenticationInfo, templateManagementService, hostDeviceInfo, permissions, userDialogs, logService, hostDeviceInfoService, seosAdminService);
+            var homeViewModel = new HomeViewModel(n, userAuthenticationInfo, templateManagementService, hostDeviceInfo, permissions, userDialogs);
 
 			// Resizes the shared template list to fit its rows, since the list does not size
 			// itself.

@@ -52,7 +52,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 
             // The arguments are positional, so their order must match the InspectionViewModel
             // constructor exactly.
-            BindingContext = new InspectionViewModel(appSettingsService, seosAdminService, appState, authUserContext, logService, inspectionService, cacheService, authorizationAnalysisService, navigator, mixPanelService, connectivityService, messenger, messageToken, firmwareInfoCache, appInsights, batteryInfoService, applicationCache, distributedDeviceManagementService, assetDownloadService);
+            BindingContext = new InspectionViewModel(appSettingsService, seosAdminService, appState, authUserContext, logService, inspectionService, cacheService, authorizationAnalysisService, navigator, messenger, messageToken);
         }
     }
 }

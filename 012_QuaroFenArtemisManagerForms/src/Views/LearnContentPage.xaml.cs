@@ -1,4 +1,4 @@
-using QuaroFen.ArtemisManager.Portable.Constants;
+using static QuaroFen.ArtemisManager.Portable.Constants;
 using QuaroFen.ArtemisManager.Portable.ViewModel;
 using System;
 using System.ComponentModel;

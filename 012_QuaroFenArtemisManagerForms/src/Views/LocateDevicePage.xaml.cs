@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views
 {
-    [XamlFilePath("Views/LocateDevicePage.xaml")]
     public partial class LocateDevicePage : BasePopupPage
     {
         public LocateDevicePage()

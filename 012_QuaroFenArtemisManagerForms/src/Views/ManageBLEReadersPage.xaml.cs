@@ -50,7 +50,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                 }
                 // The view model is created before BindingContext is set so the CollectionChanged
                 // handler below is attached to its ScannedDevices first.
-                var viewModel = new ManageBLEReadersViewModel(appState, logService, navigator, iCache, bluetoothLEAdapter, globalInfo, navigationService, deviceInfo, bluetoothLEChannel, guidUtilityService, iMixPanelApi);
+                var viewModel = new ManageBLEReadersViewModel(appState, logService, navigator, iCache, bluetoothLEAdapter, globalInfo, navigationService, deviceInfo, bluetoothLEChannel);
                 viewModel.ScannedDevices.CollectionChanged += (sender, e) =>
                 {
                     // Only resizes when there are devices; after the list is cleared the last

@@ -53,7 +53,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 			};
 
 			var vm = new ManageBLEReadersViewModel (_state, _log, _navigator, _cache, Adapter,
-				                                       globalInfo, _nav, _hostInfo, _bleChannel, _guidService, _mixPanelApi);
+				                                       globalInfo, _nav, _hostInfo, _bleChannel);
 
 
 

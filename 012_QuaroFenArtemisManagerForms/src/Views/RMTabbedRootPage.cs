@@ -14,7 +14,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
         public RMTabbedRootPage()
         {
             // Android places tabs at the top by default; this moves them to the bottom.
-            On<Android>().SetToolbarPlacement(ToolbarPlacement.Bottom);
+            On<Xamarin.Forms.PlatformConfiguration.Android>().SetToolbarPlacement(ToolbarPlacement.Bottom);
             
             var homePage = new RMNavigationPage(new HomePage());
             var templatesPage = new RMNavigationPage(new TemplateListPage(false));

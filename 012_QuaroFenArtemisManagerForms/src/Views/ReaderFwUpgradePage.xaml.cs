@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views
 {
-    [XamlFilePath("Views/ReaderFwUpgradePage.xaml")]
     public partial class ReaderFwUpgradePage : BasePopupPage
     {
         /// <summary>
@@ -65,10 +64,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                     logSvc,
                     ai,
                     appSettings,
-                    appState,
                     nav,
-                    mixpanelApi,
-                    connectivityService,
                     messenger,
                     _hostDevInfoSvc,
                     dspSvc,
@@ -77,12 +73,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                     nordSvc,
                     asmSvc,
                     slowBleDevicesFwUpgradeService,
-                    messengerToken,
-                    cache,
-                    configSvc,
-                    cacheSvc,
-                    localFwinfoCache,
-                    inspectionSvc, deviceManagementSvc
+                    messengerToken
                 );
         }
 

@@ -28,5 +28,11 @@ namespace QuaroFen.ArtemisManager.Portable.Interfaces
         
 
         Task<bool> DownloadAllReleaseAsync(IProgress<GenericProgress> progress, List<AssetInfo> info);
+
+        /// <summary>
+        /// Brings the firmware assets up to date (download when the release changed, then the
+        /// firmware records) and records on the device context whether that was done or interrupted.
+        /// </summary>
+        Task<bool> ManageAssetsAsync();
     }
 }

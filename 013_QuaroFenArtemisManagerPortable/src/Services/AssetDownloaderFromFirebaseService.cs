@@ -200,6 +200,36 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             var cacheInfo = await cacheService.GetAllObjects<AssetInfo>();
             return true;
         }
+        /// <summary>
+        /// Downloads the final releases whose ID differs from the cached ones, rebuilds the
+        /// firmware records and sends "FWDownloadedDone"; a failure marks the download as
+        /// interrupted on the device context, so that it can be retried.
+        /// </summary>
+        public async Task<bool> ManageAssetsAsync()
+        {
+            var deviceContext = QuaroFen.ArtemisManager.Mvvm.IoC.Get<DeviceContext>();
+            try
+            {
+                var releases = await ((IAssetDownloadService)this).RetrieveAllReleaseInfoAsync(null,
+                    new List<AssetReleaseType> { AssetReleaseType.RevEFinal, AssetReleaseType.RaptorFinal });
+                var current = await cacheService.GetObject<AssetInfo>("Current-Asset-Release-Info");
+                var currentRaptor = await cacheService.GetObject<AssetInfo>("Current-Asset-Raptor-Release-Info");
+                if (current?.ObjectId != releases[REV_E].ObjectId || currentRaptor?.ObjectId != releases[REV_E + 1].ObjectId)
+                {
+                    await DownloadAllReleaseAsync(null, releases);
+                }
+                await QuaroFen.ArtemisManager.Mvvm.IoC.Get<IAssetOptimizationService>().OptimizeAsync(null);
+            }
+            catch (Exception)
+            {
+                deviceContext.IsFWDownloadInterrupted = true;
+                return false;
+            }
+            deviceContext.IsFWDownloadInterrupted = false;
+            QuaroFen.ArtemisManager.Mvvm.IoC.Get<GalaSoft.MvvmLight.Messaging.IMessenger>().Send("FWDownloadedDone");
+            return true;
+        }
+
         public async Task<bool> DownloadAllReleaseAsync(IProgress<GenericProgress> progress, List<AssetInfo> infos)
         {
             var args = new GenericProgress();

@@ -632,6 +632,8 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             opt.PercentComplete = 100;
             progress?.Report(opt);
 
+            // The firmware records are ready: inspections may now offer upgrades.
+            QuaroFen.ArtemisManager.Mvvm.IoC.Get<DeviceContext>().IsFWDownloadDone = true;
             return;
         }
     }

@@ -754,7 +754,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             {
                 await _navService.PopPopupAsync(true);
             }
-            await _navService.PushPopupAsync("IncidentIdPopupPageKey", incidentInfo.IncidentId);
+            await _navService.PushPopupAsync("IncidentIdPopupPageKey", incidentInfo);
         }
         #endregion
         #region State Machine Set Up Code

@@ -189,7 +189,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 var navId = await _inspectionService.RunAsync(_progress, CancellationToken.None);
 
                 // Any navigation target other than the report page counts as a failed inspection.
-                if(navId != ProcessNavigation.PageInspectionReport)
+                if(navId != ProcessNavigation.Complete)
                 {
                     IsErrored = true;
 
@@ -197,7 +197,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                     _messenger.Send(InspectionResult.FailedToInspect, _messageToken);
                     return;
                 }
-                if (navId == ProcessNavigation.PageInspectionReport)
+                if (navId == ProcessNavigation.Complete)
                 {
                     IsDone = true;
 

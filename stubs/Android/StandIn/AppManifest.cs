@@ -103,13 +103,26 @@ namespace Android.StandIn
             var candidates = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !a.IsDynamic)
                 .SelectMany(Types)
-                .Where(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t) && t.Assembly != typeof(AppManifest).Assembly)
+                .Where(t => t.Assembly != typeof(AppManifest).Assembly && IsComponent(t, baseType))
                 .ToList();
             string simple = name.Substring(name.LastIndexOf('.') + 1);
             return candidates.FirstOrDefault(t => DeclaredName(t) == name)
                    ?? candidates.FirstOrDefault(t => Java.Lang.Class.JavaName(t) == name)
                    ?? candidates.FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase))
                    ?? (candidates.Count(t => t.Name == simple) == 1 ? candidates.First(t => t.Name == simple) : null);
+        }
+
+        /// <summary>A concrete class of the base type; a type that cannot be loaded on this runtime is none.</summary>
+        static bool IsComponent(Type t, Type baseType)
+        {
+            try
+            {
+                return t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         static string DeclaredName(Type t)

@@ -641,6 +641,12 @@ namespace Android.StandIn
             }
             for (int i = 0; i < list.Count; i++)
             {
+                // A switch cell named by its text: its switch is tapped and flips.
+                if (list[i] is SwitchCell sc && Is(sc.Text, target))
+                {
+                    sc.On = !sc.On;
+                    return true;
+                }
                 if (Matches(CellText(list[i]), target))
                 {
                     lv.NotifyRowTapped(i, list[i]);

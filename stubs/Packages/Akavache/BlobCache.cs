@@ -1,5 +1,6 @@
 // Stand-in for the Akavache library: a persistent key/value blob cache. Each cache is one file
-// in the user's local application data folder, named after BlobCache.ApplicationName; objects
+// in the application's data folder (Xamarin.Essentials' FileSystem.AppDataDirectory), named after
+// BlobCache.ApplicationName; objects
 // are stored as JSON together with their type, as Akavache's object cache does.
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,7 @@ namespace Akavache
     {
         private static string s_applicationName;
         private static IBlobCache s_localMachine;
+        private static string s_localMachinePath;
 
         public static string ApplicationName
         {
@@ -34,16 +36,15 @@ namespace Akavache
         {
             get
             {
-                if (s_localMachine == null)
+                var path = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, ApplicationName, "blobs.db");
+                if (s_localMachine == null || (s_localMachinePath != null && s_localMachinePath != path))
                 {
-                    var root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    if (string.IsNullOrEmpty(root))
-                        root = Path.GetTempPath();
-                    s_localMachine = new SQLitePersistentBlobCache(Path.Combine(root, ApplicationName, "blobs.db"));
+                    s_localMachine = new SQLitePersistentBlobCache(path);
+                    s_localMachinePath = path;
                 }
                 return s_localMachine;
             }
-            set { s_localMachine = value; }
+            set { s_localMachine = value; s_localMachinePath = null; }
         }
     }
 

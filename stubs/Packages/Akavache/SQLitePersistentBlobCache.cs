@@ -20,11 +20,20 @@ namespace Akavache.Sqlite3
         private readonly string m_path;
         private readonly Dictionary<string, Entry> m_entries;
 
+        /// <summary>
+        /// The file's own format: keys and fields as they are, whatever default settings the
+        /// application gave Json.NET.
+        /// </summary>
+        private static readonly JsonSerializerSettings FileFormat = new JsonSerializerSettings
+        {
+            ContractResolver = new Newtonsoft.Json.Serialization.DefaultContractResolver(),
+        };
+
         public SQLitePersistentBlobCache(string databaseFile)
         {
             m_path = databaseFile;
             m_entries = File.Exists(databaseFile)
-                ? JsonConvert.DeserializeObject<Dictionary<string, Entry>>(File.ReadAllText(databaseFile)) ?? new Dictionary<string, Entry>()
+                ? JsonConvert.DeserializeObject<Dictionary<string, Entry>>(File.ReadAllText(databaseFile), FileFormat) ?? new Dictionary<string, Entry>()
                 : new Dictionary<string, Entry>();
         }
 
@@ -82,7 +91,7 @@ namespace Akavache.Sqlite3
         private void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(m_path));
-            File.WriteAllText(m_path, JsonConvert.SerializeObject(m_entries));
+            File.WriteAllText(m_path, JsonConvert.SerializeObject(m_entries, FileFormat));
         }
     }
 }

@@ -54,11 +54,7 @@ namespace PCLStorage
         {
             get
             {
-                var root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                if (string.IsNullOrEmpty(root))
-                    root = System.IO.Path.GetTempPath();
-                var name = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(DesktopFileSystem).Assembly).GetName().Name;
-                var path = System.IO.Path.Combine(root, name);
+                var path = Xamarin.Essentials.FileSystem.AppDataDirectory;
                 Directory.CreateDirectory(path);
                 return new FileSystemFolder(path);
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Plugin.Settings library (2.x API with generic values): application settings
-// kept in a file in the user's local application data, read at first use and written on every
-// change.
+// kept in a file in the application's data folder (Xamarin.Essentials' FileSystem.AppDataDirectory,
+// on the phone the app's files folder), read at first use and written on every change.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,17 +20,22 @@ namespace Plugin.Settings
 {
     public static class CrossSettings
     {
-        private static readonly Lazy<ISettings> s_current = new Lazy<ISettings>(() => new FileSettings(DefaultPath()));
+        private static readonly object s_lock = new object();
+        private static FileSettings s_current;
 
-        public static ISettings Current => s_current.Value;
-
-        private static string DefaultPath()
+        /// <summary>The settings of the application's data folder (a new one when that folder changed).</summary>
+        public static ISettings Current
         {
-            var root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            if (string.IsNullOrEmpty(root))
-                root = Path.GetTempPath();
-            var name = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(CrossSettings).Assembly).GetName().Name;
-            return Path.Combine(root, name, "settings");
+            get
+            {
+                var path = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "settings");
+                lock (s_lock)
+                {
+                    if (s_current == null || s_current.FilePath != path)
+                        s_current = new FileSettings(path);
+                    return s_current;
+                }
+            }
         }
     }
 
@@ -43,6 +48,8 @@ namespace Plugin.Settings
         {
             m_path = path;
         }
+
+        internal string FilePath => m_path;
 
         public T GetValueOrDefault<T>(string key, T defaultValue = default(T))
         {

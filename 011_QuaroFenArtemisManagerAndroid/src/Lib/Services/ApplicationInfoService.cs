@@ -5,6 +5,8 @@ using Android.Content.Res;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(QuaroFen.ArtemisManager.Android.Lib.Services.ApplicationInfoService))]
+
 namespace QuaroFen.ArtemisManager.Android.Lib.Services
 {
     public class ApplicationInfoService : IApplicationInfo

@@ -3,6 +3,8 @@ using System.Text;
 using System.Security.Cryptography;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(QuaroFen.ArtemisManager.Android.Lib.Services.GuidUtilityService))]
+
 namespace QuaroFen.ArtemisManager.Android.Lib.Services
 {
     /// <summary>

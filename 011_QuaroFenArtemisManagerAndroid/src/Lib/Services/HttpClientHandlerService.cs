@@ -8,6 +8,8 @@ using Java.Security.Cert;
 using Xamarin.Android.Net;
 using System.Text;
 
+[assembly: Xamarin.Forms.Dependency(typeof(QuaroFen.ArtemisManager.Android.Lib.Services.HttpClientHandlerService))]
+
 namespace QuaroFen.ArtemisManager.Android.Lib.Services
 {
     /// <summary>

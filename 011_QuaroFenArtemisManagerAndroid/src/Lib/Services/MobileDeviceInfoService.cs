@@ -10,6 +10,8 @@ using Android.Telephony;
 using Android.Bluetooth;
 using Android.Hardware.Usb;
 
+[assembly: Xamarin.Forms.Dependency(typeof(QuaroFen.ArtemisManager.Android.Lib.Services.MobileDeviceInfoService))]
+
 namespace QuaroFen.ArtemisManager.Android.Lib.Services
 {
     /// <summary>
@@ -31,8 +33,8 @@ namespace QuaroFen.ArtemisManager.Android.Lib.Services
 
             // Physical size is pixels divided by dots per inch on each axis, e.g. 2400 px at 400
             // dpi is 6 in.
-            var screeHeightInInches = new Lazy<double>(() => Resources.System.DisplayMetrics.HeightPixels / Resources.System.DisplayMetrics.Ydpi);
-            var screeWidthInInches = new Lazy<double>(() => Resources.System.DisplayMetrics.WidthPixels / Resources.System.DisplayMetrics.Xdpi);
+            var screeHeightInInches = new Lazy<double>(() => global::Android.Content.Res.Resources.System.DisplayMetrics.HeightPixels / global::Android.Content.Res.Resources.System.DisplayMetrics.Ydpi);
+            var screeWidthInInches = new Lazy<double>(() => global::Android.Content.Res.Resources.System.DisplayMetrics.WidthPixels / global::Android.Content.Res.Resources.System.DisplayMetrics.Xdpi);
 
             // Diagonal by Pythagoras, e.g. 3 in wide and 4 in tall gives 5 in.
             screenSizeInInches = new Lazy<double>(() => Math.Sqrt(Math.Pow(screeWidthInInches.Value, 2) + Math.Pow(screeHeightInInches.Value, 2)));
@@ -52,7 +54,7 @@ namespace QuaroFen.ArtemisManager.Android.Lib.Services
             {
                 if (IsSimulator())
                 {
-                    return DeviceOSType.Simulator;
+                    return DeviceOSType.AndroidSimulator;
                 }
 
                 return DeviceOSType.Android;
@@ -97,7 +99,7 @@ namespace QuaroFen.ArtemisManager.Android.Lib.Services
             {
                 // Built on first read and then reused. SdkInt is an enum, so it prints by name,
                 // e.g. "12 - SDK: S".
-                os = os ?? $"{global::Android.OS.Build.VERSION.Release} - SDK: {global::Android.OS.Build.VERSION.SdkInt}";
+                os = os ?? $"{(global::Android.OS.Build.VERSION.Release)} - SDK: {(global::Android.OS.Build.VERSION.SdkInt)}";
                 return os;
             }
         }

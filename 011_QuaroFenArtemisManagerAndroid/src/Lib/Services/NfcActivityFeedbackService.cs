@@ -5,6 +5,8 @@ using Plugin.NFC.Abstractions;
 using QuaroFen.ArtemisManager.Portable.Services;
 using R = QuaroFen.ArtemisManager.Android.Resource;
 
+[assembly: Xamarin.Forms.Dependency(typeof(QuaroFen.ArtemisManager.Android.Lib.Services.NfcActivityFeedbackService))]
+
 namespace QuaroFen.ArtemisManager.Android.Lib.Services
 {
     public class NfcActivityFeedbackService : INFCActivityFeedback

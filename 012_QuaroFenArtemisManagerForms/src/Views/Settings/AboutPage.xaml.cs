@@ -57,13 +57,13 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Settings
                 ListViewPrivacyInfo.SelectedItem = null;
             };
             var applicationInfo = IoC.Get<IApplicationInfo>();
-            var metaInfo = IoC.Get<Interfaces.IHostDeviceInfoService>();
+            var metaInfo = IoC.Get<QuaroFen.ArtemisManager.Interfaces.IHostDeviceInfoService>();
             var navigator = IoC.Get<INavigator>();
             var seosAdminService = IoC.Get<ISeosAdminService>();
             var appState = IoC.Get<Portable.Models.AppState>();
             var userDialog = IoC.Get<IUserDialogs>();
             var log = IoC.Get<Plugin.Logging.Abstractions.ILogService>();
-            var aboutViewModel = new AboutViewModel(appState, applicationInfo, navigator, seosAdminService, metaInfo,userDialog,log);
+            var aboutViewModel = new AboutViewModel(appState, applicationInfo, navigator, seosAdminService, metaInfo);
             aboutViewModel.EndpointInfo.CollectionChanged += (sender, e) =>
             {
                 // Sizes each list to its rows so the page scrolls as one. On Android the height is

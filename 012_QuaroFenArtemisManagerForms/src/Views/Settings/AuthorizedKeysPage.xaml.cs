@@ -32,7 +32,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Settings
             var navigator = IoC.Get<INavigator>();
             var seosAdminService = IoC.Get<ISeosAdminService>();
             var deviceContext = IoC.Get<DeviceContext>();
-            var authorizedKeysViewModel = new AuthorizedKeysViewModel(parameters.Item1, appState, seosAdminService, navigator, userAuthenticationInfo, log, userDialog, messageHub, parameters.Item2, deviceContext);
+            var authorizedKeysViewModel = new AuthorizedKeysViewModel(parameters.Item1, appState, seosAdminService, navigator, userAuthenticationInfo, log, userDialog, messageHub, parameters.Item2);
             // Only the modal form gets a Close toolbar item, bound to the view model's
             // CloseCommand.
             if (parameters.Item1)
@@ -64,7 +64,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Settings
             var navigator = IoC.Get<INavigator>();
             var seosAdminService = IoC.Get<ISeosAdminService>();
             var deviceContext = IoC.Get<DeviceContext>();
-            BindingContext = new AuthorizedKeysViewModel(false, appState, seosAdminService, navigator, userAuthenticationInfo, log, userDialog, messageHub,string.Empty,deviceContext);
+            BindingContext = new AuthorizedKeysViewModel(false, appState, seosAdminService, navigator, userAuthenticationInfo, log, userDialog, messageHub,string.Empty);
         }
 
         /// <summary>

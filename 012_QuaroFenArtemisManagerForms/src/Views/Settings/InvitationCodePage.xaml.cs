@@ -24,7 +24,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Settings
             var connectivityService = IoC.Get<IConnectivityService>();
             var appState = IoC.Get<Portable.Models.AppState>();
             var mixPanelApi = IoC.Get<IMixPanelApi>();
-            var invitationCodeViewModel = new InvitationCodeViewModel(mobileKeysService, seosAdminService, userDialog, appState, mixPanelApi, navigator, connectivityService);
+            var invitationCodeViewModel = new InvitationCodeViewModel(mobileKeysService, seosAdminService, userDialog, navigator);
             invitationCodeViewModel.InviteCode = code;
 			BindingContext = invitationCodeViewModel;
 		}

@@ -51,7 +51,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Settings
             var credentialCache = IoC.Get<Portable.Interfaces.ICredentialCache>();
             var userMessage = IoC.Get<Acr.UserDialogs.IUserDialogs>();
             var navigator = IoC.Get<Mvvm.INavigator>();
-            var metaInfo = IoC.Get<Interfaces.IHostDeviceInfoService>();
+            var metaInfo = IoC.Get<QuaroFen.ArtemisManager.Interfaces.IHostDeviceInfoService>();
             var userAuthenticationInfo = IoC.Get<Portable.Models.UserAuthenticationInfo>();
             var technicianManagementService = IoC.Get<ITechnicianManagementService>();
             var templateManagementService = IoC.Get<ITemplateManagementService>();

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 {
-    [XamlFilePath("Views/Templates/BuildTemplatePage.xaml")]
     public partial class BuildTemplatePage : BasePage
     {
         /// <summary>

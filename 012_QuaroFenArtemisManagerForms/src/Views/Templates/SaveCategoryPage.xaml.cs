@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 {
-    [XamlFilePath("Views/Templates/SaveCategoryPage.xaml")]
     public partial class SaveCategoryPage : BasePopupPage
     {
         /// <summary>

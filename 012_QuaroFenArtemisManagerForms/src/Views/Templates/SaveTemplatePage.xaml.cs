@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 {
-    [XamlFilePath("Views/Templates/SaveTemplatePage.xaml")]
     public partial class SaveTemplatePage : BasePage
     {
         /// <summary>
@@ -31,7 +30,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
             QuaroFen.ArtemisManager.Models.DeviceContext deviceContext = IoC.Get<QuaroFen.ArtemisManager.Models.DeviceContext>();
             ITemplateManagementService templateService =  IoC.Get<ITemplateManagementService>();
 
-            BindingContext = new SaveTemplateViewModel(appState, navigator, dialogService, messenger, templateService, parameters.Item1, configuration, deviceContext);
+            BindingContext = new SaveTemplateViewModel(appState, navigator, dialogService, messenger, templateService, parameters.Item1, configuration);
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 {
-    [XamlFilePath("Views/Templates/ShareTemplatePage.xaml")]
     public partial class ShareTemplatePage : BasePage
     {
         /// <summary>

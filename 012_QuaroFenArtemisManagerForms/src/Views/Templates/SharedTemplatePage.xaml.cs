@@ -41,7 +41,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
                 ListViewCategories.SelectedItem = null;
             };
 
-            var viewModel = new SharedTemplateViewModel(state, logger, appSettings, navigator, dialogService, templateManagementService, configService, templateInformation, messenger, context);
+            var viewModel = new SharedTemplateViewModel(state, logger, appSettings, navigator, dialogService, templateManagementService, configService, templateInformation, messenger);
             
             BindingContext = viewModel;
 

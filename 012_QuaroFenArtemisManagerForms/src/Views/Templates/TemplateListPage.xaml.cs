@@ -2,7 +2,8 @@ using QuaroFen.ArtemisManager.Forms.Controls;
 using QuaroFen.ArtemisManager.Interfaces;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Mvvm;
-using QuaroFen.ArtemisManager.Portable.Constants;
+using static QuaroFen.ArtemisManager.Constants;
+using SignoNoLFSoftLicenseChargingProfileName = QuaroFen.ArtemisManager.Constants.SignoNoLFSoftChargingLicenseProfileName;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using QuaroFen.ArtemisManager.Portable.Models;
 using QuaroFen.ArtemisManager.Portable.Services;
@@ -18,7 +19,9 @@ using QuaroFen.ArtemisManager;
 using QuaroFen.ArtemisManager.Configuration;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keys;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Credentials;
+#if KEYPAD_CONFIGURATION
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keypad;
+#endif
 using GalaSoft.MvvmLight.Messaging;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CHUID;
 using Plugin.Logging.Abstractions;
@@ -27,7 +30,6 @@ using QuaroFen.Asn1.Messaging.Artemis;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 {
-    [XamlFilePath("Views/Templates/TemplateListPage.xaml")]
     public partial class TemplateListPage : BasePage
     {
         INavigator navService;
@@ -73,7 +75,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
                 }
             };
 
-            var viewModel = new TemplateListViewModel(this.navService, userDialogs, globalInfo, templateDatabaseService, _enableApply);
+            var viewModel = new TemplateListViewModel(this.navService, userDialogs, templateDatabaseService, _enableApply);
             this.BindingContext = viewModel;
 
             // Work around to get listview height compressed to content
@@ -262,14 +264,14 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
                 coreBoardInfo.BoardType = coreBoardType;
                 // BLE is always enabled for offline templates; keypad and LF follow the app
                 // settings and are otherwise left at their default.
-                hardwareInfo.BLE = FeatureState.Enabled;
+                hardwareInfo.BLE = FeatureState.HasSupport;
                 if (appSettingsService.KeyPadSupport)
                 {
-                    hardwareInfo.Keypad = FeatureState.Enabled;
+                    hardwareInfo.Keypad = FeatureState.HasSupport;
                 }
                 if (appSettingsService.LFSupport)
                 {
-                    hardwareInfo.LF = FeatureState.Enabled;
+                    hardwareInfo.LF = FeatureState.HasSupport;
                 }
 
                 hardwareInfo.CoreBoardInfo = coreBoardInfo;
@@ -290,14 +292,16 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
                 new CSNOutputConfiguration());
             var intelligentPowerManagementVm = new Portable.ViewModel.Configuration.CustomerOptions.IntelligentPowerManagementViewModel(true, navService,
                 new IntelligentPowerManagementConfiguration());
-            var metalTuningVm = new Portable.ViewModel.Configuration.CustomerOptions.MetalTuningViewModel(true, navService, new MetalTuningConfiguration(), globalInfo);
+            var metalTuningVm = new Portable.ViewModel.Configuration.CustomerOptions.MetalTuningViewModel(true, navService, new MetalTuningConfiguration());
             var velocityCheckVm = new Portable.ViewModel.Configuration.CustomerOptions.VelocityCheckViewModel(true, navService, new VelocityCheckingConfiguration());
 
             // Controller
             var credentialVM = new Portable.ViewModel.Configuration.AudioVisual.CredentialReadViewModel(true, navService, new CredentialReadAVConfiguration(), globalInfo);
             // The host protocol configuration is shared with the keypad view model below, which
             // reads its OSDP enabled state once at construction.
-            var hostProtocolVM = new Portable.ViewModel.Configuration.Controller.HostProtocolViewModel(true, navService, hostProtocolConfiguration, new MediaOutputConfiguration(), globalInfo);
+            // No device context: a template built here is for no connected reader, so the view
+            // model keeps the OSDP section and the editable flag as given.
+            var hostProtocolVM = new Portable.ViewModel.Configuration.Controller.HostProtocolViewModel(true, navService, hostProtocolConfiguration, null);
 
             // Keys must be unique, since Dictionary.Add throws on a duplicate.
             viewModels.Add("LedIdleColorPageKey", ledIdleColorVm);
@@ -324,7 +328,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
             var operationalSettingsVM = new Portable.ViewModel.Configuration.BLE.OperationalSettingsViewModel(true, navService,
                 new BLEOperationalSettingsConfiguration(new BleModule.ConfigurationParameters(globalInfo)), messenger, globalInfo);
             viewModels.Add("OperationalSettingsPageKey", operationalSettingsVM);
-            var elbetoMobileAccessVM = new ELBETOMobileAccessViewModel(true, navService, userDialogs, new ELBETOMobileAccessConfiguration(), messenger, globalInfo, appSettingsService);
+            var elbetoMobileAccessVM = new ELBETOMobileAccessViewModel(true, navService, userDialogs, new ELBETOMobileAccessConfiguration(), messenger, globalInfo);
             viewModels.Add("ELBETOMobileAccessPageKey", elbetoMobileAccessVM);
 
             // Keys
@@ -332,8 +336,12 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
             viewModels.Add("KeysPageKey", keysVM);
             // The OSDP flag is passed by value, so later changes on the host protocol screen do
             // not reach this view model.
+            // KeypadConfigurationViewModel is built only with KEYPAD_CONFIGURATION: it is written for
+            // another version of KeyPadConfiguration, so templates come without the keypad editor.
+#if KEYPAD_CONFIGURATION
             var keypadVM = new KeypadConfigurationViewModel(true, navService, new KeyPadConfiguration(), hostProtocolConfiguration.OSDPConfiguration.Props.IsEnabled, globalInfo);
             viewModels.Add("KeypadPageKey", keypadVM);
+#endif
 
             // CHUID
             var chuidVM = new CHUIDConfigViewmodel(true, navService, new CHUIDConfiguration());
@@ -346,7 +354,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
             var buildTemplateNavigationPage = new RMNavigationPage(buildTemplatePage);
 
             // Load viewmodels into the page's viewmodel
-            (buildTemplatePage.BindingContext as BuildTemplateViewModel).LoadViewModels(viewModels, globalInfo);
+            (buildTemplatePage.BindingContext as BuildTemplateViewModel).LoadViewModels(viewModels);
 
             // Not awaited; the method returns while the modal is still being pushed.
             this.Navigation.PushModalAsync(buildTemplateNavigationPage);

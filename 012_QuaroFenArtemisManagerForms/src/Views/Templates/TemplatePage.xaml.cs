@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 {
-    [XamlFilePath("Views/Templates/TemplatePage.xaml")]
     public partial class TemplatePage : BasePage
     {
         /// <summary>
@@ -42,7 +41,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
 
             // The view model is created before the collection handlers are attached, so those
             // handlers only see changes made after this point.
-            TemplateViewModel viewModel = new TemplateViewModel(appState, logger, applicationSettings, navigator, dialog, templateService, templateInformation, messenger, deviceContext);
+            TemplateViewModel viewModel = new TemplateViewModel(appState, logger, applicationSettings, navigator, dialog, templateService, templateInformation, messenger);
             BindingContext = viewModel;
 
             ToolbarItems.Add(new ToolbarItem

@@ -25,7 +25,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
             IUserManagementService userManagementService = IoC.Get<IUserManagementService>();
             IApplicationInfo info = IoC.Get<IApplicationInfo>();
 
-            BindingContext = new LicenseViewModel(userManagementService, navigator, userDialogs, appState, info);
+            BindingContext = new LicenseViewModel(userManagementService, navigator, userDialogs, appState);
 
             // The tap handlers discard the task from Launcher.OpenAsync, so a failure to open the
             // page is not observed here.

@@ -56,7 +56,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
             var vm = new LoginViewModel (appState, storageBackendService, applicationManager, appSettings,
                                          appInsights, cache, cachedCredentials, 
                                          userManagementService,
-                                         userDialogs, navigator, assetDownloadService, assetOptimizationService, logService, distributedDeviceManagementService, deviceContext, messenger);
+                                         userDialogs, navigator, assetDownloadService, assetOptimizationService);
             
             // Moves focus to the password field when the e-mail keyboard's return key is pressed.
             emailEntry.Completed += (sender, e) => 

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.User
 {
-    [XamlFilePath("Views/User/RegistrationPage.xaml")]
     public partial class RegistrationPage : BasePage
     {
         /// <summary>

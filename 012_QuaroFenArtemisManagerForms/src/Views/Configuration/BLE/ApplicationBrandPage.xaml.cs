@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.BLE
 {
-    [XamlFilePath("Views/Configuration/BLE/ApplicationBrandPage.xaml")]
     public partial class ApplicationBrandPage : BasePopupPage
     {
         public ApplicationBrandPage(ApplicationBrandViewModel viewModel)

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.Controller
 {
-    [XamlFilePath("Views/Configuration/Controller/HostProtocolPage.xaml")]
     public partial class HostProtocolPage : BasePage
     {
         /// <summary>

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.Credentials
 {
-    [XamlFilePath("Views/Configuration/Credentials/ELBETOMobileAccessPage.xaml")]
     public partial class ELBETOMobileAccessPage : BasePage
     {
         public ELBETOMobileAccessPage(ELBETOMobileAccessViewModel viewModel)

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.ExpressMode
 {
-    [XamlFilePath("Views/Configuration/ExpressMode/ECPMFAPage.xaml")]
     public partial class ECPMFAPage : BasePage
     {
         public ECPMFAPage(ECPMFAViewModel eCPMFAViewModel)

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.ExpressMode
 {
-    [XamlFilePath("Views/Configuration/ExpressMode/ECPModePage.xaml")]
     public partial class ECPModePage : BasePage
     {
         public ECPModePage(ECPModeViewModel eCPModeViewModel)

@@ -5,7 +5,6 @@ using QuaroFen.ArtemisManager.Mvvm;
 
 namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.ExpressMode
 {
-    [XamlFilePath("Views/Configuration/ExpressMode/ECPTCIValuePage.xaml")]
     public partial class ECPTCIValuePage : BasePage
     {
         /// <summary>
