@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.StandIn;
@@ -8,7 +9,9 @@ namespace ReaderManager.Tests
 {
     /// <summary>
     /// Starts the app on the phone stand-in, as its launcher does, with the typed lines given and a
-    /// phone data folder of its own that is kept across the starts of one instance.
+    /// phone data folder of its own that is kept across the starts of one instance. One more kind of
+    /// line serves jobs that take a while: "until TEXT" waits (up to a minute) until the screen has
+    /// shown TEXT since the last line.
     /// </summary>
     internal sealed class AppStart : IDisposable
     {
@@ -16,6 +19,39 @@ namespace ReaderManager.Tests
         static readonly System.Reflection.Assembly App = typeof(QuaroFen.ArtemisManager.Android.MainActivity).Assembly;
 
         readonly string dataDir = Path.Combine(Path.GetTempPath(), "readermanager-tests-" + Guid.NewGuid().ToString("N"));
+
+        sealed class Script : TextReader
+        {
+            readonly Queue<string> lines;
+            readonly StringWriter output;
+
+            public Script(IEnumerable<string> lines, StringWriter output)
+            {
+                this.lines = new Queue<string>(lines.Concat(new[] { "quit" }));
+                this.output = output;
+            }
+
+            string Shown()
+            {
+                lock (output)
+                    return output.ToString();
+            }
+
+            public override string ReadLine()
+            {
+                if (lines.Count == 0)
+                    return null;
+                string line = lines.Dequeue();
+                if (!line.StartsWith("until ", StringComparison.Ordinal))
+                    return line;
+                string text = line.Substring(6);
+                int from = Shown().LastIndexOf("\n> ", StringComparison.Ordinal);
+                var end = DateTime.UtcNow.AddMinutes(1);
+                while (Shown().IndexOf(text, Math.Max(from, 0), StringComparison.Ordinal) < 0 && DateTime.UtcNow < end)
+                    System.Threading.Thread.Sleep(100);
+                return "";
+            }
+        }
 
         /// <summary>Runs one start to its end and returns what the screen showed.</summary>
         public string Run(params string[] lines)
@@ -25,7 +61,7 @@ namespace ReaderManager.Tests
             string home = AppDomain.CurrentDomain.BaseDirectory;
             var args = new[] { Path.Combine(home, "AndroidManifest.xml"), "--data", dataDir, "--assets", Path.Combine(home, "Assets") };
             var output = new StringWriter();
-            int code = Launcher.Run(args, new StringReader(string.Join("\n", lines.Concat(new[] { "quit" })) + "\n"), output);
+            int code = Launcher.Run(args, new Script(lines, output), output);
             string shown = output.ToString();
             if (code != 0)
                 throw new InvalidOperationException("The app crashed:\n" + shown);

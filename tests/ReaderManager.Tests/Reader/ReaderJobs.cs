@@ -26,7 +26,7 @@ namespace ReaderManager.Tests.Reader
         const string Password = "Secret#123";
 
         readonly BackendServer backend;
-        readonly Phone phone = new Phone();
+        readonly AppStart phone = new AppStart();
         readonly string settingsDir = Path.Combine(Path.GetTempPath(), "readermanager-readers-" + Guid.NewGuid().ToString("N"));
         readonly List<ReaderPeripheral> readers = new List<ReaderPeripheral>();
 
@@ -181,69 +181,6 @@ namespace ReaderManager.Tests.Reader
             var id = System.Text.RegularExpressions.Regex.Match(shared, "Incident ID: ([A-Z1-9]{10})").Groups[1].Value;
             Assert.NotEmpty(id);
             Assert.Contains(id, backend.Store.Database.Get("").ToString());
-        }
-    }
-
-    /// <summary>
-    /// Starts the app as AppStart does, with one more kind of line for jobs that take a while:
-    /// "until TEXT" waits (up to a minute) until the screen has shown TEXT since the last line.
-    /// </summary>
-    internal sealed class Phone : IDisposable
-    {
-        static readonly System.Reflection.Assembly App = typeof(QuaroFen.ArtemisManager.Android.MainActivity).Assembly;
-
-        readonly string dataDir = Path.Combine(Path.GetTempPath(), "readermanager-tests-" + Guid.NewGuid().ToString("N"));
-
-        sealed class Script : TextReader
-        {
-            readonly Queue<string> lines;
-            readonly StringWriter output;
-
-            public Script(IEnumerable<string> lines, StringWriter output)
-            {
-                this.lines = new Queue<string>(lines.Concat(new[] { "quit" }));
-                this.output = output;
-            }
-
-            string Shown()
-            {
-                lock (output)
-                    return output.ToString();
-            }
-
-            public override string ReadLine()
-            {
-                if (lines.Count == 0)
-                    return null;
-                string line = lines.Dequeue();
-                if (!line.StartsWith("until ", StringComparison.Ordinal))
-                    return line;
-                string text = line.Substring(6);
-                int from = Shown().LastIndexOf("\n> ", StringComparison.Ordinal);
-                var end = DateTime.UtcNow.AddMinutes(1);
-                while (Shown().IndexOf(text, Math.Max(from, 0), StringComparison.Ordinal) < 0 && DateTime.UtcNow < end)
-                    System.Threading.Thread.Sleep(100);
-                return "";
-            }
-        }
-
-        public string Run(params string[] lines)
-        {
-            SimpleIoc.Default.Reset();
-            string home = AppDomain.CurrentDomain.BaseDirectory;
-            var args = new[] { Path.Combine(home, "AndroidManifest.xml"), "--data", dataDir, "--assets", Path.Combine(home, "Assets") };
-            var output = new StringWriter();
-            int code = Launcher.Run(args, new Script(lines, output), output);
-            string shown = output.ToString();
-            if (code != 0)
-                throw new InvalidOperationException("The app crashed:\n" + shown);
-            return shown;
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(dataDir))
-                Directory.Delete(dataDir, true);
         }
     }
 }
