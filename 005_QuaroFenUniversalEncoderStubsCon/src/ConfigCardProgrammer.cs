@@ -93,11 +93,11 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			log.Info("Checking remaining credentials");
 
 			// Reads counters in Read mode. The manager is disposed when the call returns.
-			using (ConfigurationManager configManager = new ConfigurationManager(artemisSAM, DEFAULT_APPLET_AID_STRING))
+			using (ConfigurationManager configManager = new ConfigurationManager(artemisSAM, DEFAULT_APPDOMAIN_NAME))
 			{
 				configManager.ConfigurationMode = ConfigurationMode.Read;
-				// Only FeatureSetIndicator2 is requested.
-				return configManager.GetCounters(new List<CounterType>() { CounterType.FeatureSetIndicator2 });
+				// Only the config-card counter is requested.
+				return configManager.GetCounters(new List<CounterType>() { CounterType.CONFIG_CARD });
 			}
 		}
 

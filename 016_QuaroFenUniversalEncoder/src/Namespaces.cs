@@ -6,3 +6,31 @@ namespace QuaroFen.UniversalEncoder.Interfaces
     {
     }
 }
+
+namespace QuaroFen.UniversalEncoder.Helpers
+{
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace QuaroFen.UniversalEncoder.Objects
+{
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace QuaroFen.UniversalEncoder.Objects.DataFile
+{
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace QuaroFen.UniversalEncoder.Stubs.Programmers
+{
+    internal static class NamespaceDoc
+    {
+    }
+}

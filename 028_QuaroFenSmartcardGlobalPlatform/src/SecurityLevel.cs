@@ -11,6 +11,13 @@ namespace QuaroFen.Smartcard.GlobalPlatform
 		/// Names used by the manager and the updaters for Clear.
 		/// </summary>
 		None = Clear,
-		NoSecurity = Clear
+		NoSecurity = Clear,
+		/// <summary>
+		/// The GlobalPlatform bit names, which the config-card programmer combines
+		/// (ENCRYPTION | INTEGRITY is MacEncrypt).
+		/// </summary>
+		NONE = Clear,
+		INTEGRITY = Mac,
+		ENCRYPTION = 0x02
 	}
 }

@@ -451,7 +451,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         LocalClear,
         SDI,
         ONLINE,
-        Secure
+        Secure,
+        Read,
+        DevelopmentMode,
+        BIO_LEGACY
     }
 
     /// <summary>

@@ -74,7 +74,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 	            // The error becomes a DESFireProgrammerException only when its data is exactly two
 	            // bytes and matches a defined DESFireProgrammerStatus. Any other error surfaces as
 	            // ArtemisMessageException.
-	            if (responsePayload.ErrorResponse.ErrorCode.Value == ErrorCode.EnumType.InterpreterError &&
+	            if (responsePayload.ErrorResponse.ErrorCode.Value == ErrorCode.EnumType.INTERPRETER_ERROR &&
 		            responsePayload.ErrorResponse.Data.Length == sizeof(ushort) && Enum.IsDefined(typeof (DESFireProgrammerStatus), Util.GetUInt16(responsePayload.ErrorResponse.Data)))
 		            throw new DESFireProgrammerException((DESFireProgrammerStatus)Util.GetUInt16(responsePayload.ErrorResponse.Data));
 
@@ -126,7 +126,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 		{
 			_log.Info(String.Format("Calling SIOuChangeKey. Key number: '{0}'", parameters.KeyNum.ToString()));
 	
-            var parameter = parameters.ConvertToBytes();
+            var parameter = parameters.GetBytes();
 
 			//Execute Command
             SyncInterpretCommand(parameter);			
@@ -136,7 +136,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 		{
 			_log.Info(String.Format("Calling SIOuCreateApplication.  Application AID is '{0}'.", parameters.Aid.ToString("X")));
 
-			var appParams = parameters.ConvertToBytes();
+			var appParams = parameters.GetBytes();
 
 			//Execute Command
             SyncInterpretCommand(appParams);
@@ -158,7 +158,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
             if (parameters.AID == 0)
 				parameters.AID = (int)DESFireProgrammer.SIO_DESFIRE_EV1_APP_AID;
 
-			var createSoParams = parameters.ConvertToBytes();
+			var createSoParams = parameters.GetBytes();
 
 			//Execute Command
             SyncInterpretCommand(createSoParams);
@@ -475,13 +475,13 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 				configManager.ConfigurationMode = ConfigurationMode.DevelopmentMode;
 				retVal = configManager.GetCounters(new List<CounterType> 
 				{
-					CounterType.DesfireCustDataEncodingRem,
-					CounterType.DesfireSigObjPersCredits,
-					CounterType.DesfireKeyRollingCredits,
-					CounterType.DesfireCustDataGenuineEncodingRem,
-					CounterType.DesfireSigObjPersGenuineCredits,
-					CounterType.DesfireSigObjPersEliteCredits,
-					CounterType.DesfireSigObjPersEliteGenuineCredits
+					CounterType.DESFIRE_CUSTOM_DATA,
+					CounterType.DESFIRE_SO,
+					CounterType.DESFIRE_KEY_ROLLING,
+					CounterType.DESFIRE_CUSTOM_DATA_GENUINE,
+					CounterType.DESFIRE_SO_GENUINE,
+					CounterType.DESFIRE_SO_ELITE,
+					CounterType.DESFIRE_SO_ELITE_GENUINE
 				});
 			}
 			return retVal;
@@ -502,10 +502,10 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 			    parameters.AID = (int)SIO_DESFIRE_EV1_APP_AID;
 			
             //Override the parameter with the current card contents.			
-			parameters.CurrentCredentials = ReadSOCredentials(parameters.AID, parameters.CurrentMediaAppKey1OID);
+			parameters.SetRollingBitfield(ReadSOCredentials(parameters.AID, parameters.CurrentMediaAppKey1OID));
 
 			//Convert parameter to bytes...
-		    var kr = parameters.ConvertToBytes();
+		    var kr = parameters.GetBytes();
             SyncInterpretCommand(kr);
 		}
 

@@ -164,20 +164,20 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
 			StringBuilder sb = new StringBuilder();
 			
 			// Byte 00 - Only 0A for this command.
-			sb.Append(((byte)0x0A).ToString("x"));
+			sb.Append(((byte)0x0A).ToString("x2"));
 
 			// Byte 01 - Configuration type.  Refer to the PicopassConfiguration enumeration for all possible
             // configuration options.
-			sb.Append(((byte)this._configuration).ToString("x"));
+			sb.Append(((byte)this._configuration).ToString("x2"));
 			
 			// Byte 02 - Length of the default transport debit key oid.
-			sb.Append((DefaultTransportDebitKeyOID.Length / 2).ToString("x"));
+			sb.Append((DefaultTransportDebitKeyOID.Length / 2).ToString("x2"));
             
 			// Bytes 03 - n-1 (where n = Length of the default transport debit key oid
 			sb.Append(DefaultTransportDebitKeyOID);
 			
 			// Byte n - Length of the default transport credit key oid.
-			sb.Append((DefaultTransportCreditKeyOID.Length / 2).ToString("x"));
+			sb.Append((DefaultTransportCreditKeyOID.Length / 2).ToString("x2"));
 			
 			// Bytes n + 1 - n + n-1 (where n = Length of the default transport credit key oid
 			sb.Append(DefaultTransportCreditKeyOID);
@@ -221,13 +221,13 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
                 currentPage--;
 
                 // Byte 05 - Length of the kd key oid.
-				sb.Append((pageKeyPair.KdOID.Length / 2).ToString("x"));
+				sb.Append((pageKeyPair.KdOID.Length / 2).ToString("x2"));
 				
                 // Bytes 05 - (n-1) (where n = Length of the kd key oid)
                 sb.Append(pageKeyPair.KdOID);
 				
                 // Byte n - Length of the kc key oid.
-                sb.Append((pageKeyPair.KcOID.Length / 2).ToString("x"));
+                sb.Append((pageKeyPair.KcOID.Length / 2).ToString("x2"));
 				
                 // Bytes 05 - (3n-1) (where n = Length of the kc key oid)
                 sb.Append(pageKeyPair.KcOID);
@@ -246,7 +246,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
                 Guard.NullArgument(Book1Page0KeyPair, "Book 1 Page 0 key pair");
 
                 // Byte (PicopassGenericPage.Page0 + 1) - Length of the kd key oid.
-				sb.Append((Book1Page0KeyPair.KdOID.Length / 2).ToString("x"));
+				sb.Append((Book1Page0KeyPair.KdOID.Length / 2).ToString("x2"));
 				
                 // Bytes (PicopassGenericPage.Page0 + 2) - ((PicopassGenericPage.Page0 + 2) + (n - 1)) (where n = Length of the kd key oid)
                 sb.Append(Book1Page0KeyPair.KdOID);

@@ -147,15 +147,15 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
 			logger.Info("Retrieving the remaining Picopass credentials.");
 			// The configuration manager is disposed after the counters are read. The BIO_LEGACY
 			// mode has to be set before GetCounters is called.
-			using (ConfigurationManager confMgr = new ConfigurationManager(artemisSAM, ApplicationName)) 
+			using (ConfigurationManager confMgr = new ConfigurationManager(artemisSAM, AppDomainName)) 
 			{
 				confMgr.ConfigurationMode = ConfigurationMode.BIO_LEGACY;
-				return confMgr.GetCounters(new List<CounterType> { CounterType.PicopassPageAccesses, 
-																	  CounterType.PicopassHPKAuth,
-																	  CounterType.PicopassLegacyAuth,
-																	  CounterType.PicopassSOAuth,
-																	  CounterType.PicopassEncryption,
-																	  CounterType.PicopassHPK
+				return confMgr.GetCounters(new List<CounterType> { CounterType.PICOPASS_LEGACY_APP_GENUINE, 
+																	  CounterType.PICOPASS_LEGACY_APP_ELITE_GENUINE,
+																	  CounterType.PICOPASS_SO_GENUINE,
+																	  CounterType.PICOPASS_SO_ELITE_GENUINE,
+																	  CounterType.PICOPASS_CUSTOM_DATA_GENUINE,
+																	  CounterType.PICOPASS_KEY_ROLLING
 															});
 			}
 		}

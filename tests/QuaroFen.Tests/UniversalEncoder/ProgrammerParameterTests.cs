@@ -14,7 +14,7 @@ namespace QuaroFen.Tests.UniversalEncoder
         private const string NewOid = "2B060102";
 
         // The command builders are internal: they are reached the way the programmers call them.
-        private static byte[] Build(object parameters, string method)
+        internal static byte[] Build(object parameters, string method)
         {
             try
             {
@@ -28,7 +28,7 @@ namespace QuaroFen.Tests.UniversalEncoder
             }
         }
 
-        private static string Hex(byte[] data) => string.Concat(data.Select(b => b.ToString("X2")));
+        internal static string Hex(byte[] data) => string.Concat(data.Select(b => b.ToString("X2")));
 
         [Fact]
         public void LegacyKeyChangePayloadIsCommandThenLengthPrefixedOids()
