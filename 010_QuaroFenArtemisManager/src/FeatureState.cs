@@ -12,6 +12,5 @@ namespace QuaroFen.ArtemisManager
         NotSupported,
         HasSupport,
         NotDetermined,
-        Available
     }
 }

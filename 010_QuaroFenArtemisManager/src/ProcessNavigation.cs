@@ -34,7 +34,6 @@ namespace QuaroFen.ArtemisManager
         AssemblyTail,
         AssemblyFinalization,
         ProvisioningAssembly,
-        PageNativeUpgradeStatus,
-        ToDetailConfigurationInspectionList
+        PageNativeUpgradeStatus
     }
 }

@@ -164,13 +164,13 @@ namespace QuaroFen.Asn1.Messaging.Artemis {
 			[ASN1EnumItem(Name = "Rev4", HasTag = true, Tag = 31)]
 			Rev4 = 31,
 			[ASN1EnumItem(Name = "Rev5", HasTag = true, Tag = 32)]
-			Rev5 = 32,
+			Rev5 = RevE,
 			[ASN1EnumItem(Name = "Eureka", HasTag = true, Tag = 33)]
 			Eureka = 33,
 			[ASN1EnumItem(Name = "Stingray", HasTag = true, Tag = 34)]
 			Stingray = 34,
 			[ASN1EnumItem(Name = "R05", HasTag = true, Tag = 35)]
-			R05 = 35,
+			R05 = RevE,
 			[ASN1EnumItem(Name = "R1_05hp", HasTag = true, Tag = 36)]
 			R1_05hp = 36,
 			[ASN1EnumItem(Name = "R1_05hp_v5", HasTag = true, Tag = 37)]
@@ -198,7 +198,7 @@ namespace QuaroFen.Asn1.Messaging.Artemis {
 			[ASN1EnumItem(Name = "one", HasTag = true, Tag = 48)]
 			one = 48,
 			[ASN1EnumItem(Name = "IDS_R8_ARTEMIS_BOARD_REV_NFC_STD", HasTag = true, Tag = 49)]
-			IDS_R8_ARTEMIS_BOARD_REV_NFC_STD = 49,
+			IDS_R8_ARTEMIS_BOARD_REV_NFC_STD = RevE,
 			[ASN1EnumItem(Name = "IDS_R8_ARTEMIS_BOARD_REV_BLE_STD", HasTag = true, Tag = 50)]
 			IDS_R8_ARTEMIS_BOARD_REV_BLE_STD = 50,
 			[ASN1EnumItem(Name = "IDS_R8_ARTEMIS_BOARD_REV_BLE_EUREKA", HasTag = true, Tag = 51)]
@@ -232,9 +232,9 @@ namespace QuaroFen.Asn1.Messaging.Artemis {
 			[ASN1EnumItem(Name = "MRDR1", HasTag = true, Tag = 65)]
 			MRDR1 = 65,
 			[ASN1EnumItem(Name = "_5", HasTag = true, Tag = 66)]
-			_5 = 66,
+			_5 = Rev5,
 			[ASN1EnumItem(Name = "_6", HasTag = true, Tag = 67)]
-			_6 = 67,
+			_6 = Rev6,
 			[ASN1EnumItem(Name = "RevE3", HasTag = true, Tag = 68)]
 			RevE3 = 68,
 			[ASN1EnumItem(Name = "RevG", HasTag = true, Tag = 69)]

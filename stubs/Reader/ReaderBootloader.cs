@@ -12,6 +12,9 @@
 // once active, the component reports that version and ID (a new SAM image also deletes the
 // assemblies if the operation asked so). Messages whose timeout byte is FF get no answer. The
 // written image is kept across lost links, so an interrupted upgrade is resumed.
+// The native passthrough operation also drops the link: on the next link the reader selects its
+// passthrough application (..2C) and, once the phone takes it, serves the session's messages there,
+// framed as on a UART both ways.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +30,7 @@ namespace Reader
         private const ulong OperationEnterCoreBootloadMode = 0x04;
         private const byte AidBleCoreUpdater = 0x29;
         private const byte AidSamUpdater = 0x28;
+        private const byte AidPassthrough = 0x2C;
         private const int ImageHeaderLength = 8;
         private const ulong DeleteAllAssemblies = 1;
 
@@ -44,6 +48,8 @@ namespace Reader
             SwitchInfo,
             SwitchResetNotice,
             UpdaterSelected,
+            PassthroughSelected,
+            Passthrough,
             Records,
             Activating
         }
@@ -53,15 +59,22 @@ namespace Reader
         private Bootloader m_bootloader;
         private ulong m_bootloadParameter;
         private bool m_imageClosed;
+        private bool m_nativePassthrough;
         private byte[] m_image = new byte[0];
         private readonly SortedDictionary<int, int> m_written = new SortedDictionary<int, int>();
 
         /// <summary>True while the reader runs its core or SAM bootloader.</summary>
         public bool InBootloader => m_bootloader != Bootloader.None;
 
-        /// <summary>A bootloader selects its updater application.</summary>
+        /// <summary>A bootloader selects its updater application; after the native passthrough operation, the reader selects its passthrough application.</summary>
         private bool SelectUpdater(List<byte[]> output)
         {
+            if (m_nativePassthrough)
+            {
+                Select(AidPassthrough, output);
+                m_bootloadStep = BootloadStep.PassthroughSelected;
+                return true;
+            }
             if (m_bootloader == Bootloader.None)
                 return false;
             Select(m_bootloader == Bootloader.Core ? AidBleCoreUpdater : AidSamUpdater, output);
@@ -69,9 +82,13 @@ namespace Reader
             return true;
         }
 
-        /// <summary>The phone chose a bootload operation; false for other operations.</summary>
+        /// <summary>
+        /// The phone chose a bootload operation; false for other operations (the native passthrough
+        /// is noted for the next link, and this one ends).
+        /// </summary>
         private bool OnBootloadOperation(ulong operation, ulong parameter, List<byte[]> output)
         {
+            m_nativePassthrough = operation == OperationEnableNativePassthrough;
             if (operation == OperationEnterCoreBootloadMode)
                 m_requestedBootloader = Bootloader.Core;
             else if (operation == OperationEnterSamBootloadMode)
@@ -139,6 +156,16 @@ namespace Reader
                     m_bootloadStep = BootloadStep.Records;
                     Poll(output);
                     return false;
+                case BootloadStep.PassthroughSelected:
+                    m_nativePassthrough = false;
+                    if (sw != 0x9000)
+                        return EndBootloadSession();
+                    m_phase = Phase.Session;
+                    m_bootloadStep = BootloadStep.Passthrough;
+                    Poll(output);
+                    return false;
+                case BootloadStep.Passthrough:
+                    return OnPassthroughApdu(data, sw, output);
                 case BootloadStep.Activating:
                     // The activation answer was taken: the reader restarts on its new image.
                     Activate();
@@ -146,6 +173,43 @@ namespace Reader
                 default:
                     return OnFirmwareRecord(data, sw, output);
             }
+        }
+
+        /// <summary>
+        /// A session message over the passthrough: framed (length, message, CRC16), answered framed;
+        /// pieces, polls and the session's end as in any session.
+        /// </summary>
+        private bool OnPassthroughApdu(byte[] data, ushort sw, List<byte[]> output)
+        {
+            if (sw == 0x6100 || data.Length == 0)
+                return OnSessionApdu(data, sw, output);
+            data = m_phoneChunks.Concat(data).ToArray();
+            m_phoneChunks.Clear();
+            if (!Unframe(ref data) || data.Length < 6)
+                return OnSessionApdu(data, sw, output);
+            var replyTo = data[4] == 0xFF ? (byte)0x00 : data[2];
+            var effects = new NodeEffects();
+            Payload answer;
+            try
+            {
+                answer = m_nodes.Answer(MessageBuilder.Create().Decode<Payload>(data), effects);
+            }
+            catch (Exception)
+            {
+                answer = ReaderNodes.Error(ErrorCode.EnumType.badParameters);
+            }
+            Apply(effects);
+            if (replyTo == 0x00 && (sw == 0x9200 || effects.CoreReset))
+                return true;
+            if (replyTo == 0x00)
+            {
+                Poll(output);
+                return false;
+            }
+            var encoded = MessageBuilder.Create().WithoutRoute().BuildAsByteArray(answer);
+            QueueAnswer(Frame(new byte[] { data[1], replyTo, 0x00, 0x00, 0x00, 0x00 }.Concat(encoded).ToArray()));
+            Send(m_pendingAnswerPieces.Dequeue(), output);
+            return false;
         }
 
         private bool EndBootloadSession()

@@ -93,13 +93,16 @@ namespace Reader
 
         public string Address => m_settings.Address;
 
-        /// <summary>The advertised name: configuration item 030107030A04 when set, else the name from the settings.</summary>
+        /// <summary>
+        /// The advertised name: configuration item 030107030A04 (a length byte, then the name) when
+        /// it holds one, else the name from the settings.
+        /// </summary>
         public string Name
         {
             get
             {
                 var value = m_store.Get(ConfigurationStore.BleDeviceNameOid);
-                return value != null && value.Length > 0 ? Encoding.UTF8.GetString(value).TrimEnd('\0') : m_settings.Name;
+                return value != null && value.Length > 1 && value[0] > 0 ? Encoding.UTF8.GetString(value, 1, Math.Min(value[0], value.Length - 1)) : m_settings.Name;
             }
         }
 
@@ -252,8 +255,9 @@ namespace Reader
                 case Phase.Selecting:
                     if (m_selectedAid == AidSeosAdminAuthentication)
                     {
-                        // No Seos admin authentication is run here: whatever the phone answered,
-                        // the reader goes on to the operation selector.
+                        if (OnSeosAdminAuthentication(data, sw, output)) return false;
+                        // After the Seos admin authentication (SeosAdminAuthentication.cs), whatever
+                        // its outcome, the reader goes on to the operation selector.
                         Select(AidOperationSelector, output);
                         return false;
                     }
@@ -358,7 +362,7 @@ namespace Reader
                 Restart();
                 return true;
             }
-            if (operation == OperationEnableInspection || operation == OperationEnableInterpretedPassthrough || operation == OperationEnableNativePassthrough)
+            if (operation == OperationEnableInspection || operation == OperationEnableInterpretedPassthrough)
             {
                 m_phase = Phase.SystemInfo;
                 var info = m_nodes.SamVersionInfoContents();
@@ -469,6 +473,7 @@ namespace Reader
             m_pendingAnswerPieces.Clear();
             m_bleModuleConfiguration = false;
             m_bootloadStep = BootloadStep.None;
+            m_seosAdminStep = SeosAdminStep.None;
         }
 
         /// <summary>

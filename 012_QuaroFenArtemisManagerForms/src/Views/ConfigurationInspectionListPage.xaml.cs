@@ -15,19 +15,29 @@ namespace QuaroFen.ArtemisManager.Forms.Views
     /// </summary>
     public partial class ConfigurationInspectionListPage : BasePage
     {
+        readonly INavigator navigator;
+
         public ConfigurationInspectionListPage()
         {
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, string.Empty);
             var appState = IoC.Get<AppState>();
             var userInfo = IoC.Get<UserAuthenticationInfo>();
-            var navigator = IoC.Get<INavigator>();
+            navigator = IoC.Get<INavigator>();
             var userDialogs = IoC.Get<IUserDialogs>();
             var appSettingsService = IoC.Get<IAppSettingsService>();
             var messenger = IoC.Get<IMessenger>();
             var deviceContext = IoC.Get<DeviceContext>();
 
             BindingContext = new ConfigurationInspectionListViewModel(appState, userInfo, navigator, userDialogs, appSettingsService, messenger, deviceContext);
+        }
+
+        /// <summary>Opens the tapped setting's editor with the view model read for it.</summary>
+        void OnItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            var item = (ConfigurationInformationItem)e.Item;
+            ((ListView)sender).SelectedItem = null;
+            navigator.PushAsync(item.PageKey, item.PageParameter);
         }
     }
 }

@@ -83,11 +83,11 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             };
             try
             {
-                // A result other than ToDetailConfigurationInspectionList skips the update and
+                // A result other than Complete skips the update and
                 // falls through to return false without setting IsErrored.
                 var operationReadOutput = await _configurationService.ReadConfigurationItemsAsync(request, true, _progress);
                 IsNotDone = false;
-                if (operationReadOutput == ProcessNavigation.ToDetailConfigurationInspectionList)
+                if (operationReadOutput == ProcessNavigation.Complete)
                 {   
                     //Update properties versions
                     _log.Info(LOG_SENDER, "Assigning name {0}", newDeviceName);

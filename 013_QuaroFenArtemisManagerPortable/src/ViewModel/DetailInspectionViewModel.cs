@@ -195,7 +195,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 // prompt in the constructor.
                 bool WriteRetentionTime = (readerInfo.UpgradeAuthorization == UpgradeAuthorization.SAM_IS_CLASSIC) && _settingsService.RequirePowerCycleForInspection;
                 var operationReadOutput = await _configurationService.ReadConfigurationItemsAsync(configToPost, WriteRetentionTime,true, _progress);
-                if (operationReadOutput != ProcessNavigation.ToDetailConfigurationInspectionList)
+                if (operationReadOutput != ProcessNavigation.Complete)
                 {
                     IsErrored = true;
                     await _navService.PopPopupAsync();

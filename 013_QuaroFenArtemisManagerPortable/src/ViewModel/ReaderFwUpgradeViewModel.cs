@@ -303,20 +303,24 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                     // A SamUpgrade result from an assembly step sends the outer loop back to the
                     // SAM phase, which then runs Assemblies again from the base load.
                     case ProcessNavigation.SamUpgrade:
+                    case ProcessNavigation.BackToNativeSamFwUpgrade:
                         return LocalProcessNavigation.SamNativeFw;
                     case ProcessNavigation.AssemblyUpgrade:
                         result = await _assemblyUpgradeService.LoadBaseAssembliesAsync(_progress);
                         if (result == ProcessNavigation.Next) result = ProcessNavigation.ProvisioningAssembly;
                         break;
                     case ProcessNavigation.ProvisioningAssembly:
+                    case ProcessNavigation.SeosAdminCardAppPreProvisioning:
                         result = await _assemblyUpgradeService.PreProvisionSeosAdminAppAsync(_progress);
                         if (result == ProcessNavigation.Next) result = ProcessNavigation.AssemblyFinalization;
                         break;
                     case ProcessNavigation.AssemblyFinalization:
+                    case ProcessNavigation.SeosAdminCardAssemblyLoading:
                         result = await _assemblyUpgradeService.FinalizeBaseAssembliesAsync(_progress);
                         if (result == ProcessNavigation.Next) result = ProcessNavigation.AssemblyTail;
                         break;
                     case ProcessNavigation.AssemblyTail:
+                    case ProcessNavigation.AdditionalAssembliesLoading:
                         // The null and boolean arguments are passed unchanged to
                         // LoadAdditionalAssembliesAsync.
                         result = await _assemblyUpgradeService.LoadAdditionalAssembliesAsync(null, false, true, _progress);

@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using Android.StandIn;
-using Backend;
-using GalaSoft.MvvmLight.Ioc;
-using Newtonsoft.Json.Linq;
-using QuaroFen.ArtemisManager.Forms;
-using Reader;
 using Xunit;
 
 namespace ReaderManager.Tests.Reader
@@ -20,91 +11,17 @@ namespace ReaderManager.Tests.Reader
     /// phone's Bluetooth reach.
     /// </summary>
     [Collection("phone")]
-    public sealed class ReaderJobs : IDisposable
+    public sealed class ReaderJobs : ReaderBench
     {
-        const string Tech = "tech@example.com";
-        const string Password = "Secret#123";
-
-        readonly BackendServer backend;
-        readonly AppStart phone = new AppStart();
-        readonly string settingsDir = Path.Combine(Path.GetTempPath(), "readermanager-readers-" + Guid.NewGuid().ToString("N"));
-        readonly List<ReaderPeripheral> readers = new List<ReaderPeripheral>();
-
-        public ReaderJobs()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            backend = new BackendServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets")).Start();
-            Environment.SetEnvironmentVariable(BackEndConfiguration.BackEndUrlVariable, "http://localhost:" + port + "/");
-            backend.Store.AddUser(Tech, Password, "Terry", "Tech", true);
-            Directory.CreateDirectory(settingsDir);
-        }
-
-        public void Dispose()
-        {
-            readers.ForEach(Android.StandIn.SimulatedPeripherals.Remove);
-            phone.Dispose();
-            backend.Stop();
-            Environment.SetEnvironmentVariable(BackEndConfiguration.BackEndUrlVariable, null);
-            Directory.Delete(settingsDir, true);
-        }
-
-        /// <summary>
-        /// Puts readers in reach as the program's start does, from a READER_SETTINGS list of settings
-        /// files: each is the shipped reader.json with its own address, name and signal strength.
-        /// </summary>
-        SimulatedReader[] InReach(params (string address, string name, int rssi)[] devices)
-        {
-            var files = new List<string>();
-            foreach (var d in devices)
-            {
-                var settings = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reader.json")));
-                settings["address"] = d.address;
-                settings["name"] = d.name;
-                settings["rssi"] = d.rssi;
-                foreach (var item in settings["configurationItems"].Where(i => (string)i["oid"] == "030107030A04"))
-                    item["text"] = d.name;
-                var file = Path.Combine(settingsDir, d.name + ".json");
-                File.WriteAllText(file, settings.ToString());
-                files.Add(file);
-            }
-            readers.AddRange(ReaderPeripheral.AddNearby(string.Join(Path.PathSeparator.ToString(), files)));
-            return readers.Select(r => r.Reader).ToArray();
-        }
-
-        // The phone keeps its Bluetooth stack across the app's starts in this process: each test's
-        // readers get addresses of their own, so no link of an earlier test is taken for theirs.
-        static int lastAddress;
-
-        static string NextAddress() => "00:17:7A:01:5B:" + System.Threading.Interlocked.Increment(ref lastAddress).ToString("X2");
-
-        SimulatedReader OneInReach() => InReach((NextAddress(), "SimReader-5A01", -58))[0];
-
         static string[] Scanning(params string[] then) =>
             new[] { "tap Agree", "type emailEntry " + Tech, "type passwordEntry " + Password, "tap Sign In", "tap Scan For iCLASS SE Readers" }
                 .Concat(then).ToArray();
-
-        static string After(string shown, string line)
-        {
-            int at = shown.LastIndexOf("> " + line, StringComparison.Ordinal);
-            Assert.True(at >= 0, shown);
-            return shown.Substring(at);
-        }
-
-        static string Before(string shown, string line)
-        {
-            int at = shown.LastIndexOf("> " + line, StringComparison.Ordinal);
-            Assert.True(at >= 0, shown);
-            return shown.Substring(0, at);
-        }
 
         [Fact]
         public void ScanningListsTheAdvertisingReadersStrongestSignalFirst()
         {
             string far = NextAddress(), near = NextAddress();
-            InReach((far, "Far-Door", -80), (near, "Near-Door", -41));
+            InReach(null, (far, "Far-Door", -80), (near, "Near-Door", -41));
 
             string shown = phone.Run(Scanning("until Far-Door |", "until Near-Door |", "tap Near-Door", "tap Cancel"));
 
@@ -181,6 +98,73 @@ namespace ReaderManager.Tests.Reader
             var id = System.Text.RegularExpressions.Regex.Match(shared, "Incident ID: ([A-Z1-9]{10})").Groups[1].Value;
             Assert.NotEmpty(id);
             Assert.Contains(id, backend.Store.Database.Get("").ToString());
+        }
+
+        [Fact]
+        public void InspectingForAnAuthorizedTechnicianReportsTheHardwareSoftwareConfigurationAndFirmware()
+        {
+            var reader = AuthorizedForOneInReach();
+
+            string shown = phone.Run(Inspected("tap Close"));
+
+            string report = Before(shown, "tap Close");
+            report = report.Substring(report.LastIndexOf("=== Inspection Report ===", StringComparison.Ordinal));
+            Assert.DoesNotContain("You are not authorized", report);
+            foreach (var section in new[] { "Hardware", "- HF |", "- LF |", "Software", "- Detailed Configuration",
+                "Configuration", "- Reader Admin |", "- Mobile Admin |", "Firmware", "- Loaded Release is R8.6.0.4", "- Available Release is R8.0.2 Final",
+                "(Apply Template)", "(Change Reader Name)", "(Share with Support)" })
+                Assert.Contains(section, report);
+            Assert.False(reader.IsConnected);
+        }
+
+        [Fact]
+        public void DetailInspectionListsTheReadersSettingsAndOpensOnesEditorWithTheReadersValues()
+        {
+            AuthorizedForOneInReach();
+
+            string shown = phone.Run(Inspected("tap Detailed Configuration", "until Audio & Visual", "tap Bluetooth Modes, Ranges & Power"));
+
+            string list = Before(After(shown, "tap Detailed Configuration"), "tap Bluetooth Modes, Ranges & Power");
+            list = list.Substring(list.LastIndexOf("=== < Detailed Configuration ===", StringComparison.Ordinal));
+            Assert.DoesNotContain("Reading the configuration failed.", list);
+            foreach (var row in new[] { "- ISO14443A UID Output Format", "- Bluetooth Modes, Ranges & Power", "- Audio & Visual", "- Optional Settings" })
+                Assert.Contains(row, list);
+            // The editor shows the opening modes and ranges of the reader's scan response (reader.json).
+            string editor = After(shown, "tap Bluetooth Modes, Ranges & Power");
+            Assert.Contains("=== < Bluetooth Modes, Ranges & Power ===", editor);
+            Assert.Contains("- Allow Tap [on]", editor);
+            Assert.Contains("- Allow Seamless Access [off]", editor);
+            Assert.Contains("Tap range\n  (-)\n  -72", editor);
+        }
+
+        [Fact]
+        public void TheFirmwareVersionsPageListsTheVersionsLoadedOnTheReader()
+        {
+            AuthorizedForOneInReach();
+
+            string shown = phone.Run(Inspected("tap Loaded Release is R8.6.0.4"));
+
+            string versions = After(shown, "tap Loaded Release is R8.6.0.4");
+            Assert.Contains("=== < Firmware Versions ===", versions);
+            // Core 017D, SAM 018B and the BLE module 0216 of reader.json.
+            Assert.Contains("- Router | 1.125", versions);
+            Assert.Contains("- Sam | 1.139", versions);
+            Assert.Contains("- Bluetooth Smart | 2.22", versions);
+        }
+
+        [Fact]
+        public void RenamingTheReaderWritesItsNewNameWhichTheNextScanShows()
+        {
+            var reader = AuthorizedForOneInReach();
+
+            string shown = phone.Run(Inspected("tap Change Reader Name", "type readerNameEntry LobbyEast", "tap Update",
+                "until The reader's name was changed.", "tap Close", "tap Close", "until LobbyEast |"));
+
+            // Only letters and digits are sent: the reader's present name (with its hyphen) is not.
+            Assert.Contains("[readerNameEntry: SimReader-5A01]\n  (Update, disabled)", Before(shown, "type readerNameEntry LobbyEast"));
+            Assert.Contains("The reader's name was changed.", After(shown, "tap Update"));
+            Assert.Equal("LobbyEast", reader.Name);
+            Assert.Contains("- LobbyEast | " + reader.Address, After(shown, "tap Close"));
         }
     }
 }
