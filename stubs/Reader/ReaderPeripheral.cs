@@ -92,6 +92,15 @@ namespace Reader
             Reader.Connect();
         }
 
+        /// <summary>The link breaks: the reader is out of the phone's reach for a moment.</summary>
+        public void DropLink()
+        {
+            IPeripheralLink link;
+            lock (m_gate)
+                link = m_link;
+            link?.Disconnect();
+        }
+
         public void OnDisconnected()
         {
             lock (m_gate)

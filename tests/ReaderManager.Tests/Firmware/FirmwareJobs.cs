@@ -42,5 +42,27 @@ namespace ReaderManager.Tests.Firmware
             Assert.Contains("- Sam | 1.160", versions);
             Assert.Contains("- Bluetooth Smart | 8.2", versions);
         }
+
+        [Fact]
+        public void AnUpgradeCutOffByALostLinkCarriesOnOnceTheReaderIsBack()
+        {
+            var reader = AuthorizedForAnOutdatedReader();
+            var peripheral = (ReaderPeripheral)Android.StandIn.SimulatedPeripherals.Find(reader.Address);
+            // The link breaks once, while the reader's bootloader takes the new image.
+            var cut = System.Threading.Tasks.Task.Run(() =>
+            {
+                while (!reader.InBootloader)
+                    System.Threading.Thread.Sleep(10);
+                System.Threading.Thread.Sleep(300);
+                peripheral.DropLink();
+            });
+
+            string shown = phone.Run(Inspecting("until Button_Upgrade_Firmware", "tap FirmwareUpgradeButton", "until Warning", "tap OK", "until All Done", "until All Done", "tap Close",
+                "until Loaded Release is R8.7.0.10"));
+
+            Assert.True(cut.IsCompleted);
+            Assert.Contains("All Done", After(shown, "tap FirmwareUpgradeButton"));
+            Assert.Contains("Loaded Release is R8.7.0.10", After(shown, "tap Close"));
+        }
     }
 }
