@@ -1,5 +1,7 @@
 using System;
+using System.Threading.Tasks;
 using QuaroFen.ArtemisManager.Mvvm;
+using QuaroFen.ArtemisManager.Portable.Models;
 using Xamarin.Forms;
 
 namespace QuaroFen.ArtemisManager.Forms.Views
@@ -24,6 +26,24 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                 case Device.Android:
                     BackgroundColor = (Color)Application.Current.Resources["WindowBackgroundforAndroid"];
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Opens the editor of a tapped configuration row with its view model; rows that do not
+        /// apply stay closed.
+        /// </summary>
+        protected static async Task OpenApplicableItemAsync(object sender, ItemTappedEventArgs e)
+        {
+            var item = (ConfigurationInformationItem)e.Item;
+            // Clears the selection before navigating so the row is not still highlighted when the
+            // user comes back.
+            ((ListView)sender).SelectedItem = null;
+            if (item.IsApplicable)
+            {
+                // The page key and parameter come from the item itself, so each section decides
+                // its own destination page.
+                await IoC.Get<INavigator>().PushAsync(item.PageKey, item.PageParameter);
             }
         }
 

@@ -35,20 +35,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
         /// is not returned to any caller.
         /// </summary>
         async void OnItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            ConfigurationInformationItem item = (ConfigurationInformationItem)e.Item;
-            var list = sender as ListView;
-            // Clears the selection before navigating so the row is not still highlighted when the
-            // user comes back.
-            list.SelectedItem = null;
-
-            if (item.IsApplicable)
-            {
-                // The page key and parameter come from the item itself, so each section decides
-                // its own destination page.
-                await IoC.Get<INavigator>().PushAsync(item.PageKey, item.PageParameter);
-            }
-        }
+            => await OpenApplicableItemAsync(sender, e);
         #endregion
     }
 }

@@ -1,5 +1,3 @@
-using QuaroFen.ArtemisManager.Mvvm;
-using QuaroFen.ArtemisManager.Portable.Models;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.AudioVisual;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,13 +20,6 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.AudioVisual
         /// stay closed.
         /// </summary>
         async void OnItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            var item = (ConfigurationInformationItem)e.Item;
-            ((ListView)sender).SelectedItem = null;
-            if (item.IsApplicable)
-            {
-                await IoC.Get<INavigator>().PushAsync(item.PageKey, item.PageParameter);
-            }
-        }
+            => await OpenApplicableItemAsync(sender, e);
     }
 }
