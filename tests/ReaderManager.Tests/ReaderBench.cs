@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Backend;
 using Newtonsoft.Json.Linq;
@@ -37,10 +35,7 @@ namespace ReaderManager.Tests
 
         protected ReaderBench()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = Account.AccountPhone.FreePort();
             baseUrl = "http://localhost:" + port + "/";
             backend = new BackendServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets")).Start();
             Environment.SetEnvironmentVariable(BackEndConfiguration.BackEndUrlVariable, baseUrl);
@@ -123,7 +118,7 @@ namespace ReaderManager.Tests
         protected static string[] Inspected(params string[] then) => Inspecting(new[] { "until (Apply Template)" }.Concat(then).ToArray());
 
         /// <summary>What the screen showed after the typed line given (its last occurrence).</summary>
-        protected static string After(string shown, string line)
+        internal static string After(string shown, string line)
         {
             int at = shown.LastIndexOf("> " + line, StringComparison.Ordinal);
             Assert.True(at >= 0, shown);

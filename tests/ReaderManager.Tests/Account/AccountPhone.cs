@@ -71,7 +71,8 @@ namespace ReaderManager.Tests.Account
             return next < 0 ? rest : rest.Substring(0, next);
         }
 
-        static int FreePort()
+        /// <summary>A loopback port free at the time of asking.</summary>
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

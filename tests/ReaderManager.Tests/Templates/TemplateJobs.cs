@@ -1,11 +1,10 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Backend;
 using Newtonsoft.Json.Linq;
 using QuaroFen.ArtemisManager.Forms;
 using Xunit;
+using static ReaderManager.Tests.ReaderBench;
 
 namespace ReaderManager.Tests.Templates
 {
@@ -25,10 +24,7 @@ namespace ReaderManager.Tests.Templates
 
         public TemplateJobs()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = Account.AccountPhone.FreePort();
             backend = new BackendServer(port, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets")).Start();
             Environment.SetEnvironmentVariable(BackEndConfiguration.BackEndUrlVariable, "http://localhost:" + port + "/");
             backend.Store.AddUser(Tech, Password, "Terry", "Tech", true);
@@ -49,13 +45,6 @@ namespace ReaderManager.Tests.Templates
         string UserId(string email) => QuaroFen.ArtemisManager.Portable.Models.UserInfo.ComputeFirebaseUserId(new QuaroFen.ArtemisManager.Portable.Models.Email(email));
 
         JObject Node(string path) => backend.Store.Database.Get(path) as JObject ?? new JObject();
-
-        static string After(string shown, string line)
-        {
-            int at = shown.LastIndexOf("> " + line, StringComparison.Ordinal);
-            Assert.True(at >= 0, shown);
-            return shown.Substring(at);
-        }
 
         /// <summary>Builds "Lobby" for an SE Express with the Seos and CSN profile, with a red idle LED, under a new category "Doors".</summary>
         static readonly string[] BuildLobby =
