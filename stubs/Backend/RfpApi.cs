@@ -171,7 +171,7 @@ namespace Backend
             var user = store.FindUser(Field(x.JsonBody(), "email"));
             if (user == null)
             {
-                x.Message(404, "User not found");
+                x.Message(401, "User not found");
                 return;
             }
 

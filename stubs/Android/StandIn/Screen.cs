@@ -1,6 +1,6 @@
 // The phone's text screen: prints the page shown (title, tabs, toolbar, labels, entries, buttons,
-// switches, list items, then any popup and dialog over it) whenever it changes, and passing
-// notices (toasts, sounds) as "~ text". It takes typed lines:
+// switches, list items, the address of a web view, then any popup and dialog over it) whenever it
+// changes, and passing notices (toasts, sounds) as "~ text". It takes typed lines:
 //   tap <x:Name or text>     taps a button, tappable label, list item, tab, toolbar item, switch or dialog choice
 //   type <x:Name> <text>     sets the text of an entry, editor or search bar (or picks a picker item)
 //   back                     the back key
@@ -304,6 +304,8 @@ namespace Android.StandIn
                     return "list " + (Name(lv) ?? "") + ":";
                 case ItemsView iv:
                     return "list " + (Name(iv) ?? "") + ":";
+                case WebView w:
+                    return "web: " + (w.Source as UrlWebViewSource)?.Url;
                 default:
                     return null;
             }

@@ -18,6 +18,19 @@ namespace ReaderManager.Tests.Account
         }
 
         [Fact]
+        public void ForgotPasswordWithAnUnknownEmailSaysTheEmailIsInvalid()
+        {
+            using (var phone = new AccountPhone())
+            {
+                string shown = phone.Run("tap Agree", "tap Forgot password?",
+                    "type emailEntry nobody@example.com", "tap Reset Password");
+
+                Assert.Contains("Invalid Email !", AccountPhone.After(shown, "tap Reset Password"));
+                Assert.Empty(phone.Backend.Store.PasswordResetRequests);
+            }
+        }
+
+        [Fact]
         public void ChangingThePasswordChangesItAtTheBackend()
         {
             using (var phone = new AccountPhone())

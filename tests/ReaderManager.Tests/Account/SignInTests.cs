@@ -72,6 +72,7 @@ namespace ReaderManager.Tests.Account
                 string shown = phone.Run(AccountPhone.SignIn("tap Full User Guide", "back"));
 
                 Assert.Contains("=== < Learn ===", AccountPhone.Between(shown, "tap Full User Guide"));
+                Assert.Contains("web: http://docs.google.com/gview?embedded=true&url=https://docs.vendor.example/common/rm/userguide/android/complete_guide.pdf", AccountPhone.Between(shown, "tap Full User Guide"));
                 Assert.Contains("=== Home ===", AccountPhone.After(shown, "back"));
             }
         }
