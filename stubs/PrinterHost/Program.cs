@@ -2,7 +2,9 @@
 // "HDP6600 Card Printer" driver among the MEF parts in HDP6600.dll, reads the printer's status and
 // errors and turns their codes into text, and cancels jobs; like the driver UI it shows the
 // printer-control screens (CleanPrinter, CalibrateSensors) for the printer's properties.
-// Usage: PrinterHost.exe [printer name] [--close-after seconds]
+// Usage: PrinterHost.exe [printer name] [--lamination] [--close-after seconds]
+// --lamination: the printer has both lamination modules, which the driver otherwise learns from the
+// spooler's printer data. BIDI_PRINTER points the printer commands at a printer stand-in.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -10,6 +12,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using HDP6600.DriverUI;
 using HDP6600.DriverUI.dvm;
@@ -27,6 +30,7 @@ namespace PrinterHost
 
         private IPrinterModel _model;
         private string _printerName;
+        private bool _lamination;
         private TextBox _log;
 
         [STAThread]
@@ -40,7 +44,8 @@ namespace PrinterHost
                 closeAfter = int.Parse(names[at + 1]);
                 names.RemoveRange(at, 2);
             }
-            return new Program().Run(names.Count > 0 ? names[0] : DriverName, closeAfter);
+            var program = new Program { _lamination = names.Remove("--lamination") };
+            return program.Run(names.Count > 0 ? names[0] : DriverName, closeAfter);
         }
 
         private int Run(string printerName, int closeAfter)
@@ -82,6 +87,11 @@ namespace PrinterHost
 
             var props = new PrinterProperties { PrinterName = _printerName, ModelName = "HDP6600" };
             Call("Printer data", () => props.RestoreFromCache() ? "restored" : "not cached");
+            if (_lamination)
+            {
+                props.DeviceConfig.LaminationModule1 = true;
+                props.DeviceConfig.LaminationModule2 = true;
+            }
 
             var tabs = new TabControl { Dock = DockStyle.Top, Height = 370 };
             foreach (var control in new Control[] { new CleanPrinter(), new CalibrateSensors() })
@@ -145,8 +155,8 @@ namespace PrinterHost
         }
 
         /// <summary>
-        /// Runs one call to the printer and logs its result, or the error when the printer's spooler
-        /// cannot be reached.
+        /// Runs one call to the printer and logs its result, or the error when neither the printer's
+        /// spooler nor a printer stand-in can be reached.
         /// </summary>
         private void Call(string name, Func<string> call)
         {
@@ -154,9 +164,9 @@ namespace PrinterHost
             {
                 Log(name + ": " + call());
             }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException || e is IOException)
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException || e is IOException || e is SocketException)
             {
-                Log(name + ": spooler not reachable (" + e.GetType().Name + ")");
+                Log(name + ": " + (e is SocketException ? "printer" : "spooler") + " not reachable (" + e.GetType().Name + ")");
             }
         }
 
