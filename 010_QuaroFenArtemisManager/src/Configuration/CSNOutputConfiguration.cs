@@ -119,6 +119,7 @@ namespace QuaroFen.ArtemisManager.Configuration
             {          
                 if(configItemValue != null)
                 {
+                    Raw = configItemValue;
                     Format = configItemValue.Substring(0, 2);
                     FacilityCode = configItemValue.Substring(2, 2);
                     RawCSN = configItemValue.Substring(4, 2);

@@ -88,7 +88,7 @@ public class HostProtocolConfiguration : IReaderConfiguration
             public string RawExternalUART { get; set; }
         }
 
-        public bool IsOSDPEnabled { get; set; }
+        public bool IsOSDPEnabled => OSDPConfiguration.Props.IsEnabled;
         public OSDPConfiguration OSDPConfiguration { get; }
         public UARTConfiguration UARTConfiguration { get; }
         public HostProtocolConfiguration()
@@ -112,7 +112,6 @@ public class HostProtocolConfiguration : IReaderConfiguration
             var props = ((JToken)itemInfo.Properties).ToObject<Properties>();
 
             OSDPConfiguration = new OSDPConfiguration(props.RawOSDP);
-            IsOSDPEnabled = props.IsOSDPEnabled;
             var rawUart = props.RawExternalUART;
             if (rawUart != null)
             {

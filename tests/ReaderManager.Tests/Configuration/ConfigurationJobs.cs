@@ -54,6 +54,23 @@ namespace ReaderManager.Tests.Configuration
         }
 
         [Fact]
+        public void ATemplateBuiltWithOsdpAndAUidFormatReopensWithTheFormatAndAppliesOsdp()
+        {
+            var sim = AuthorizedForOneInReach();
+            string built = phone.Run(new[] { "tap Templates", "tap Add", "tap OK", "tap Communication Protocol", "tap Enabled [off]", "tap Done",
+                "tap ISO14443A UID Output Format", "tap 26-BIT with Facility Code 1 [off]", "tap Done" }
+                .Concat(Templates.TemplateJobs.SaveUnderDoors).Concat(new[] { "tap Lobby", "tap ISO14443A UID Output Format" }).ToArray());
+
+            Assert.Contains("26-BIT with Facility Code 1 [on]", After(built, "tap ISO14443A UID Output Format"));
+
+            phone.Run(Inspected("tap Apply Template", "until - Lobby", "tap Lobby", "tap Apply", "until The template was applied"));
+
+            // The OSDP branch's idle LED and the external UART item, not the Wiegand ones.
+            Assert.Equal("0508", QuaroFen.Util.ByteArrayToHexString(sim.GetConfigurationItem("030107010A")));
+            Assert.Equal("000025800101", QuaroFen.Util.ByteArrayToHexString(sim.GetConfigurationItem("030107014C")));
+        }
+
+        [Fact]
         public void AReadersConfigurationWithAnEditedValueIsSavedAsATemplate()
         {
             AuthorizedForOneInReach();

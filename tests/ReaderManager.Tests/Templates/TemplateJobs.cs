@@ -150,7 +150,7 @@ namespace ReaderManager.Tests.Templates
         }
 
         /// <summary>Saves the template being built as "Lobby" under a new category "Doors".</summary>
-        static readonly string[] SaveUnderDoors =
+        internal static readonly string[] SaveUnderDoors =
         {
             "tap Save",
             "type templateNameEntry Lobby",
@@ -163,7 +163,7 @@ namespace ReaderManager.Tests.Templates
         /// '|'), and the configuration item and value the saved template holds then.
         /// </summary>
         [Theory]
-        [InlineData("ISO14443A UID Output Format", "32-BIT MSB [off]|32-BIT LSB [off]", "91c8fecd-a326-43ef-bb5e-ab2a85a92605", "raw", "010000")]
+        [InlineData("ISO14443A UID Output Format", "32-BIT LSB [off]", "91c8fecd-a326-43ef-bb5e-ab2a85a92605", "raw", "010000")]
         [InlineData("Bluetooth Modes, Ranges & Power", "Allow Twist and Go [off]", "d10f178c-bdd1-4f71-8ad0-a0daca83cde5", "isTwistAndGoEnabled", "True")]
         [InlineData("Communication Protocol", "Enabled [off]|Select Address..|0A", "01392c42-4ad8-4023-97e5-74876c31de98", "rawOSDP", "0A010202010102000000B4")]
         [InlineData("Idle LED Color", "Red [off]", "d23e3d51-9ab5-4e41-87b3-a4eea83615fd", "color", "1")]
