@@ -1,6 +1,7 @@
 // Stand-in for the backend servers the app calls (RFP microservice, device management, Firebase
-// realtime database and the asset files): one HttpListener on 127.0.0.1 that routes each request
-// to the part playing that server, all answering from one in-memory BackendStore.
+// realtime database, the asset files and the mobile-keys server): one HttpListener on 127.0.0.1
+// that routes each request to the part playing that server, all answering from one in-memory
+// BackendStore.
 using System;
 using System.IO;
 using System.Net;
@@ -15,6 +16,7 @@ namespace Backend
         private readonly RfpApi rfp;
         private readonly OdmApi odm;
         private readonly FirebaseApi firebase;
+        private readonly MobileKeysServer mobileKeys;
         private readonly string assetsDirectory;
         private int running;
 
@@ -43,6 +45,7 @@ namespace Backend
             rfp = new RfpApi(Store);
             odm = new OdmApi(Store);
             firebase = new FirebaseApi(Store);
+            mobileKeys = new MobileKeysServer(Store);
             listener.Prefixes.Add(BaseUrl);
             listener.Prefixes.Add("http://localhost:" + port + "/");
         }
@@ -111,6 +114,10 @@ namespace Backend
             else if (x.Path.StartsWith("/assets/", StringComparison.Ordinal) && x.Method == "GET")
             {
                 ServeAsset(x, x.Path.Substring("/assets/".Length));
+            }
+            else if (x.Path.StartsWith("/mobilekeys/", StringComparison.Ordinal))
+            {
+                mobileKeys.Handle(x);
             }
             else if (x.Path.StartsWith("/api/", StringComparison.Ordinal) && !x.Path.StartsWith("/api/configuration", StringComparison.Ordinal))
             {

@@ -1,6 +1,7 @@
 // Part of the stand-in for the backend servers: the in-memory store behind every endpoint
-// (accounts and sessions, the critical-info cache, devices, configurations (DCIDs) and their
-// command requests, inspection logs, and the realtime database tree).
+// (accounts and sessions, the key references granted and the mobile-keys endpoints they are issued
+// to, the critical-info cache, devices, configurations (DCIDs) and their command requests,
+// inspection logs, and the realtime database tree).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +66,9 @@ namespace Backend
         internal readonly object Sync = new object();
         private readonly Dictionary<string, UserAccount> users = new Dictionary<string, UserAccount>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>(StringComparer.Ordinal);
+        private readonly List<(string email, string reference, string customerName, DateTime expiresOn)> grants = new List<(string, string, string, DateTime)>();
+        private readonly Dictionary<string, string> invitationCodes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> endpoints = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private int counter;
 
         public string BaseUrl { get; }
@@ -139,6 +143,48 @@ namespace Backend
             return users.Values.SelectMany(u => u.References);
         }
 
+        /// <summary>
+        /// Grants a key reference to a technician, as the backend's administrators do; the
+        /// technician need not have signed up yet. Returns the technician's invitation code: the
+        /// reference is issued to the phone that registers as a mobile-keys endpoint with it.
+        /// </summary>
+        public string Grant(string email, string reference, string customerName, DateTime expiresOn)
+        {
+            lock (Sync)
+            {
+                grants.Add((email, reference, customerName, expiresOn));
+                var code = invitationCodes.FirstOrDefault(c => string.Equals(c.Value, email, StringComparison.OrdinalIgnoreCase)).Key;
+                if (code == null)
+                    invitationCodes[code = NewInvitationCode()] = email;
+                return code;
+            }
+        }
+
+        /// <summary>
+        /// Registers a phone as a new mobile-keys endpoint with an invitation code and issues the
+        /// technician's granted references to it; null for an unknown code or a technician
+        /// without an account.
+        /// </summary>
+        internal string RegisterEndpoint(string invitationCode)
+        {
+            string email;
+            if (invitationCode == null || !invitationCodes.TryGetValue(invitationCode.Trim(), out email) || FindUser(email) == null)
+                return null;
+            var endpointId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
+            endpoints.Add(endpointId);
+            foreach (var grant in grants.Where(g => string.Equals(g.email, email, StringComparison.OrdinalIgnoreCase)))
+                GrantReference(email, grant.reference, grant.customerName, endpointId, grant.expiresOn);
+            return endpointId;
+        }
+
+        /// <summary>The unexpired references issued to an endpoint; null for an endpoint never registered.</summary>
+        internal IEnumerable<AuthorizedReference> IssuedTo(string endpointId)
+        {
+            if (!endpoints.Contains(endpointId))
+                return null;
+            return AllReferences().Where(r => r.EndpointId == endpointId && r.ExpiresOn > DateTime.UtcNow).ToList();
+        }
+
         /// <summary>Enrols a reader with device management, as it is after manufacturing.</summary>
         public void RegisterDevice(string uuid, string deviceType, string deviceName)
         {
@@ -198,6 +244,17 @@ namespace Backend
             using (var rng = RandomNumberGenerator.Create())
                 rng.GetBytes(bytes);
             return prefix + "." + Convert.ToBase64String(bytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        }
+
+        /// <summary>Four groups of four letters or digits, e.g. K7QM-2XWD-9RTB-HC4F.</summary>
+        private static string NewInvitationCode()
+        {
+            const string alphabet = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
+            var bytes = new byte[16];
+            using (var rng = RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            var chars = bytes.Select(b => alphabet[b % alphabet.Length]).ToArray();
+            return string.Join("-", Enumerable.Range(0, 4).Select(i => new string(chars, i * 4, 4)));
         }
 
         /// <summary>

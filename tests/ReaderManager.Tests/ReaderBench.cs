@@ -86,10 +86,8 @@ namespace ReaderManager.Tests
 
         /// <summary>
         /// A reader in reach whose Seos admin configuration holds the technician's key reference as
-        /// its soft key, and a first start that signs the technician in and registers the phone as a
-        /// mobile-keys endpoint, for which the backend then grants that key reference; the
-        /// endpoint's secure element holds that key (it answers the reader's selection of the key's
-        /// ADF and the reading of its data).
+        /// its soft key, granted to the technician by the backend, and a first start that signs the
+        /// technician in and registers the phone with the invitation code of that grant.
         /// </summary>
         protected SimulatedReader AuthorizedForOneInReach(Action<JObject> change = null)
         {
@@ -99,13 +97,9 @@ namespace ReaderManager.Tests
                 Item(settings, "030107020E00")["value"] = keySet;
                 change?.Invoke(settings);
             });
+            string code = backend.Store.Grant(Tech, KeyReference, "Acme", DateTime.UtcNow.AddDays(30));
             phone.Run("tap Agree", "type emailEntry " + Tech, "type passwordEntry " + Password, "tap Sign In",
-                "tap Settings", "tap Enter Invitation Code", "type inviteCodeEntry ABCD-EFGH-IJKL-MNOP", "tap Register");
-            string endpoint = Plugin.SeosAdmin.CrossSeosAdmin.CurrentMobileKeyApi.GetEndpointInfo().EndpointId;
-            backend.Store.GrantReference(Tech, KeyReference, "Acme", endpoint, DateTime.UtcNow.AddDays(30));
-            var secureElement = (Plugin.SeosAdmin.Abstractions.SeosSecureElement)Plugin.SeosAdmin.CrossSeosAdmin.CurrentSecureElement;
-            secureElement.AddReply(new byte[] { 0x80, 0xA5, 0x04, 0x00 }, Util.HexStringToByteArray("06" + (AdminAdf.Length / 2).ToString("X2") + AdminAdf + "9000"));
-            secureElement.AddReply(new byte[] { 0x00, 0xCA, 0x00, 0x00 }, new byte[] { 0x90, 0x00 }, true);
+                "tap Settings", "tap Enter Invitation Code", "type inviteCodeEntry " + code, "tap Register");
             return reader;
         }
 

@@ -1,7 +1,7 @@
 // The phone's launcher, the program's start: reads the app's AndroidManifest.xml, creates its
 // Application, starts the activity marked MAIN/LAUNCHER on the main thread and drives OnCreate,
 // OnStart and OnResume; the screen then takes typed lines until `quit`, end of input or the
-// activity finishing, which drive OnPause, OnStop and OnDestroy.
+// activity finishing, which drive OnPause, OnStop and OnDestroy; then the process ends.
 //
 // Arguments: [MANIFEST] [--data DIR] [--assets DIR]
 //   MANIFEST  the app's AndroidManifest.xml (default: AndroidManifest.xml beside the program)
@@ -9,6 +9,7 @@
 //   --assets  the app's assets (default: the Assets folder beside the manifest, or beside its Properties folder)
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Android.App;
 using Android.OS;
@@ -23,8 +24,22 @@ namespace Android.StandIn
         static bool resumed;
         static int exitCode;
 
-        /// <summary>Starts the app with the console as the phone's screen and keys.</summary>
-        public static int Main(string[] args) => Run(args, Console.In, Console.Out);
+        /// <summary>
+        /// Starts the app with the console as the phone's screen and keys. Once the app has ended,
+        /// the process ends at once, as the phone's system ends an app's process: whatever its
+        /// other threads are doing, and with no finalizers run.
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            int code = Run(args, Console.In, Console.Out);
+            Console.Out.Flush();
+            Console.Error.Flush();
+            _exit(code);
+            return code;
+        }
+
+        [DllImport("libc")]
+        static extern void _exit(int status);
 
         /// <summary>Starts the app and returns when it ends: 0, or 1 after a crash (printed as FATAL EXCEPTION).</summary>
         public static int Run(string[] args, TextReader input, TextWriter output)

@@ -1,5 +1,5 @@
 // Stand-in for the Plugin.SeosAdmin SDK's entry point: one mobile-keys API and one secure element
-// per process.
+// per process; the secure element holds the keys of the API's endpoint.
 using System;
 using Plugin.SeosAdmin.Abstractions;
 
@@ -8,7 +8,7 @@ namespace Plugin.SeosAdmin
     public static class CrossSeosAdmin
     {
         private static readonly Lazy<MobileKeysApi> s_mobileKeyApi = new Lazy<MobileKeysApi>(() => new MobileKeysApi());
-        private static readonly Lazy<SeosSecureElement> s_secureElement = new Lazy<SeosSecureElement>(() => new SeosSecureElement());
+        private static readonly Lazy<SeosSecureElement> s_secureElement = new Lazy<SeosSecureElement>(() => new SeosSecureElement(s_mobileKeyApi.Value));
 
         public static IMobileKeysApi CurrentMobileKeyApi => s_mobileKeyApi.Value;
 

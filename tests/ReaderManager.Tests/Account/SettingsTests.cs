@@ -61,12 +61,11 @@ namespace ReaderManager.Tests.Account
         {
             using (var phone = new AccountPhone())
             {
-                phone.Run(AccountPhone.SignIn("tap Settings", "tap Enter Invitation Code",
-                    "type inviteCodeEntry ABCD-EFGH-IJKL-MNOP", "tap Register"));
-                string endpoint = CrossSeosAdmin.CurrentMobileKeyApi.GetEndpointInfo().EndpointId;
                 var store = phone.Backend.Store;
-                store.GrantReference(AccountPhone.Email, "ACME0001", "Acme", endpoint, DateTime.UtcNow.AddDays(30));
-                store.GrantReference(AccountPhone.Email, "OLD00001", "Acme", endpoint, DateTime.UtcNow.AddDays(-1));
+                string code = store.Grant(AccountPhone.Email, "ACME0001", "Acme", DateTime.UtcNow.AddDays(30));
+                store.Grant(AccountPhone.Email, "OLD00001", "Acme", DateTime.UtcNow.AddDays(-1));
+                phone.Run(AccountPhone.SignIn("tap Settings", "tap Enter Invitation Code",
+                    "type inviteCodeEntry " + code, "tap Register"));
                 store.GrantReference(AccountPhone.Email, "ELSE0001", "Acme", "0000000000000000", DateTime.UtcNow.AddDays(30));
 
                 string shown = phone.Run("tap Settings", "tap Show Authorized Keys", "tap Refresh");
@@ -83,8 +82,9 @@ namespace ReaderManager.Tests.Account
         {
             using (var phone = new AccountPhone())
             {
+                string code = phone.Backend.Store.Grant(AccountPhone.Email, "ACME0001", "Acme", DateTime.UtcNow.AddDays(30));
                 string shown = phone.Run(AccountPhone.SignIn("tap Settings", "tap Enter Invitation Code",
-                    "type inviteCodeEntry ABCD", "type inviteCodeEntry ABCD-EFGH-IJKL-MNOP", "tap Register"));
+                    "type inviteCodeEntry ABCD", "type inviteCodeEntry " + code, "tap Register"));
 
                 Assert.Contains("(Register, disabled)", AccountPhone.Between(shown, "type inviteCodeEntry ABCD"));
                 Assert.Contains("This phone is registered with the invitation code.", AccountPhone.After(shown, "tap Register"));
