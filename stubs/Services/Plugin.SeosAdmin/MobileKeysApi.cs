@@ -25,6 +25,9 @@ namespace Plugin.SeosAdmin.Abstractions
         /// <summary>The endpoint's file: its id on the first line, then one key a line (OID, tab, label).</summary>
         private static string EndpointFile => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "seos-endpoint");
 
+        /// <summary>The lines of the endpoint's file; none when the phone is not personalized.</summary>
+        private static string[] EndpointLines() => File.Exists(EndpointFile) ? File.ReadAllLines(EndpointFile) : new string[0];
+
         public Task InitializeAsync()
         {
             m_initialized = true;
@@ -53,7 +56,7 @@ namespace Plugin.SeosAdmin.Abstractions
             CheckInitialized();
             if (!IsPersonalized())
                 throw new MobileKeysException("Endpoint is not personalized");
-            var endpointId = File.ReadAllLines(EndpointFile)[0];
+            var endpointId = EndpointLines()[0];
             var answer = await CallAsync(HttpMethod.Get, "mobilekeys/endpoints/" + Uri.EscapeDataString(endpointId) + "/keys", null).ConfigureAwait(false);
             if (answer == null)
             {
@@ -66,19 +69,18 @@ namespace Plugin.SeosAdmin.Abstractions
 
         public EndpointInfo GetEndpointInfo()
         {
+            var lines = EndpointLines();
             return new EndpointInfo
             {
                 APIVersion = ApiVersion,
-                EndpointId = IsPersonalized() ? File.ReadAllLines(EndpointFile)[0] : null,
-                IsPersonalized = IsPersonalized(),
+                EndpointId = lines.FirstOrDefault(),
+                IsPersonalized = lines.Length > 0,
             };
         }
 
         public List<SeosAdminKeyInfo> ListKeys()
         {
-            if (!IsPersonalized())
-                return new List<SeosAdminKeyInfo>();
-            return File.ReadAllLines(EndpointFile).Skip(1).Select(line => line.Split('\t'))
+            return EndpointLines().Skip(1).Select(line => line.Split('\t'))
                 .Select(key => new SeosAdminKeyInfo { Oid = key[0], Label = key[1] }).ToList();
         }
 
