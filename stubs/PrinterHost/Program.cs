@@ -4,7 +4,9 @@
 // printer-control screens (CleanPrinter, CalibrateSensors) for the printer's properties.
 // Usage: PrinterHost.exe [printer name] [--lamination] [--close-after seconds]
 // --lamination: the printer has both lamination modules, which the driver otherwise learns from the
-// spooler's printer data. BIDI_PRINTER points the printer commands at a printer stand-in.
+// spooler's printer data. BIDI_PRINTER points the printer commands at a printer stand-in, and
+// SPOOLER_DATA the printer data at the spooler's stand-in (stubs/Spooler); "Save printer data" caches
+// the properties the screens hold there, for the next start to restore.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -86,7 +88,7 @@ namespace PrinterHost
             _log = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
 
             var props = new PrinterProperties { PrinterName = _printerName, ModelName = "HDP6600" };
-            Call("Printer data", () => props.RestoreFromCache() ? "restored" : "not cached");
+            Call("Printer data", () => !props.AdminAccess ? "unknown printer" : props.RestoreFromCache() ? "restored" : "not cached");
             if (_lamination)
             {
                 props.DeviceConfig.LaminationModule1 = true;
@@ -108,6 +110,7 @@ namespace PrinterHost
             buttons.Controls.Add(Button("Refresh status", QueryStatus));
             buttons.Controls.Add(Button("Cancel all jobs", () => Call("CancelPrintJob", () => _model.CancelPrintJob(_printerName, -1, Environment.UserName).ToString())));
             buttons.Controls.Add(Button("Clean printer event", () => Call("ShowEventDlg", () => _model.ShowEventDlg(form, _printerName, 540).ToString())));
+            buttons.Controls.Add(Button("Save printer data", () => Call("Save printer data", () => props.SaveToCache() ? "saved" : "not saved")));
 
             form.Controls.Add(_log);
             form.Controls.Add(buttons);
