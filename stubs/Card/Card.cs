@@ -3,6 +3,9 @@
 // (data, then the status word), through ITransmit and the OK5x27 connector; "frames" maps an RF
 // frame to the card's answer, through RF_IReader. A frame it does not hold gets no answer (a
 // time-out); an APDU it does not hold gets "otherwise" (by default 6D00, instruction not supported).
+// As a SAM whose settings file gives it master keys ("keys": key reference to key, hex), it plays
+// the SAM's side of the secure channel (SamChannel.cs): the commands sent over the channel are
+// looked up in "apdus" as the plain APDUs they carry, and their replies go back over the channel.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +21,7 @@ namespace Card
         private readonly Dictionary<string, string> apdus = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> frames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly string otherwise = "6D00";
+        private readonly SamChannel sam;
 
         public CardStandIn(string settingsFile)
         {
@@ -27,16 +31,22 @@ namespace Card
             foreach (var frame in settings.Frames ?? new Dictionary<string, string>())
                 frames.Add(frame.Key, frame.Value);
             otherwise = settings.Otherwise ?? otherwise;
+            if (settings.Keys != null && settings.Keys.Count > 0)
+                sam = new SamChannel(settings.Keys, Answer, otherwise);
         }
 
         /// <summary>Returns the status word; output gets the data before it.</summary>
         public string Transmit(string input, out string output)
         {
-            string reply;
-            if (!apdus.TryGetValue(input, out reply))
-                reply = otherwise;
+            string reply = sam != null ? sam.Transmit(input) : Answer(input);
             output = reply.Substring(0, reply.Length - 4);
             return reply.Substring(reply.Length - 4);
+        }
+
+        private string Answer(string input)
+        {
+            string reply;
+            return apdus.TryGetValue(input, out reply) ? reply : otherwise;
         }
 
         public string Transmit(string input)
@@ -98,6 +108,7 @@ namespace Card
             public Dictionary<string, string> Apdus { get; set; }
             public Dictionary<string, string> Frames { get; set; }
             public string Otherwise { get; set; }
+            public Dictionary<string, string> Keys { get; set; }
         }
     }
 }
