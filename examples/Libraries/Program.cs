@@ -5,7 +5,8 @@
 //   Libraries.exe                        runs each line of examples.txt beside the program
 // A card (or SAM, or reader with its card) is the card stand-in of stubs/Card with one of its
 // settings files; the SDI data store is the stand-in of stubs/DataStore. A part that opens a PC/SC
-// reader itself does so through winscard.
+// reader itself does so through winscard: on Mono the PC/SC stand-in of stubs/Card (libwinscard.so
+// beside the program), whose readers are those of winscard.json there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -229,6 +230,7 @@ namespace Libraries
             {
                 monitor.CardInserted += (reader, atr) => Console.WriteLine("card in " + reader + ", ATR " + atr);
                 monitor.CardRemoved += reader => Console.WriteLine("card out of " + reader);
+                monitor.Start();
                 Thread.Sleep(1000 * int.Parse(args[0]));
             }
         }
@@ -251,8 +253,16 @@ namespace Libraries
         private static void Rc632Example(string[] args)
         {
             string name = string.Join(" ", args);
-            using (RC632 rc632 = RC632.GetRC632Reader(name))
-                Console.WriteLine(rc632 == null ? "no RC632 reader named " + name : "RC632 front end of " + rc632.ReaderName);
+            RC632 rc632 = RC632.GetRC632Reader(name);
+            if (rc632 == null)
+            {
+                Console.WriteLine("no RC632 reader named " + name);
+                return;
+            }
+            // The front end leaves its reader connection to the caller.
+            using (PCSC pcsc = rc632.PCSC)
+            using (rc632)
+                Console.WriteLine("RC632 front end of " + rc632.ReaderName + ", test mode " + (rc632.IsTestModeActivated ? "on" : "off"));
         }
 
         // 037 OK5x27: ok5x27 <reader.json> <frame>. A frame sent to the card on an OK5x27 reader
