@@ -15,6 +15,14 @@
 #define ERROR_MORE_DATA 234
 #define REG_BINARY 3
 
+/* dir/name, allocated. */
+static char *join(const char *dir, const char *name)
+{
+	char *path = malloc(strlen(dir) + strlen(name) + 2);
+	sprintf(path, "%s/%s", dir, name);
+	return path;
+}
+
 /* A printer handle is the path of the printer's folder. */
 int OpenPrinter(const char *name, char **handle, void *defaults)
 {
@@ -25,8 +33,7 @@ int OpenPrinter(const char *name, char **handle, void *defaults)
 	*handle = NULL;
 	if (root == NULL || name == NULL)
 		return 0;
-	path = malloc(strlen(root) + strlen(name) + 2);
-	sprintf(path, "%s/%s", root, name);
+	path = join(root, name);
 	if (stat(path, &st) != 0 || !S_ISDIR(st.st_mode)) {
 		free(path);
 		return 0;
@@ -43,11 +50,10 @@ int ClosePrinter(char *handle)
 
 static uint32_t write_value(const char *dir, const char *value, const uint8_t *data, uint32_t size)
 {
-	char *path = malloc(strlen(dir) + strlen(value) + 2);
+	char *path = join(dir, value);
 	FILE *f;
 	size_t written = 0;
 
-	sprintf(path, "%s/%s", dir, value);
 	f = fopen(path, "wb");
 	free(path);
 	if (f == NULL)
@@ -68,8 +74,7 @@ uint32_t GetPrinterData(char *handle, const char *value, uint32_t *type, uint8_t
 
 	*type = REG_BINARY;
 	*needed = 0;
-	path = malloc(strlen(handle) + strlen(value) + 2);
-	sprintf(path, "%s/%s", handle, value);
+	path = join(handle, value);
 	f = fopen(path, "rb");
 	free(path);
 	if (f == NULL)
@@ -94,11 +99,9 @@ uint32_t SetPrinterData(char *handle, const char *value, uint32_t type, const ui
 
 uint32_t SetPrinterDataEx(char *handle, const char *key, const char *value, uint32_t type, const uint8_t *data, uint32_t size)
 {
-	char *dir;
+	char *dir = join(handle, key);
 	uint32_t status;
 
-	dir = malloc(strlen(handle) + strlen(key) + 2);
-	sprintf(dir, "%s/%s", handle, key);
 	mkdir(dir, 0777);
 	status = write_value(dir, value, data, size);
 	free(dir);
