@@ -99,7 +99,8 @@ namespace ReaderManager.Tests
             });
             string code = backend.Store.Grant(Tech, KeyReference, "Acme", DateTime.UtcNow.AddDays(30));
             phone.Run("tap Agree", "type emailEntry " + Tech, "type passwordEntry " + Password, "tap Sign In",
-                "tap Settings", "tap Enter Invitation Code", "type inviteCodeEntry " + code, "tap Register");
+                "tap Settings", "tap Enter Invitation Code", "type inviteCodeEntry " + code, "tap Register",
+                "until This phone is registered with the invitation code.");
             return reader;
         }
 

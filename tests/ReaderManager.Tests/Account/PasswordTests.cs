@@ -10,7 +10,7 @@ namespace ReaderManager.Tests.Account
             using (var phone = new AccountPhone())
             {
                 string shown = phone.Run("tap Agree", "tap Forgot password?",
-                    "type emailEntry " + AccountPhone.Email, "tap Reset Password");
+                    "type emailEntry " + AccountPhone.Email, "tap Reset Password", "until Password reset instructions have been sent");
 
                 Assert.Contains("Password reset instructions have been sent", AccountPhone.After(shown, "tap Reset Password"));
                 Assert.Equal(new[] { AccountPhone.Email }, phone.Backend.Store.PasswordResetRequests);
@@ -23,7 +23,7 @@ namespace ReaderManager.Tests.Account
             using (var phone = new AccountPhone())
             {
                 string shown = phone.Run("tap Agree", "tap Forgot password?",
-                    "type emailEntry nobody@example.com", "tap Reset Password");
+                    "type emailEntry nobody@example.com", "tap Reset Password", "until Invalid Email !");
 
                 Assert.Contains("Invalid Email !", AccountPhone.After(shown, "tap Reset Password"));
                 Assert.Empty(phone.Backend.Store.PasswordResetRequests);
@@ -37,7 +37,7 @@ namespace ReaderManager.Tests.Account
             {
                 string shown = phone.Run(AccountPhone.SignIn("tap Settings", "tap Change Password",
                     "type passwordEntry " + AccountPhone.Password, "type newPasswordEntry NewSecret#456",
-                    "type newPasswordEntryAgain NewSecret#456", "tap Change Password"));
+                    "type newPasswordEntryAgain NewSecret#456", "tap Change Password", "until Your password has been successfully changed !"));
 
                 Assert.Contains("Your password has been successfully changed !", AccountPhone.After(shown, "tap Change Password"));
                 Assert.Equal("NewSecret#456", phone.Backend.Store.FindUser(AccountPhone.Email).Password);

@@ -65,10 +65,10 @@ namespace ReaderManager.Tests.Account
                 string code = store.Grant(AccountPhone.Email, "ACME0001", "Acme", DateTime.UtcNow.AddDays(30));
                 store.Grant(AccountPhone.Email, "OLD00001", "Acme", DateTime.UtcNow.AddDays(-1));
                 phone.Run(AccountPhone.SignIn("tap Settings", "tap Enter Invitation Code",
-                    "type inviteCodeEntry " + code, "tap Register"));
+                    "type inviteCodeEntry " + code, "tap Register", "until This phone is registered with the invitation code."));
                 store.GrantReference(AccountPhone.Email, "ELSE0001", "Acme", "0000000000000000", DateTime.UtcNow.AddDays(30));
 
-                string shown = phone.Run("tap Settings", "tap Show Authorized Keys", "tap Refresh");
+                string shown = phone.Run("tap Settings", "tap Show Authorized Keys", "tap Refresh", "until ACME0001");
 
                 string keys = AccountPhone.After(shown, "tap Refresh");
                 Assert.Contains("ACME0001", keys);
@@ -84,7 +84,8 @@ namespace ReaderManager.Tests.Account
             {
                 string code = phone.Backend.Store.Grant(AccountPhone.Email, "ACME0001", "Acme", DateTime.UtcNow.AddDays(30));
                 string shown = phone.Run(AccountPhone.SignIn("tap Settings", "tap Enter Invitation Code",
-                    "type inviteCodeEntry ABCD", "type inviteCodeEntry " + code, "tap Register"));
+                    "type inviteCodeEntry ABCD", "type inviteCodeEntry " + code, "tap Register",
+                    "until This phone is registered with the invitation code."));
 
                 Assert.Contains("(Register, disabled)", AccountPhone.Between(shown, "type inviteCodeEntry ABCD"));
                 Assert.Contains("This phone is registered with the invitation code.", AccountPhone.After(shown, "tap Register"));

@@ -42,7 +42,7 @@ namespace ReaderManager.Tests.Account
             using (var phone = new AccountPhone())
             {
                 string shown = phone.Run("tap Agree", "type emailEntry " + AccountPhone.Email,
-                    "type passwordEntry Wrong#999", "tap Sign In");
+                    "type passwordEntry Wrong#999", "tap Sign In", "until Invalid Email or Password !");
 
                 string after = AccountPhone.After(shown, "tap Sign In");
                 Assert.Contains("Invalid Email or Password !", after);

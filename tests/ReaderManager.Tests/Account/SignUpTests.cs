@@ -22,7 +22,7 @@ namespace ReaderManager.Tests.Account
                     "tap Agree",
                     "type mobileNoEntry 5551234", "type jobTitleEntry Technician", "type companyNameEntry Acme",
                     "type countryNameEntry Canada", "type addressLine1Entry 1 Main St", "type cityEntry Ottawa",
-                    "type stateEntry QC", "type zipEntry 12345", "tap LBL_UPDATE_USER_INFO");
+                    "type stateEntry QC", "type zipEntry 12345", "tap LBL_UPDATE_USER_INFO", "until User information updated successfully");
 
                 Assert.Contains("=== < License Agreement ===", AccountPhone.Between(shown, "tap Resend email validation"));
                 Assert.Contains("(Register, disabled)", AccountPhone.Between(shown, "type stateEntry ON"));
@@ -43,7 +43,7 @@ namespace ReaderManager.Tests.Account
             using (var phone = new AccountPhone())
             {
                 string shown = phone.Run("tap Agree", "tap Sign Up",
-                    "type emailEntry " + AccountPhone.Email, "tap Resend email validation");
+                    "type emailEntry " + AccountPhone.Email, "tap Resend email validation", "until --- dialog");
 
                 string after = AccountPhone.After(shown, "tap Resend email validation");
                 Assert.DoesNotContain("License Agreement", after);

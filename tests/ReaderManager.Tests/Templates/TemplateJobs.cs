@@ -78,7 +78,7 @@ namespace ReaderManager.Tests.Templates
         [Fact]
         public void ATemplateIsSavedUnderANewCategoryAndListedThere()
         {
-            string shown = phone.Run(SignedIn(Tech, BuildLobby));
+            string shown = phone.Run(SignedIn(Tech, BuildLobby.Concat(new[] { "until - Lobby" }).ToArray()));
 
             var templates = Node("templates/" + UserId(Tech));
             var lobby = (JObject)templates.Properties().Single().Value;
