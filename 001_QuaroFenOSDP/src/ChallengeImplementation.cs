@@ -56,7 +56,7 @@ namespace QuaroFen.OSDP
 		public ClientCryptReply()
 			: base(0x76)
 		{
-			data = new byte[24];
+			data = new byte[32];
 		}
 		/// <summary>
 		/// The client ID occupies offsets 0-7 and the client challenge occupies offsets 8-15.
