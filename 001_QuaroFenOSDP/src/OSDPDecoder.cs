@@ -175,7 +175,7 @@ namespace QuaroFen.OSDP
             // Busy replies skip MAC verification and are decoded as plain frames.
             if (IsBusyReply(message))
             {
-                return Decode(message);
+                return Decode(message, reverseCrcEnabled);
             }
 
             // The full frame is logged only at debug level; info logging gets a placeholder.
