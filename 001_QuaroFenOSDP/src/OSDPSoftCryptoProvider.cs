@@ -217,7 +217,7 @@ namespace QuaroFen.OSDP
             Rijndael aes = Rijndael.Create();
             aes.Padding = PaddingMode.None;
             aes.Mode = CipherMode.CBC;
-            if (input.Length > 16)
+            if (length > 16)
             {
                 byte[] temp = aes.CreateEncryptor(SCBK_DATA, iv).TransformFinalBlock(input, offset, length - 16);
                 mic = new byte[16];
@@ -238,7 +238,7 @@ namespace QuaroFen.OSDP
             // differs, which keeps repeated values off the stack.
             byte[] temp_CMAC = (byte[])CMAC_VECTOR.Clone();
             // The command MAC chains from the last accepted reply MAC. Input is not padded here.
-            CMAC_VECTOR = CBCMAC(INIT_VECTOR, input, 0, input.Length);
+            CMAC_VECTOR = CBCMAC(INIT_VECTOR, input, offset, length);
             if (!Util.Compare(temp_CMAC, CMAC))
                 cmac_stack.Push(temp_CMAC);
             return CMAC_VECTOR;
@@ -277,7 +277,7 @@ namespace QuaroFen.OSDP
         /// <returns>CMAC vector</returns>
         public byte[] ComputeMAC(byte[] input, int offset, int length)
         {
-            return ComputeMACInternal(input, 0, input.Length);
+            return ComputeMACInternal(input, offset, length);
         }
         private static byte[] PadIfNeeded(byte[] input, int offset, int length)
         {
