@@ -69,9 +69,8 @@ namespace QuaroFen.OSDP
         /// <param name="time"></param>
         public OutputControlCommand(byte outNum, OutputControlCode code, ushort time) : base((byte)CommandCode.OUTPUT_CONTROL)
         {
-            // Layout is 0 output number, 1 control code, 2 timer LSB, 3 timer MSB. No property
-            // touches byte 4, so it stays zero.
-            data = new byte[5];
+            // Layout is 0 output number, 1 control code, 2 timer LSB, 3 timer MSB.
+            data = new byte[4];
             OutputNumber = outNum;
             OutputControlCode = code;
             // The timer is split little-endian. For example, 300 gives LSB 0x2C and MSB 0x01.
@@ -304,7 +303,7 @@ namespace QuaroFen.OSDP
             }
             set
             {
-                data[2] = 0;
+                data[2] = value;
             }
         }
         /// <summary>
@@ -541,7 +540,7 @@ namespace QuaroFen.OSDP
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.LoadXml(xmlFragment);
-            XmlNode n = doc.SelectSingleNode("/@ASCIITextOutput");
+            XmlNode n = doc.SelectSingleNode("/ASCIITextOutput");
             // The text is trimmed and ASCII-encoded, so characters outside ASCII become '?'. The
             // header fields are filled in afterwards because this constructor leaves them zero.
             TextOutputCommand toRet = new TextOutputCommand(System.Text.Encoding.ASCII.GetBytes(n["Text"].InnerText.Trim()));
@@ -568,7 +567,7 @@ namespace QuaroFen.OSDP
             // The message length sits in byte 7, and the message itself follows from byte 8.
             data = new byte[8 + message.Length];
             data[7] = (byte)message.Length;
-            Buffer.BlockCopy(message.ToCharArray(), 0, data, 8, data[7]); ;
+            Buffer.BlockCopy(Encoding.ASCII.GetBytes(message), 0, data, 8, data[7]); ;
         }
         /// <summary>Sets the reader number.</summary>
         /// <value>The reader number.</value>
@@ -604,7 +603,7 @@ namespace QuaroFen.OSDP
             set
             {
                 var pValue = value.PadRight(5, '\0');
-                Buffer.BlockCopy(pValue.ToCharArray(), 0, this.data, 2, 5);
+                Buffer.BlockCopy(Encoding.ASCII.GetBytes(pValue), 0, this.data, 2, 5);
             }
         }
     }

@@ -226,7 +226,7 @@ namespace QuaroFen.Tests.OSDP
         {
             OutputControlCommand command = new OutputControlCommand(2, OutputControlCode.tempOn, 300);
 
-            Assert.Equal(new byte[] { 0x02, 0x05, 0x2C, 0x01, 0x00 }, command.Data);
+            Assert.Equal(new byte[] { 0x02, 0x05, 0x2C, 0x01 }, command.Data);
         }
 
         [Fact]
@@ -240,6 +240,16 @@ namespace QuaroFen.Tests.OSDP
             command.Text = new byte[] { 0x58, 0x59, 0x5A };
 
             Assert.Equal(new byte[] { 0x01, 0x03, 0x0A, 0x00, 0x00, 0x03, 0x58, 0x59, 0x5A }, command.Data);
+        }
+
+        [Fact]
+        public void TextOutputCommand_FromXml_ReadsTextAndHeader()
+        {
+            TextOutputCommand command = TextOutputCommand.FromXml(
+                "<ASCIITextOutput><ReaderNumber>1</ReaderNumber><TextCommand>1</TextCommand><TempTextTime>0</TempTextTime>" +
+                "<Row>2</Row><Column>3</Column><Text> OK </Text></ASCIITextOutput>");
+
+            Assert.Equal(new byte[] { 0x01, 0x01, 0x00, 0x02, 0x03, 0x02, 0x4F, 0x4B }, command.Data);
         }
 
         [Fact]
