@@ -834,7 +834,7 @@ namespace HDP6600.DriverUI.clr.PrinterControls
                     btn_addSwatch_Click(null, null);
                 }
 
-                if (e.KeyCode == Keys.Subtract || e.KeyValue == 45)
+                if (e.KeyCode == Keys.Subtract || e.KeyCode == Keys.OemMinus)
                 {
                     RemoveSelectedSwatches();
                 }
