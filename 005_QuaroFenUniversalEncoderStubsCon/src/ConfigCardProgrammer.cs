@@ -178,6 +178,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 		private int GetTotalRequiredCredits(ConfigCardParameters parameters)
 		{
 			int totalCredits = GetCredentialsForConfigurationItems(parameters.ConfigurationItems);
+			rf5599ConfigCommand = null;
 			if (parameters.KeyConfigurationItems != null)
 			{
 				byte[] data = ConfigItemsToByteArray(parameters.KeyConfigurationItems);
@@ -528,7 +529,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
                 secondField,
 				((int)(str.Length / 2)).ToString("X2"),
 				str,
-				parameters.Assemblies.Count.ToString("X2"),
+				ret.Count.ToString("X2"),
 			}) + transferCommands + assemblyNames + hives + appDomainNames;
 			string data6 = ((int)(CardType.SET_ASSEMBLIES)).ToString("X2") + ((int)(data5.Length / 2)).ToString("X2") + data5;
 			Transmit(Util.HexStringToByteArray(data6));
