@@ -18,7 +18,7 @@ namespace QuaroFen.Configuration
 
         /// <summary>URL on token server to get token</summary>
         ///<value>default /api/v1/Authentication/ddmtoken</value>
-        [ConfigurationProperty("ddmTokenGenerationPath", IsRequired = false, DefaultValue = "/api/v1/Authentication\u200B/ddmtoken")]
+        [ConfigurationProperty("ddmTokenGenerationPath", IsRequired = false, DefaultValue = "/api/v1/Authentication/ddmtoken")]
         public string DdmTokenGenerationPath
         {
             // The stored value is returned as written. Any characters in the configured or default
