@@ -64,33 +64,33 @@ namespace QuaroFen.ArtemisManager.BleModule
             byte[] data = null;
             if (mFileReader != null)
             {
-                log.Print(" NordicFwReader ", $"ReadHeader mFileReader {mFileReader}");
+                log?.Print(" NordicFwReader ", $"ReadHeader mFileReader {mFileReader}");
                 // The first byte of the file holds the total header length, and that count
                 // includes the length byte itself.
                 data = mFileReader.ReadBytes(1);
-                log.PrintByte("NordicFwReader //read size of header data", data);
+                log?.PrintByte("NordicFwReader //read size of header data", data);
                 if (data == null || data.Length != 1)
                     return false;
 
                 _headerSize = data[0];
-                log.Print("NordicFwReader ", $"ReadHeader _headerSize {_headerSize}");
+                log?.Print("NordicFwReader ", $"ReadHeader _headerSize {_headerSize}");
                 if (log != null) log.Debug(LOG_SENDER, "Header size = {0}", _headerSize);
 
                 _bytesRead = 1; // Header size included
                 if (_headerSize > MIN_HEADER_SIZE)
                 {
-                    log.Print("NordicFwReader ", $"ReadHeader _headerSize> MIN_HEADER_SIZE if {_headerSize}");
+                    log?.Print("NordicFwReader ", $"ReadHeader _headerSize> MIN_HEADER_SIZE if {_headerSize}");
                     // The length byte is already consumed, so only headerSize - 1 bytes remain to
                     // be read.
                     data = mFileReader.ReadBytes(_headerSize - 1);
-                    log.PrintByte("NordicFwReader mFileReader.ReadBytes (_headerSize - 1) data", data);
+                    log?.PrintByte("NordicFwReader mFileReader.ReadBytes (_headerSize - 1) data", data);
                     if (data == null || data.Length != _headerSize - 1)
                         return false;
 
                     _bytesRead += data.Length;
-                    log.Print("NordicFwReader ", $"ReadHeader _bytesRead {_bytesRead}");
-                    log.PrintByte("NordicFwReader data [12 - 1] ", data[12 - 1]);
-                    log.PrintByte("NordicFwReader data [13 - 1] ", data[13 - 1]);
+                    log?.Print("NordicFwReader ", $"ReadHeader _bytesRead {_bytesRead}");
+                    log?.PrintByte("NordicFwReader data [12 - 1] ", data[12 - 1]);
+                    log?.PrintByte("NordicFwReader data [13 - 1] ", data[13 - 1]);
 
                     // data starts after the length byte, so data[11] and data[12] are file bytes
                     // 12 and 13. For example 0x04 and 0x00 give 0x0400, which is 1024.
