@@ -139,7 +139,8 @@ namespace QuaroFen.ArtemisManager.Configuration
 				// from the reader value.
 				cfgItem = new ChuidConfigurationItem(this, currentOidValues[0].Value, overwrite);
 			}
-			cfgList.Add(cfgItem);
+			if( cfgItem != null )
+				cfgList.Add(cfgItem);
 			return cfgList;
 		}
 

@@ -74,8 +74,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> _cfgItemList = new List<IReaderConfigurationItem>();
-            // Holds a null entry when nothing was built yet and no values were supplied.
-            _cfgItemList.Add(cfgItem);
+            // Stays empty when nothing was built yet and no values were supplied.
+            if (cfgItem != null)
+                _cfgItemList.Add(cfgItem);
 
             return _cfgItemList;
         }

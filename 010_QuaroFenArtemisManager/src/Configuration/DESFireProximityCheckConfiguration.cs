@@ -138,8 +138,9 @@ namespace QuaroFen.ArtemisManager.Configuration
 				cfgItem = new GenericConfigurationItem( DEFAULT_OID_VALUE, Props.RawValue, "" );
 			}
 			var cfgList = new List<IReaderConfigurationItem>();
-			// With no earlier build and no read values, the list holds a single null entry.
-			cfgList.Add( cfgItem );
+			// With no earlier build and no read values, the list stays empty.
+			if( cfgItem != null )
+				cfgList.Add( cfgItem );
 			return cfgList;
 		}
 		/// <summary>

@@ -119,7 +119,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 		public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo, List<OidValue> currentOidValues, bool overwrite)
 		{
 			// Only the first read value is used; with a null or empty list and no earlier build,
-			// the list returned contains a single null entry.
+			// the list returned is empty.
 			if( cfgItem == null && currentOidValues != null && currentOidValues.Count > 0 ){
 				Props = new Properties(currentOidValues[0].Value);
 				// The value read from the reader is sent back as it was read, not re-encoded, so
@@ -127,7 +127,8 @@ namespace QuaroFen.ArtemisManager.Configuration
 				cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.RawValue, "");
 			}
 			var cfgList = new List<IReaderConfigurationItem>();
-			cfgList.Add(cfgItem);
+			if( cfgItem != null )
+				cfgList.Add(cfgItem);
 			return cfgList;
 		}
 

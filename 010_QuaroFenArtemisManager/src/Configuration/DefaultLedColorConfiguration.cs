@@ -197,14 +197,15 @@ namespace QuaroFen.ArtemisManager.Configuration
         public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo, List<OidValue> currentOidValues, bool overwrite = false)
         {
             // Only the first current value is used, and only when no item exists yet. If the list
-            // is null or empty and no item was built, the returned list holds a null entry.
+            // is null or empty and no item was built, the returned list is empty.
             if (cfgItem == null && currentOidValues != null && currentOidValues.Count > 0)
             {
                 cfgItem = new LatestConfiguration(this, currentOidValues[0].Value, overwrite);                    
             }
 
             var readerConfigList = new List<IReaderConfigurationItem>();
-            readerConfigList.Add(cfgItem);
+            if (cfgItem != null)
+                readerConfigList.Add(cfgItem);
             
             return readerConfigList;
         }

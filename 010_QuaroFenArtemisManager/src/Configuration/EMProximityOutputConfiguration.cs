@@ -96,7 +96,8 @@ namespace QuaroFen.ArtemisManager.Configuration
 			}
 
 			var cfgList = new List<IReaderConfigurationItem>();
-			cfgList.Add(cfgItem);
+			if( cfgItem != null )
+				cfgList.Add(cfgItem);
 			return cfgList;
 		}
 		/// <summary>

@@ -72,8 +72,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> _cfgItemList = new List<IReaderConfigurationItem>();
-            // Can hold a single null entry when no values exist and nothing was built.
-            _cfgItemList.Add(cfgItem);
+            // Stays empty when no values exist and nothing was built.
+            if (cfgItem != null)
+                _cfgItemList.Add(cfgItem);
 
             return _cfgItemList;
         }

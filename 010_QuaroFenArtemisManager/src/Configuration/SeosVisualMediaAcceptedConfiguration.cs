@@ -63,8 +63,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> configurationItemList = new List<IReaderConfigurationItem>();
-            // If no value was cached and none was given, the list holds a single null entry.
-            configurationItemList.Add(cfgItem);
+            // If no value was cached and none was given, the list stays empty.
+            if (cfgItem != null)
+                configurationItemList.Add(cfgItem);
 
             return configurationItemList;
         }

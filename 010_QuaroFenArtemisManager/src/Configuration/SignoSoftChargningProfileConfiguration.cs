@@ -76,7 +76,8 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> generics = new List<IReaderConfigurationItem>();
-            generics.Add(cfgItem);
+            if (cfgItem != null)
+                generics.Add(cfgItem);
 
             return generics;
         }

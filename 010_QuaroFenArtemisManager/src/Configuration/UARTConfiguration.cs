@@ -107,7 +107,8 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> l = new List<IReaderConfigurationItem>();
-            l.Add(_cfgItem);
+            if (_cfgItem != null)
+                l.Add(_cfgItem);
             return l;
         }
 

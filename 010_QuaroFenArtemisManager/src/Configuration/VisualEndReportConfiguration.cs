@@ -90,7 +90,8 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> cfgItemList = new List<IReaderConfigurationItem>();
-            cfgItemList.Add(cfgItem);
+            if (cfgItem != null)
+                cfgItemList.Add(cfgItem);
 
             return cfgItemList;
         }

@@ -73,8 +73,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> _cfgItemList = new List<IReaderConfigurationItem>();
-            // With no cached item and an empty or null value list, a null entry is returned.
-            _cfgItemList.Add(cfgItem);
+            // With no cached item and an empty or null value list, the list stays empty.
+            if (cfgItem != null)
+                _cfgItemList.Add(cfgItem);
 
             return _cfgItemList;
         }

@@ -80,9 +80,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> _cfgItemList = new List<IReaderConfigurationItem>();
-            // If nothing was built yet and no values were given, this list holds a single null
-            // entry.
-            _cfgItemList.Add(cfgItem);
+            // If nothing was built yet and no values were given, this list stays empty.
+            if (cfgItem != null)
+                _cfgItemList.Add(cfgItem);
 
             return _cfgItemList;
         }
