@@ -342,7 +342,7 @@ namespace QuaroFen.ArtemisManager.Configuration.Chuid
         {
             get
             {
-                return (Convert.ToByte(this.FASCN_FORMAT, 16) & FASCN_FORMAT_NONE) == FASCN_FORMAT_NONE;
+                return Convert.ToByte(this.FASCN_FORMAT, 16) == FASCN_FORMAT_NONE;
             }
             set
             {
@@ -350,7 +350,7 @@ namespace QuaroFen.ArtemisManager.Configuration.Chuid
                 var tempdefaultValue = Convert.ToByte(this.FASCN_FORMAT, 16);
                 if (value)
                 {
-                    tempdefaultValue |= FASCN_FORMAT_NONE;
+                    tempdefaultValue = FASCN_FORMAT_NONE;
                 }
                 else
                 {
