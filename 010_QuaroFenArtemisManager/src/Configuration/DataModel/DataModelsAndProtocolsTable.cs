@@ -322,7 +322,7 @@ namespace QuaroFen.ArtemisManager.Configuration.DataModel
 							else if (cardType == (uint)DataModelCardType.DESFIRE || cardType == (uint)DataModelCardType.MIFARE_PLUS_S)
 							{
 								// This branch covers removing DESFire or MIFARE_PLUS_S. The
-								// entries reinserted here are ILLEGAL and MIFARE_PLUS_S card
+								// entries reinserted here are ILLEGAL and MIFARE card
 								// types, each placed ahead of the remaining references.
 								InsertDataModel(
 									targetProtocol,
@@ -340,7 +340,7 @@ namespace QuaroFen.ArtemisManager.Configuration.DataModel
 
 								InsertDataModel(
 									targetProtocol,
-									new DataModelEntry(HivCode, cardType: (uint)DataModelCardType.MIFARE_PLUS_S),
+									new DataModelEntry(HivCode, cardType: (uint)DataModelCardType.MIFARE),
 									new List<DataModelEntry>
 									{
 										new DataModelEntry(Hivecode.MIFARE_CORP, cardType: (uint)DataModelCardType.MIFARE_PLUS_S),
