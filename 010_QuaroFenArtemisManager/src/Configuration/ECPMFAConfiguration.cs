@@ -60,9 +60,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             if (cfgItem == null)
                 cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Raw);
 
-            // _globalInfo is only set by the constructors taking a DeviceContext, so this overload
-            // throws when the parameterless constructor was used.
-            if (_globalInfo.CustomTCIValue != null)
+            // _globalInfo is only set by the constructors taking a DeviceContext, so no custom
+            // identifier item is added when the parameterless constructor was used.
+            if (_globalInfo?.CustomTCIValue != null)
             {
                 // The custom identifier item is added ahead of the setting itself, so it is
                 // written first.
