@@ -93,7 +93,8 @@ namespace QuaroFen.ArtemisManager.Configuration
 				cfgItem = new GenericConfigurationItem(DEFAULT_OID, Props.Encode(), "");
 			}
 			var cfgList = new List<IReaderConfigurationItem>();
-			cfgList.Add(cfgItem);
+			if (cfgItem != null)
+				cfgList.Add(cfgItem);
 			return cfgList;
 		}
 
