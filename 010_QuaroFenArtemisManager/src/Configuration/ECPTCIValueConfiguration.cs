@@ -46,12 +46,12 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public ECPTCIValueConfiguration(ConfigurationItemInfo itemInfo, DeviceContext deviceContext)
         {
-            // Sub-settings come from the template JSON; the key-set field is left null here and
-            // the multi-factor one is rebuilt from the same item info.
+            // Sub-settings come from the template JSON and are shared with Props. The multi-factor
+            // one is rebuilt from its embedded properties so that it keeps the device context.
             Props = itemInfo.Properties.ToObject<Properties>();
-            // Built from this setting's own item info, so its Props is read from the same JSON
-            // object rather than from the embedded one.
-            eCPMFAConfiguration = new ECPMFAConfiguration(itemInfo, deviceContext);
+            eCPMFAConfiguration = new ECPMFAConfiguration(new ConfigurationItemInfo { Properties = JObject.FromObject(Props.eCPMFAConfiguration.Props) }, deviceContext);
+            Props.eCPMFAConfiguration = eCPMFAConfiguration;
+            seosCardEdgeKeySetR8Configuration = Props.seosCardEdgeKeySetR8Configuration;
         }
 
         public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo)
