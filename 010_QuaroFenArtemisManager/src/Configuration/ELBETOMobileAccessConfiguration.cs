@@ -86,6 +86,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 			IsMifareDesfireEnabled = properties.IsMifareDesfireEnabled;
 			Priority = properties.Priority;
 			SignoReaderType = properties.SignoReaderType;
+			Props = properties;
 
 			// A template saved without items deserializes to null here. It is replaced with an
 			// empty list so that the Count and Any calls made later do not throw.
