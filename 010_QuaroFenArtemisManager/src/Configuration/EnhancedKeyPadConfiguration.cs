@@ -89,6 +89,10 @@ namespace QuaroFen.ArtemisManager.Configuration
                 cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Encode(), "");
             }
 
+            if (cfgItem == null) {
+                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Encode(), "");
+            }
+
             generics.Add(cfgItem);
 
             return generics;
