@@ -25,6 +25,11 @@ namespace QuaroFen.ArtemisManager.Configuration
             [JsonProperty]
             public Parity Parity { get; set; }
 
+            [JsonConstructor]
+            private Properties()
+            {
+            }
+
             public Properties(string value)
             {
                 // The value is a hex string of at least 12 characters: 8 for the baud rate, then 2
