@@ -50,11 +50,11 @@ namespace QuaroFen.ArtemisManager.Configuration
         }
 
         /// <summary>
-        /// _enhancedkeyPadConfiguration stays null with this constructor, so building items or
-        /// listing OIDs will throw.
+        /// _enhancedkeyPadConfiguration uses its default settings with this constructor.
         /// </summary>
         public KeyPadConfiguration(string value)
         {
+            _enhancedkeyPadConfiguration = new EnhancedKeyPadConfiguration();
             Props = new Properties(value);
         }
 
@@ -114,6 +114,8 @@ namespace QuaroFen.ArtemisManager.Configuration
                 Props = new Properties(currentOidValues[0].Value);
                 cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Encode());
             }
+            if (cfgItem == null)
+                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Encode());
 
             List<IReaderConfigurationItem> ret = new List<IReaderConfigurationItem>();
             ret.Add(cfgItem);
