@@ -153,8 +153,8 @@ namespace QuaroFen.ArtemisManager.Configuration
         public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo, List<OidValue> currentOidValues, bool overwrite)
         {
 
-            // Without current values, the earlier cfgItem is reused, which may be null and would
-            // then be added to the list.
+            // Without current values, the earlier cfgItem is reused, or one is built from Output
+            // when there is none.
             if (currentOidValues != null && currentOidValues.Count > 0)
             {
                 // Only the first read value is used.
@@ -162,7 +162,7 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             var cfgItems = new List<IReaderConfigurationItem>();
-            cfgItems.Add(cfgItem);
+            cfgItems.Add(cfgItem ?? new LatestConfiguration(this));
             return cfgItems;
         }
 
