@@ -62,13 +62,17 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo, List<OidValue> currentOidValues, bool overwrite)
         {
-            // Only the first read value is used, and only when no item exists yet; with a null or
-            // empty read list cfgItem stays null and a null entry is returned in the list.
-            if (cfgItem == null && currentOidValues != null && currentOidValues.Count > 0)
+            // Only the first read value is used, and only when no item exists yet and overwrite is
+            // set; otherwise the item is built from the template Props.
+            if (cfgItem == null && overwrite && currentOidValues != null && currentOidValues.Count > 0)
             {
                 // The reader value replaces the template Props entirely, so IsEnabled and RAW fall
                 // back to their defaults here.
                 Props = new Properties(currentOidValues[0].Value);
+                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Encode());
+            }
+            if (cfgItem == null)
+            {
                 cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Encode());
             }
             List<IReaderConfigurationItem> ret = new List<IReaderConfigurationItem>();
