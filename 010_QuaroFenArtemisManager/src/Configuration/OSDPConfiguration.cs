@@ -195,8 +195,9 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public OSDPConfiguration(ConfigurationItemInfo itemInfo)
         {
-            // Takes the saved template's JSON. The constructor in Properties is not used here.
-            this.Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            // Takes the saved template's JSON, applied over the defaults.
+            this.Props = new Properties(DEFAULT_VALUE);
+            JsonConvert.PopulateObject(((JToken)itemInfo.Properties).ToString(), this.Props);
         }
 
         public Properties Props { get; private set; }
@@ -306,8 +307,8 @@ namespace QuaroFen.ArtemisManager.Configuration
                 if (currentOidValues != null && currentOidValues.Count > 0)
                 {
                     this.Props = new Properties(currentOidValues[0].Value);
-                    cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, this.Props.Encode());
                 }
+                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, this.Props.Encode());
             }
 
             cfgItemList.Add(cfgItem);
