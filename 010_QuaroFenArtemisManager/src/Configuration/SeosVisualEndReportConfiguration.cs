@@ -63,9 +63,13 @@ namespace QuaroFen.ArtemisManager.Configuration
                 Props.Raw = currentOidValues[0].Value;
                 cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Raw);
             }
+            if (cfgItem == null)
+            {
+                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Raw);
+            }
 
             List<IReaderConfigurationItem> configurationItemList = new List<IReaderConfigurationItem>();
-            // The list can contain a null entry when there is no cached item and no current value.
+            // Without a cached item or adopted value, the item is built from the configured value.
             configurationItemList.Add(cfgItem);
 
             return configurationItemList;
