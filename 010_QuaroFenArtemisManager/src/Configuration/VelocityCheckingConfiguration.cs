@@ -49,8 +49,8 @@ namespace QuaroFen.ArtemisManager.Configuration
         }
 
         /// <summary>
-        /// Restoring from a template trusts Raw as saved. IsEnabled does not change the value that
-        /// is sent.
+        /// Restoring from a template trusts Raw as saved. When IsEnabled is set, the on value is
+        /// sent instead of Raw.
         /// </summary>
         public VelocityCheckingConfiguration(ConfigurationItemInfo itemInfo)
         {
@@ -63,7 +63,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         {
             if (cfgItem == null)
             {
-                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.Raw, "");
+                cfgItem = new GenericConfigurationItem(DEFAULT_OID_VALUE, Props.IsEnabled ? ON_VALUE : Props.Raw, "");
             }
 
             List<IReaderConfigurationItem> _cfgItemList = new List<IReaderConfigurationItem>();
@@ -85,8 +85,9 @@ namespace QuaroFen.ArtemisManager.Configuration
             }
 
             List<IReaderConfigurationItem> _cfgItemList = new List<IReaderConfigurationItem>();
-            // Holds one null entry if nothing was built yet and no current values were given.
-            _cfgItemList.Add(cfgItem);
+            // Stays empty if nothing was built yet and no current values were given.
+            if (cfgItem != null)
+                _cfgItemList.Add(cfgItem);
 
             return _cfgItemList;
         }
