@@ -23,6 +23,7 @@ namespace QuaroFen.ArtemisManager.Helpers.JsonConverters
         public override object ReadJson(JsonReader reader,
             Type objectType, object existingValue, JsonSerializer serializer)
         {
+            reader.Skip();
             return existingValue;
         }
 
@@ -35,12 +36,12 @@ namespace QuaroFen.ArtemisManager.Helpers.JsonConverters
             var coreVersionInfo = (ResidentCoreVersionInfo)value;
             writer.WriteStartObject();
             writer.WritePropertyName("version");
-            // "version" and "firmwareId" are always written. When either is null, an empty raw
-            // value goes in its place.
+            // "version" and "firmwareId" are always written. When either is null, a JSON null
+            // goes in its place.
             if (coreVersionInfo.Version != null)
                 serializer.Serialize(writer, coreVersionInfo.Version);
             else
-                writer.WriteRawValue("");
+                writer.WriteNull();
 
             // The CPU and board types are optional. Each is written as its enum name only when
             // present.
@@ -61,7 +62,7 @@ namespace QuaroFen.ArtemisManager.Helpers.JsonConverters
             if (coreVersionInfo.FirmwareId != null)
                 serializer.Serialize(writer, coreVersionInfo.FirmwareId);
             else
-                writer.WriteRawValue("");
+                writer.WriteNull();
 
             writer.WriteEndObject();
         }
