@@ -19,6 +19,7 @@ namespace QuaroFen.ArtemisManager.Helpers.JsonConverters
         public override object ReadJson(JsonReader reader,
             Type objectType, object existingValue, JsonSerializer serializer)
         {
+            reader.Skip();
             return existingValue;
         }
 
@@ -31,12 +32,12 @@ namespace QuaroFen.ArtemisManager.Helpers.JsonConverters
             var samVersionInfo = (ResidentSAMVersionInfo)value;
             writer.WriteStartObject();
             writer.WritePropertyName("version");
-            // "version" and "firmwareId" are always emitted. A null value is written as an empty
-            // raw value.
+            // "version" and "firmwareId" are always emitted. A null value is written as a JSON
+            // null.
             if (samVersionInfo.Version != null)
                 serializer.Serialize(writer, samVersionInfo.Version);
             else
-                writer.WriteRawValue("");
+                writer.WriteNull();
 
             if (samVersionInfo.CPUType != null)
             {
@@ -49,7 +50,7 @@ namespace QuaroFen.ArtemisManager.Helpers.JsonConverters
             if (samVersionInfo.FirmwareId != null)
                 serializer.Serialize(writer, samVersionInfo.FirmwareId);
             else
-                writer.WriteRawValue("");
+                writer.WriteNull();
 
             writer.WriteEndObject();
         }
