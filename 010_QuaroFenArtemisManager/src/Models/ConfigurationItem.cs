@@ -53,6 +53,14 @@ namespace QuaroFen.ArtemisManager.Models
 
             return false;
         }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return ((int)HiveCode * 397) ^ (int)CardType;
+            }
+        }
         #endregion
     }
 }
