@@ -168,21 +168,21 @@ namespace QuaroFen.ArtemisManager.Models
              * detection so overwrite the values.
              */
             Version readerVersion = null;
-            if (this.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.R05)
+            if (this.HardwareInfo.CoreBoardInfo?.BoardRev.Value == CoreBoardRev.EnumType.R05)
             {
                 readerVersion = this.FirmwareInfo.Nordic;
             }
-            else if (this.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.R1_05hp)
+            else if (this.HardwareInfo.CoreBoardInfo?.BoardRev.Value == CoreBoardRev.EnumType.R1_05hp)
             {
-                readerVersion = this.FirmwareInfo.Core.Version;
+                readerVersion = this.FirmwareInfo.Core?.Version;
             }
-            else if (this.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.R1_05hp_v5)
+            else if (this.HardwareInfo.CoreBoardInfo?.BoardRev.Value == CoreBoardRev.EnumType.R1_05hp_v5)
             {
-                readerVersion = this.FirmwareInfo.Core.Version;
+                readerVersion = this.FirmwareInfo.Core?.Version;
             }
-            else if (this.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.R2_00hp)
+            else if (this.HardwareInfo.CoreBoardInfo?.BoardRev.Value == CoreBoardRev.EnumType.R2_00hp)
             {
-                readerVersion = this.FirmwareInfo.Core.Version;
+                readerVersion = this.FirmwareInfo.Core?.Version;
             }
 
             return (allowUpgradeOrDowngrade) ? true : (assetVersion > readerVersion); //Irrespective of identical version, rather than just downgrade based on >, we are downgrading irrespective of versions being >, < or ==
@@ -194,7 +194,7 @@ namespace QuaroFen.ArtemisManager.Models
         /// </summary>
         public bool IsJingdeBoard()
         {
-            if ((this.HardwareInfo.CoreBoardInfo.BoardType.Value == CoreBoardType.EnumType.v1) &&
+            if ((this.HardwareInfo.CoreBoardInfo?.BoardType.Value == CoreBoardType.EnumType.v1) &&
                 (this.HardwareInfo.BLE == FeatureState.HasSupport) &&
                 (this.HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.NRF52) &&
                 (this.HardwareInfo.BLEI2CAddress == ModuleI2CAddress.EnumType.Address_2E) &&

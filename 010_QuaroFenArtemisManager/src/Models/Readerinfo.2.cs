@@ -282,7 +282,7 @@ namespace QuaroFen.ArtemisManager.Models
             if (FirmwareInfo.Nordic == null)
                 return true;
 
-            switch (HardwareInfo.CoreBoardInfo.BoardRev.Value)
+            switch (HardwareInfo.CoreBoardInfo?.BoardRev.Value)
             {
                 case CoreBoardRev.EnumType.st25r3916:
                     {
@@ -293,7 +293,7 @@ namespace QuaroFen.ArtemisManager.Models
                 case CoreBoardRev.EnumType.amsControllerNrf52UWB:
                 case CoreBoardRev.EnumType.amsControllerNrf52UWB2EV2:
                     {
-                        nordicVersion = FirmwareInfo.Core.Version;
+                        nordicVersion = FirmwareInfo.Core?.Version;
                         break;
                     }
             }
@@ -314,7 +314,7 @@ namespace QuaroFen.ArtemisManager.Models
         /// </summary>
         public bool IsJingdeBoard()
         {
-            if (HardwareInfo.CoreBoardInfo.BoardType.Value == CoreBoardType.EnumType.print)
+            if (HardwareInfo.CoreBoardInfo?.BoardType.Value == CoreBoardType.EnumType.print)
             {
                 if (HardwareInfo.BLE == FeatureState.HasSupport &&
                     HardwareInfo.BLECPUType == BLEFrontEndCPUType.EnumType.EX250KAPRIL &&
