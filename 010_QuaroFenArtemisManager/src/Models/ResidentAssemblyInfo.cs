@@ -73,43 +73,45 @@ namespace QuaroFen.ArtemisManager.Models
         public int CompareTo(object obj)
         {
             ResidentAssemblyInfo otherAssemblyInfo = (ResidentAssemblyInfo)obj;
+            string[] otherDependencies = otherAssemblyInfo.Dependencies ?? new string[0];
+            string[] ownDependencies = Dependencies ?? new string[0];
 
             List<String> otherAssemblyInfoDependecies = new List<String>();
-            for (int i = 0; i < otherAssemblyInfo.Dependencies.Length; i++)
+            for (int i = 0; i < otherDependencies.Length; i++)
             {
-                otherAssemblyInfoDependecies.Add(otherAssemblyInfo.Dependencies[i]);
+                otherAssemblyInfoDependecies.Add(otherDependencies[i]);
             }
             if (otherAssemblyInfoDependecies.Contains(HiveCode)) return 1;
 
             List<String> currentDependecies = new List<String>();
-            for (int i = 0; i < Dependencies.Length; i++)
+            for (int i = 0; i < ownDependencies.Length; i++)
             {
-                currentDependecies.Add(Dependencies[i]);
+                currentDependecies.Add(ownDependencies[i]);
             }
             if (currentDependecies.Contains(otherAssemblyInfo.HiveCode)) return -1;
 
             //if there is some intersection remove it and see how many dependencies you are left with - see which has more dependencies
             var intersectionDependencies = new List<String>();
-            if (otherAssemblyInfo.Dependencies.Length != 0)
+            if (otherDependencies.Length != 0)
             {
-                for (int i = 0; i < otherAssemblyInfo.Dependencies.Length; i++)
+                for (int i = 0; i < otherDependencies.Length; i++)
                 {
-                    intersectionDependencies.Add(otherAssemblyInfo.Dependencies[i]);
+                    intersectionDependencies.Add(otherDependencies[i]);
                 }
             }
 
             var differenceDependecies = new List<String>();
-            if (Dependencies.Length != 0)
+            if (ownDependencies.Length != 0)
             {
-                for (int i = 0; i < Dependencies.Length; i++)
+                for (int i = 0; i < ownDependencies.Length; i++)
                 {
-                    if (intersectionDependencies.Contains(Dependencies[i]))
+                    if (intersectionDependencies.Contains(ownDependencies[i]))
                     {
-                        intersectionDependencies.Remove(Dependencies[i]);
+                        intersectionDependencies.Remove(ownDependencies[i]);
                     }
                     else
                     {
-                        differenceDependecies.Add(Dependencies[i]);
+                        differenceDependecies.Add(ownDependencies[i]);
                     }
                 }
             }
