@@ -11,6 +11,7 @@ namespace QuaroFen.ArtemisManager.Models
     /// </summary>
     public class ResidentOidEntry
     {
+        [JsonProperty]
         public string Oid { get; private set; }
 
         [JsonConverter(typeof(ByteArrayToHexStringConverter))]
