@@ -1967,7 +1967,7 @@ namespace QuaroFen.ArtemisManager.Services
                 m_shouldLoadDesfireApi = true;
                 m_shouldLoadMifareApi = true;
             }
-            else if (configItemValue.Length>=2 && (configItemValue[0] & (0b1100)) != 0)
+            else if (configItemValue != null && configItemValue.Length>=2 && (configItemValue[0] & (0b1100)) != 0)
             {
                 m_shouldLoadSeosApi=true;
             }
