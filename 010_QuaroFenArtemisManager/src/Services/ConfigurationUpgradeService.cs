@@ -74,8 +74,8 @@ namespace QuaroFen.ArtemisManager.Services
             // Mandatory for Proximity check keys --------
             try
             {
-                // Failing to fetch the proximity-check keys is ignored, so the upgrade goes on
-                // without those messages.
+                // If fetching the proximity-check keys fails, the run stops with FatalError
+                // before anything is written to the reader.
                 List<string> proximityKeysSNMPMessages = await _microService.FetchDesfireEV3ProximityCheckKeysConfigurationAsync(m_deviceContext.ReaderInfo);
 
                 if (proximityKeysSNMPMessages != null)
@@ -83,9 +83,9 @@ namespace QuaroFen.ArtemisManager.Services
                     snmpMessages.AddRange(proximityKeysSNMPMessages);
                 }
             }
-            catch
+            catch (Exception)
             {
-
+                return ProcessNavigation.FatalError;
             }
             // ---------------------------------------------
 
