@@ -55,8 +55,8 @@ namespace QuaroFen.ArtemisManager.Services
             get
             {
                 var di = m_readerConnector?.DeviceContext.DeviceInfo;
-                if (di != null)
-                    return di.DeviceCommunicationType == DeviceCommunicationType.BLE;
+                if (di != null && di.DeviceCommunicationType == DeviceCommunicationType.BLE)
+                    return true;
                 return m_supportResume;
             }
         }
