@@ -103,8 +103,7 @@ namespace QuaroFen.ArtemisManager.Services
 
         /// <summary>
         /// Clears the progress and availability flags before each run.
-        /// m_hasAssembliesUpgradeAvailable and m_canUseSnmpMessage are not cleared, so they can
-        /// carry over from an earlier run.
+        /// m_canUseSnmpMessage is not cleared, so it can carry over from an earlier run.
         /// </summary>
         void Reset()
         {
@@ -114,6 +113,7 @@ namespace QuaroFen.ArtemisManager.Services
             m_isUpgradingSamNativeFw = false;
             m_isUpgradingNRFNativeFw = false;
 
+            m_hasAssembliesUpgradeAvailable = false;
             m_hasCoreUpgradeAvailable = false;
             m_hasSamUpgradeAvailable = false;
             m_hasNordicRF51UpgradeAvailable = false;
