@@ -279,14 +279,14 @@ namespace QuaroFen.ArtemisManager.Services
                                         switch (cse.Status)
                                         {
                                             // UNKNOWN and AUTHENTICATION_FAILED from a single
-                                            // message are swallowed, and the flow goes on to close
-                                            // the session as if everything had been written.
+                                            // message are passed on to the outer handler, so the
+                                            // session is not closed as if everything had been written.
                                             case ConfigurationServiceStatus.UNKNOWN:
-                                                break;
+                                                throw;
                                             case ConfigurationServiceStatus.INVALID_GET_RESPONSE:
                                                 throw new ConfigurationServiceException(ConfigurationServiceStatus.INVALID_GET_RESPONSE);
                                             case ConfigurationServiceStatus.AUTHENTICATION_FAILED:
-                                                break;
+                                                throw;
                                         }
                                     }
                                 }
