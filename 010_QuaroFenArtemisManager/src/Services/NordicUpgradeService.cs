@@ -114,7 +114,7 @@ namespace QuaroFen.ArtemisManager.Services
         {
           // Boards whose core firmware is at or below 5.31 get the STEP1 image instead of the
           // regular one.
-          if(m_readerConnector.DeviceContext.ReaderInfo.FirmwareInfo.Core.Version <= new Version(5, 31))
+          if(m_readerConnector.DeviceContext.ReaderInfo.FirmwareInfo.Core.Version < new Version(5, 32))
           {
             firmwareRecords = NRF52CoreGeckoKeypadFirmwareInfo_RevFStingray_STEP1.Records;
           }
@@ -299,7 +299,7 @@ namespace QuaroFen.ArtemisManager.Services
     /// <summary>
     /// Builds a write frame: A0 82, a two-byte outer length, 80 04 with a four-byte start address,
     /// 81 82 with a two-byte data length, then the data. The outer length is written as data length
-    /// + 8. For example, a 1024-byte chunk gives 1032 outer and 1024 inner.
+    /// + 10. For example, a 1024-byte chunk gives 1034 outer and 1024 inner.
     /// </summary>
     private byte[] createWriteCommand(string chunk, int startAddress)
     {
@@ -312,7 +312,7 @@ namespace QuaroFen.ArtemisManager.Services
         byte[] address = new byte[4];
         record.Add(0xA0);
         record.Add(0x82);
-        Util.SetUInt16(chunklen_bytes, 0, (ushort)(chunklen + 8));
+        Util.SetUInt16(chunklen_bytes, 0, (ushort)(chunklen + 10));
         record.AddRange(chunklen_bytes);
         record.Add(0x80);
         record.Add(0x04);
