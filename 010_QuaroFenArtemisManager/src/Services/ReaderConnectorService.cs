@@ -1233,7 +1233,8 @@ namespace QuaroFen.ArtemisManager.Services
                     {
                         this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.ValO;
                     }
-                    else
+                    else if (!(i2cAddress == ModuleI2CAddress.EnumType.NordicN2dic &&
+                        (bleVersion.Major == 14 || bleVersion.Major == 15 || bleVersion.Major == 16)))
                     {
                         this.ReaderInfo.HardwareInfo.BLECPUType = BLEFrontEndCPUType.EnumType.NRF52;
                     }
@@ -1741,7 +1742,7 @@ namespace QuaroFen.ArtemisManager.Services
                     // this would mean there isn't anymore conf item to retrieve.
                     if ((rcvSnmpMsg.ErrorStatus != ErrorStatus.NoError) || rcvSnmpMsg.VarBinds == null || rcvSnmpMsg.VarBinds.Count == 0)
                     {
-                        return null;
+                        return offset > 0 ? Util.HexStringToByteArray(result) : null;
                     }
                     foreach (var vb in rcvSnmpMsg.VarBinds)
                     {
@@ -1749,7 +1750,7 @@ namespace QuaroFen.ArtemisManager.Services
                         {
                             result += Util.ByteArrayToHexString(vb.Value);
                             // An item of exactly 128·n bytes makes one more request, which returns
-                            // an empty or error page and therefore null.
+                            // an empty or error page and ends the read with the data gathered.
                             if (vb.Value.Length < 128)
                             {
                                 return Util.HexStringToByteArray(result);
