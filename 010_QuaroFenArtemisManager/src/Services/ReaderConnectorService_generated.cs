@@ -274,8 +274,10 @@ namespace QuaroFen.ArtemisManager.Services {
             }
             catch
             {
-                // The fallback writes into boardInfo.BoardRev, not into the boardRevInfo that gets
-                // returned. In that path the method returns a fresh CoreBoardRev.
+                // The fallback writes into boardInfo.BoardRev, which is the boardRevInfo that gets
+                // returned.
+                boardRevInfo = new CoreBoardRev();
+                boardInfo.BoardRev = boardRevInfo;
                 if (boardInfo.BoardType.Value == CoreBoardType.EnumType.Util)
                 {
                     switch (coreVersionInfo.CPUType.Value)
