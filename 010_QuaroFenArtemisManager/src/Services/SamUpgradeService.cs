@@ -574,7 +574,6 @@ namespace QuaroFen.ArtemisManager.Services
             case ReaderState.SamBootloadMode:
               {
                 await m_readerConnector.SendResponse(Constants.ISO7816.RESPONSE_9000);
-                await this.SelectNativeFirmwareAsync();
 
                 // In the new UI (v3.0.0) the upgrade can be started before to have verified the critical information
                 if (m_selectedFwInfo == null)
@@ -582,6 +581,7 @@ namespace QuaroFen.ArtemisManager.Services
                   await PrepareCriticalInfoRetrieval(); // SOMETIME m_currentReaderInfo.ComputedFinalElbetoAdminEngineId is already initialized. Get it prior calling function.
                   await RetrieveMinimumCriticalInfo();
                 }
+                await this.SelectNativeFirmwareAsync();
 
                 return NativeSamFwUpgradeSelectedOperation.SamBootloadModeActivated;
               }
@@ -970,6 +970,10 @@ namespace QuaroFen.ArtemisManager.Services
                 throw new InvalidOperationException(string.Format("Unexpected status word: 0x{0}", firmwareRecordExecutionReplyStatus.ToString("X4")));
               }
             }
+          }
+          catch (InvalidOperationException)
+          {
+            throw;
           }
           catch
           {
