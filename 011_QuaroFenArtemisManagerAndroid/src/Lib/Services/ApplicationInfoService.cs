@@ -19,7 +19,7 @@ namespace QuaroFen.ArtemisManager.Android.Lib.Services
 
             DisplayedVersion = info.VersionName;
 
-            if (global::Android.OS.Build.VERSION.SdkInt > global::Android.OS.BuildVersionCodes.O)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.P)
             {
                 // The version code becomes the major part with minor 0, e.g. code 42 gives "42.0".
                 // The int cast keeps only the low 32 bits of LongVersionCode.
