@@ -174,6 +174,8 @@ namespace QuaroFen.ArtemisManager.Android
             base.OnPause();
             var logService = Plugin.Logging.CrossLogging.Current;
             logService.Info("MainActivity", "OnPause()");
+
+            UnregisterReceiver (nfcBroadcastReceiver);
         }
 
         public override void OnLowMemory()
