@@ -32,6 +32,7 @@ namespace QuaroFen.ArtemisManager.Forms.Behaviors
         void onTextChanged(object sender, TextChangedEventArgs args)
         {
             var entry = (Entry)sender;
+            if (entry.Text == null) return;
             // The second TextChanged caused by this assignment finds the text already formatted.
             entry.Text = formatInvitationCode(entry.Text).ToUpper();
         }
