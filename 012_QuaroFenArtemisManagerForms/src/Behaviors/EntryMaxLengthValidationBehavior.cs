@@ -28,8 +28,8 @@ namespace QuaroFen.ArtemisManager.Forms.Behaviors
             {
                 var entry = ((Entry)sender);
                 // Restores the previous text rather than trimming the new one; trimming to
-                // MaxLength is used only when there is no previous text.
-                entry.Text = e.OldTextValue != null ? e.OldTextValue : e.NewTextValue.Substring(0, MaxLength);
+                // MaxLength is used only when there is no previous text within the limit.
+                entry.Text = e.OldTextValue != null && e.OldTextValue.Length <= MaxLength ? e.OldTextValue : e.NewTextValue.Substring(0, MaxLength);
             }
         }
 
