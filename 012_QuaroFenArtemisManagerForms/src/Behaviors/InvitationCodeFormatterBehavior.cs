@@ -39,7 +39,7 @@ namespace QuaroFen.ArtemisManager.Forms.Behaviors
 
         string formatInvitationCode(string input)
         {
-            var text = inValidCharsRegex.Replace(input, "");
+            var text = inValidCharsRegex.Replace(input ?? "", "");
             // Dashes are stripped before grouping, so reformatting an already formatted code gives
             // the same result.
             if (text.Length <= 4)
