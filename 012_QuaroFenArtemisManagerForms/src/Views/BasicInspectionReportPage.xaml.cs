@@ -252,7 +252,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             var viewModel = this.BindingContext as BasicInspectionViewModel;
             // The binding is released only when the view model reports that it is disposed.
             // Otherwise the page keeps its view model so it can be shown again.
-            if (viewModel.IsDispose)
+            if (viewModel != null && viewModel.IsDispose)
             {
                 BindingContext = null;
                 // A collection is forced right after dropping the view model so its resources go

@@ -176,7 +176,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             var model = BindingContext as ManageBLEReadersViewModel;
             // The binding is dropped only when the view model reports it has been disposed, so a
             // page that is merely covered keeps its state.
-            if (model.IsDispose)
+            if (model != null && model.IsDispose)
             {
                 BindingContext = null;
                 GC.Collect();

@@ -102,7 +102,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Settings
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            if (((AboutViewModel)BindingContext).IsDispose)
+            if (BindingContext is AboutViewModel && ((AboutViewModel)BindingContext).IsDispose)
             {
                 BindingContext = null;
                 GC.Collect();
