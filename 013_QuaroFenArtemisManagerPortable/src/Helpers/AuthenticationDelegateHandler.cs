@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using QuaroFen.ArtemisManager.Mvvm;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
+using QuaroFen.ArtemisManager.Portable.Exceptions;
 using QuaroFen.ArtemisManager.Portable.Models;
 using Plugin.Logging.Abstractions;
 using Polly;
@@ -103,9 +104,10 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
                 }
                 catch (Exception ex)
                 {
-                    // Any exception, including cancellation, is logged here. The method then
-                    // returns null instead of a response.
+                    // Any exception, including cancellation, is logged here. The exception is
+                    // then passed on to the caller.
                     logService.Debug(nameof(AuthenticationDelegateHandler), "Error while processing http request " + "Message:" + ex.Message + " " + "Stack:" + ex.StackTrace);
+                    throw;
                 }
             }
             finally
@@ -193,7 +195,14 @@ namespace QuaroFen.ArtemisManager.Portable.Helpers
             if (credentials != null)
             {
                 var user = IoC.Get<IUserManagementService>();
-                await user.LoginAsync(credentials.Item1, credentials.Item2);
+                try
+                {
+                    await user.LoginAsync(credentials.Item1, credentials.Item2);
+                }
+                catch (MicroServiceException e) when (e.Status == MicroServiceStatus.NOT_FIRST_TIME_APP_USER || e.Status == MicroServiceStatus.FIRST_TIME_APP_USER)
+                {
+                    // A successful login ends by throwing one of these two statuses.
+                }
                 return true;
             }
 
