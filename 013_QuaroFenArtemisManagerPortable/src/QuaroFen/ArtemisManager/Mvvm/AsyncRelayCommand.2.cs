@@ -109,9 +109,14 @@ namespace QuaroFen.ArtemisManager.Mvvm
                     // first await sees IsRunning still false.
                     IsRunning = true;
 
-                    await task;
-
-                    IsRunning = false;
+                    try
+                    {
+                        await task;
+                    }
+                    finally
+                    {
+                        IsRunning = false;
+                    }
                 }
             }
         }
