@@ -111,9 +111,14 @@ namespace QuaroFen.ArtemisManager.Mvvm
                     // first await runs with IsRunning still false.
                     IsRunning = true;
 
-                    await task;
-
-                    IsRunning = false;
+                    try
+                    {
+                        await task;
+                    }
+                    finally
+                    {
+                        IsRunning = false;
+                    }
                 }
             }
         }
