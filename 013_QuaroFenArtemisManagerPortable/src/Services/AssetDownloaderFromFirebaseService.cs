@@ -86,12 +86,13 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         async Task<AssetInfo> IAssetDownloadService.RetrieveReleaseInfoAsync(IProgress<GenericProgress> progress, AssetReleaseType releaseType)
         {
             var firebase = new FirebaseClient(this.fbDbUrl);
-            // Any release type other than the two upcoming ones reads the Raptor final node.
-            string releaseLabel = "RaptorfinalRelease";
+            // The default is the "finalRelease" node, and RaptorFinal is mapped explicitly.
+            string releaseLabel = "finalRelease";
             switch (releaseType)
             {
                 case AssetReleaseType.RevEUpcoming: releaseLabel = "upcomingRelease"; break;
                 case AssetReleaseType.RevEUpcomingRolled: releaseLabel = "upcomingRolledRelease"; break;
+                case AssetReleaseType.RaptorFinal: releaseLabel = "RaptorfinalRelease"; break;
             }
 
             
