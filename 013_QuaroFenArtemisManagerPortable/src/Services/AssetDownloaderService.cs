@@ -91,8 +91,12 @@ public abstract class AssetDownloaderService : BaseMicroService, IAssetDownloadS
 					}
 					string mainContent = await DownloadFirwareFile(info, info.Urls[num]);
 					UTF8Encoding encoder = new UTF8Encoding();
-					// An existing file is kept as is, so a partially written file from an earlier
-					// attempt is never replaced within the same release folder.
+					// An existing file from an earlier release or attempt is removed first, so the
+					// content just downloaded is always written.
+					if (File.Exists(fullName))
+					{
+						File.Delete(fullName);
+					}
 					if (!File.Exists(fullName))
 					{
 						// The downloaded content arrives as a string and is written back as UTF-8
@@ -251,9 +255,9 @@ public abstract class AssetDownloaderService : BaseMicroService, IAssetDownloadS
 		}
 		catch (MicroServiceNotReachableException)
 		{
-			// When the optimisation service is unreachable the method reports success without
-			// updating AppState or the download flags.
-			return true;
+			// When the optimisation service is unreachable the optimisation counts as failed,
+			// and AppState and the download flags are still updated below.
+			result = false;
 		}
 		info.AssetInfo = revEFinal;
 		if (!isConnectivityAvailable || !result)
