@@ -138,7 +138,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                 }
 
                 // Whatever this branch loads ends up in the field assigned below.
-                Firmwares.AssetsOtherAssemblies_90011 = assembliesPac_revf;
+                Firmwares.AssetsOtherAssemblies_RevF = assembliesPac_revf;
             }
 
 
@@ -545,6 +545,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 
             // INDIGO
             await OptimizeNordic51FirmwareAsync_90010();
+            await OptimizeNordic52FirmwareAsync_90010();
             opt.PercentComplete += 3;
             progress?.Report(opt);
 
