@@ -521,7 +521,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                 // DCID_CANNOT_BE_APPLIED is returned only when the configuration asks for the
                 // "standard" keyset and the reader is not ELBETO_STANDARD. Every other combination
                 // returns null, which the caller treats as "no blocking message".
-                if (_deviceContext.ReaderInfo.SNMPConfigurationType != SNMPConfigurationType.ELBETO_STANDARD)
+                if (_deviceContext.ReaderInfo.SNMPConfigurationType == SNMPConfigurationType.ELBETO_STANDARD)
                 {
                     return null;
                 }
