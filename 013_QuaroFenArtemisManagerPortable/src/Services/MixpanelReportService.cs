@@ -268,7 +268,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 
 
             // Core and SmartModule processing times are reported for MRDR2 core boards
-            if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.MRDR2)
+            if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo?.BoardRev.Value == CoreBoardRev.EnumType.MRDR2)
             {
                 properties.Add("Processing time Core", dispatcherUpgradeTime);
                 properties.Add("Processing time SmartModule", smartModuleUpgradeTime);
@@ -277,7 +277,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             properties.Add("Processing time Assemblies", assembliesUpgradeTime);
 
             // Nordic processing time is reported for every core board except MRDR1
-            if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value != CoreBoardRev.EnumType.MRDR1)
+            if (deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo?.BoardRev.Value != CoreBoardRev.EnumType.MRDR1)
             {
                 properties.Add("Processing time Nordic", nordicUpgradeTime);
             }
