@@ -27,10 +27,6 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             var streamContent = new StreamContent(file);
             multiContent.Add(streamContent);
 
-            // Replaces the content type the multipart content set for itself, including its
-            // boundary parameter.
-            multiContent.Headers.ContentType = new MediaTypeHeaderValue("multipart/form-data");
-
             HttpResponseMessage response = null;
 
             try
