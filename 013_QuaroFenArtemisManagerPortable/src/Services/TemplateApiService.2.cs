@@ -69,6 +69,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
       catch (Exception e)
       {
         await this.m_log.WriteLog("TemplateApiService", "CreateCategory() => Exception " + e.GetType().Name + " " + e.Message);
+        throw;
       }
       return ConfigCat;
     }
@@ -98,6 +99,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
       catch (Exception e)
       {
         await this.m_log.WriteLog("TemplateApiService", "CreateConnection() => Exception " + e.GetType().Name + " " + e.Message);
+        throw;
       }
 
       if (message!.StatusCode != HttpStatusCode.Created)
