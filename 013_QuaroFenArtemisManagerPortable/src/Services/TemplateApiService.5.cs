@@ -14,7 +14,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
     /// <summary>
     /// Each delete returns true on 204 or 200, false when sending failed, and throws otherwise.
     /// </summary>
-    public class TemplateApiService : BaseMicroService, ITemplateApiService
+    public partial class TemplateApiService : BaseMicroService, ITemplateApiService
     {
         public async Task<bool> DeleteTemplateByID(string templateID)
         {
