@@ -33,6 +33,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             catch (Exception ex)
             {
                 await m_log.WriteLog("TemplateApiService", "GetAllCategoriesAsync() => Exception " + ex.GetType().Name + " " + ex.Message);
+                throw;
             }
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -74,6 +75,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             catch (Exception ex)
             {
                 await m_log.WriteLog("TemplateApiService", "GetAllConnection() => Exception " + ex.GetType().Name + " " + ex.Message);
+                throw;
             }
             if (response.StatusCode == HttpStatusCode.OK)
             {
