@@ -41,6 +41,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 			catch (Exception ex)
 			{
 				await m_log.WriteLog("TemplateApiService", "GetUserByID() => Exception " + ex.GetType().Name + " " + ex.Message);
+				throw;
 			}
 
 			if (response.StatusCode == HttpStatusCode.OK)
