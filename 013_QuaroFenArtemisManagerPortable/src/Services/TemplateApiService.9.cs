@@ -51,11 +51,12 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                 m_log.Exception("TemplateApiService", ex);
                 m_log.Error("TemplateApiService", ex.StackTrace);
                 // Certificate path failures are recognised only by the exception text. Other
-                // transport exceptions are logged and not rethrown here.
+                // transport exceptions are logged and reported as UNKNOWN_ERROR.
                 if (exceptionMessage.Contains("CertPathValidatorException"))
                 {
                     throw new MicroServiceException(MicroServiceStatus.SSL_ERROR);
                 }
+                throw new MicroServiceException(MicroServiceStatus.UNKNOWN_ERROR);
             }
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
@@ -157,6 +158,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                 m_log.Exception("TemplateApiService", ex);
                 m_log.Error("TemplateApiService", ex.StackTrace);
                 await m_log.WriteLog("TemplateApiService", "SendInspectionIncidentEvent() => Exception " + ex.GetType().Name + " " + ex.Message);
+                throw;
             }
 
             if (response.StatusCode != System.Net.HttpStatusCode.Created)
