@@ -142,7 +142,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             var httpResult = await httpResponse.EnsureSuccessStatusCodeCustom();
 
             bool success = false;
-            if (bool.TryParse(httpResult, out success) == false)
+            if (bool.TryParse(httpResult, out success) == false || !success)
             {
                 return null;
             }
@@ -229,7 +229,14 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 
             string httpResult = await httpResponse.EnsureSuccessStatusCodeCustom();
             List<ConfigurationTemplateInfo> templates =
-                JsonConvert.DeserializeObject<List<ConfigurationTemplateInfo>>(httpResult);
+                JsonConvert.DeserializeObject<List<ConfigurationTemplateInfo>>(httpResult,
+                    new JsonSerializerSettings()
+                    {
+                        Converters = new List<JsonConverter>()
+                        {
+                            new ConfigurationItemConverter()
+                        }
+                    });
 
             return templates;
         }
@@ -292,7 +299,14 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 
             string httpResult = await httpResponse.EnsureSuccessStatusCodeCustom();
             List<SharedTemplateInfo> templates =
-                JsonConvert.DeserializeObject<List<SharedTemplateInfo>>(httpResult);
+                JsonConvert.DeserializeObject<List<SharedTemplateInfo>>(httpResult,
+                    new JsonSerializerSettings()
+                    {
+                        Converters = new List<JsonConverter>()
+                        {
+                            new ConfigurationItemConverter()
+                        }
+                    });
 
             return templates;
         }
