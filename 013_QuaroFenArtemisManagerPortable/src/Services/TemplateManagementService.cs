@@ -133,6 +133,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             templateInfo.Categories = new List<ConfigurationCategory> { category };
 
             templateInfo = await _storageBackendService.SaveTemplateAsync(templateInfo);
+            templateInfo.BuildConfigurationCategory();
             ConfigurationTemplates.Add(templateInfo);
 
             // Deleted only after the copy is saved, so if the save fails the shared entry is still
