@@ -92,7 +92,14 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                         // After re-login a new client is built so the request carries the
                         // refreshed token from GetConfiguredHttpClient.
                         var loginCred = await credentialCache.GetLoginCredentials();
-                        await userManagementService.LoginAsync(loginCred.Item1, loginCred.Item2);
+                        try
+                        {
+                            await userManagementService.LoginAsync(loginCred.Item1, loginCred.Item2);
+                        }
+                        catch (MicroServiceException e) when (e.Status == MicroServiceStatus.NOT_FIRST_TIME_APP_USER || e.Status == MicroServiceStatus.FIRST_TIME_APP_USER)
+                        {
+                            // A successful login ends by throwing one of these two statuses.
+                        }
                         client = GetConfiguredHttpClient();
                         // The resend reuses the same StringContent. The new response replaces the
                         // variable but is not the one the using block disposes.

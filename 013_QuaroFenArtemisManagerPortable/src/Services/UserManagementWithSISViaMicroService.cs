@@ -113,10 +113,18 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                 {
                     //Get login Credentials cached.
                     Tuple<Email, Password> credentials = await this.credentialCache.GetLoginCredentials();
-                    // Re-login replaces the tokens stored on userInfo; the SIS header is then
-                    // swapped for the new token and the request retried exactly once, with no
+                    // Re-login replaces the tokens stored on userInfo; the JWT and SIS headers are
+                    // then swapped for the new tokens and the request retried exactly once, with no
                     // further retry if it is rejected again.
-                    await this.LoginAsync(credentials.Item1, credentials.Item2);
+                    try
+                    {
+                        await this.LoginAsync(credentials.Item1, credentials.Item2);
+                    }
+                    catch (MicroServiceException e) when (e.Status == MicroServiceStatus.NOT_FIRST_TIME_APP_USER || e.Status == MicroServiceStatus.FIRST_TIME_APP_USER)
+                    {
+                        // A successful login ends by throwing one of these two statuses.
+                    }
+                    client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("JWT", this.userInfo.AuthenticationToken);
                     // Remove before Add, since adding the same header name again would send both
                     // the stale and the fresh token.
                     client.DefaultRequestHeaders.Remove(SIS_TOKEN_HEADER);
@@ -124,9 +132,23 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                     response = await client.GetAsync(API_ENDPOINT_RM_USER_INFO);
                 }
 
-                // If the retry after re-login still fails, the body is parsed regardless of
-                // status, so a non-JSON or reference-less body surfaces as a parse or
-                // null-reference error rather than a MicroServiceException.
+                // A non-OK status, including a failed retry after re-login, is reported as a
+                // MicroServiceException before the body is parsed.
+                if (response.StatusCode != System.Net.HttpStatusCode.OK)
+                {
+                    if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                    {
+                        throw new MicroServiceException(MicroServiceStatus.AUTHENTICATION_FAILED);
+                    }
+
+                    if (response.StatusCode == System.Net.HttpStatusCode.InternalServerError)
+                    {
+                        throw new MicroServiceException(MicroServiceStatus.ENDPOINT_INTERNAL_ERROR);
+                    }
+
+                    throw new MicroServiceException(MicroServiceStatus.UNKNOWN_ERROR);
+                }
+
                 JArray references = JObject.Parse(await response.Content.ReadAsStringAsync())["references"] as JArray;
                 this.userInfo.References = references.ToObject<List<AuthorizedAccountInfo>>();
             }
