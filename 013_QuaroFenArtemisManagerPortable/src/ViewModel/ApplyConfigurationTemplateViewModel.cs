@@ -530,10 +530,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                             rdrInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType._6)
                         {
                             // The colour is read from characters 2 and 3 of the hex value and
-                            // parsed as decimal, not hex, so a value such as "0A" there throws a
-                            // FormatException, and a value shorter than four characters throws as
-                            // well.
-                            var newLedColorValue = (LedColor)byte.Parse(cfgItem.Value.Substring(2, 2));
+                            // parsed as hex; a value shorter than four characters throws.
+                            var newLedColorValue = (LedColor)byte.Parse(cfgItem.Value.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
 
                             // On a revision 6 board only these two LED colour modes are accepted;
                             // any other colour sets the flag that stops messages from being built
@@ -549,6 +547,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                             }
                         }
                     }
+
+                    oldNewCfgItemLst.Clear();
 
                     //Skip previously applied configurations ..
                     foreach (var cfgItem in newCfgItemLst)
