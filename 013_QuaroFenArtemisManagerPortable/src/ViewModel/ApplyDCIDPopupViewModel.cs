@@ -135,9 +135,9 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             {
                 // CanExecute is re-queried on every assignment, including assignments that do not
                 // change the value.
-                ApplyDCIDCommand.RaiseCanExecuteChanged();
                 if (Set(() => DCID, ref _DCID_Content, value))
                 { }
+                ApplyDCIDCommand.RaiseCanExecuteChanged();
             }
         }
         public string ErrorMessage { get { return _errorMessage; } set { Set(() => ErrorMessage, ref _errorMessage, value); } }
@@ -277,7 +277,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             finally
             {
                 RequiresPowerCycle = false;
-                IsDone = !IsErrored ? true : false;
+                IsDone = !IsErrored && !IsCancelled ? true : false;
                 IsBusy = false;
                 IsNotDone = false;
             }
