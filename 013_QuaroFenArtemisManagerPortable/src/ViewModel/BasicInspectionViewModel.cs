@@ -635,12 +635,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                     _appState.AssetInfo.ReleaseName;
                 // RevE3 and RevG boards show the final asset for their own revision. If
                 // TryGetValue misses, the out parameter becomes the type's default, so fwRelease
-                // can be null when ReleaseName is read on the next line.
+                // can be null, and then no release name is shown.
                 if (_deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.RevE3)
                 { _appState.AllAssetInfo.TryGetValue(AssetReleaseType.RevEFinal, out fwRelease); }
                 else if (_deviceContext.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == Asn1.Messaging.Artemis.CoreBoardRev.EnumType.RevG)
                 { _appState.AllAssetInfo.TryGetValue(AssetReleaseType.RaptorFinal, out fwRelease); }
-                _availableFirmwareReleaseMenuItem = new MenuItem($"Available Release is {fwRelease.ReleaseName}", "FirmwareVersionsPageKey", AvailableFirmwareVersionCommand, null, null, "ic_chevron_right.png");
+                _availableFirmwareReleaseMenuItem = new MenuItem($"Available Release is {fwRelease?.ReleaseName}", "FirmwareVersionsPageKey", AvailableFirmwareVersionCommand, null, null, "ic_chevron_right.png");
                 FirmwareInformation.Clear();
                 FirmwareInformation.Add(_loadedFirmwareReleaseMenuItem);
                 FirmwareInformation.Add(_availableFirmwareReleaseMenuItem);
