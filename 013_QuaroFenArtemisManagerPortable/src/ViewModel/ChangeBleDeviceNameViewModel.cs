@@ -177,6 +177,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                     }
                 }
             }
+            catch (MicroServiceException msEx)
+            {
+                IsErrored = true;
+                OperationErrorInfo = Portable.Exceptions.ErrorUtils.GetDescription(msEx.Status);
+                _log.Exception(LOG_SENDER, msEx);
+            }
             catch (OperationCanceledException) { IsCancelled = true; }
             return false;
         }
