@@ -442,9 +442,9 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CHUID
                     {
                         case Constants.FASCN_FORMATS.FASCN_200_BIT_RAW:
                             {
-                                // Raw 200 bit always enables fallback here, whichever output item
-                                // is selected.
-                                chuidConfigurationItem.ConfigurationParameters.IsPIVFallback = true;
+                                // For raw 200 bit, fallback follows the selected output item.
+                                chuidConfigurationItem.ConfigurationParameters.IsPIVFallback =
+                                    FIPS201CHUIDOutputItems.First(opt => opt.Title == "FASC-N with GUID/UUID Fallback").Selected;
                                 chuidConfigurationItem.ConfigurationParameters.IsAppendFASCN = true;
                                 break;
                             }
