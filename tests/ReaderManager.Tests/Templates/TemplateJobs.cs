@@ -165,7 +165,7 @@ namespace ReaderManager.Tests.Templates
         [Theory]
         [InlineData("ISO14443A UID Output Format", "32-BIT LSB [off]", "91c8fecd-a326-43ef-bb5e-ab2a85a92605", "raw", "010000")]
         [InlineData("Bluetooth Modes, Ranges & Power", "Allow Twist and Go [off]", "d10f178c-bdd1-4f71-8ad0-a0daca83cde5", "isTwistAndGoEnabled", "True")]
-        [InlineData("Communication Protocol", "Enabled [off]|Select Address..|0A", "01392c42-4ad8-4023-97e5-74876c31de98", "rawOSDP", "0A010202010102000000B4")]
+        [InlineData("Communication Protocol", "Enabled [off]|Select Address..|0A", "01392c42-4ad8-4023-97e5-74876c31de98", "rawOSDP", "0A010202010101000000B4")]
         [InlineData("Idle LED Color", "Red [off]", "d23e3d51-9ab5-4e41-87b3-a4eea83615fd", "color", "1")]
         [InlineData("Credential Read LED Color", "Beep [on]", "86f85823-c7c0-4f47-ae27-ebe091dce1dd", "rawEndReport", "00")]
         [InlineData("Intelligent Power Management", "Enabled [off]", "8bb5d8cc-bdaf-41c9-abcd-cb84d0f177d6", "isEnabled", "True")]

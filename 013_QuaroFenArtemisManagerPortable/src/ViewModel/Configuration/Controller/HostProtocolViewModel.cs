@@ -95,15 +95,17 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Controller
 				items.Add(OSDPSpecVersion.Version1.ToString());
 				items.Add(OSDPSpecVersion.Version2.ToString());
 
-				// The IsOSDPSelected getter ANDs the backing field with IsEditable, and nothing
-				// has set the field yet. So the spec, mode and address items are always created
-				// disabled, and only the OSDP Enabled handler turns them on.
+				// The IsOSDPSelected getter ANDs the backing field with IsEditable. The field
+				// starts from the stored OSDP Enabled value, so the spec, mode and address items
+				// start enabled when OSDP is enabled and editable, and the OSDP Enabled handler
+				// updates them afterwards.
+				_isOSDPSelected = osdpConfiguration.Props.IsEnabled;
 				_specMenuItem = new MultiChoiceItem(title,items, osdpConfiguration.Props.Version.ToString(), IsOSDPSelected);
 				_specMenuItem.PropertyChanged += (sender, e) =>
 				{
 					var version = (sender as MultiChoiceItem).SelectedItem;
-					// Any selection other than "V1" maps to Version2.
-					osdpConfiguration.Props.Version = version == "V1" ? OSDPSpecVersion.Version1 : OSDPSpecVersion.Version2;
+					// Any selection other than Version1 maps to Version2.
+					osdpConfiguration.Props.Version = version == OSDPSpecVersion.Version1.ToString() ? OSDPSpecVersion.Version1 : OSDPSpecVersion.Version2;
 				};
 
 				OSDPSpecOptions.AddRange(new[]
