@@ -201,6 +201,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Credentials
 
             if (!exists)
             {
+                if (((ELBETOMobileAccessConfiguration)ReaderConfiguration).KeyReferences == null)
+                    ((ELBETOMobileAccessConfiguration)ReaderConfiguration).KeyReferences = new List<CustomerReference>();
                 KeyReferences.Add(new CustomerReferenceMenuItem(keyRef, SelectKeyReferenceCommand));
                 ((ELBETOMobileAccessConfiguration)ReaderConfiguration).KeyReferences.Add(keyRef);
                 RaisePropertyChanged("NoKeyReferencesFound");
