@@ -160,8 +160,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 
                 // The terminal identifier is the 8 characters at index 8 to 15 of the account's
                 // frame. For example, a frame of "AAAAAAAABBBBBBBBCC" yields "BBBBBBBB". A frame
-                // shorter than 16 characters makes Substring throw, so the setting and
+                // shorter than 16 characters is skipped, so the setting and
                 // ReaderConfiguration are left unchanged.
+                if (_appState.AuthorizedAccountInfo.EcpFrame.Length < 16)
+                {
+                    return;
+                }
                 eCPTCIValueConfiguration.Props.Raw = _appState.AuthorizedAccountInfo.EcpFrame.Substring(8, 8);
                 _appSettingsService.ecpTCIValue = eCPTCIValueConfiguration.Props.Raw;
                 shouldVisibleAddTemplateValue = true;
