@@ -41,9 +41,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 				emProximityOutputConfiguration.Props.IsParityEnabled = ((BooleanItem)sender).Selected;
 			};
 
-			// This overwrites the stored parity with true after the toggle was already built from
-			// the old value, so the toggle can show off while the config holds on.
-			emProximityOutputConfiguration.Props.IsParityEnabled = true;
+			// This keeps the stored parity in step with the toggle that was built from it.
+			emProximityOutputConfiguration.Props.IsParityEnabled = parityItem.Selected;
 			// Each option is preselected when the stored format code matches; if the code matches
 			// none, no option starts selected.
 			var item1 = new BooleanItem(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_ABA10DIGBCD, this.IsEditable, emProximityOutputConfiguration.Props.Format == "04");
@@ -71,6 +70,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 						foreach (var item in this.OutputFormatOptions)
 							if (item != parentItem)
 								item.Selected = false;
+
+						emProximityOutputConfiguration.Props.Format = FormatCodeFor(parentItem) ?? emProximityOutputConfiguration.Props.Format;
 					}
 					else
 					{
@@ -114,6 +115,19 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 					}
 				};
 			}
+		}
+
+		private static string FormatCodeFor(BooleanItem item)
+		{
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_ABA10DIGBCD)) return "04";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_26_BIT)) return "03";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_32_BIT)) return "02";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_34_BIT)) return "06";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_34_BIT_MLF)) return "08";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_40_BIT_RAW)) return "00";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_42_BIT)) return "05";
+			if (item.Title.Equals(Constants.EM_PROXIMITY_OUTPUT_TITLE.EM4102_42_BIT_MLF)) return "07";
+			return null;
 		}
 	}
 }
