@@ -405,9 +405,13 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CHUID
                 }
 
                 // When the user unticks the only selected item, nothing is left. The first item,
-                // the fallback option, is reselected so the group never ends empty.
+                // the fallback option, is reselected and its settings written, so the group never
+                // ends empty.
                 if (!itemSelected)
+                {
                     FIPS201CHUIDOutputItems.First().Selected = true;
+                    FIPS201_OutputItem_PropertyChanged(sender, e, chuidConfigurationItem);
+                }
             }
         }
 

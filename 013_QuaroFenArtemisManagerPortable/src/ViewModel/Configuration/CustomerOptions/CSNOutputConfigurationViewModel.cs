@@ -91,8 +91,9 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptio
 						}
 
 						// When nothing is left selected, the first option, 32-BIT MSB, is
-						// reselected, and its deselect events write the code.
+						// reselected and its code written.
 						if (!didUpdate) {
+							cSNOutputConfiguration.Props.Raw = "000000";
 							cSNOutputConfiguration.Props.IsEnabled = true;
 							CSNOutputOptions.First().Selected = true;
 						}

@@ -89,6 +89,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.ExpressMode
                             // If nothing is selected, binary is selected as the fallback; this
                             // re-enters the selection branch.
                             FormatOptions[1].Selected = true;
+                            eCPModeConfiguration.Props.Format = "01";
                         }
                     }
                 };
