@@ -319,10 +319,10 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keypad
                         // If no item is selected, fall back to the default one
                         if (!pass)
                         {
-                            // When nothing is selected, teal is written as the colour, but green
-                            // is the item that gets re-selected. Selecting green raises this
+                            // When nothing is selected, green is written as the colour and is
+                            // the item that gets re-selected. Selecting green raises this
                             // handler again with NewValue true, which clears the other items.
-                            SetKeypadLedSelection(_KeypadConfiguration, _ColorTeal.Color);
+                            SetKeypadLedSelection(_KeypadConfiguration, _ColorGreen.Color);
                             _ColorGreen.Selected = true;
                         }
                     }
