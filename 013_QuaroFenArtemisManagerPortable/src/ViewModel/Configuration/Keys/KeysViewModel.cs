@@ -303,6 +303,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keys
                 // Replacing, not appending: the configuration only ever holds one key reference
                 // after a pick, so the list and the configuration are cleared together to stay in
                 // step with the menu items above.
+                if (conf.KeyReferences == null)
+                    conf.KeyReferences = new System.Collections.Generic.List<CustomerReference>();
                 conf.KeyReferences.Clear();
                 conf.KeyReferences.Add(customerReference);
                 _customerReference = customerReference;
@@ -310,6 +312,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.Keys
                 this.deviceContext.ReaderInfo.SelectedKeyReference = _customerReference;
 
                 RaisePropertyChanged("NoKeyReferencesFound");
+                RaisePropertyChanged("ShowUnableToLoadKeys");
             }
 
             // The picker is closed on every path that reaches the end, including when the page is
