@@ -173,7 +173,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             {
                 if (item.IsDirty)
                 {
-                    selectedConfigs.Add(item.PageParameter.ReaderConfiguration);
+                    // A list page (Audio & Visual, Optional Settings) holds no configuration of its
+                    // own, so its changed rows are taken instead.
+                    if (item.PageParameter.ReaderConfiguration == null && item.PageParameter is BaseViewModel list)
+                        selectedConfigs.AddRange(GetSelectedConfigurations(list.AudioVisualItems).Concat(GetSelectedConfigurations(list.OptionalSettingsItems)));
+                    else
+                        selectedConfigs.Add(item.PageParameter.ReaderConfiguration);
                 }
             }
             return selectedConfigs;
@@ -192,6 +197,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             selectedConfigs.AddRange(GetSelectedConfigurations(OptionalSettingsItems));
             selectedConfigs.AddRange(GetSelectedConfigurations(ControllerCommunicationItems));
             selectedConfigs.AddRange(GetSelectedConfigurations(CustomerOptionsItems));
+            selectedConfigs.AddRange(GetSelectedConfigurations(ReaderSettingsItems).Except(selectedConfigs).ToList());
 
             if (selectedConfigs.Count == 0)
             {
@@ -217,6 +223,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             selectedConfigs.AddRange(GetSelectedConfigurations(OptionalSettingsItems));
             selectedConfigs.AddRange(GetSelectedConfigurations(ControllerCommunicationItems));
             selectedConfigs.AddRange(GetSelectedConfigurations(CustomerOptionsItems));
+            selectedConfigs.AddRange(GetSelectedConfigurations(ReaderSettingsItems).Except(selectedConfigs).ToList());
 
             if (selectedConfigs.Count == 0)
             {
