@@ -163,6 +163,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             base.IsBusyChanged();
             RaisePropertyChanged(nameof(NoDCIDListFound));
             RaisePropertyChanged(nameof(IsDCIDListVisible));
+            searchDCIDCommand?.RaiseCanExecuteChanged();
         }
 
         /// <summary>
