@@ -187,9 +187,9 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
             try
             {
-                // This is the inverse of the reader flag: any state other than MS_FALSE yields
+                // This follows the reader flag: any state other than Yes yields
                 // false.
-                credentialReadConfiguration.IsSeosAVDistinct = (readerInfo.IsSeosAVDistinct == MultiStateBoolean.MS_FALSE) ?
+                credentialReadConfiguration.IsSeosAVDistinct = (readerInfo.IsSeosAVDistinct == MultiStateBoolean.Yes) ?
                                                                   true : false;
                 // Uses the same classic-SAM and setting condition that gates the power-cycle
                 // prompt in the constructor.
