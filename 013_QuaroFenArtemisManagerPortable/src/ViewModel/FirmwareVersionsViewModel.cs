@@ -129,7 +129,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
         {
             List<StringItem> strItems = new List<StringItem>();
             FirmwareInfo readerFirmwareInfo = readerInfo.FirmwareInfo;
-            strItems.Add(new StringItem(COMPONENT_ITEM_ROUTER_TITLE, RenderComponentVersion(readerFirmwareInfo.Core.Version, NRF51FirmwareInfo.FirmwareVersion)));
+            strItems.Add(new StringItem(COMPONENT_ITEM_ROUTER_TITLE, RenderComponentVersion(readerFirmwareInfo.Core.Version, BLEDispatcherFirmwareInfo.FirmwareVersion)));
             strItems.Add(new StringItem(COMPONENT_ITEM_SAM_TITLE, RenderComponentVersion(readerFirmwareInfo.Sam.Version, PostR8NFCSamFirmwareInfo.FirmwareVersion)));
             if (readerInfo.HardwareInfo.SmartModule == FeatureState.HasSupport)
             {
