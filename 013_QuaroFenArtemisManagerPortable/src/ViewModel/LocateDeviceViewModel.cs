@@ -102,6 +102,10 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 IsCancelled = true;
                 return;
             }
+            catch (Exception)
+            {
+                // IsDone stays false and the commands are enabled again, so locate can be retried.
+            }
             finally
             {
                 IsBusy = false;
