@@ -134,6 +134,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                                                                   $"Removing {item.Address}"));
 
                 staleDevices.ForEach(item => this.scannedDevices.Remove(item));
+                this.RaisePropertyChanged(() => HasDiscoveredReaders);
             }
         }
         #region View Model Properties
@@ -270,6 +271,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
             // The list is cleared only when a scan starts. Stopping keeps the current results.
             scannedDevices.Clear();
+            this.RaisePropertyChanged(() => HasDiscoveredReaders);
             await DoScanDevices();
 
             return true;
