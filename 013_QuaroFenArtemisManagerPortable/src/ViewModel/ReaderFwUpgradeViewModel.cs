@@ -611,7 +611,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                                     // way.
                                     if (delayedSmartModuleFwUpgradeCheck)
                                     {
-                                        if (_globalInfo.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev4)
+                                        if (_globalInfo.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value != CoreBoardRev.EnumType.Rev5)
                                         {
                                             nextProcessing = LocalProcessNavigation.SmartModuleNativeFw;
                                         }
@@ -622,7 +622,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                                     }
                                     else
                                     {
-                                        if (_globalInfo.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev4)
+                                        if (_globalInfo.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value != CoreBoardRev.EnumType.Rev5)
                                         {
                                             nextProcessing = LocalProcessNavigation.NordicNativeFw;
                                         }
@@ -656,7 +656,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                                 {
                                     // On Rev4 the radio phase is last. On Rev5 it is first and is
                                     // followed by SAM.
-                                    if (_globalInfo.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev4)
+                                    if (_globalInfo.ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value != CoreBoardRev.EnumType.Rev5)
                                     {
                                         nextProcessing = LocalProcessNavigation.Complete;
                                     }
