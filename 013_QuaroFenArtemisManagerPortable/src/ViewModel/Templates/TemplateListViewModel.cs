@@ -70,8 +70,8 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
                 foreach (var g in GroupedItems)
                 {
                     // Only the first category decides the group. A template with no categories
-                    // gets a null from FirstOrDefault, and reading Name on it throws.
-                    if (g.Key == t.Categories.FirstOrDefault().Name)
+                    // gets a null from FirstOrDefault and is grouped under a null key.
+                    if (g.Key == t.Categories.FirstOrDefault()?.Name)
                     {
                         isGroupExist = true;
                         g.Add(t);
@@ -82,7 +82,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
                 {
                     // Groups appear in the order their first template is met in the service
                     // collection, not sorted by key.
-                    var newGroup = new Grouping<string, ConfigurationTemplateInfo>(t.Categories.FirstOrDefault().Name, new[] { t });
+                    var newGroup = new Grouping<string, ConfigurationTemplateInfo>(t.Categories.FirstOrDefault()?.Name, new[] { t });
                     GroupedItems.Add(newGroup);
                 }
             }
