@@ -167,9 +167,9 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
                         softChargingProfileType.Enabled = false;
                         SoftChargingProfileTypes.AddRange(new MultiChoiceItem[] { softChargingProfileType });
 
-                        // The stored profile is not touched here, so it keeps whatever value it
-                        // held before.
+                        // The stored profile is cleared here, as at startup.
                         appSettingsService.SelectedUserReaderTypeForTemplate = ICLASS_SE;
+                        appSettingsService.SelectedUserSCProfileTypeForTemplate = string.Empty;
                         appSettingsService.LFSupport = false;
                         keyPadItem.Enabled = true;
 
@@ -182,6 +182,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
                         SoftChargingProfileTypes.AddRange(new MultiChoiceItem[] { softChargingProfileType });
 
                         appSettingsService.SelectedUserReaderTypeForTemplate = MULTI_CLASS_SE;
+                        appSettingsService.SelectedUserSCProfileTypeForTemplate = string.Empty;
                         // MULTI_CLASS_SE and ELBETO_SIGNO are the only reader types that turn
                         // LFSupport on. Every other branch turns it off.
                         appSettingsService.LFSupport = true;
