@@ -392,6 +392,12 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.User
     private async Task ProceedToHome()
     {
       await ManageAssetsAsync();
+      // ManageAssetsAsync leaves ProcessingAssets set when optimisation could not complete.
+      if (ProcessingAssets)
+      {
+        ProcessingAssets = false;
+        return;
+      }
 
       IsLoggedIn = true;
       // The telemetry identity is set only after assets are handled, so failures before this point
