@@ -95,13 +95,15 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.User
                 }
                 catch (NetworkNotAvailableException)
                 {
-                    // The connectivity catches return without popping the activity popup and
-                    // without setting IsErrored.
+                    // The connectivity catches pop the activity popup and return without setting
+                    // IsErrored.
+                    await _navigationService.PopPopupAsync(true);
                     await _dialogService.AlertAsync("There does not seem to be an internet connection !", "Error", "OK");
                     return;
                 }
                 catch (MicroServiceNotReachableException)
                 {
+                    await _navigationService.PopPopupAsync(true);
                     await _dialogService.AlertAsync("Problem connecting to Nexora Servers", "Error", "OK");
                     return;
                 }
@@ -122,14 +124,16 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.User
                     //Authentication Failed
                     if (excep.Status == MicroServiceStatus.AUTHENTICATION_FAILED)
                     {
-                        // Error alerts on these paths are shown while the activity popup is still
-                        // on the stack; only the navigating branches pop it.
+                        // On these error paths the activity popup is popped before the alert; the
+                        // navigating branches pop it themselves.
+                        await _navigationService.PopPopupAsync(true);
                         await _dialogService.AlertAsync("Invalid Email !", "Error", "OK");
                         return;
                     }
                     //Internal Error
                     else if (excep.Status == MicroServiceStatus.ENDPOINT_INTERNAL_ERROR)
                     {
+                        await _navigationService.PopPopupAsync(true);
                         await _dialogService.AlertAsync("Issues at Nexora Servers, please try again !", "Error", "OK");
                         return;
                     }
