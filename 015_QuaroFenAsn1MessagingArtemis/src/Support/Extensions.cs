@@ -154,10 +154,10 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
             else if (data.isKeypadMediaSelected())
             {
                 type = "KeyPad";
-                // Keypad selection reads the LfMedia field and its trail bits, and the label is
+                // Keypad selection reads the KeypadMedia field and its trail bits, and the label is
                 // "KeyPad".
-                value = data.LfMedia.Value;
-                trailBits = (int)data.LfMedia.TrailBitsCnt;
+                value = data.KeypadMedia.Value;
+                trailBits = (int)data.KeypadMedia.TrailBitsCnt;
             }
             else if (data.isLfMediaSelected())
             {
