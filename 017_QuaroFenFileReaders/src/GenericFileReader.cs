@@ -43,7 +43,7 @@ namespace QuaroFen.FileReaders {
             Records.Clear();
             // With RecordSize 100 and a 250-byte file, records are 100, 100 and 50 bytes; a zero
             // or negative size leaves the whole file as one record.
-            while ((fileContents.Length / 2) > _recordSize) {
+            while (_recordSize > 0 && (fileContents.Length / 2) > _recordSize) {
                 string chunk = fileContents.Substring(0, (2 * _recordSize));
                 fileContents = fileContents.Remove(0, chunk.Length);
                 Records.Add(chunk);
