@@ -97,12 +97,12 @@ namespace QuaroFen.FileReaders {
         /// </summary>
         public int CompareTo(object obj) {
             SymbolItem other = (SymbolItem)obj;
-            if (other.Address + other.Length <= Address) {
+            if (other.Address + Math.Max(other.Length, 1) <= Address) {
                 return 1;
             }
             // With Address 0x100 and Length 4, a probe at 0x103 compares equal and one at 0x104
             // compares less.
-            if ((other.Address >= Address + Length)) {
+            if ((other.Address >= Address + Math.Max(Length, 1))) {
                 return -1;
             }
             return 0;
