@@ -51,9 +51,9 @@ namespace QuaroFen.FileReaders.Nini {
 
                 string keyName = String.IsNullOrEmpty(attrib.Key) ? prop.Name : attrib.Key;
 
-                // Configs[...] returns null when the section is absent, and SetSettingsProperty
-                // then throws on the first read.
-                SetSettingsProperty(settings, prop, source.Configs[attrib.Section], keyName, attrib.DefaultValue);
+                // Configs[...] returns null when the section is absent, so an empty section is
+                // added and the default values apply.
+                SetSettingsProperty(settings, prop, source.Configs[attrib.Section] ?? source.Configs.Add(attrib.Section), keyName, attrib.DefaultValue);
             }
             return (T)settings;
         }
@@ -73,14 +73,13 @@ namespace QuaroFen.FileReaders.Nini {
             IConfigSource source = new XmlConfigSource(filePath);
 
             object settings = Activator.CreateInstance<T>();
-            // Properties are cached per type and not per map, so the first map loaded for a type
-            // fixes its property list for all later named maps.
+            // Properties are cached per map, so each named map keeps its own property list.
             IEnumerable<PropertyInfo> matches = SettingsLoader.FindMappedProperties(typeof(T), map);
 
             foreach(PropertyInfo prop in matches){
                 Mapping mapping = map.GetMapping(prop);
                
-                SetSettingsProperty(settings, prop, source.Configs[mapping.Section], mapping.Key, mapping.DefaultValue);
+                SetSettingsProperty(settings, prop, source.Configs[mapping.Section] ?? source.Configs.Add(mapping.Section), mapping.Key, mapping.DefaultValue);
             }
 
             return (T)settings;
@@ -128,8 +127,8 @@ namespace QuaroFen.FileReaders.Nini {
         /// </summary>
         private static IEnumerable<PropertyInfo> FindValidProperties(Type t) {
 
-            // FindMappedProperties shares this cache and key, so whichever runs first for a type
-            // decides the list the other gets.
+            // FindMappedProperties shares this cache but keys its entries by map, so the two
+            // lists stay apart.
             if(!(propertyCache.Contains(t.ToString()))) {
                 var valids = new List<PropertyInfo>();
                 var properties = t.GetProperties();
@@ -147,7 +146,7 @@ namespace QuaroFen.FileReaders.Nini {
 
         private static IEnumerable<PropertyInfo> FindMappedProperties(Type t, SettingsMap map) {
 
-            if (!(propertyCache.Contains(t.ToString()))) {
+            if (!(propertyCache.Contains(map))) {
                 var valids = new List<PropertyInfo>();
                 var properties = t.GetProperties();
 
@@ -156,10 +155,10 @@ namespace QuaroFen.FileReaders.Nini {
                         valids.Add(prop);
                     }
                 }
-                propertyCache.Add(t.ToString(), valids);
+                propertyCache.Add(map, valids);
             }
 
-            return (IEnumerable<PropertyInfo>)propertyCache[t.ToString()];
+            return (IEnumerable<PropertyInfo>)propertyCache[map];
         }
 
         private static string GetBaseDirectory() {

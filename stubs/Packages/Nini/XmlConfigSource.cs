@@ -34,6 +34,14 @@ namespace Nini.Config
         public IConfig this[string name] => name != null && configs.TryGetValue(name, out var config) ? config : null;
 
         internal void Add(IConfig config) => configs[config.Name] = config;
+
+        /// <summary>Adds an empty section of that name and returns it.</summary>
+        public IConfig Add(string name)
+        {
+            var config = new ConfigBase(name);
+            Add(config);
+            return config;
+        }
     }
 
     /// <summary>A section read from an XML source.</summary>
