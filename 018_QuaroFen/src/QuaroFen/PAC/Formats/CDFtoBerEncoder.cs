@@ -220,15 +220,15 @@ namespace QuaroFen.PAC.Formats
             int totalBitsBinField = ((string)tempIndentData[0]).Length; // total bits for the binary value of the given card number (totalBitsBinField)
 
             // look for the leftmost P in any of the lines                          
-            uint foundFirst = (uint)(((string)tempIndentData[0]).IndexOfAny(new char[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'P' }) - 1);
-            uint foundSecond = (uint)((string)tempIndentData[1]).IndexOfAny(new char[] { '0', '1' }) - 1;
+            uint foundFirst = (uint)((string)tempIndentData[0]).IndexOfAny(new char[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'P' });
+            uint foundSecond = (uint)((string)tempIndentData[1]).IndexOfAny(new char[] { '0', '1' });
 
-            uint firstP = Math.Min(foundFirst, foundSecond);
+            uint firstP = unchecked(Math.Min(foundFirst, foundSecond) - 1);
             // Bits before the leftmost field letter in row 0 or the leftmost 0/1 in row 1 are
             // dropped. For example, if row 0 is "...AAAABBBB" (11 chars) and row 1 holds no 0 or
             // 1, firstP is 2 and the length is 11 - 3 = 8. The int minus uint is done in long and
             // then cast back.
-            int bitsLongestField = (int)(totalBitsBinField - (firstP + 1));
+            int bitsLongestField = (int)(totalBitsBinField - unchecked(firstP + 1));
 
             outputStruct["LengthInBits"] = bitsLongestField;     // total bits with leading zeros (totalBitsBinField)
 
