@@ -1,6 +1,8 @@
 using System.IO;
 using System.Net;
 using System.Reflection;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using QuaroFen.SDI.WebServices.DataStore;
 using log4net;
@@ -19,6 +21,60 @@ namespace QuaroFen.SDI.WebServices.Helpers
 
         private DataStore.DataStoreService _service;
         private string _Requestor;
+
+        private sealed class RestrictedBinder : SerializationBinder
+        {
+            private readonly List<Assembly> _assemblies = new List<Assembly>();
+
+            public RestrictedBinder(Type root)
+            {
+                AddAssemblies(root);
+            }
+
+            private void AddAssemblies(Type t)
+            {
+                if (t.IsArray)
+                {
+                    AddAssemblies(t.GetElementType());
+                    return;
+                }
+                if (t.IsGenericType)
+                {
+                    foreach (Type a in t.GetGenericArguments())
+                        AddAssemblies(a);
+                }
+                if (t.Assembly != typeof(object).Assembly && !_assemblies.Contains(t.Assembly))
+                    _assemblies.Add(t.Assembly);
+            }
+
+            private bool IsAllowed(Type t)
+            {
+                if (t.IsArray)
+                    return IsAllowed(t.GetElementType());
+                if (t.IsGenericType && !t.IsGenericTypeDefinition)
+                {
+                    foreach (Type a in t.GetGenericArguments())
+                        if (!IsAllowed(a))
+                            return false;
+                    t = t.GetGenericTypeDefinition();
+                }
+                if (typeof(Delegate).IsAssignableFrom(t) || t.FullName == "System.DelegateSerializationHolder")
+                    return false;
+                if (_assemblies.Contains(t.Assembly))
+                    return true;
+                if (t.Assembly != typeof(object).Assembly)
+                    return false;
+                return t.Namespace == "System" || t.Namespace == "System.Collections" || t.Namespace == "System.Collections.Generic";
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(Assembly.CreateQualifiedName(assemblyName, typeName));
+                if (type == null || !IsAllowed(type))
+                    throw new SerializationException("Type not permitted: " + typeName);
+                return type;
+            }
+        }
 
         public DataStoreService(string endPointUrl)
         {
@@ -111,6 +167,7 @@ namespace QuaroFen.SDI.WebServices.Helpers
                 stream.Write(response.response[0].dataitem, 0, response.response[0].dataitem.Length);
                 stream.Position = 0;
                 BinaryFormatter binFormatter = new BinaryFormatter();
+                binFormatter.Binder = new RestrictedBinder(typeof(T));
                 return (T)binFormatter.Deserialize(stream);
             }
         }
