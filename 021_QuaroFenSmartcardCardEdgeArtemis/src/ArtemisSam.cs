@@ -209,9 +209,9 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
                 // The first 12 hex characters are the 6-byte routing header. Byte 0 of it is
                 // passed to every ArtemisMessageException thrown from this call.
                 status = strAnswer.Substring(0, 12).HexStringToByteArray();
-                // Takes four hex characters ending one character before the end of the answer.
+                // Takes the last four hex characters of the answer.
                 // IsError4211 compares these against the deprecated error codes.
-                string lastAPDUsw = strAnswer.Substring(strAnswer.Length - 5, 4);
+                string lastAPDUsw = strAnswer.Substring(strAnswer.Length - 4, 4);
                 decodedResponse = MessageBuilder.Create()
                     .Decode<Payload>(strAnswer);
                 if (decodedResponse.isErrorResponseSelected())
@@ -966,13 +966,13 @@ public SamResponseSetContentElement SetContentElement(
         {
             // The flag must be set before anything is sent so Transmit neither wraps nor unwraps
             // the handshake. The finally block always clears it.
-            m_bInOpenCloseSecureChannel = true;
             // Reopening the instance that is already current is refused. A different instance can
             // be opened while one is current, but only the first becomes current.
             if (m_clientSecureChannel == clientSecureChannel)
             {
                 throw new ArgumentException(Constants.Artemis.OPENNESTEDSECURECHANNELS);
             }
+            m_bInOpenCloseSecureChannel = true;
             try
             {
                 Payload root = new Payload();
