@@ -584,10 +584,10 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
                 log.Debug("Received Framed-> " + output);
                 if (osdpMode)
                 {
-                    // The OSDP reply header is 18 hex characters here but 20 in the
+                    // The OSDP reply header is 20 hex characters here, as in the
                     // single-argument overload. Change these offsets only together with the
                     // transport.
-                    output = output.Remove(0, 18);
+                    output = output.Remove(0, 20);
                 }
                 else
                 {
