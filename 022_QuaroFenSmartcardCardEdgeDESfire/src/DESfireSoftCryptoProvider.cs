@@ -427,7 +427,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                 if (keyId != cryptoContext.AuthenticatedKeyId)
                 {
                     // Legacy layout for another key: old XOR new, CRC16 of the XOR, CRC16 of the
-                    // new key, then two zero bytes. A 16-byte key gives 16+2+2+2 = 24 bytes, three
+                    // new key, then four zero bytes. A 16-byte key gives 16+2+2+4 = 24 bytes, three
                     // DES blocks.
                     byte[] temp = Util.XOR(keyBytes, newKey);
                     ushort crc16 = Util.Swap2(DESfireCryptoUtils.CRC16(temp));
@@ -438,7 +438,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     crc16 = Util.Swap2(DESfireCryptoUtils.CRC16(newKey));
                     command += string.Format("{0:X2}", (byte)((crc16 & 0xFF00) >> 8));
                     command += string.Format("{0:X2}", (byte)((crc16 & 0x00FF)));
-                    command += "0000";
+                    command += "00000000";
                     // Legacy cryptograms always start from a zero IV, so cryptoContext.IV is left
                     // untouched.
                     command = Util.ByteArrayToHexString(DESfireCryptoUtils.CBCSend(cryptoContext.SessionKey, new byte[8], Util.HexStringToByteArray(command)));
@@ -641,7 +641,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     case DESfireAuthenticationMode.AuthenticateISO_3K3DES:
                     case DESfireAuthenticationMode.AuthenticateISO_2K3DES:
                         cipher = new DesEdeEngine();
-                        command += "00000000"; // padding
+                        command += "000000"; // padding
                         break;
                 }
                 CbcBlockCipher blockCipher = new CbcBlockCipher(cipher);
@@ -706,7 +706,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
             data = data.Substring(0, data.Length - 16);
 
             // Generate CMAC
-            string svData = data + "80";
+            string svData = data + "00";
             byte[] arrayCMAC = DESfireCryptoUtils.CMac(cryptoContext.SessionKey, cryptoContext.IV, Util.HexStringToByteArray(svData), cryptoContext.AuthenticationMode);
             // The IV advances before the comparison, so a failed check still moves it on. It
             // copies IV.Length bytes: 16 for AES and 8 for 3DES.
@@ -811,8 +811,9 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
 
             int newLength = 0;
             // When length is 0 the data end is found from the padding. Trailing zeros are skipped,
-            // the last non-zero byte must be 0x80, and the 2 bytes before it are taken as CRC.
-            // Example: AA BB C1 C2 80 00 00 00 gives index 4, length 2, data AA BB.
+            // the last non-zero byte must be 0x80, and the 2 bytes (legacy mode) or 4 bytes
+            // (other modes) before it are taken as CRC.
+            // Legacy example: AA BB C1 C2 80 00 00 00 gives index 4, length 2, data AA BB.
             if (length == 0) // length not known
             {
                 newLength = decryptResultArray.Length - 1;
@@ -825,7 +826,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                 if (decryptResultArray[newLength] != 0x80)
                     throw new DESfireException(DESfireStatus.ErrorAuthenticated);
 
-                newLength -= 2; // skip CRC
+                newLength -= (cryptoContext.AuthenticationMode == DESfireAuthenticationMode.Authenticate) ? 2 : 4; // skip CRC
             }
             else
             {
