@@ -353,8 +353,7 @@ namespace QuaroFen.Smartcard.CardEdge.Mifare
 
         /// <summary>
         /// Appends the three data blocks of the V2 directory as blocks 4-6 and adds sector entries
-        /// 1-23; these keys collide with the sector 0 entries 1-15, so the dictionary Add throws
-        /// for them.
+        /// 17-39, after the sector 0 entries 1-15.
         /// </summary>
         public void AddMAD2Blocks(List<byte[]> blocks)
         {
@@ -438,7 +437,7 @@ namespace QuaroFen.Smartcard.CardEdge.Mifare
                 Array.Copy(blocks[5], 0, madInfo, 14, 16);
                 Array.Copy(blocks[6], 0, madInfo, 30, 16);
 
-                int pos = 1;
+                int pos = 17;
                 for (int i = 0; i < 46; i += 2)
                 {
                     aidInfo.Add(pos, Util.GetUInt16(madInfo, i));
