@@ -1135,8 +1135,6 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                 // It's time to verify if the second book configuration block is protected or not
                 Select(1, 0);
                 ReadConfiguration();
-                // Check its book access bits
-                UpdatePage(1);
             }
         }
 
