@@ -65,6 +65,10 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         public SEosSoftPrivacyKeyObject GetPrivacyKeyObject(string adfOid, SEosKeyID keyId)
         {
             adfOid = adfOid.ToLower();
+            if (PrivacyKeyDictionary == null)
+            {
+                return null;
+            }
             foreach (KeyValuePair<string, List<SEosSoftPrivacyKeyObject>> kvp in PrivacyKeyDictionary)
             {
                 if (adfOid == kvp.Key)
@@ -85,6 +89,10 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         public SEosSoftAuthenticationKeyObject GetAuthenticationKeyObject(string adfOid, SEosKeyID keyId)
         {
             adfOid = adfOid.ToLower();
+            if (AuthenticationKeyDictionary == null)
+            {
+                return null;
+            }
             foreach (KeyValuePair<string, List<SEosSoftAuthenticationKeyObject>> kvp in AuthenticationKeyDictionary)
             {
                 if (adfOid == kvp.Key)
