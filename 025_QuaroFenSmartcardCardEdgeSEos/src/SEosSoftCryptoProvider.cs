@@ -550,7 +550,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         {
             //Increment last byte
             IncrementLastByte();
-            header = (UInt64.Parse(header, System.Globalization.NumberStyles.HexNumber) | 0xC000000).ToString("x16");
+            header = (UInt64.Parse(header, System.Globalization.NumberStyles.HexNumber) | 0xC000000).ToString("x8");
 
             //Cipher the clear data in CBC mode
             string cipherText = String.Empty;
