@@ -273,6 +273,7 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
                 // already written before this check fails.
                 if (!verifyMac(twoBlocks, totalLen - macSize))
                 {
+                    this.ResetWithStatus(false);
                     throw new InvalidCipherTextException("mac check in EAXP block cipher failed");
                 }
                 
@@ -296,7 +297,7 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
         }
 
         /// <summary>
-        /// These sizes count a full block for the tag, whatever macSize is.
+        /// Encryption counts a full block for the tag, whatever macSize is; decryption subtracts macSize.
         /// </summary>
         public virtual int GetOutputSize(
             int len)
@@ -306,7 +307,7 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
                 return len + padLen + blockSize;
             }
 
-            return len + padLen - blockSize;
+            return len + padLen - macSize;
         }
 
         /**
