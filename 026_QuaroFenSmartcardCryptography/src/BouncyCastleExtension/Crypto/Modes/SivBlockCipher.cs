@@ -104,7 +104,10 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
                 AeadParameters param = (AeadParameters)parameters;
                 keyParam = param.Key;
                 headers = new ArrayList(2);
-                headers.Add(param.GetAssociatedText());
+                if (param.GetAssociatedText() != null)
+                {
+                    headers.Add(param.GetAssociatedText());
+                }
                 headers.Add(param.GetNonce());
             }
             else if (parameters is ParametersWithIV)
@@ -316,19 +319,18 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
                 // bytesProcessed, so reading a full last block stays in range.
                 while (index < this.bytesProcessed)
                 {
-                    this.ctrCipher.ProcessBlock(this.data, index, outBytes, index);
+                    this.ctrCipher.ProcessBlock(this.data, index, this.data, index);
                     index += blockSize;
                 }
 
-                // The ciphertext is shifted one block right to make room for V in front; this
-                // moves the whole outBytes array, so output must start at index 0.
-                System.Array.Copy(outBytes, 0, outBytes, blockSize, outBytes.Length - blockSize);
+                // The ciphertext is placed one block after outOff to make room for V in front.
+                System.Array.Copy(this.data, 0, outBytes, outOff + blockSize, bytesProcessed);
 
                 // The shared underlying cipher is re-keyed with the MAC key since the CTR step
                 // left it keyed with k1.
                 this.ctrCipher.GetUnderlyingCipher().Init(true, this.k2);
 
-                System.Array.Copy(this.V, 0, outBytes, 0, blockSize);
+                System.Array.Copy(this.V, 0, outBytes, outOff, blockSize);
 
                 int bytesWritten = bytesProcessed+blockSize;
 
@@ -342,6 +344,7 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
             
             if (this.bytesProcessed < blockSize)
             {
+                ResetWithValid(false);
                 throw new InvalidCipherTextException("Not enough data to decrypt");
             }
 
@@ -409,10 +412,11 @@ namespace QuaroFen.Smartcard.Cryptography.BouncyCastleExtension.Crypto.Modes
             // returns nothing.
             if (!verifyMac(decryptedV, 0))
             {
+                ResetWithValid(false);
                 throw new InvalidCipherTextException("mac check failed");
             }
 
-            System.Array.Copy(this.data, 0, outBytes, 0, this.bytesProcessed);
+            System.Array.Copy(this.data, 0, outBytes, outOff, this.bytesProcessed);
             var resLen = bytesProcessed;
             ResetWithValid(false);
 
