@@ -887,6 +887,23 @@ namespace QuaroFen.Smartcard.Cryptography.SecureMessaging
 							// DO'87'/'85'
 							Array.Copy(smCryptogram, 0, output, 3, paddedLength);
 						}
+						else if (length > 0xFF)
+						{
+							// Two-byte lengths
+							output = new byte[length+4];
+							// P1
+							output[0] = (byte) smType;
+							// L1
+							output[1] = 0x80+2;
+							// L2 - H
+							output[2] = (byte) (length >> 8);
+							// L2 - L
+							output[3] = (byte) length;
+							// C
+							output[4] = (byte) 1;
+							// DO'87'/'85'
+							Array.Copy(smCryptogram, 0, output, 5, paddedLength);
+						}
 						else
 						{
 							// Long lengths
