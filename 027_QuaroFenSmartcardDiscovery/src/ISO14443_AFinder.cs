@@ -613,21 +613,23 @@ namespace QuaroFen.Smartcard.Discovery
                 System.Threading.Thread.Sleep(5);
             }
 
+            bool firstPass = true;
             while (true)
             {
                 PICCInfo pInfo = new PICCInfo
                 {
                     Protocol = RF_Protocol.TypeA
                 };
-                // With WUPA there is no ReqA in the loop, so each pass goes straight to
-                // anticollision.
-                if (!useWUPA)
+                // With WUPA the first pass uses the WUPA sent above and goes straight to
+                // anticollision. Later passes send ReqA.
+                if (!useWUPA || !firstPass)
                 {
                     if (!SendReqA(pInfo))
                     {
                         break;
                     }
                 }
+                firstPass = false;
                 // pInfo was just created with TypeA, so this argument is always false and level 4
                 // is always attempted here.
                 PerformAntiCollision(pInfo, pInfo.Protocol == RF_Protocol.TypeACL1);
