@@ -68,8 +68,7 @@ namespace QuaroFen.Smartcard.Discovery
                 bFound = false;
                 PICCInfo p = new PICCInfo();
                 p.Protocol = RF_Protocol.ISO14443_B;
-                // A pass that answers but fails checkATQB leaves bFound true without halting
-                // anything, so the loop repeats with the same wake-up setting.
+                // A pass that answers but fails checkATQB halts nothing, so it ends the search.
                 bFound = PerformAntiCollision(p, bWakeAll);
                 if (bFound)
                 {
@@ -82,6 +81,10 @@ namespace QuaroFen.Smartcard.Discovery
 
                         // Only wake up all the cards the first time around
                         bWakeAll = false;
+                    }
+                    else
+                    {
+                        bFound = false;
                     }
                 }
             } while (bFound);
@@ -375,7 +378,7 @@ namespace QuaroFen.Smartcard.Discovery
 
             // The frame is sent as built here; the reply status decides whether a card answered in
             // that slot.
-            SMA[0] = (byte)(0x50 | ((slot << 4) & 0x0f));
+            SMA[0] = (byte)(0x05 | ((slot << 4) & 0xf0));
 
             SEND_RECV_TIMEOUT = 1000;
 
