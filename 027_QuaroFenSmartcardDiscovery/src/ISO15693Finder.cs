@@ -101,7 +101,7 @@ namespace QuaroFen.Smartcard.Discovery
 
             uint cardError = 0;
             uint cardErrorMsk;
-            byte[] txBuffer = new byte[maxUIDLength + 4];
+            byte[] txBuffer = new byte[maxUIDLength + 5];
             byte[] rxBuffer = new byte[maxUIDLength + 4];
 
             txBuffer[0] = (byte)0x26;         // Request flags + command code
@@ -118,9 +118,8 @@ namespace QuaroFen.Smartcard.Discovery
 
             const uint SEND_RECV_TIMEOUT = 40000;
 
-            // Only the first three bytes are passed as the frame length, so the mask bytes copied
-            // above are not part of what is sent.
-            const ushort txFrameLen = 3;
+            // The three header bytes and the mask bytes copied above make up the frame.
+            ushort txFrameLen = (ushort)l;
 
             RF_Flags rfFlags = RF_Flags.CRC_SEND | RF_Flags.CRC_RECV;
 
@@ -240,7 +239,7 @@ namespace QuaroFen.Smartcard.Discovery
                     privLengthUID = (byte)((rxUIDLengthincludingCRC - 2) * 8 + rxUIDBitsIncludingCRC);          // PICC bit collision position
                     
                     // Copy the UID from the response
-                    Array.Copy(output, 2, privUID, 0, privLengthUID / 8 + 1);
+                    Array.Copy(output, 2, privUID, 0, Math.Min(privLengthUID / 8 + 1, privUID.Length));
 
                     // Indicate that we need to clear the last bit hit by a card
                     clearLastBit = true;
@@ -250,11 +249,16 @@ namespace QuaroFen.Smartcard.Discovery
                     // We have determined a complete UID
                     //   OK received and "CRC_RECV" enabled.  
                     break;
-                }                    
+                }
+                else
+                {
+                    // Any other status cannot be resolved by the anticollision walk
+                    return;
+                }
             }
 
-            // Reads ten bytes from offset 2, which includes bytes past the eight-byte UID.
-            string uid = QuaroFen.Util.ByteArrayToHexString(output, 2, 10);
+            // Reads the eight-byte UID from offset 2.
+            string uid = QuaroFen.Util.ByteArrayToHexString(output, 2, 8);
             PICCInfo p = new PICCInfo();
             p.Protocol = RF_Protocol.ISO15693;
             p.SerialNumber = uid;
@@ -341,7 +345,7 @@ namespace QuaroFen.Smartcard.Discovery
                     privLengthUID = (byte)((rxUIDLengthincludingCRC - 2) * 8 + rxUIDBitsIncludingCRC);          // PICC bit collision position
 
                     // Copy the UID from the response
-                    Array.Copy(output, 2, privUID, 0, privLengthUID / 8 + 1);
+                    Array.Copy(output, 2, privUID, 0, Math.Min(privLengthUID / 8 + 1, privUID.Length));
 
                     // Indicate that we need to clear the last bit hit by a card
                     clearLastBit = true;
@@ -355,6 +359,11 @@ namespace QuaroFen.Smartcard.Discovery
                     p.Protocol = RF_Protocol.ISO15693;
                     p.SerialNumber = uid;
                     return p;
+                }
+                else
+                {
+                    // Any other status cannot be resolved by the anticollision walk
+                    break;
                 }
             }
 
