@@ -14,9 +14,9 @@ namespace QuaroFen.Smartcard.Discovery.Reader
             foreach (ManagementObject mo_PnPEntity in searcher.Get())
             {
                 string mo_PnPEntity_DeviceID = mo_PnPEntity["DeviceID"].ToString();
-                // IndexOf returns -1 when "VID" is missing, so this index becomes 0 and the check
-                // below always passes. The extracted text starts at the "I" of "VID".
-                int portNameFirstCharIndex = mo_PnPEntity_DeviceID.IndexOf("VID") + 1;
+                // IndexOf returns -1 when "VID" is missing, and the check below then skips the
+                // device. The extracted text starts at the "V" of "VID".
+                int portNameFirstCharIndex = mo_PnPEntity_DeviceID.IndexOf("VID");
                 int portNameLastCharIndex = mo_PnPEntity_DeviceID.IndexOf("MI", portNameFirstCharIndex + 3);
                 if (portNameFirstCharIndex >= 0 && portNameLastCharIndex >= portNameFirstCharIndex)
                 {
