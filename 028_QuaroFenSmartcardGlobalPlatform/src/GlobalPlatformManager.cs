@@ -283,6 +283,7 @@ namespace QuaroFen.Smartcard.GlobalPlatform
                         total += ix.Count;
                         foreach (AID item in ix)
                         {
+                            int deletedBefore = deleted;
                             foreach (AID app in appsAndSecDomains)
                             {
                                 if (app.Value == item.Value)
@@ -295,7 +296,7 @@ namespace QuaroFen.Smartcard.GlobalPlatform
                             }
                             foreach (AID app in loadFiles)
                             {
-                                if (app.Value == item.Value)
+                                if (deleted == deletedBefore && app.Value == item.Value)
                                 {
                                     log.InfoFormat("deleting: {0}", item);
                                     this.Delete(item);
