@@ -197,9 +197,10 @@ namespace QuaroFen.Smartcard.GlobalPlatform
 			// 2nd type protocol wont have LE in its mac so just move all right by 1 (CORRECT!)
 			// you dont need to move LC, since we will only need to encrypt the data from the secure channel
 			if (scpType == SCPType.Type1) {
-				// Shifts data one byte left over Lc and counts one more byte, so Type1 encrypts
-				// starting from the moved data.
-				Array.Copy (edata, 5, edata, 4, datalength++);
+				// Shifts data one byte right and puts the data length in front, so Type1 encrypts
+				// the length byte followed by the data.
+				Array.Copy (edata, 5, edata, 6, datalength);
+				edata [5] = (byte)datalength++;
 				macPos++;
 			}
 
