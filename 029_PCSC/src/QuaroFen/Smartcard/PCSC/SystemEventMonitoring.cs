@@ -536,9 +536,10 @@ namespace QuaroFen.Smartcard.PCSC
                             // The reader is added before the event and regardless of the
                             // monitoring flag. The new entry starts as unaware.
                             AddReader(name);
-                            if (readerAddedEvent != null)
+                            ReaderAddedEvent handler = readerAddedEvent;
+                            if (handler != null)
                             {
-                                readerAddedEvent(name);
+                                handler(name);
                             }
                         }
                         return true;
@@ -574,7 +575,8 @@ namespace QuaroFen.Smartcard.PCSC
 							// first AtrLength bytes, as hex.
 							if (log.IsDebugEnabled) log.Debug("CheckCardState. EVENT: " +
 														     "Change to CARD_INSERTED (PRESENT). State: ");							
-							if (cardInsertedEvent != null)
+							CardInsertedEvent handler = cardInsertedEvent;
+							if (handler != null)
 							{
 								if(log.IsDebugEnabled)
 								{
@@ -583,7 +585,7 @@ namespace QuaroFen.Smartcard.PCSC
 									log.Debug("CheckCardState. Saved State: "+savedState);
 									log.Debug("CheckCardState. New State: "+newState);
 								}
-								cardInsertedEvent(monitoredReaders[i].ReaderName,
+								handler(monitoredReaders[i].ReaderName,
 												  Util.ByteArrayToHexString(monitoredReaders[i].Atr, 0, (int)monitoredReaders[i].AtrLength));
 							}
 						}
@@ -604,7 +606,8 @@ namespace QuaroFen.Smartcard.PCSC
 						{
 							if (log.IsDebugEnabled) log.Debug("CheckCardState. EVENT: " +
 														      "Change to CARD_REMOVED (~PRESENT). State: ");
-							if (cardRemovedEvent != null)
+							CardRemovedEvent handler = cardRemovedEvent;
+							if (handler != null)
 							{
 								if(log.IsDebugEnabled)
 								{
@@ -612,7 +615,7 @@ namespace QuaroFen.Smartcard.PCSC
 									log.Debug("CheckCardState. Saved State: "+savedState);
 									log.Debug("CheckCardState. New State: "+newState);
 								}
-								cardRemovedEvent(monitoredReaders[i].ReaderName);
+								handler(monitoredReaders[i].ReaderName);
 							}
 						}
 						// The IGNORE flag turning on is treated as the reader leaving the system.
@@ -622,7 +625,8 @@ namespace QuaroFen.Smartcard.PCSC
 						{
 							if (log.IsDebugEnabled) log.Debug("CheckCardState. EVENT: " +
 														      "Change to CARD_REMOVED (IGNORE). State: ");
-							if (readerRemovedEvent != null)
+							ReaderRemovedEvent handler = readerRemovedEvent;
+							if (handler != null)
 							{
 								if(log.IsDebugEnabled)
 								{
@@ -630,7 +634,7 @@ namespace QuaroFen.Smartcard.PCSC
 									log.Debug("CheckCardState. Saved State: "+savedState);
 									log.Debug("CheckCardState. New State: "+newState);
 								}
-								readerRemovedEvent(monitoredReaders[i].ReaderName);
+								handler(monitoredReaders[i].ReaderName);
 							}
 							RemoveReader(monitoredReaders[i].ReaderName);
 						}
