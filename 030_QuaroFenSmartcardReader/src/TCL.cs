@@ -100,9 +100,11 @@ namespace QuaroFen.Smartcard.Reader
             Context ctx = new Context();
 
             ctx.cid = 0;
+            // Without a format byte the card frame size is the default of 32 (FSCI 2).
+            ctx.fsc = 32 - 3;
 
             // Parsed only when the first byte equals the array length and shows bytes beyond
-            // itself; any other input leaves fsc at zero.
+            // itself; any other input keeps the default frame size.
             if (RATS.Length >= 1 && RATS[0] == RATS.Length && RATS[0] > 1)
             {
                 byte customBytes = 1;
