@@ -602,6 +602,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis
                                 switch (length)
                                 {
                                     case INVALID_CRC:
+                                        if (m_numberOfRetries > 20)
+                                        {
+                                            throw new ArtemisReaderException(ArtemisReaderStatus.InvalidCRC);
+                                        }
                                         bCrcError = true;
                                         length = 0;
                                         break;
