@@ -351,11 +351,21 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Applications.DataMapper
                 throw new Exception("invalid version");
             }
             Array.Copy(config, _raw, _raw.Length);
-            Array.Copy(_raw, DATA_FIELDS_OFFSET, _field1.Encoded, 0, _field1.Encoded.Length);
-            Array.Copy(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET, _field2.Encoded, 0, _field2.Encoded.Length);
-            Array.Copy(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET * 2, _field3.Encoded, 0, _field3.Encoded.Length);
-            Array.Copy(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET * 3, _field4.Encoded, 0, _field4.Encoded.Length);
-            Array.Copy(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET * 4, _field5.Encoded, 0, _field5.Encoded.Length);
+            DecodeField(_raw, DATA_FIELDS_OFFSET, _field1);
+            DecodeField(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET, _field2);
+            DecodeField(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET * 2, _field3);
+            DecodeField(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET * 3, _field4);
+            DecodeField(_raw, DATA_FIELDS_OFFSET + SIZEOF_DATA_FIELD_SET * 4, _field5);
+        }
+
+        private static void DecodeField(byte[] raw, int offset, DataMapDataField field)
+        {
+            field.StartBit = (ushort)Util.GetUInt16(raw, offset + 2);
+            field.Length = (ushort)Util.GetUInt16(raw, offset + 4);
+            field.DataMapDataRep = (DataMapDataRep)raw[offset + 6];
+            field.DataMapDataType = (DataMapDataType)raw[offset + 7];
+            field.FixedValue = (uint)Util.GetUInt32(raw, offset + 8);
+            field.OutputLength = raw[offset + 12];
         }
 
     }
