@@ -22,11 +22,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
         private byte[] ConvertToV13(string value)
         {
             byte[] oldConfig = Util.HexStringToByteArray(value);
-            byte[] newConfig = new byte[oldConfig.Length];
+            byte[] newConfig = new byte[Math.Max(oldConfig.Length, EnableByteIndex + 1)];
             oldConfig.CopyTo(newConfig, 0);
             // Index 4 is the byte right after the four period bytes. The old value ends in the
-            // enable and sliding flags as one byte, so this sets both the PACS and CSN checks; the
-            // old value must be at least 5 bytes long or this throws.
+            // enable and sliding flags as one byte, so this sets both the PACS and CSN checks; a
+            // shorter old value is extended so that this byte exists.
             newConfig[EnableByteIndex] = 3; //0b00000011 - Enable both PACS and CSN apb checks
             return newConfig;
         }
@@ -43,7 +43,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
             List<ConfigurationItem> replacements = new List<ConfigurationItem>();
 
             // The new value is built before the old entry's description is changed, and it keeps
-            // the old byte length.
+            // the old byte length unless that is too short for the enable byte.
             byte[] newConfig = ConvertToV13(entry.Value);
 
             if (keepOldEntry)
