@@ -354,16 +354,15 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         }
 
         /// <summary>
-        /// Hash code of the item itself.
+        /// Hash code of the item's trimmed OID.
         /// </summary>
         /// <param name="obj"></param>
         /// <returns></returns>
         public int GetHashCode(ConfigurationItem obj)
         {
-            // The hash comes from the object itself, not from its OID, so two items that Equals
-            // treats as the same can give different hashes. Hash-based collections such as
-            // Distinct or HashSet may then fail to match them.
-            return obj.GetHashCode();
+            // The hash comes from the trimmed OID, so two items that Equals treats as the same
+            // give the same hash.
+            return obj.Oid.Trim().GetHashCode();
         }
     }
 
