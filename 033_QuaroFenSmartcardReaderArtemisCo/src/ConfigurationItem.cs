@@ -154,6 +154,14 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
     }
 
     /// <summary>
+    /// Returns a hash code for this instance based on the OID, matching Equals.
+    /// </summary>
+    public override int GetHashCode()
+    {
+      return _oid == null ? 0 : _oid.GetHashCode();
+    }
+
+    /// <summary>
     /// Returns a <see cref="System.String"/> that represents the current object.
     /// </summary>
     /// <returns>
