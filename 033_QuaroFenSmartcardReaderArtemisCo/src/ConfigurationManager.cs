@@ -425,7 +425,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
                 if (keyItem.Value == Oids.OidNames.VAL_INTERNAL_KEY || keyItem.Value == string.Empty)
                 {
                     Guard.Against<InvalidOperationException>(ConfigurationMode != ConfigurationMode.SDI, "Internal keys only available from SDI");
-                    LoadKey(keyItem.Oid, StorageType.Persistent);
+                    LoadKey(keyItem.Oid, keyItem.Storage);
                 }
                 else
                     LoadKey(keyItem.Oid, keyItem.Value,keyItem.Storage);
@@ -1052,8 +1052,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
 
             uint index = 0;
             uint resultsFound;
+            uint entriesReturned;
             do {
                 resultsFound = 0;
+                entriesReturned = 0;
 
                 string index_integer = ASN1Util.BuildInteger(index);
 
@@ -1081,6 +1083,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
                         while (oidList.Length > 0)
                         {
                             string nextOID = ASN1Util.GetNextObject(oidList, out octetStringTag, out octetStringLength, out oidList);
+                            entriesReturned++;
                             if (!nextOID.StartsWith(OidNames.OIDM_KEY_DESCRIPTION_PREFIX))
                             {
                                 if (OnConfigurationItemEnumerated != null)
@@ -1099,12 +1102,12 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
 
                 }
 
-                if (resultsFound < 5)
+                if (entriesReturned < 5)
                 {
                     break;
                 }
 
-                index += resultsFound;
+                index += entriesReturned;
             } while (true);
 
             return oids;
