@@ -152,10 +152,15 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
         /// </summary>
         public DataModelsAndProtocolsTable()
         {
-            // ToList copies the outer list. The ProtocolEntry objects are shared with
-            // DEFAULT_TABLE, so adding models through an instance also changes the static
-            // defaults.
-            m_table = DEFAULT_TABLE.ToList();
+            // Each ProtocolEntry is copied so that changes to this instance leave the static
+            // defaults untouched.
+            m_table = new List<ProtocolEntry>();
+            foreach (ProtocolEntry p in DEFAULT_TABLE)
+            {
+                ProtocolEntry copy = new ProtocolEntry { Protocol = p.Protocol };
+                copy.DataModels.AddRange(p.DataModels);
+                m_table.Add(copy);
+            }
         }
 
         /// <summary>
