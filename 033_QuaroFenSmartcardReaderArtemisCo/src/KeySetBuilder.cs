@@ -117,7 +117,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
             {
                 nodeName = mibSvc.GetDerNodeName(keyOid);
             }
-            catch { }
+            catch (SDIException) { }
             if (!string.IsNullOrEmpty(nodeName))
                 return nodeName;
 

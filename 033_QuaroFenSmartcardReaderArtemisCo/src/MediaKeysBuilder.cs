@@ -264,11 +264,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
 
                     try
                     {
-                        // A failed lookup counts as "not found" and leads to generation, so any
-                        // lookup error can cause a new key to be created.
+                        // A fault from the service counts as "not found" and leads to generation;
+                        // a communication error is passed to the caller.
                         synonym = mibSvc.GetDerNodeName(syn_system_oid);
                     }
-                    catch { }
+                    catch (SDIException) { }
                     if (String.IsNullOrEmpty(synonym))
                     {
                         string configAddress = string.Empty;
@@ -341,7 +341,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
                     {
                         mainSynonym = mibSvc.GetDerNodeName(systemOID);
                     }
-                    catch { }
+                    catch (SDIException) { }
                     if (String.IsNullOrEmpty(mainSynonym))
                     {
                         string configAddress = string.Empty;

@@ -85,12 +85,13 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Updater.Psam
                 // Maybe the key is already generated 
                 derNodeName = mibService.GetDerNodeName(dotLimitedName);
             }
-            catch
+            catch (SDIException)
             {
             }
 
 
-            // A failed lookup and an empty result both lead to generation.
+            // A fault from the service and an empty result both lead to generation; a
+            // communication error is passed to the caller.
             if (string.IsNullOrEmpty(derNodeName))
             {
                 derNodeName = GenerateKey(generateDataUrl, mibUrl, 16, dotLimitedName);
