@@ -47,8 +47,17 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Writers
             settings.NewLineOnAttributes = true;
             settings.Indent = true;
 
-            // The using block flushes and closes the file even when an invalid value throws
-            // partway through, which can leave a partly written file.
+            // All values are checked before the file is opened, so an invalid value leaves any
+            // existing file untouched; the using block flushes and closes the file.
+            items = new List<ConfigurationItem>(items);
+            foreach (ConfigurationItem item in items)
+            {
+                if (!String.IsNullOrEmpty(item.Value) && !QuaroFen.Util.IsValidHexString(item.Value) && item.Value != "X500NAME")
+                {
+                    throw new ArgumentException(String.Format("[{0}] is not a valid hex format, please correct before saving for OID [{1}].", item.Value, item.Oid));
+                }
+            }
+
             using (XmlWriter writer = XmlWriter.Create(configFile, settings))
             {
                 writer.WriteStartDocument();
