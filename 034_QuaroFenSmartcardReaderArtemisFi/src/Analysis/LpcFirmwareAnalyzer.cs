@@ -101,6 +101,23 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
         }
 
         /// <summary>
+        /// Adds an address record and a load-data record for a run, in 0x8000-byte pieces when the
+        /// run is too long for the 16-bit length field.
+        /// </summary>
+        private void AddLoadRun(List<string> output, UInt32 address, string run)
+        {
+            bool split = (run.Length / 2) > 0xFFFF;
+            while (run.Length != 0)
+            {
+                int size = split ? Math.Min(run.Length / 2, 0x8000) : run.Length / 2;
+                output.Add("010004" + address.ToString("X8"));
+                output.Add("02" + size.ToString("X4") + run.Substring(0, size * 2));
+                run = run.Remove(0, size * 2);
+                address += (UInt32)size;
+            }
+        }
+
+        /// <summary>
         /// Aggregates the specified records.
         /// </summary>
         /// <param name="records">The records.</param>
@@ -134,8 +151,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                         // together.
                         if (aggregator != string.Empty)
                         {
-                            aggregatedFwRecords.Add("010004" + currentDataRecordLoadAddress.ToString("X8"));
-                            aggregatedFwRecords.Add("02" + (aggregator.Length / 2).ToString("X4") + aggregator);
+                            AddLoadRun(aggregatedFwRecords, currentDataRecordLoadAddress, aggregator);
                             aggregator = string.Empty;
                         }
                         currentDataRecordLoadAddress = sessionAddress;
@@ -208,8 +224,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
             if (aggregator != string.Empty)
             {
                 // A run still open when the input ends is written out here.
-                aggregatedFwRecords.Add("010004" + currentDataRecordLoadAddress.ToString("X8"));
-                aggregatedFwRecords.Add("02" + (aggregator.Length / 2).ToString("X4") + aggregator);
+                AddLoadRun(aggregatedFwRecords, currentDataRecordLoadAddress, aggregator);
                 aggregator = string.Empty;
             }
 
