@@ -35,10 +35,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                 for (int i = index; i < records.Count; i++)
                 {
                     recordsSize += records[i].Length / 2;
-                    if (recordsSize > maxUpdaterSize)
+                    if (recordsSize > maxUpdaterSize && splitRecords.Count > 0)
                     {
-                        // A single record larger than maxUpdaterSize is never added and index does
-                        // not advance, so the loop keeps adding empty batches and never ends.
+                        // A single record larger than maxUpdaterSize forms a batch of its own, so
+                        // index always advances and no empty batch is added.
                         break;
                     }
                     splitRecords.Add(records[i]);
