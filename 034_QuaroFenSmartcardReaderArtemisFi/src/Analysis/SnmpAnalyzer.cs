@@ -161,12 +161,27 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                 }
             }
 
-            // The final run is not split at 65535 bytes. A longer run would give a length field
-            // wider than four digits.
+            // The final run is split at 65535 bytes in the same way, so the length field stays
+            // four digits wide.
             if (concatenatedAcc != string.Empty)
             {
-                aggregatedFwRecords.Add("010004" + baseAddr.ToString("X8"));
-                aggregatedFwRecords.Add("02" + (concatenatedAcc.Length / 2).ToString("X4") + concatenatedAcc);
+                if (concatenatedAcc.Length / 2 > UInt16.MaxValue)
+                {
+                    UInt16 limit = 32768;
+                    while (concatenatedAcc.Length / 2 != 0)
+                    {
+                        UInt16 sz = (concatenatedAcc.Length / 2 > limit) ? limit : (UInt16)(concatenatedAcc.Length / 2);
+                        aggregatedFwRecords.Add("010004" + baseAddr.ToString("X8"));
+                        aggregatedFwRecords.Add("02" + sz.ToString("X4") + concatenatedAcc.Substring(0, sz * 2));
+                        concatenatedAcc = concatenatedAcc.Remove(0, sz*2);
+                        baseAddr += sz;
+                    }
+                }
+                else
+                {
+                    aggregatedFwRecords.Add("010004" + baseAddr.ToString("X8"));
+                    aggregatedFwRecords.Add("02" + (concatenatedAcc.Length / 2).ToString("X4") + concatenatedAcc);
+                }
                 concatenatedAcc = string.Empty;
             }
 
