@@ -62,7 +62,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware
 
             // Each pass sends one 0x88-byte chunk, if that much remains, followed by up to three
             // chunks of 128 bytes. The tail goes out as a final shorter chunk.
-            while (dataToRead.Length > 0)
+            while (dataToRead.Length > 1)
             {
                 if (((dataToRead.Length) / 2) >= MaxRecordSize)
                 {
@@ -75,7 +75,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware
                     {
                         AddApduRecord(FlashUpdateIns, GetDataChunk(ref dataToRead, 128));
                     }
-                    else if (dataToRead.Length > 0)
+                    else if (dataToRead.Length > 1)
                     {
                         AddApduRecord(FlashUpdateIns, GetDataChunk(ref dataToRead, dataToRead.Length / 2));
                     }
