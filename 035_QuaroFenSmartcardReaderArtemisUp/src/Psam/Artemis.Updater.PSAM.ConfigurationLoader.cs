@@ -282,6 +282,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Updater.Psam
                     // hex, e.g. "12" appends "3132".
                     ce.TargetOid = info.ApplicationMasterAuthKeyOid + QuaroFen.Util.AsciiStringToHexString(info.EliteReferenceNumber);
 
+                    if (info.DevMode)
+                    {
+                        ce.Value = "00000000000000000000000000000000";
+                    }
+
                     info.Records.Add(ce);
                 }
 
@@ -311,6 +316,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Updater.Psam
                     ce.Type = ConfigurationEntryType.KEY;
                     ce.Oid = GetEliteOid(info.SDIGenerateDataServiceUrl, info.SDIMibServiceUrl, dotLimitedName);
                     ce.TargetOid = info.ApplicationMasterPrivKeyOid + QuaroFen.Util.AsciiStringToHexString(info.EliteReferenceNumber);
+
+                    if (info.DevMode)
+                    {
+                        ce.Value = "00000000000000000000000000000000";
+                    }
 
                     info.Records.Add(ce);
                 }
