@@ -518,6 +518,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x21 {
                 }
                 catch {	// Ignore exception : Try/catch because is potential flaw in readers device
                 }
+                m_testModeActivated = false;
             }
         }
 
@@ -1102,9 +1103,9 @@ namespace QuaroFen.Smartcard.Reader.OK5x21 {
                 // nothing.
                 m_disposed = true;
 
-                _log.Info("Dispose(" + m_pcsc.ReaderName);
-
                 if (m_pcsc != null) {
+                    _log.Info("Dispose(" + m_pcsc.ReaderName);
+
                     // Reader commands are sent only for an initialised instance, with the protocol
                     // reset before test mode.
                     if (m_initialized) {
