@@ -113,6 +113,11 @@ namespace QuaroFen.Smartcard.Reader.OK5x27.Configuration
             sb.Append(CustomCHUID2.GetEncoded());
             sb.Append(CustomCHUID3.GetEncoded());
             sb.Append(CustomCHUID4.GetEncoded());
+            sb.Append(CustomCHUID5.GetEncoded());
+            sb.Append(CustomCHUID6.GetEncoded());
+            sb.Append(CustomCHUID7.GetEncoded());
+            sb.Append(CustomCHUID8.GetEncoded());
+            sb.Append(CustomCHUID9.GetEncoded());
 
             return sb.ToString();
         }
