@@ -60,7 +60,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27.Configuration
             StringBuilder encoded = new StringBuilder();
 			for (int i = 0; i < NumberOfFields; i++)
             {
-                encoded.Append(order[i].ToString("X2"));
+                encoded.Append(((byte)order[i]).ToString("X2"));
             }
             return encoded.ToString();
         }
