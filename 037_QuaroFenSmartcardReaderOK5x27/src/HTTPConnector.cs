@@ -120,7 +120,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 		
 		int OnWriteData(byte[] buf, int size, int nmemb, object extraData)
 		{
-			ReceptionBuffer=Encoding.UTF8.GetString(buf);
+			ReceptionBuffer+=Encoding.UTF8.GetString(buf);
 			DataReady.Set();
 			return size * nmemb;
 		}
@@ -145,7 +145,9 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 			{
 				using (CurlEasy easy = new CurlEasy())
 				{
+					ReceptionBuffer = string.Empty;
 					easy.ConnectTimeout=(int)TransmitTimeoutInSecs;
+					easy.Timeout=(int)TransmitTimeoutInSecs;
 					easy.WriteFunction = OnWriteData;
 					easy.UserAgent=null;
 					easy.WriteData = null;

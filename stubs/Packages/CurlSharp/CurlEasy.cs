@@ -53,6 +53,10 @@ namespace CurlSharp
         /// Seconds allowed for connecting; 0 keeps the default.
         /// </summary>
         public int ConnectTimeout { get; set; }
+        /// <summary>
+        /// Seconds allowed for the whole transfer; 0 keeps the default.
+        /// </summary>
+        public int Timeout { get; set; }
         public CurlWriteCallback WriteFunction { get; set; }
         public object WriteData { get; set; }
         public string UserAgent { get; set; }
@@ -83,6 +87,8 @@ namespace CurlSharp
             }
             if (ConnectTimeout > 0)
                 request.Timeout = ConnectTimeout * 1000;
+            if (Timeout > 0)
+                request.ReadWriteTimeout = Timeout * 1000;
             request.AllowAutoRedirect = FollowLocation;
             if (UserAgent != null)
                 request.UserAgent = UserAgent;
