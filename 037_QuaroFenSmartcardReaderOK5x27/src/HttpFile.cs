@@ -88,8 +88,8 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
                   finally
                   {
                      // This runs even when writing fails, so a response is always requested. A
-                     // WebException here is only logged, so Post never reports a failed status to
-                     // its caller.
+                     // WebException here is logged and then passed on, so Post reports a failed
+                     // status to its caller.
                      CleanUp(webrequest);
                   }
                }
@@ -144,6 +144,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
             catch (WebException)
             {
                log.Warn(String.Format("Failed to get web request response"));
+               throw;
             }
          }
 
