@@ -34,6 +34,8 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
             ok5x27.TurnPolling(false);
 			OK5x27Utils.OpenSCSlot(ok5x27);
 
+			try
+			{
 			// This CCID object only powers the SAM and sets T1 parameters; APDUs go through
 			// samSlot.
 			ccid = new CCID(new HTTPCCIDRawTransmit(httpConnector.BaseUrl));
@@ -50,6 +52,20 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
                                       parms.IFSC = 0xFE;
                                       parms.NadValue = 0x00;
 			ccid.SetParametersT1(slot,parms);	
+			}
+			catch
+			{
+				// No object is returned to Dispose, so close the slot and turn polling back on here.
+				try
+				{
+					OK5x27Utils.CloseSCSlot(ok5x27,true);
+				}
+				finally
+				{
+					ok5x27.TurnPolling(true);
+				}
+				throw;
+			}
 		}
 		
 		/// <summary>
