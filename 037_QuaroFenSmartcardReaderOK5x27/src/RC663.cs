@@ -468,7 +468,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
             // m_disposed is set only after every step. If restoring registers or leaving test mode
             // throws, the flag stays false, and a later call, including the finalizer's, runs all
             // steps again.
-            if (!m_disposed)
+            if (!m_disposed && FirstInitialValuesOfUsedRegisters != null)
             { 
                 #region Load registers to initial states
                 // Registers are restored while still in test mode, before the field switch and the
@@ -515,6 +515,14 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 
         private void WriteRegisters(Dictionary<RC663Register, byte> registersToWrite)
         {
+            // Record the first value of every register in the batch so that Dispose can put it back.
+            foreach (RC663Register register in registersToWrite.Keys)
+            {
+                byte dontcare;
+                if (!FirstInitialValuesOfUsedRegisters.TryGetValue(register, out dontcare))
+                    FirstInitialValuesOfUsedRegisters.Add(register, ReadRegister(register));
+            }
+
             StringBuilder command = new StringBuilder();
             command.Append("FF680C00");
             // The length byte counts both bytes of each address/value pair, so 3 registers give
