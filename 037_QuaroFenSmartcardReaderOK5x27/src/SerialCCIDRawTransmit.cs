@@ -54,7 +54,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 			// input sends nothing and returns "".
 			for (int loop = 0;loop < (input.Length/2);loop += MAX_PACKET_SIZE)
 			{
-				bool lastPacket = (input.Length/2) < (MAX_PACKET_SIZE + loop);
+				bool lastPacket = (input.Length/2) <= (MAX_PACKET_SIZE + loop);
 				int frameLength;
 				if (lastPacket)
 				{
