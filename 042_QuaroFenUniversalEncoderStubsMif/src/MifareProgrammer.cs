@@ -277,7 +277,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.MifareProgrammer
                 sectorParameters.TrailerBlockNumber = firstBlockNumber + ((firstBlockNumber < 128 ? 3 : 15));
                 PrepareSector(sectorParameters);
 
-                firstBlockNumber += 4;
+                firstBlockNumber += (firstBlockNumber < 128 ? 4 : 16);
                 // Block 64 is skipped and the loop jumps straight to 68, so the sector starting at
                 // 64 is never prepared here. That still counts as one iteration's worth of
                 // advance, so numOfSector sectors are always prepared.
