@@ -294,9 +294,9 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
 			//Build the Binary bit string from remaining bytes. 2 bytes header + (32bits bitOffset + 8 bytes fc/cn)
 			string bitString = string.Empty;
 			// The bit string is put back together from the reply as follows: a 16-bit value from
-			// offset 32, formatted as 4 decimal digits and then parsed as hex, followed by 8 bytes
+			// offset 32, formatted as 4 hex digits, followed by 8 bytes
 			// from offset 18 and 8 bytes from offset 10.
-			bitString = Util.GetUInt16(respBytes, 32).ToString("0000");
+			bitString = Util.GetUInt16(respBytes, 32).ToString("X4");
 			bitString += Util.ByteArrayToHexString(respBytes, 18, 8);
 			bitString += Util.ByteArrayToHexString(respBytes, 10, 8);
 			byte[] hex = Util.HexStringToByteArray(bitString);
