@@ -425,6 +425,7 @@ namespace Plugin.BLE
                     characterisiticReadTaskSource.TrySetCanceled();
                 characterisiticReadTaskSource = null;
             }
+            characteristicReadTaskSourceCreated = false;
 
             if (null != connectTaskSource)
             {
