@@ -45,8 +45,10 @@ namespace Plugin.BLE
             // overlap on the same callback.
             if (m_isScanning)
                 return true;
+            var bleScanner = m_bluetoothAdapter?.BluetoothLeScanner;
+            if (bleScanner == null)
+                return false;
             m_isScanning = true;
-            var bleScanner = m_bluetoothAdapter.BluetoothLeScanner;
             
             // One callback instance is reused across every cycle, because StopScan only stops a
             // scan started with the same callback object.
@@ -103,7 +105,7 @@ namespace Plugin.BLE
                     {
                         RunOnMainThread(() =>
                         {
-                            m_bluetoothAdapter.BluetoothLeScanner.StopScan(m_scanCallback);
+                            m_bluetoothAdapter.BluetoothLeScanner?.StopScan(m_scanCallback);
                         });
                     }
 
