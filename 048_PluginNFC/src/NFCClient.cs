@@ -358,15 +358,15 @@ namespace Plugin.NFC
                 Thread.Sleep(0x000A);
             }
 
-            // The source is cleared after delivery, so the next command waits for a new
+            // The source is cleared before delivery, so the next command waits for a new
             // ReceiveDataAsync call.
-            if (m_characterisiticReadTaskSource != null)
+            var readSource = Interlocked.Exchange(ref m_characterisiticReadTaskSource, null);
+            if (readSource != null)
             {
-                if (IsAwaitingState(m_characterisiticReadTaskSource.Task))
+                if (IsAwaitingState(readSource.Task))
                 {
-                    m_characterisiticReadTaskSource.TrySetResult(apdu);
+                    readSource.TrySetResult(apdu);
                 }
-                m_characterisiticReadTaskSource = null;
             }
         }
 
