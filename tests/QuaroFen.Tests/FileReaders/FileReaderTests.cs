@@ -43,6 +43,18 @@ namespace QuaroFen.Tests.FileReaders
         }
 
         [Fact]
+        public void LlsReaderFindsASymbolByItsStartAddress()
+        {
+            var path = Write("target.lls", System.Text.Encoding.UTF8.GetBytes(
+                "SYMBOL TABLE:\n00000100 g     F .text\t00000004 main\n00000104 g     O .data\t00000008 table\n"));
+            var reader = new LlsFileReader();
+
+            reader.Load(path);
+
+            Assert.Equal("table", reader.FindSymbol(0x104u).Name);
+        }
+
+        [Fact]
         public void MissingFileIsRefused()
         {
             Assert.Throws<ArgumentException>(() => new GenericFileReader().Load(Path.Combine(dir, "absent.bin")));
@@ -79,6 +91,19 @@ namespace QuaroFen.Tests.FileReaders
             var settings = SettingsLoader.Load<ReaderSettings>(path);
 
             Assert.Equal(250, settings.Timeout);
+            Assert.True(settings.Beep);
+            Assert.Equal("Front door", settings.Name);
+        }
+
+        [Fact]
+        public void SettingsLoaderUsesDefaultsForAnAbsentSection()
+        {
+            var path = Write("global.xml", System.Text.Encoding.UTF8.GetBytes(
+                "<Nini><Section Name=\"Global\"><Key Name=\"Name\" Value=\"Front door\" /></Section></Nini>"));
+
+            var settings = SettingsLoader.Load<ReaderSettings>(path);
+
+            Assert.Equal(0, settings.Timeout);
             Assert.True(settings.Beep);
             Assert.Equal("Front door", settings.Name);
         }

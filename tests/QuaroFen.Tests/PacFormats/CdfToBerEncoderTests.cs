@@ -94,6 +94,24 @@ namespace QuaroFen.Tests.PacFormats
             }
         }
 
+        [Fact]
+        public void ConvertsALayoutWithoutLeadingPadding()
+        {
+            var lines = Wiegand26();
+            for (int i = 20; i < 24; i++)
+                lines[i] = lines[i].Substring(1);
+
+            using (var encoder = new CDFtoBEREncoder(Write(lines)))
+            {
+                encoder.Convert();
+
+                var format = Decoder.Decode<Format>(encoder.BerEndodedByteArray);
+                Assert.Equal(26, format.LengthInBits);
+                var card = format.Fields.ToList()[1].FieldType.CardNumberField;
+                Assert.Equal(new string('0', 9) + new string('1', 16) + "0", Bits(card.Layout.Mask.Value, card.Layout.Mask.TrailBitsCnt));
+            }
+        }
+
         [Theory]
         [InlineData(1, "13", "manufacturer field value has to be lower than 13")]
         [InlineData(4, "org.example.test26", "unique ID has to start with domain name")]
