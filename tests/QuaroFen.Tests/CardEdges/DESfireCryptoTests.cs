@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Macs;
 using Org.BouncyCastle.Crypto.Modes;
 using Org.BouncyCastle.Crypto.Parameters;
 using QuaroFen.Smartcard.CardEdge.DESfire;
@@ -186,6 +187,56 @@ namespace QuaroFen.Tests.CardEdges
             Assert.Equal("AABBCC", Util.ByteArrayToHexString(plain, 0, 3));
             Assert.Equal(DESfireCryptoUtils.CRC32(Hex("3D01AABBCC")), BitConverter.ToUInt32(plain, 3));
             Assert.Equal(new byte[9], Slice(plain, 7, 9));
+        }
+
+        [Fact]
+        public void AMacedAnswerIsCheckedOverItsDataAndTheStatusByte()
+        {
+            DESfireSoftCryptoProvider provider = ProviderWithKey(AesKey);
+            provider.CryptoContext.SessionKey = Hex("F0E1D2C3B4A5968778695A4B3C2D1E0F");
+            provider.CryptoContext.IV = new byte[16];
+            provider.CryptoContext.AuthenticationMode = DESfireAuthenticationMode.AuthenticateAES;
+
+            // The card sends the first eight bytes of the CMAC over its data and the status byte 00.
+            CMac cmac = new CMac(new AesEngine());
+            cmac.Init(new KeyParameter(provider.CryptoContext.SessionKey));
+            byte[] macInput = Hex("AABBCC00");
+            cmac.BlockUpdate(macInput, 0, macInput.Length);
+            byte[] mac = new byte[16];
+            cmac.DoFinal(mac, 0);
+
+            Assert.Equal("AABBCC", provider.VerifyMac("AABBCC" + Util.ByteArrayToHexString(mac, 0, 8)));
+        }
+
+        [Fact]
+        public void ALegacyChangeOfAnotherKeyFillsThreeWholeBlocks()
+        {
+            byte[] sessionKey = Hex("00112233445566778899AABBCCDDEEFF");
+            byte[] newKey = Hex("101112131415161718191A1B1C1D1E1F");
+            DESfireSoftCryptoProvider provider = ProviderWithKey(new byte[16]);
+            provider.CryptoContext.AddKey(Aid, DESfireKeyId.Key01, new byte[16]);
+            provider.CryptoContext.SessionKey = sessionKey;
+            provider.CryptoContext.AuthenticationMode = DESfireAuthenticationMode.Authenticate;
+            provider.CryptoContext.AuthenticatedKeyId = DESfireKeyId.Key00;
+
+            string cryptogram = provider.GetChangeKeyCryptogram(DESfireKeyId.Key01, newKey);
+
+            // The card undoes the send-mode chaining with the forward cipher and finds old key XOR
+            // new key, its CRC16, the new key's CRC16 (low bytes first) and four zero bytes.
+            byte[] sent = Hex(cryptogram);
+            byte[] plain = new byte[sent.Length];
+            DesEdeEngine des = new DesEdeEngine();
+            des.Init(true, new KeyParameter(sessionKey));
+            for (int i = 0; i < sent.Length; i += 8)
+            {
+                des.ProcessBlock(sent, i, plain, i);
+                if (i > 0)
+                    Array.Copy(Util.XOR(Slice(plain, i, 8), Slice(sent, i - 8, 8)), 0, plain, i, 8);
+            }
+            Assert.Equal(24, plain.Length);
+            Assert.Equal(newKey, Slice(plain, 0, 16));
+            Assert.Equal(DESfireCryptoUtils.CRC16(newKey), BitConverter.ToUInt16(plain, 18));
+            Assert.Equal(new byte[4], Slice(plain, 20, 4));
         }
 
         [Theory]

@@ -105,6 +105,25 @@ namespace QuaroFen.Tests.CardEdges
             Assert.Equal(0xC1, writer.ConfigurationByte);
         }
 
+        [Fact]
+        public void Mad2AidsFollowTheSectorZeroOnes()
+        {
+            MADWriter writer = new MADWriter(MadVersion.MAD_V2);
+            writer.AddAid(1, 0x0103);
+            writer.AddAid(17, 0x4812);
+            writer.AddAid(39, 0x4812);
+            List<byte[]> mad = writer.MADBlocks;
+
+            byte[] trailer = new byte[16];
+            trailer[9] = writer.ConfigurationByte;
+            MADReader reader = new MADReader(0, new List<byte[]> { new byte[16], mad[0], mad[1], trailer });
+            reader.AddMAD2Blocks(new List<byte[]> { mad[2], mad[3], mad[4] });
+
+            Assert.Equal(MadVersion.MAD_V2, reader.Version);
+            Assert.Equal(new List<int> { 1 }, reader.GetSectorNumbers(0x0103));
+            Assert.Equal(new List<int> { 17, 39 }, reader.GetSectorNumbers(0x4812));
+        }
+
         private static readonly byte[] Key = Hex("000102030405060708090A0B0C0D0E0F");
         private static readonly byte[] CardRandom = Hex("A0A1A2A3A4A5A6A7A8A9AAABACADAEAF");
 

@@ -139,5 +139,18 @@ namespace QuaroFen.Tests.CardEdges
             Assert.Equal("9000", provider.UnWrap(answer, out clear));
             Assert.Equal("AABB", clear);
         }
+
+        [Fact]
+        public void WrapMarksTheFourByteHeaderAsSecured()
+        {
+            SEosSoftCryptoProvider provider = SelectedProvider();
+            string rndIFD, keyIFD;
+            provider.VerifyCryptogram(Authenticate(provider, false, out rndIFD, out keyIFD));
+
+            string header = "00CB3FFF";
+            provider.Wrap(ref header, "5C025F10");
+
+            Assert.Equal("0ccb3fff", header);
+        }
     }
 }

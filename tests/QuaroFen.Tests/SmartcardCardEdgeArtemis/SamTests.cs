@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using QuaroFen.Asn1.Messaging.Artemis;
 using QuaroFen.Asn1.Messaging.Artemis.Support;
 using QuaroFen.Smartcard;
@@ -70,6 +71,29 @@ namespace QuaroFen.Tests.SmartcardCardEdgeArtemis
             Assert.Equal(PCSCConstants.READER_DIRECT_TRANSMIT_COMMAND + "0405A0DA080005", reader.LastInput);
         }
 
+        [Fact]
+        public void AnUnstableStateErrorIsReplayedOnce()
+        {
+            var error = new Payload();
+            error.ErrorResponse = new ErrorResponse();
+            error.ErrorResponse.ErrorCode = new ErrorCode();
+            error.ErrorResponse.ErrorCode.Value = ErrorCode.EnumType.errorCatsSAMErr;
+            error.ErrorResponse.Data = Util.HexStringToByteArray("4211");
+            var kcv = new Payload();
+            kcv.Response = new Response();
+            kcv.Response.SamResponse = new SamResponse();
+            kcv.Response.SamResponse.Value = Util.HexStringToByteArray("A1B2C3");
+            var reader = new FakeReader(MessageBuilder.Create()
+                .WithRoute(NodeID.EnumType.store, NodeID.EnumType.Host, NodeID.EnumType.Host)
+                .Build(kcv));
+            reader.Replies.Enqueue(MessageBuilder.Create()
+                .WithRoute(NodeID.EnumType.store, NodeID.EnumType.Host, NodeID.EnumType.Host)
+                .Build(error));
+
+            Assert.Equal("A1B2C3", new ArtemisSam(reader).GetGlobalKCV());
+            Assert.Equal(2, reader.Inputs);
+        }
+
         private static string CoreResponse(byte[] value)
         {
             var payload = new Payload();
@@ -88,13 +112,16 @@ namespace QuaroFen.Tests.SmartcardCardEdgeArtemis
             }
 
             public string Reply;
+            public readonly Queue<string> Replies = new Queue<string>();
             public string LastInput;
+            public int Inputs;
             public int Reboots;
 
             public string Transmit(string input, out string output)
             {
                 LastInput = input;
-                output = Reply;
+                Inputs++;
+                output = Replies.Count > 0 ? Replies.Dequeue() : Reply;
                 return string.Empty;
             }
 

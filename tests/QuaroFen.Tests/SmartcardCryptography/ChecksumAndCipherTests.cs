@@ -58,6 +58,21 @@ namespace QuaroFen.Tests.SmartcardCryptography
         }
 
         [Fact]
+        public void SivWritesItsOutputAtTheGivenOffset()
+        {
+            var key = new KeyParameter(Util.HexStringToByteArray("FFFEFDFCFBFAF9F8F7F6F5F4F3F2F1F0F0F1F2F3F4F5F6F7F8F9FAFBFCFDFEFF"));
+            var cipher = new SivBlockCipher(new AesEngine());
+            cipher.Init(true, new SivParameters(key, Util.HexStringToByteArray("101112131415161718191A1B1C1D1E1F2021222324252627")));
+            byte[] plaintext = Util.HexStringToByteArray("112233445566778899AABBCCDDEE");
+            byte[] output = Util.HexStringToByteArray("EEEEEEEE" + new string('0', 60));
+
+            cipher.ProcessBytes(plaintext, 0, plaintext.Length, output, 4);
+            Assert.Equal(30, cipher.DoFinal(output, 4));
+
+            Assert.Equal("EEEEEEEE" + "85632D07C6E8F37F950ACD320A2ECC9340C02B9690C4DC04DAEF7F6AFE5C", Util.ByteArrayToHexString(output));
+        }
+
+        [Fact]
         public void EaxPrimeOpensWhatItSealedAndRefusesAChangedTag()
         {
             var parameters = new ParametersWithIV(new KeyParameter(Util.HexStringToByteArray("000102030405060708090A0B0C0D0E0F")),
