@@ -49,6 +49,19 @@ namespace QuaroFen.Tests.ArtemisConfiguration
         }
 
         [Fact]
+        public void AnApbStatusOfOnlyThePeriodBytesGetsTheEnableByte()
+        {
+            List<ConfigurationItem> entries = new List<ConfigurationItem>
+            {
+                new ConfigurationItem(MobileIdConfigurator.OID_C4_TEST_APB_STATUS, "0000001E", "apb"),
+            };
+
+            Assert.True(ConfigCompatibilityManager.Process(ref entries, Release.R8_3));
+            Assert.Equal(MobileIdConfigurator.OID_APB_CONFIGURATION, entries[0].Oid);
+            Assert.Equal("0000001E03", entries[0].Value);
+        }
+
+        [Fact]
         public void HandlersForALaterReleaseLeaveOlderReleasesAlone()
         {
             List<ConfigurationItem> entries = new List<ConfigurationItem>

@@ -102,5 +102,33 @@ namespace QuaroFen.Tests.ArtemisConfiguration
 
             Assert.Throws<ArgumentException>(() => new XmlConfigWriter().Save(items, Path.Combine(folder, "bad.xml")));
         }
+
+        [Fact]
+        public void ARefusedSaveLeavesTheExistingFileAsItWas()
+        {
+            string path = Path.Combine(folder, "out.xml");
+            new XmlConfigWriter().Save(new List<ConfigurationItem> { new ConfigurationItem("0301070107", "0a", "beep") }, path);
+            string saved = File.ReadAllText(path);
+            List<ConfigurationItem> items = new List<ConfigurationItem>
+            {
+                new ConfigurationItem("0301070107", "0b", "beep"),
+                new ConfigurationItem("0301070108", "0XZZ"),
+            };
+
+            Assert.Throws<ArgumentException>(() => new XmlConfigWriter().Save(items, path));
+            Assert.Equal(saved, File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void ChangingOneDataModelTableLeavesTheDefaultsOfTheNextAlone()
+        {
+            string defaults = new DataModelsAndProtocolsTable().EncodeString();
+            DataModelsAndProtocolsTable table = new DataModelsAndProtocolsTable();
+
+            table.AddDataModel(table.Table[1].Protocol, table.Table[2].DataModels[0]);
+
+            Assert.NotEqual(defaults, table.EncodeString());
+            Assert.Equal(defaults, new DataModelsAndProtocolsTable().EncodeString());
+        }
     }
 }

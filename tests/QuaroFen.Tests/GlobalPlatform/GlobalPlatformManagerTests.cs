@@ -114,5 +114,17 @@ namespace QuaroFen.Tests.GlobalPlatform
             Assert.Equal(new[] { "80E40000084F06A00000038201", "80E40000074F05A000000382" },
                 card.Commands.Where(c => c.StartsWith("80E4")));
         }
+
+        [Fact]
+        public void DeleteOfListsRemovesAnAidListedTwiceOnlyOnce()
+        {
+            var card = new Card(apdu => Reply(apdu.StartsWith("80F2") ? Group(AppletInstance) : "", "9000"));
+            var gp = new GlobalPlatformManager(card, new SecurityDomain());
+
+            bool all = gp.Delete(new List<AID> { new AID("A000000382", "01") });
+
+            Assert.True(all);
+            Assert.Equal(new[] { "80E40000084F06A00000038201" }, card.Commands.Where(c => c.StartsWith("80E4")));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using QuaroFen.Smartcard.Discovery;
 using QuaroFen.Smartcard.Reader;
 using Xunit;
@@ -68,6 +69,94 @@ namespace QuaroFen.Tests.SmartcardDiscovery
             Assert.Equal("7577810280", picc.ATS);
             Assert.Equal("3B8180018080", picc.PcscAtr);
             Assert.True(card.Halted);
+        }
+
+        [Fact]
+        public void TypeASelectWithWupaEndsWhenTheOnlyCardDoesNotMatch()
+        {
+            var card = new OneTypeACard("A1B2C3D4", 0x08, null);
+            bool selected = true;
+
+            Assert.True(Task.Run(() => selected = new ISO14443_AFinder(card).Select(new PICCInfo { SerialNumber = "11223344" }, true)).Wait(5000));
+            Assert.False(selected);
+        }
+
+        [Fact]
+        public void TypeBFinderEndsOnAnAnswerThatIsNoAtqb()
+        {
+            var found = new List<PICCInfo>();
+
+            Assert.True(Task.Run(() => new ISO14443_BFinder(new FixedReply("500102")).Find(found)).Wait(5000));
+            Assert.Empty(found);
+        }
+
+        [Fact]
+        public void Iso15693FinderReadsTheEightByteUid()
+        {
+            var found = new List<PICCInfo>();
+
+            new ISO15693Finder(new FixedReply(Iso15693Reply("0000E004010012345678", true))).Find(found);
+
+            Assert.Equal("E004010012345678", Assert.Single(found).SerialNumber);
+        }
+
+        [Fact]
+        public void Iso15693FinderEndsOnAReplyWithABadCrc()
+        {
+            var found = new List<PICCInfo>();
+
+            Assert.True(Task.Run(() => new ISO15693Finder(new FixedReply(Iso15693Reply("0000E004010012345678", false))).Find(found)).Wait(5000));
+            Assert.Empty(found);
+        }
+
+        /// <summary>
+        /// An inventory reply followed by its ISO 15693 CRC, or by a wrong one.
+        /// </summary>
+        private static string Iso15693Reply(string data, bool goodCrc)
+        {
+            byte[] bytes = Util.HexStringToByteArray(data);
+            ushort crc = (ushort)~Crc16.Compute(0xffff, bytes, 0, bytes.Length);
+            return data + (goodCrc ? crc : (ushort)~crc).ToString("X4");
+        }
+
+        /// <summary>
+        /// A reader in whose field something answers every frame with the same bytes.
+        /// </summary>
+        private class FixedReply : RF_IReader
+        {
+            private readonly byte[] reply;
+
+            public FixedReply(string reply)
+            {
+                this.reply = Util.HexStringToByteArray(reply);
+            }
+
+            public void SetProtocol(RF_Protocol protocol)
+            {
+            }
+
+            public void SetSpeed(RF_Speed txSpeed, RF_Speed rxSpeed, bool disableFraming)
+            {
+            }
+
+            public void Transceive(byte[] txData, ushort numTxBytes, byte numRxTxBits, RF_Flags flags, byte[] rxData, out ushort numRxBytes, out byte numRxBits, out RF_RxStatus rxStatus, uint timeOut, uint guardTime, out uint rxFrameTime)
+            {
+                Transceive(txData, numTxBytes, numRxTxBits, flags, rxData, 0, out numRxBytes, out numRxBits, out rxStatus, timeOut, guardTime, out rxFrameTime);
+            }
+
+            public void Transceive(byte[] txData, ushort numTxBytes, byte numRxTxBits, RF_Flags flags, byte[] rxData, int rxOffset, out ushort numRxBytes, out byte numRxBits, out RF_RxStatus rxStatus, uint timeOut, uint guardTime, out uint rxFrameTime)
+            {
+                Array.Copy(reply, 0, rxData, rxOffset, reply.Length);
+                numRxBytes = (ushort)reply.Length;
+                numRxBits = 0;
+                rxStatus = RF_RxStatus.OK;
+                rxFrameTime = 0;
+            }
+
+            public RxData Transceive(TxData txData, int maxRxSize)
+            {
+                throw new NotSupportedException();
+            }
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using QuaroFen.Smartcard.Reader;
 using Xunit;
 
@@ -71,6 +74,63 @@ namespace QuaroFen.Tests.SmartcardReader
 
             Assert.Equal(BaudRate._9600, setting.BaudRate);
             Assert.Equal(System.IO.Ports.StopBits.Two, setting.StopBits);
+        }
+
+        [Fact]
+        public void TclChainsACommandInFramesOfTheDefaultSizeWhenTheAtsHasNoFormatByte()
+        {
+            var card = new TclCard();
+            var tcl = new TCL(card, RF_Protocol.HIDRF_PROTOCOL_ISO14443A, new byte[] { 0x01 });
+            byte[] rapdu = new byte[16];
+            ushort rapduLength = 0;
+            RF_RxStatus status = RF_RxStatus.TIMEOUT;
+
+            Assert.True(Task.Run(() => status = tcl.Transmit(new byte[40], 40, rapdu, out rapduLength)).Wait(5000));
+
+            Assert.Equal(RF_RxStatus.OK, status);
+            Assert.Equal(new[] { 1 + 29, 1 + 11 }, card.Frames.Select(f => f.Length));
+            Assert.Equal(0x12, card.Frames[0][0]);
+            Assert.Equal(0x03, card.Frames[1][0]);
+            Assert.Equal("9000", Util.ByteArrayToHexString(rapdu, 0, rapduLength));
+        }
+
+        /// <summary>
+        /// An ISO 14443-4 card that acknowledges each chained I-block with an R(ACK) and answers
+        /// the last block of a command with 90 00.
+        /// </summary>
+        private class TclCard : RF_IReader
+        {
+            public readonly List<byte[]> Frames = new List<byte[]>();
+
+            public void SetProtocol(RF_Protocol protocol)
+            {
+            }
+
+            public void SetSpeed(RF_Speed txSpeed, RF_Speed rxSpeed, bool disableFraming)
+            {
+            }
+
+            public void Transceive(byte[] txData, ushort numTxBytes, byte numRxTxBits, RF_Flags flags, byte[] rxData, out ushort numRxBytes, out byte numRxBits, out RF_RxStatus rxStatus, uint timeOut, uint guardTime, out uint rxFrameTime)
+            {
+                Transceive(txData, numTxBytes, numRxTxBits, flags, rxData, 0, out numRxBytes, out numRxBits, out rxStatus, timeOut, guardTime, out rxFrameTime);
+            }
+
+            public void Transceive(byte[] txData, ushort numTxBytes, byte numRxTxBits, RF_Flags flags, byte[] rxData, int rxOffset, out ushort numRxBytes, out byte numRxBits, out RF_RxStatus rxStatus, uint timeOut, uint guardTime, out uint rxFrameTime)
+            {
+                Frames.Add(txData.Take(numTxBytes).ToArray());
+                byte block = (byte)(txData[0] & 0x01);
+                byte[] answer = (txData[0] & 0x10) != 0 ? new byte[] { (byte)(0xA2 | block) } : new byte[] { (byte)(0x02 | block), 0x90, 0x00 };
+                Array.Copy(answer, 0, rxData, rxOffset, answer.Length);
+                numRxBytes = (ushort)answer.Length;
+                numRxBits = 0;
+                rxStatus = RF_RxStatus.OK;
+                rxFrameTime = 0;
+            }
+
+            public RxData Transceive(TxData txData, int maxRxSize)
+            {
+                throw new NotSupportedException();
+            }
         }
     }
 }
