@@ -50,6 +50,31 @@ namespace QuaroFen.Tests.ArtemisFirmware
         }
 
         [Fact]
+        public void LpcRunLongerThan0xFFFFBytesAtTheEndKeepsAllItsData()
+        {
+            byte[] data = Enumerable.Range(0, 0x10001).Select(i => (byte)(i * 7)).ToArray();
+            var analyzer = new LpcFirmwareAnalyzer();
+
+            analyzer.Analyze(new List<string>
+            {
+                "01000400002000", "02FFFF" + Hex(data.Take(0xFFFF)),
+                "01000400011FFF", "020002" + Hex(data.Skip(0xFFFF)),   // continues the run, which the input ends
+            });
+
+            uint address = 0x2000;
+            var joined = new System.Text.StringBuilder();
+            foreach (string record in analyzer.Records)
+            {
+                Assert.Equal("010004" + address.ToString("X8"), record.Substring(0, 14));
+                int length = Convert.ToInt32(record.Substring(16, 4), 16);
+                Assert.Equal(20 + length * 2, record.Length);
+                joined.Append(record.Substring(20));
+                address += (uint)length;
+            }
+            Assert.Equal(Hex(data), joined.ToString());
+        }
+
+        [Fact]
         public void Sle88RecordsAreBatchedUpToTheUpdaterSize()
         {
             var analyzer = new Sle88FirmwareAnalyzer();
@@ -57,6 +82,17 @@ namespace QuaroFen.Tests.ArtemisFirmware
             analyzer.Analyze(7, new List<string> { "AABBCC", "DDEEFF", "112233" });
 
             Assert.Equal(new[] { new[] { "AABBCC", "DDEEFF" }, new[] { "112233" } }, analyzer.Records.Select(b => b.ToArray()));
+        }
+
+        [Fact]
+        public void Sle88RecordLargerThanTheUpdaterSizeIsABatchOfItsOwn()
+        {
+            var analyzer = new Sle88FirmwareAnalyzer();
+
+            var analysis = System.Threading.Tasks.Task.Run(() => analyzer.Analyze(2, new List<string> { "AA", "BBCCDD", "EE" }));
+
+            Assert.True(analysis.Wait(TimeSpan.FromSeconds(5)));
+            Assert.Equal(new[] { new[] { "AA" }, new[] { "BBCCDD" }, new[] { "EE" } }, analyzer.Records.Select(b => b.ToArray()));
         }
 
         private static List<string> Chunks(string hex, int size)

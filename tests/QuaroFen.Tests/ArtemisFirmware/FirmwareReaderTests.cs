@@ -62,6 +62,18 @@ namespace QuaroFen.Tests.ArtemisFirmware
         }
 
         [Fact]
+        public void FlashFileWithAnOddNumberOfHexDigitsIsRefused()
+        {
+            string hex = Hex(Bytes(24 + 10 + 8, 0)) + "A";
+            var path = WriteLines(":" + (hex.Length / 2).ToString("X2") + " " + hex);
+
+            var read = System.Threading.Tasks.Task.Run(() => new FlashFileReader().Read(path));
+
+            var error = Assert.Throws<AggregateException>(() => read.Wait(TimeSpan.FromSeconds(5)));
+            Assert.Contains("incomplete", error.InnerException.Message);
+        }
+
+        [Fact]
         public void FlashKeyIsTheLineAfterTheMarkerWithoutSpaces()
         {
             var reader = new FlashKeyReader();

@@ -23,6 +23,24 @@ namespace QuaroFen.Tests.SmartcardReaderOK5x21
         }
 
         [Fact]
+        public void TestModeThatWasLeftIsEnteredAgain()
+        {
+            RC632 rc632 = RC632.GetRC632Reader("OMNIKEY 5321 RFID 0");
+
+            using (PCSC pcsc = rc632.PCSC)
+            using (rc632)
+            {
+                rc632.DriverRecoveryTime = 0;
+
+                rc632.DeactivateICAOTestMode();
+                Assert.False(rc632.IsTestModeActivated);
+
+                rc632.ReactivateICAOTestMode();
+                Assert.True(rc632.IsTestModeActivated);
+            }
+        }
+
+        [Fact]
         public void AnRfidReaderThatIsNotAttachedHasNoFrontEnd()
         {
             Assert.Null(RC632.GetRC632Reader("OMNIKEY 5321 RFID 1"));

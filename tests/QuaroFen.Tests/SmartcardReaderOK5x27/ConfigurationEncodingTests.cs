@@ -56,5 +56,27 @@ namespace QuaroFen.Tests.SmartcardReaderOK5x27
             Assert.Throws<ArgumentException>(() => new PIVFieldsOrder(PIVFieldsOrder.FieldsOrderValue.GUID, PIVFieldsOrder.FieldsOrderValue.CSN_FIELD,
                 PIVFieldsOrder.FieldsOrderValue.GUID, PIVFieldsOrder.FieldsOrderValue.GSA75bit));
         }
+
+        [Fact]
+        public void SeosFieldsOrderIsWrittenAsOneBytePerField()
+        {
+            var order = new SeosFieldsOrder(SeosFieldsOrder.FieldsOrderValue.CARD_PACS_FIELD, SeosFieldsOrder.FieldsOrderValue.CARD_CSN_FIELD);
+
+            Assert.Equal("0100", Encode(order));
+        }
+
+        [Fact]
+        public void PivCustomChuidRecordKeepsAllNineSlotsWhenReadBack()
+        {
+            var configuration = new PIVCustomCHUIDConfiguration { EnableCHUID = true };
+            configuration.CustomCHUID9.Offset = 0x0A;
+            configuration.CustomCHUID9.Length = 0x1A;
+
+            var read = new PIVCustomCHUIDConfiguration(Encode(configuration));
+
+            Assert.True(read.EnableCHUID);
+            Assert.Equal(0x0A, read.CustomCHUID9.Offset);
+            Assert.Equal(0x1A, read.CustomCHUID9.Length);
+        }
     }
 }
