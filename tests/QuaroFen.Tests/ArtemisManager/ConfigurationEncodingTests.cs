@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using QuaroFen.ArtemisManager;
 using QuaroFen.ArtemisManager.Configuration;
 using QuaroFen.ArtemisManager.Configuration.DataModel;
@@ -70,6 +71,29 @@ namespace QuaroFen.Tests.ArtemisManager
         public void DataModelEntryOfWrongLengthIsRefused()
         {
             Assert.ThrowsAny<System.Exception>(() => DataModelEntry.Parse(new byte[8]));
+        }
+
+        [Fact]
+        public void RemovingMifarePlusFromTheUsbMifareWildcardKeepsMifare()
+        {
+            var table = new DataModelsAndProtocolsTable(new byte[0]);
+            table.AddDataModel(FrameProtocol.EnumType.USB, new DataModelEntry(Hivecode.MIFARE_CORP, cardType: 0));
+
+            table.RemoveDataModel(FrameProtocol.EnumType.USB, Hivecode.MIFARE_CORP, (uint)DataModelCardType.MIFARE_PLUS_S);
+
+            var usb = table.Table.Single(p => p.Protocol == FrameProtocol.EnumType.USB);
+            Assert.False(usb.HasDatamodel(Hivecode.MIFARE_CORP, (uint)DataModelCardType.MIFARE_PLUS_S));
+            Assert.True(usb.HasDatamodel(Hivecode.MIFARE_CORP, (uint)DataModelCardType.MIFARE));
+        }
+
+        [Fact]
+        public void OsdpSettingsSavedInATemplateAreReadBack()
+        {
+            var saved = new OSDPConfiguration("0A010202010102000000B4").ToConfigurationTemplateItemInfo();
+
+            var restored = new OSDPConfiguration(saved);
+
+            Assert.Equal("0A010202010102000000B4", restored.Props.Encode());
         }
 
         [Fact]
