@@ -1,4 +1,5 @@
 using System.IO;
+using QuaroFen.ArtemisManager.Helpers;
 using Xunit;
 
 namespace ReaderManager.Tests.Account
@@ -19,6 +20,8 @@ namespace ReaderManager.Tests.Account
                 Assert.NotEmpty(phone.Files("AggregatedAssemblies_PAC.xml"));
                 Assert.NotEmpty(phone.Files("Raptor_nordic-dfu_firmware.xml"));
                 Assert.Contains(phone.Files("blobs.db"), f => File.ReadAllText(f).Contains("Assembly-PAC-Infos"));
+                Assert.Contains(phone.Files("blobs.db"), f => File.ReadAllText(f).Contains("Nordic-RF52-Firmware-Info-90010"));
+                Assert.NotNull(Firmwares.AssetsOtherAssemblies_RevF);
             }
         }
 
