@@ -16,7 +16,7 @@ namespace ReaderManager.Tests.Firmware
         /// A reader of board Rev5 with the SAM and core of release R8.5.0.9, which cannot be
         /// configured without an upgrade, and the technician authorized for it.
         /// </summary>
-        SimulatedReader AuthorizedForAnOutdatedReader() => AuthorizedForOneInReach(settings =>
+        SimulatedReader AuthorizedForAnOutdatedReader(bool cardApiFlags = true) => AuthorizedForOneInReach(settings =>
         {
             settings["core"]["boardRev"] = "Rev5";
             settings["core"]["boardType"] = "PAC";
@@ -24,7 +24,8 @@ namespace ReaderManager.Tests.Firmware
             settings["core"]["version"] = "0177";
             settings["modules"][0]["cpuType"] = "NRF51";
             // The card API flags, which the assemblies upgrade reads.
-            ((JArray)settings["configurationItems"]).Add(new JObject { ["oid"] = "0301070127", ["value"] = "0000" });
+            if (cardApiFlags)
+                ((JArray)settings["configurationItems"]).Add(new JObject { ["oid"] = "0301070127", ["value"] = "0000" });
         });
 
         [Fact]
@@ -41,6 +42,16 @@ namespace ReaderManager.Tests.Firmware
             string versions = After(shown, "tap Loaded Release is R8.7.0.10");
             Assert.Contains("- Sam | 1.160", versions);
             Assert.Contains("- Bluetooth Smart | 8.2", versions);
+        }
+
+        [Fact]
+        public void AnUpgradeRunsOnAReaderWithoutCardApiFlags()
+        {
+            AuthorizedForAnOutdatedReader(cardApiFlags: false);
+
+            string shown = phone.Run(Inspecting("until Button_Upgrade_Firmware", "tap FirmwareUpgradeButton", "until Warning", "tap OK", "until All Done", "until All Done", "tap Close"));
+
+            Assert.Contains("All Done", After(shown, "tap FirmwareUpgradeButton"));
         }
 
         [Fact]
