@@ -4,6 +4,7 @@ using QuaroFen.ArtemisManager.Configuration;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Portable.Models;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.AudioVisual;
+using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CHUID;
 using QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CustomerOptions;
 using Xunit;
 
@@ -56,6 +57,31 @@ namespace QuaroFen.Tests.ArtemisManagerViewModels
 
             Assert.Equal("020100", configuration.Props.Raw);
             Assert.Equal(new[] { "26-BIT with Facility Code 1" }, editor.CSNOutputOptions.Where(o => o.Selected).Select(o => o.Title));
+        }
+
+        [Fact]
+        public void OpeningTheProximityEditorKeepsAStoredParityOff()
+        {
+            var configuration = new EMProximityOutputConfiguration();
+            configuration.Props.IsParityEnabled = false;
+            var editor = new EMProximityOutputConfigurationViewModel(true, navigator, configuration);
+
+            Assert.False(editor.ParityItems.Single().Selected);
+            Assert.False(configuration.Props.IsParityEnabled);
+        }
+
+        [Fact]
+        public void TheRawFascnFormatUnderFascnOnlyStoresNoFallback()
+        {
+            var configuration = new CHUIDConfiguration();
+            var editor = new CHUIDConfigViewmodel(true, navigator, configuration);
+
+            editor.FIPS201CHUIDOutputItems.Single(o => o.Title == "FASC-N Only").Selected = true;
+            editor.FASCNFormatsOptions.Single(o => o.Title == QuaroFen.ArtemisManager.Portable.Constants.FASCN_FORMATS.FASCN_64_BIT).Selected = true;
+            editor.FASCNFormatsOptions.Single(o => o.Title == QuaroFen.ArtemisManager.Portable.Constants.FASCN_FORMATS.FASCN_200_BIT_RAW).Selected = true;
+
+            Assert.True(configuration.ConfigurationParameters.IsAppendFASCN);
+            Assert.False(configuration.ConfigurationParameters.IsPIVFallback);
         }
 
         [Fact]

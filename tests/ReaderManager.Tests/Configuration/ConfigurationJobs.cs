@@ -87,6 +87,20 @@ namespace ReaderManager.Tests.Configuration
         }
 
         [Fact]
+        public void AReadersBeepEditedUnderAudioAndVisualIsSavedAsATemplate()
+        {
+            AuthorizedForOneInReach();
+
+            phone.Run(Inspected("tap Detailed Configuration", "until Audio & Visual", "tap Audio & Visual", "tap Credential Read LED Color", "tap Beep [on]", "tap Done", "tap Done",
+                "tap Save Template", "type templateNameEntry Front Door", "tap Category", "tap Add Category", "type categoryNameEntry Doors", "tap Save",
+                "until Category saved", "tap Close", "tap Doors", "tap Save", "until Your template has been saved"));
+
+            var saved = (JObject)((JObject)backend.Store.Database.Get("templates/" + UserId)).Properties().Single().Value;
+            var edited = saved["configItems"].Single(item => (string)item["id"] == "86f85823-c7c0-4f47-ae27-ebe091dce1dd");
+            Assert.Equal("00", edited["properties"]["rawEndReport"].ToString());
+        }
+
+        [Fact]
         public void ATemplateSettingTheReadersBoardDoesNotTakeIsRefusedAndNothingIsWritten()
         {
             var sim = AuthorizedForOneInReach(settings => settings["core"]["boardRev"] = "_5");
