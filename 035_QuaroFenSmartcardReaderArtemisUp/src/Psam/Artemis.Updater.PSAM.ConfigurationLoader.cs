@@ -85,12 +85,13 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Updater.Psam
                 // Maybe the key is already generated 
                 derNodeName = mibService.GetDerNodeName(dotLimitedName);
             }
-            catch
+            catch (SDIException)
             {
             }
 
 
-            // A failed lookup and an empty result both lead to generation.
+            // A fault from the service and an empty result both lead to generation; a
+            // communication error is passed to the caller.
             if (string.IsNullOrEmpty(derNodeName))
             {
                 derNodeName = GenerateKey(generateDataUrl, mibUrl, 16, dotLimitedName);
@@ -281,6 +282,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Updater.Psam
                     // hex, e.g. "12" appends "3132".
                     ce.TargetOid = info.ApplicationMasterAuthKeyOid + QuaroFen.Util.AsciiStringToHexString(info.EliteReferenceNumber);
 
+                    if (info.DevMode)
+                    {
+                        ce.Value = "00000000000000000000000000000000";
+                    }
+
                     info.Records.Add(ce);
                 }
 
@@ -310,6 +316,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Updater.Psam
                     ce.Type = ConfigurationEntryType.KEY;
                     ce.Oid = GetEliteOid(info.SDIGenerateDataServiceUrl, info.SDIMibServiceUrl, dotLimitedName);
                     ce.TargetOid = info.ApplicationMasterPrivKeyOid + QuaroFen.Util.AsciiStringToHexString(info.EliteReferenceNumber);
+
+                    if (info.DevMode)
+                    {
+                        ce.Value = "00000000000000000000000000000000";
+                    }
 
                     info.Records.Add(ce);
                 }

@@ -405,9 +405,13 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CHUID
                 }
 
                 // When the user unticks the only selected item, nothing is left. The first item,
-                // the fallback option, is reselected so the group never ends empty.
+                // the fallback option, is reselected and its settings written, so the group never
+                // ends empty.
                 if (!itemSelected)
+                {
                     FIPS201CHUIDOutputItems.First().Selected = true;
+                    FIPS201_OutputItem_PropertyChanged(sender, e, chuidConfigurationItem);
+                }
             }
         }
 
@@ -442,9 +446,9 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.CHUID
                     {
                         case Constants.FASCN_FORMATS.FASCN_200_BIT_RAW:
                             {
-                                // Raw 200 bit always enables fallback here, whichever output item
-                                // is selected.
-                                chuidConfigurationItem.ConfigurationParameters.IsPIVFallback = true;
+                                // For raw 200 bit, fallback follows the selected output item.
+                                chuidConfigurationItem.ConfigurationParameters.IsPIVFallback =
+                                    FIPS201CHUIDOutputItems.First(opt => opt.Title == "FASC-N with GUID/UUID Fallback").Selected;
                                 chuidConfigurationItem.ConfigurationParameters.IsAppendFASCN = true;
                                 break;
                             }
