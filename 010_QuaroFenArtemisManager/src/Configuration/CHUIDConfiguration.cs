@@ -98,7 +98,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 		public CHUIDConfiguration(ConfigurationItemInfo itemInfo)
 		{
 			// Props is set only on this path; the parameterless constructor leaves it null.
-			Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+			Props = itemInfo.Properties.ToObject<Properties>();
 			// rawOutout is the stored name in saved templates; renaming it would stop existing
 			// templates from loading.
 			rawOutput = Props.rawOutout;

@@ -36,7 +36,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         public CSNOutputConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props= ((JToken) itemInfo.Properties).ToObject<Properties>();
+            Props= itemInfo.Properties.ToObject<Properties>();
             if (!string.IsNullOrEmpty(Props.Raw))
             {
                 Props = new Properties(Props.Raw);

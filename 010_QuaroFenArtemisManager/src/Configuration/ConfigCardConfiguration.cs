@@ -14,7 +14,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
     public ConfigCardConfiguration.Properties Props { get; private set; }
 
-    public List<string> RequiredAssemblies => (List<string>) null;
+    public List<string> RequiredAssemblies => null;
 
     public bool SkipReading => true;
 
@@ -30,7 +30,7 @@ namespace QuaroFen.ArtemisManager.Configuration
     {
       // Properties must deserialize as a JToken; Raw and IsEnabled are read through their
       // JsonProperty names.
-      this.Props = ((JToken) itemInfo.Properties).ToObject<ConfigCardConfiguration.Properties>();
+      this.Props = itemInfo.Properties.ToObject<ConfigCardConfiguration.Properties>();
     }
 
     public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo)
@@ -39,7 +39,7 @@ namespace QuaroFen.ArtemisManager.Configuration
       // written to the reader.
       if (this.configCard == null)
       {
-        this.configCard = (IReaderConfigurationItem) new GenericConfigurationItem("0301070129", this.Props.Raw, "");
+        this.configCard = new GenericConfigurationItem("0301070129", this.Props.Raw, "");
       }
       return new List<IReaderConfigurationItem>()
       {
@@ -58,7 +58,7 @@ namespace QuaroFen.ArtemisManager.Configuration
       if (this.configCard == null && currentOidValues != null && currentOidValues.Count > 0)
       {
         this.Props.Raw = currentOidValues[0].Value;
-        this.configCard = (IReaderConfigurationItem) new GenericConfigurationItem("0301070129", this.Props.Raw, "");
+        this.configCard = new GenericConfigurationItem("0301070129", this.Props.Raw, "");
       }
       // When configCard is still null and no values were given, the returned list holds one null
       // entry.
@@ -84,7 +84,7 @@ namespace QuaroFen.ArtemisManager.Configuration
       {
         Id = this.Id,
         Description = ResX.AppResources.ConfigCard,
-        Properties = (dynamic) JObject.FromObject((object) this.Props)
+        Properties = JObject.FromObject(this.Props)
       };
     }
 

@@ -54,7 +54,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         {
             // All four parts are rebuilt from the raw strings stored by
             // ToConfigurationTemplateItemInfo, so those property names must match on both sides.
-            var props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            var props = itemInfo.Properties.ToObject<Properties>();
             IsSeosAVDistinct = props.IsSeosAVDistinct;
             _mediaAcceptedConfiguration = new VisualMediaAcceptedConfiguration(new ConfigurationItemInfo { Properties = JObject.FromObject(new { raw = props.RawMediaAccepted }) });
             _endReportConfiguration = new VisualEndReportConfiguration(new ConfigurationItemInfo { Properties = JObject.FromObject(new { raw = props.RawEndReport }) });

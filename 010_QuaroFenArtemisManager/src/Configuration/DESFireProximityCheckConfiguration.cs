@@ -89,7 +89,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 		/// <param Name="itemInfo"></param>
 		public DESFireProximityCheckConfiguration(ConfigurationItemInfo itemInfo)
 		{
-			Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+			Props = itemInfo.Properties.ToObject<Properties>();
 		}
 
 		/// <summary>

@@ -92,7 +92,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 			// Newtonsoft.Json calls the Properties(string) constructor, matching the RawValue
 			// parameter by name, and then sets the remaining JSON properties over the parsed
 			// values.
-			Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+			Props = itemInfo.Properties.ToObject<Properties>();
 		}
 
 		public List<IReaderConfigurationItem> BuildReaderConfigurationItemList(ReaderInfo readerInfo)

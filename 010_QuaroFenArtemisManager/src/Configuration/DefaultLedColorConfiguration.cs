@@ -102,7 +102,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         {        
             // The upgrade-mode colour is not stored in template properties, so it is reset to
             // Magenta.
-            var properties = ((JToken) itemInfo.Properties).ToObject<Properties>();
+            var properties = itemInfo.Properties.ToObject<Properties>();
             UpgradeModeColor = LedColor.Magenta;
             DefaultColor = properties.Color;
         }

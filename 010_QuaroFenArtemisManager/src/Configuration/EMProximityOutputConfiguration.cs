@@ -52,7 +52,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
 		public EMProximityOutputConfiguration(ConfigurationItemInfo itemInfo)
 		{
-			Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+			Props = itemInfo.Properties.ToObject<Properties>();
 		}
 
 		// limitation this methods combines the other since it looks at the RawValue

@@ -109,7 +109,7 @@ public class HostProtocolConfiguration : IReaderConfiguration
         /// </summary>
         public HostProtocolConfiguration(ConfigurationItemInfo itemInfo)
         {
-            var props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            var props = itemInfo.Properties.ToObject<Properties>();
 
             OSDPConfiguration = new OSDPConfiguration(props.RawOSDP);
             var rawUart = props.RawExternalUART;

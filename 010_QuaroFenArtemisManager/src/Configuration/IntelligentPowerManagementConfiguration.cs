@@ -42,7 +42,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         }
         public IntelligentPowerManagementConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            Props = itemInfo.Properties.ToObject<Properties>();
         }
         /// <summary>
         /// The item is fixed on the first call, so later Raw changes are ignored.

@@ -197,7 +197,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         {
             // Takes the saved template's JSON, applied over the defaults.
             this.Props = new Properties(DEFAULT_VALUE);
-            JsonConvert.PopulateObject(((JToken)itemInfo.Properties).ToString(), this.Props);
+            JsonConvert.PopulateObject(itemInfo.Properties.ToString(), this.Props);
         }
 
         public Properties Props { get; private set; }

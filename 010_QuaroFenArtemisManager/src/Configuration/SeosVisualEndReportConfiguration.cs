@@ -33,7 +33,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public SeosVisualEndReportConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            Props = itemInfo.Properties.ToObject<Properties>();
         }
 
         public bool SkipReading => true;

@@ -30,7 +30,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public SeosVisualMediaAcceptedConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            Props = itemInfo.Properties.ToObject<Properties>();
         }
 
         public bool SkipReading => true;

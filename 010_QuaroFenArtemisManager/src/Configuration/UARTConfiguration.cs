@@ -30,7 +30,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public UARTConfiguration(ConfigurationItemInfo item)
         {
-            Props = ((JToken)item.Properties).ToObject<Properties>();
+            Props = item.Properties.ToObject<Properties>();
         }
 
         public UARTConfiguration(string value)

@@ -54,7 +54,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         public VelocityCheckingConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            Props = itemInfo.Properties.ToObject<Properties>();
         }
         /// <summary>
         /// Cached on the first build, so later changes to Props.Raw are not sent.

@@ -31,7 +31,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public VisualEndReportConfiguration(ConfigurationItemInfo itemInfo)
         {
-            this.Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            this.Props = itemInfo.Properties.ToObject<Properties>();
         }
 
 

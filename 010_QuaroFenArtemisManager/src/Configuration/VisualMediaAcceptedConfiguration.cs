@@ -41,7 +41,7 @@ namespace QuaroFen.ArtemisManager.Configuration
 
         public VisualMediaAcceptedConfiguration(ConfigurationItemInfo itemInfo)
         {
-            this.Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            this.Props = itemInfo.Properties.ToObject<Properties>();
         }
 
 

@@ -40,7 +40,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         public VisualMediaRefusedConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            Props = itemInfo.Properties.ToObject<Properties>();
         }
 
         public bool SkipReading => true;

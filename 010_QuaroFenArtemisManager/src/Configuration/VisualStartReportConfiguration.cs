@@ -44,7 +44,7 @@ namespace QuaroFen.ArtemisManager.Configuration
         /// </summary>
         public VisualStartReportConfiguration(ConfigurationItemInfo itemInfo)
         {
-            Props = ((JToken)itemInfo.Properties).ToObject<Properties>();
+            Props = itemInfo.Properties.ToObject<Properties>();
         }
 
         public bool SkipReading => true;
