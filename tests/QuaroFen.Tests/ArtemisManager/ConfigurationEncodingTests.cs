@@ -17,8 +17,8 @@ namespace QuaroFen.Tests.ArtemisManager
             var props = new UARTConfiguration.Properties("0000E1000102");
 
             Assert.Equal(BaudRate._57600, props.BaudRate);
-            Assert.Equal((StopBit)0x01, props.StopBit);
-            Assert.Equal((Parity)0x02, props.Parity);
+            Assert.Equal(StopBit.One, props.StopBit);
+            Assert.Equal(Parity.Even, props.Parity);
         }
 
         [Fact]
@@ -27,8 +27,8 @@ namespace QuaroFen.Tests.ArtemisManager
             var props = new UARTConfiguration.Properties(null)
             {
                 BaudRate = BaudRate._115200,
-                Parity = (Parity)0x02,
-                StopBit = (StopBit)0x01,
+                Parity = Parity.Even,
+                StopBit = StopBit.One,
             };
 
             Assert.Equal("0001C2000201", props.Encode());
