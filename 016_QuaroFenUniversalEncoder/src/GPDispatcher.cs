@@ -84,9 +84,9 @@ namespace QuaroFen.UniversalEncoder
                 IMessageBuilder messageBuilder = MessageBuilder.Create();
                 string request = messageBuilder.WithRoute(NodeID.EnumType.CoreRuntime, NodeID.EnumType.Core, NodeID.EnumType.CoreRuntime).Build(payload);
                 string answer;
-                ((GenericSam)_artemisSam).Transmit(request, out answer);
+                _artemisSam.Transmit(request, out answer);
                 string respStr = string.Empty;
-                ((GenericSam)_artemisSam).Transmit(request, out respStr);
+                _artemisSam.Transmit(request, out respStr);
                 // The first 12 hex characters (6 bytes) of the reply are skipped before the tagged
                 // payload is parsed.
                 byte[] respBytes = UtilExtensions.HexToBytes(respStr.Substring(12));
