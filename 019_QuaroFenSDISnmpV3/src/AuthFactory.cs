@@ -29,10 +29,10 @@ namespace QuaroFen.SDI.SnmpV3
 			// Ids match the SMAC and OMAC constants; each call returns a newly constructed object.
 			switch (algoId)
 			{
-				case 0:
+				case SMAC:
 					auth = new AuthSMAC();
 					break;
-				case 1:
+				case OMAC:
 					auth = new AuthOMAC();
 					break;
 				// An unknown id returns null instead of throwing, so callers must check the result

@@ -40,16 +40,16 @@ namespace QuaroFen.SDI.SnmpV3
 			{
 				// Ids 0 and 1 share this branch; the id itself is passed to ConfAES together with
 				// the CBC and PKCS5 arguments.
-				case 0:
-				case 1:
+				case AES_ECB:
+				case AES_CBC:
 					conf = new ConfAES(algoId, Cipher.CBC, Padding.PKCS5);
 					break;
 				// Ids 2 and 3 match DES_CBC and DES3_CBC; these constructors take no arguments
 				// here.
-				case 2:
+				case DES_CBC:
 					conf = new ConfDES();
 					break;
-				case 3:
+				case DES3_CBC:
 					conf = new ConfTripleDES();
 					break;
 				// Any id above 3 returns null instead of throwing, so callers must check the
