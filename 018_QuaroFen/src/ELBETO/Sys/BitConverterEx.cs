@@ -280,12 +280,12 @@ namespace ELBETO.Sys
             // As in the overload above, a partial chunk goes in the first byte. For example, 10
             // selected bits give 2 bytes: the first holds 2 bits in its low positions, the second
             // holds 8.
-            int len = maskLen / 8;
-            int mod = maskLen % 8;
-            if ((maskLen % 8) > 0)
+            int len = maskLen / BYTEBITLENGTH;
+            int mod = maskLen % BYTEBITLENGTH;
+            if ((maskLen % BYTEBITLENGTH) > 0)
                 len++;
             else
-                mod = 8;
+                mod = BYTEBITLENGTH;
 
             byte[] result = new byte[len];
 
@@ -303,7 +303,7 @@ namespace ELBETO.Sys
                     if (mod <= 0)
                     {
                         currIndex++;
-                        mod = 8;
+                        mod = BYTEBITLENGTH;
                     }
                 }
             }
