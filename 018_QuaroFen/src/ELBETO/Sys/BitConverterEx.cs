@@ -74,10 +74,10 @@ namespace ELBETO.Sys
 
             // Little endian, left to right to index the bits
             if(bitOrdering == BitOrdering.LittleEndian)
-                number = (ulong)((UInt64)1 << index);
+                number = (UInt64)1 << index;
             // Big endian, right to left to index the bits
             else
-                number = (ulong)((UInt64)1 << (bitsLength - index - 1));
+                number = (UInt64)1 << (bitsLength - index - 1);
 
             bitValue = ((value & number) > 0) ? true : false;  
 
@@ -139,10 +139,10 @@ namespace ELBETO.Sys
                 {
                     // Little Endian, first bit is index 0
                     if (bitOrdering == BitOrdering.LittleEndian)
-                        value |= (uint)(one << i - startIndex);
+                        value |= one << i - startIndex;
                     // Big endian, first bit is the highest index
                     else
-                        value |= (uint)(one << (length - (i - startIndex) - 1));
+                        value |= one << (length - (i - startIndex) - 1);
                 }
             }
 
@@ -199,10 +199,10 @@ namespace ELBETO.Sys
                 {
                     // Little Endian, first bit is index 0
                     if (bitOrdering == BitOrdering.LittleEndian)
-                        value |= (ulong)(one << i - startIndex);
+                        value |= one << i - startIndex;
                     // Big endian, first bit is the highest index
                     else
-                        value |= (ulong)(one << (length - (i - startIndex) - 1));
+                        value |= one << (length - (i - startIndex) - 1);
                 }
             }
 
@@ -255,7 +255,7 @@ namespace ELBETO.Sys
             {
                 // Bytes are always read big endian, so the first bit of each chunk becomes its
                 // most significant bit.
-                byte b = (byte)ToByte(bitValues, startPos, endPos, BitOrdering.BigEndian);
+                byte b = ToByte(bitValues, startPos, endPos, BitOrdering.BigEndian);
                 result[i] = b;
                 startPos += endPos;
                 endPos = BYTEBITLENGTH;

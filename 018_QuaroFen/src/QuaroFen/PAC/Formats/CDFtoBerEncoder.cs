@@ -775,8 +775,8 @@ namespace QuaroFen.PAC.Formats
 
                 tempField.Value = new QuaroFen.Asn1.PACFormat.NumericFieldValue();
                 tempField.Value.SequentialValues = new QuaroFen.Asn1.PACFormat.SequentialNumericValue();
-                tempField.Value.SequentialValues.StartingValue = (long)fieldData[counter].StartValue;
-                tempField.Value.SequentialValues.EndingValue = (long)fieldData[counter].EndValue;
+                tempField.Value.SequentialValues.StartingValue = fieldData[counter].StartValue;
+                tempField.Value.SequentialValues.EndingValue = fieldData[counter].EndValue;
 
                 tempField.Layout = new QuaroFen.Asn1.PACFormat.FieldLayout();
                 tempField.Layout.Mask = StrToAns1BitString(fieldData[counter].Mask);
@@ -824,7 +824,7 @@ namespace QuaroFen.PAC.Formats
                 QuaroFen.Asn1.PACFormat.ParityField tempField = new QuaroFen.Asn1.PACFormat.ParityField();
 
                 tempField.BitParity = parData[i].IsEven;
-                tempField.BitPosition = (long)parData[i].Position;
+                tempField.BitPosition = parData[i].Position;
 
                 tempField.Layout = new QuaroFen.Asn1.PACFormat.FieldLayout();
                 tempField.Layout.Mask = StrToAns1BitString(parData[i].Mask);

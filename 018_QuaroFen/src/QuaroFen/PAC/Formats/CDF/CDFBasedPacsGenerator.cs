@@ -195,7 +195,7 @@ namespace QuaroFen.PAC.Formats.CDF
 						ELBETO.Sys.BitOrdering bitOrder = fieldDef.Direction == FieldDefinition.TDirection.MSB ? ELBETO.Sys.BitOrdering.BigEndian : ELBETO.Sys.BitOrdering.LittleEndian;
 						// The counter gives which bit of the field to take, e.g. with a 16-bit MSB
 						// field the third tagged position takes bit 13 of the value.
-						bits[i] = ELBETO.Sys.BitConverterEx.GetBitValue(fieldsCounters[fieldDef.Index], (int)fieldDef.BitCount, fieldValue, bitOrder);
+						bits[i] = ELBETO.Sys.BitConverterEx.GetBitValue(fieldsCounters[fieldDef.Index], fieldDef.BitCount, fieldValue, bitOrder);
 					}
 					else if (fieldDef.Type == FieldDefinition.TType.MSD)
 					{
@@ -295,7 +295,7 @@ namespace QuaroFen.PAC.Formats.CDF
 				// odd parity bit of 1.
 				if (false == isEven)
 				{
-					parityBitValue = parityBitValue > 0 ? (int)0 : (int)1;
+					parityBitValue = parityBitValue > 0 ? 0 : 1;
 				}
 				// Parity masks run after fixed bits, so they cover fixed bit values and override a
 				// fixed bit at the parity position.
@@ -402,7 +402,7 @@ namespace QuaroFen.PAC.Formats.CDF
 					{
 						// MSB fields fill from the top down, e.g. in an 8-bit field the first
 						// tagged bit goes to bit 7.
-						ulong tweakedValue = bitValue << ((int)fieldDef.BitCount - fieldsCounters[fieldDef.Index] - 1);
+						ulong tweakedValue = bitValue << (fieldDef.BitCount - fieldsCounters[fieldDef.Index] - 1);
 						fieldsValues[fieldDef.Index] |= tweakedValue;
 						fieldsCounters[fieldDef.Index] += 1;
 					}
@@ -494,7 +494,7 @@ namespace QuaroFen.PAC.Formats.CDF
 					cdfEx.Data["Field type"] = fd.Type.ToString();
 					CdfException.HandleException(cdfEx);
 				}
-				int nbNibbles = (int)(fd.BitCount / 5);
+				int nbNibbles = fd.BitCount / 5;
 				ulong power10 = 10;
 				for (int i = 0; i < nbNibbles; i++)
 				{
@@ -559,7 +559,7 @@ namespace QuaroFen.PAC.Formats.CDF
 					CdfException.HandleException(cdfEx);
 				}
 				bcdBits = new bool[fd.BitCount];
-				int nbNibbles = (int)(fd.BitCount / 4);
+				int nbNibbles = fd.BitCount / 4;
 				ulong power10 = 10;
 				for (int i = 0; i < nbNibbles; i++)
 				{

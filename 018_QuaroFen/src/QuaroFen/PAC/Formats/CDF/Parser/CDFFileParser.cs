@@ -146,7 +146,7 @@ namespace QuaroFen.PAC.Formats.CDF.Parser
 			{
 				int bitCount = BitCount;
 				// Rounds up to whole bytes, e.g. 27 bits give 3 + 1 = 4 bytes.
-				return (bitCount / 8) + ((bitCount % 8) == 0 ? (int)0 : (int)1);
+				return (bitCount / 8) + ((bitCount % 8) == 0 ? 0 : 1);
 			}
 		}
 
@@ -192,8 +192,8 @@ namespace QuaroFen.PAC.Formats.CDF.Parser
 		{
 			// Tags map to indexes from 'A', so 'A' is 0 and 'H' is 7; any other character is
 			// reported and null is returned.
-			int baseTag = (int)'A';
-			int fieldTagInt = (int)fieldTag;
+			int baseTag = 'A';
+			int fieldTagInt = fieldTag;
 			int fieldIndex = fieldTagInt - baseTag;
 
 			if (fieldIndex >= 0 && fieldIndex < fieldsDefinition.Length)
@@ -259,7 +259,7 @@ namespace QuaroFen.PAC.Formats.CDF.Parser
 				get
 				{
 					// The inverse of GetFieldDefinition, e.g. index 2 gives 'C'.
-					int position = (int)'A' + this.index;
+					int position = 'A' + this.index;
 					char defValue = (char)position;
 					return defValue;
 				}
