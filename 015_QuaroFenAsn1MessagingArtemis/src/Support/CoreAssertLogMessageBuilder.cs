@@ -54,7 +54,7 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
                         {
                             AssertSource = new AssertLogSourceType
                             {
-                                Value = (AssertLogSourceType.EnumType)MessageBuilder.GetEnumFromTag<AssertLogSourceType.EnumType>(assertSource)
+                                Value = MessageBuilder.GetEnumFromTag<AssertLogSourceType.EnumType>(assertSource)
                             },
                             FileId = fileId,
                             LineNum = lineNum,

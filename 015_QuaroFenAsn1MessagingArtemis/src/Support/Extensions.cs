@@ -131,25 +131,25 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
             {
                 type = "Bio";
                 value = data.Bio.Value;
-                trailBits = (int)data.Bio.TrailBitsCnt;
+                trailBits = data.Bio.TrailBitsCnt;
             }
             else if (data.isBluetoothSelected())
             {
                 type = "Bluetooth";
                 value = data.Bluetooth.Value;
-                trailBits = (int)data.Bluetooth.TrailBitsCnt;
+                trailBits = data.Bluetooth.TrailBitsCnt;
             }
             else if (data.isContactMediaSelected())
             {
                 type = "ContactMedia";
                 value = data.ContactMedia.Value;
-                trailBits = (int)data.ContactMedia.TrailBitsCnt;
+                trailBits = data.ContactMedia.TrailBitsCnt;
             }
             else if (data.isHfMediaSelected())
             {
                 type = "HfMedia";
                 value = data.HfMedia.Value;
-                trailBits = (int)data.HfMedia.TrailBitsCnt;
+                trailBits = data.HfMedia.TrailBitsCnt;
             }
             else if (data.isKeypadMediaSelected())
             {
@@ -157,7 +157,7 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
                 // Keypad selection reads the KeypadMedia field and its trail bits, and the label is
                 // "KeyPad".
                 value = data.KeypadMedia.Value;
-                trailBits = (int)data.KeypadMedia.TrailBitsCnt;
+                trailBits = data.KeypadMedia.TrailBitsCnt;
             }
             else if (data.isLfMediaSelected())
             {
@@ -165,31 +165,31 @@ namespace QuaroFen.Asn1.Messaging.Artemis.Support
                 // two choices apart.
                 type = "KeyPad";
                 value = data.LfMedia.Value;
-                trailBits = (int)data.LfMedia.TrailBitsCnt;
+                trailBits = data.LfMedia.TrailBitsCnt;
             }
             else if (data.isMagstripeMediaSelected())
             {
                 type = "Magstripe";
                 value = data.MagstripeMedia.Value;
-                trailBits = (int)data.MagstripeMedia.TrailBitsCnt;
+                trailBits = data.MagstripeMedia.TrailBitsCnt;
             }
             else if (data.isNoneSelected())
             {
                 type = "None";
                 value = data.None.Value;
-                trailBits = (int)data.None.TrailBitsCnt;
+                trailBits = data.None.TrailBitsCnt;
             }
             else if (data.isUhfSelected())
             {
                 type = "Uhf";
                 value = data.Uhf.Value;
-                trailBits = (int)data.Uhf.TrailBitsCnt;
+                trailBits = data.Uhf.TrailBitsCnt;
             }
             else if (data.isUnknownSelected())
             {
                 type = "Unknown";
                 value = data.Unknown.Value;
-                trailBits = (int)data.Unknown.TrailBitsCnt;
+                trailBits = data.Unknown.TrailBitsCnt;
             }
             else
             {
