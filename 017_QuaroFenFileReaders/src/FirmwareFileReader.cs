@@ -13,17 +13,17 @@ namespace QuaroFen.FileReaders {
             Records.Clear();
             byte[] contents = Util.HexStringToByteArray(fileContents);
 
-            int leftToRead = 0;
-            while (leftToRead < contents.Length) {
+            int offset = 0;
+            while (offset < contents.Length) {
                 // The record spans its length field plus the three header bytes, so a length of 10
                 // gives a 13-byte record.
-                int num = Util.GetUInt16(contents, leftToRead + 1) + 3;
-                byte[] array = new byte[num];
-                System.Array.Copy(contents, leftToRead, array, 0, num);
-                Records.Add(Util.ByteArrayToHexString(array));
+                int recordLength = Util.GetUInt16(contents, offset + 1) + 3;
+                byte[] record = new byte[recordLength];
+                System.Array.Copy(contents, offset, record, 0, recordLength);
+                Records.Add(Util.ByteArrayToHexString(record));
                 // The offset moves to the next header; a truncated last record makes Array.Copy
                 // throw.
-                leftToRead += num;
+                offset += recordLength;
             }
         }
 
