@@ -24,7 +24,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         public async Task<bool> CreateUserwithUserInfo()
         {
             bool success = false;
-            await bjm.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
             var client = HttpClientManager.OdmHttpClient;
 
             HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(new UserDTO
@@ -68,7 +68,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         public async Task<bool> DeleteCategoryByID(string CategoryID)
         {
             bool success = false;
-            await bjm.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
             var client = HttpClientManager.OdmHttpClient;
 
             // An empty body is attached only so the request carries the vendor Content-Type.

@@ -22,7 +22,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 
             // The connectivity check runs before the request is built; whatever it does on an
             // unreachable backend happens before any send.
-            await bjm.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
 
             var httpClient = HttpClientManager.OdmHttpClient;
             var content = new StringContent(string.Empty, Encoding.UTF8, "application/vnd.quarofen.reader-management-1.0+json");
@@ -76,7 +76,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         {
             bool actionOK = false;
 
-            await bjm.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
 
             var httpClient = HttpClientManager.OdmHttpClient;
             var content = new StringContent(string.Empty, Encoding.UTF8, "application/vnd.quarofen.reader-management-1.0+json");
