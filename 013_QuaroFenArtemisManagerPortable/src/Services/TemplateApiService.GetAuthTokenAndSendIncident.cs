@@ -22,7 +22,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         {
             // The connectivity check runs before any request is built, so an unreachable back end
             // fails here and not inside the POST.
-            await m_backendService.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
 
             var client = HttpClientManager.OdmHttpClient;
             var postdata = new
@@ -133,7 +133,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         /// </summary>
         public async Task<bool> SendInspectionIncidentEvent(InspectionIncidentInfo p_incident)
         {
-            await m_backendService.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
 
             var client = HttpClientManager.OdmHttpClient;
 

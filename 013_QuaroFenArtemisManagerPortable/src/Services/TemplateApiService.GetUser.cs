@@ -21,7 +21,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
 			UserDTO userDTO = new();
 
 			//throw network error if there is no internet connection
-			await m_helper.CheckBackendConnectivity();
+			await m_connectivityService.CheckBackendConnectivity();
 
 			var httpclient = QuaroFen.ArtemisManager.Portable.Helpers.HttpClientManager.OdmHttpClient;
 			HttpResponseMessage response = null;

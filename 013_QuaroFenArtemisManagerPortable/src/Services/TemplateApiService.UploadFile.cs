@@ -19,7 +19,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
         public async Task<string> UploadFile(System.IO.Stream file)
         {
             // Runs before any content is built, so if the backend check throws, nothing is posted.
-            await m_MicroServiceBackendAPI.CheckBackendConnectivity();
+            await m_connectivityService.CheckBackendConnectivity();
 
             var httpClient = HttpClientManager.OdmHttpClient;
 
