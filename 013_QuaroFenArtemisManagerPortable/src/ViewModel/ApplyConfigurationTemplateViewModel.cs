@@ -118,7 +118,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
                 if (args.IsDeterministic)
                 {
                     IsItemReadProgressDeterministic = true;
-                    ItemReadProgress = (double)(((double)args.PercentComplete)/100);
+                    ItemReadProgress = ((double)args.PercentComplete)/100;
                 }
                 else
                 {

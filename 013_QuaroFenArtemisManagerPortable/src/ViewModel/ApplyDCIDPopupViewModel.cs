@@ -469,7 +469,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
             IsItemReadProgressDeterministic = true;
             // The percentage is scaled to the range 0 to 1 for the progress bar, so 45 becomes
             // 0.45.
-            ItemReadProgress = (double)(progress.PercentComplete / 100d);
+            ItemReadProgress = progress.PercentComplete / 100d;
         }
     }
 }

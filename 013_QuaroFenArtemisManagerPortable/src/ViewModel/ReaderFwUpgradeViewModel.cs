@@ -179,7 +179,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 				{
 					IsItemReadProgressDeterministic = true;
 					// Percent is scaled to the 0..1 range the bar expects, e.g. 45 becomes 0.45.
-					ItemReadProgress = (double)(args.PercentComplete / 100.0);
+					ItemReadProgress = args.PercentComplete / 100.0;
 				}
 				else
 				{

@@ -54,7 +54,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Configuration.BLE
         {
             // The token scopes the message so only the screen that opened this pop-up receives the
             // chosen key; the send comes before the pop-up is closed.
-            _messenger.Send<string>(uuidBase, (object)_messengerToken);
+            _messenger.Send<string>(uuidBase, _messengerToken);
             await _navService.PopPopupAsync(true);
         }
 
