@@ -198,7 +198,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
             // This fixed key marks which release the app currently holds, and each call replaces
             // the previous entry.
             await cacheService.InsertObject<AssetInfo>("Current-Asset-Release-Info", info);
-            var cacheInfo = await cacheService.GetAllObjects<AssetInfo>();
+            await cacheService.GetAllObjects<AssetInfo>();
             return true;
         }
         /// <summary>
@@ -279,7 +279,7 @@ namespace QuaroFen.ArtemisManager.Portable.Services
                     await cacheService.InsertObject<AssetInfo>("Current-Asset-Raptor-Release-Info", info);
                 }
             }
-            var cacheInfo = await cacheService.GetAllObjects<AssetInfo>();
+            await cacheService.GetAllObjects<AssetInfo>();
             return true;
         }
 
