@@ -297,7 +297,7 @@ namespace QuaroFen.OSDP
             // already ensured scbLen is at least 2.
             if (osdpMessage.SecurityBlockPresent)
             {
-                idxCmd = 5;
+                idxCmd = OSDPConstants.MSG_INDEX_SCBLEN;
                 byte scbLen = message[idxCmd++];
                 SecurityBlockType scbType = (SecurityBlockType)message[idxCmd++];
                 byte[] scbData = new byte[scbLen - 2];

@@ -301,9 +301,9 @@ namespace QuaroFen.OSDP
             LittleEndian.SetUInt16(reqBytes, OSDPConstants.MSG_INDEX_LEN1, (ushort)length);
             // CTRL is written as is; SetSecurityBlock has already set its SCB bit.
             reqBytes[OSDPConstants.MSG_INDEX_CTRL] = this.ctrl;
-            reqBytes[5] = this.scbLen;
-            reqBytes[6] = (byte)this.scbType;
-            int idxPayload = 7;
+            reqBytes[OSDPConstants.MSG_INDEX_SCBLEN] = this.scbLen;
+            reqBytes[OSDPConstants.MSG_INDEX_SCBTYPE] = (byte)this.scbType;
+            int idxPayload = OSDPConstants.MSG_INDEX_SCBDATA;
             Array.Copy(this.scbData, 0, reqBytes, idxPayload, this.scbData.Length);
             idxPayload += this.scbData.Length;
             reqBytes[idxPayload++] = this.code;
