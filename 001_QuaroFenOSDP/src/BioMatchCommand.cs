@@ -17,7 +17,7 @@ namespace QuaroFen.OSDP
 			this.Template = template;
 		}
 		
-		public BioMatchCommand() : base(0x74)
+		public BioMatchCommand() : base((byte)CommandCode.BIO_MATCH)
 		{
 			data = new byte[6];
 

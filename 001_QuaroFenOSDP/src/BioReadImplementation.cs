@@ -10,7 +10,7 @@ namespace QuaroFen.OSDP
 	[OSDPMessageAttribute(OSDPMessageType.Command)]
 	public class BioReadCommand : OSDPMessage
 	{
-		public BioReadCommand() : base(0x73)
+		public BioReadCommand() : base((byte)CommandCode.BIO_READ)
 		{
 			data = new byte[4];
 		}
@@ -89,7 +89,7 @@ namespace QuaroFen.OSDP
 	[OSDPMessageAttribute(OSDPMessageType.Reply)]
 	public class BioReadReport : OSDPMessage
 	{
-		public BioReadReport() : base(0x57)
+		public BioReadReport() : base((byte)ReplyCode.BIO_READ_REPORT)
 		{
 			data = new byte[6];
 		}

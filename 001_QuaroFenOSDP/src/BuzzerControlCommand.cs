@@ -11,7 +11,7 @@ namespace QuaroFen.OSDP
 		/// <summary>
 		/// Five-byte payload in this order: reader number, tone, on time, off time, cycle count.
 		/// </summary>
-		public BuzzerControlCommand() : base(0x6A)
+		public BuzzerControlCommand() : base((byte)CommandCode.READER_BUZZER_CONTROL)
 		{
 			data = new byte[5];
 		}

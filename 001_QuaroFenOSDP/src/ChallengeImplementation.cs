@@ -14,7 +14,7 @@ namespace QuaroFen.OSDP
 		/// Every challenge is sent with a security block that names SCBK_D as the key.
 		/// </summary>
 		public ChallengeCommand()
-			: base(0x76)
+			: base((byte)CommandCode.CHLNG)
 		{
 			SecurityBlockPresent = true;
 			SCBK = SCBK_TYPE.SCBK_D;
@@ -54,7 +54,7 @@ namespace QuaroFen.OSDP
 	public class ClientCryptReply : OSDPMessage
 	{
 		public ClientCryptReply()
-			: base(0x76)
+			: base((byte)ReplyCode.CLIENT_CRYPT)
 		{
 			data = new byte[32];
 		}

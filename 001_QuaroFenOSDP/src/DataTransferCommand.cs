@@ -12,7 +12,7 @@ namespace QuaroFen.OSDP
 		/// Layout: block type at 0, payload length at 1, address at 2-5, payload from 7. Offset 6
 		/// stays zero.
 		/// </summary>
-		public DataTransferCommand(byte[] dataBytes) : base(0x6F)
+		public DataTransferCommand(byte[] dataBytes) : base((byte)CommandCode.DATA_TRANSFER)
 		{
 			data = new byte[7+dataBytes.Length];
 

@@ -11,7 +11,7 @@ namespace QuaroFen.OSDP
 		/// <summary>
 		/// One-byte payload holding the request code.
 		/// </summary>
-		public DeviceCapCommand() : base(0x62)
+		public DeviceCapCommand() : base((byte)CommandCode.PD_CAPABILITY)
 		{
 			data = new byte[1];
 		}
@@ -47,7 +47,7 @@ namespace QuaroFen.OSDP
 	[OSDPMessageAttribute(OSDPMessageType.Reply)]
 	public class DeviceCapReport : OSDPMessage
 	{
-		public DeviceCapReport() : base(0x46)
+		public DeviceCapReport() : base((byte)ReplyCode.DEVICE_CAP_REPORT)
 		{
 			data = new byte[12];
 		}

@@ -9,7 +9,7 @@ namespace QuaroFen.OSDP
 	[OSDPMessageAttribute(OSDPMessageType.Reply)]
 	public class DeviceIDReport : OSDPMessage
 	{
-		public DeviceIDReport() : base(0x45)
+		public DeviceIDReport() : base((byte)ReplyCode.DEVICE_ID_REPORT)
 		{
 			data = new byte[12];
 		}

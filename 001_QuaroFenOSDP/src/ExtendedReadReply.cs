@@ -6,7 +6,7 @@ namespace QuaroFen.OSDP
 		/// <summary>
 		/// Reply code 0xB1. The constructor allocates no payload buffer.
 		/// </summary>
-		public ExtendedReadReply() : base(0xB1)
+		public ExtendedReadReply() : base((byte)ReplyCode.EXTENDED_READ)
 		{
 		}
 	}

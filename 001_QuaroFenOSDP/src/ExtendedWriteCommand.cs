@@ -16,7 +16,7 @@ namespace QuaroFen.OSDP
 			this.EncapsulatedCommand = encapsulatedCommand;
 		}
 		
-		public ExtendedWriteCommand() : base(0xA1)
+		public ExtendedWriteCommand() : base((byte)CommandCode.EXTENDED_WRITE)
 		{
 			data = new byte[2];
 		}

@@ -4,7 +4,7 @@ namespace QuaroFen.OSDP
 	public class InputStatusReportRequest : OSDPMessage
 	{
 		public InputStatusReportRequest()
-			: base(0x65)
+			: base((byte)CommandCode.INPUT_STATUS_REPORT)
 		{
 			data = new byte[0];
 		}

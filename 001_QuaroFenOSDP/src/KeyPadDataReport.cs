@@ -6,7 +6,7 @@ namespace QuaroFen.OSDP
 	[OSDPMessageAttribute(OSDPMessageType.Reply)]
 	public class KeyPadDataReport : OSDPMessage
 	{
-		public KeyPadDataReport() : base(0x53)
+		public KeyPadDataReport() : base((byte)ReplyCode.KEYPAD_DATA_REPORT)
 		{
 		}
 		public byte ReaderNumber

@@ -18,7 +18,7 @@ namespace QuaroFen.OSDP
         {
         }
 		public KeySetCommand(OsdpKeyType keyType, byte[] key)
-			: base(0x75)
+			: base((byte)CommandCode.KEY_SET)
 		{
 			data = new byte[2 + key.Length];
 			data[0] = (byte)keyType;
@@ -26,7 +26,7 @@ namespace QuaroFen.OSDP
 			Array.Copy(key, 0, data, 2, key.Length);
 		}
 		public KeySetCommand()
-			: base(0x75)
+			: base((byte)CommandCode.KEY_SET)
 		{
 			// Holds only the type byte, so Key returns null until a key is set.
 			data = new byte[1];

@@ -106,13 +106,13 @@ namespace QuaroFen.OSDP
 	public class LEDControlCommand : OSDPMessage
 	{
 		public LEDControlCommand(List<LEDCommandFormat> commandFormats)
-			: base(0x69)
+			: base((byte)CommandCode.READER_LED_CONTROL)
 		{
 			LEDCommands = commandFormats;
 		}
 
 		public LEDControlCommand()
-			: base(0x69)
+			: base((byte)CommandCode.READER_LED_CONTROL)
 		{
             data = new byte[14]; // Set to most common SINGLE command length.
 		}

@@ -4,7 +4,7 @@ namespace QuaroFen.OSDP
 	public class LocalStatusReportRequest : OSDPMessage
 	{
 		public LocalStatusReportRequest()
-			: base(0x64)
+			: base((byte)CommandCode.LOCAL_STATUS_REPORT)
 		{
 			data = new byte[0];
 		}

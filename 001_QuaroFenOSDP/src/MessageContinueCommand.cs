@@ -4,7 +4,7 @@ namespace QuaroFen.OSDP
     public class MessageContinueCommand : OSDPMessage
     {
         public MessageContinueCommand()
-            : base(0x79)
+            : base((byte)CommandCode.MESSAGE_CONT)
         {
             // Starts with empty data, so encoding emits only the code.
             data = new byte[0];

@@ -5,7 +5,7 @@ namespace QuaroFen.OSDP
     {
         #region Constructors
 
-        public OutputStatusReport() : base(0x4A)
+        public OutputStatusReport() : base((byte)ReplyCode.OUTPUT_STATUS_REPORT)
         {
             base.data = new byte[1];
         }

@@ -5,7 +5,7 @@ namespace QuaroFen.OSDP
     {
         #region Constructors
 
-        public ReaderTamperStatusReport() : base(0x4B)
+        public ReaderTamperStatusReport() : base((byte)ReplyCode.TAMPER_STATUS_REPORT)
         {
             base.data = new byte[1];
         }

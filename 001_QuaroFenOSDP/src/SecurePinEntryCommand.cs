@@ -5,7 +5,7 @@ namespace QuaroFen.OSDP
     {
         #region Constructors
 
-        public SecurePinEntryCommand() : base(0x72) 
+        public SecurePinEntryCommand() : base((byte)CommandCode.SECURE_PIN_ENTRY) 
         {
            // Carries no payload bytes, so the message is the code alone.
            base.data = new byte[0]; 

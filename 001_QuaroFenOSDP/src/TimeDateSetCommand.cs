@@ -5,7 +5,7 @@ namespace QuaroFen.OSDP
     {
         #region Constructors
 
-        public TimeDateSetCommand() : base(0x6D)
+        public TimeDateSetCommand() : base((byte)CommandCode.TIME_DATE_SET)
         {
             // Fixed seven-byte payload, all zero until filled.
             base.data = new byte[7];
