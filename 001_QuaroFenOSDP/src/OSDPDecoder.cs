@@ -142,7 +142,7 @@ namespace QuaroFen.OSDP
             //CRC or Checksum
             if ((message[OSDPConstants.MSG_INDEX_CTRL] & OSDPConstants.CRC16_MASK) == OSDPConstants.CRC16_MASK)
             {
-                ushort computedCrc = Crc16CCITT.Compute((ushort)0x1D0F, message, 0, message.Length - 2);
+                ushort computedCrc = Crc16CCITT.Compute(0x1D0F, message, 0, message.Length - 2);
 
                 if (reverseCrcEnabled)
                 {

@@ -337,7 +337,7 @@ namespace QuaroFen.OSDP
             if (this.IsCRC)
             {
                 // crc process plaintext of the payload minus trailing cksum/crc16 lsb/msb.
-                ushort crc = Crc16CCITT.Compute((ushort)0x1D0F, reqBytes, 0, reqBytes.Length - 2);
+                ushort crc = Crc16CCITT.Compute(0x1D0F, reqBytes, 0, reqBytes.Length - 2);
 
                 if (reverseCrcEnabled)
                 {
@@ -426,7 +426,7 @@ namespace QuaroFen.OSDP
             if (this.IsCRC)
             {
                 // crc process plaintext of the payload minus trailing cksum/crc16 lsb/msb.
-                ushort crc = Crc16CCITT.Compute((ushort)0x1D0F, reqBytes, 0, reqBytes.Length - 2);
+                ushort crc = Crc16CCITT.Compute(0x1D0F, reqBytes, 0, reqBytes.Length - 2);
 
                 if (reverseCrcEnabled)
                 {

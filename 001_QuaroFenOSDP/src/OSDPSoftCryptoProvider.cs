@@ -147,7 +147,7 @@ namespace QuaroFen.OSDP
             SCBK_DATA = aes.CreateEncryptor(key, new byte[16]).TransformFinalBlock(plainText, 0, 16);
             plainText[1] = 0x02;
             SCBK_ENC = aes.CreateEncryptor(key, new byte[16]).TransformFinalBlock(plainText, 0, 16);
-            plainText[1] = (byte)0x82;
+            plainText[1] = 0x82;
             SCBK_MAC = aes.CreateEncryptor(key, new byte[16]).TransformFinalBlock(plainText, 0, 16);
         }
         /// <summary>
