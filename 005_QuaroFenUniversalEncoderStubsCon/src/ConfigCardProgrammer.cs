@@ -466,7 +466,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 		{
 			string firstField = "";
 			string secondField = "";
-			string data2 = parameters.SAMFirmwareId;
+			string samFirmwareId = parameters.SAMFirmwareId;
 			string transferCommands = String.Empty;
 			string assemblyNames = String.Empty;
 			string hives = String.Empty;
@@ -485,16 +485,16 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			{
 				// Each hive starts with a 4-byte length N, followed by N bytes of binary, followed
 				// by the remaining bytes. The same layout is used when the hive is sent.
-				uint uIn = Util.GetUIn32(assemblyInfo.Hive);
-				totalTransferCommands += (int)uIn;
-				transferCommands += uIn.ToString("X4");
+				uint binaryLength = Util.GetUIn32(assemblyInfo.Hive);
+				totalTransferCommands += (int)binaryLength;
+				transferCommands += binaryLength.ToString("X4");
 				assemblyNames += ((int)(Util.AsciiStringToHexString(assemblyInfo.AssemblyName).Length / 2)).ToString("X2");
 				totalAssemblyNames += Util.AsciiStringToHexString(assemblyInfo.AssemblyName).Length / 2;
 				// This is the size of the trailing section. For example, a 110-byte hive with N =
 				// 100 leaves 110 - 4 - 100 = 6 bytes.
-				long hiveLength = assemblyInfo.Hive.Length - (4u + uIn);
+				long hiveLength = assemblyInfo.Hive.Length - (4u + binaryLength);
 				hives += hiveLength.ToString("X4");
-				totalHives += (int)(assemblyInfo.Hive.Length - (long)(ulong)(4u + uIn));
+				totalHives += (int)(assemblyInfo.Hive.Length - (long)(ulong)(4u + binaryLength));
 				if (string.IsNullOrEmpty(assemblyInfo.AppDomainName))
 				{
 					// "FF" stands in for a missing app domain name. Such an item adds nothing to
@@ -510,29 +510,29 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			log.InfoFormat("totalHives = {0}", totalHives);
 			log.InfoFormat("totalAppDomainNames = {0}", totalAppDomainNames);
 			log.InfoFormat("total = {0}", totalTransferCommands + totalAssemblyNames + totalHives + totalAppDomainNames);
-			byte[] array2 = new byte[8];
-			new RNGCryptoServiceProvider().GetBytes(array2);
-			string str = Util.ByteArrayToHexString(array2);
+			byte[] randomBytes = new byte[8];
+			new RNGCryptoServiceProvider().GetBytes(randomBytes);
+			string randomHex = Util.ByteArrayToHexString(randomBytes);
 			// Payload order: reader count, length-prefixed empty field, length-prefixed SAM
 			// firmware id, length-prefixed empty field, length-prefixed random 8 bytes, assembly
 			// count, then the per-assembly sizes, names, hive tails and app domain names, in that
 			// order.
-			string data5 = string.Concat(new string[11]
+			string payload = string.Concat(new string[11]
             {
                 "",
 				parameters.NumberOfReaders.ToString("X4"),
 				((int)(firstField.Length / 2)).ToString("X2"),
                 firstField,
-				((int)(data2.Length / 2)).ToString("X2"),
-                data2,
+				((int)(samFirmwareId.Length / 2)).ToString("X2"),
+                samFirmwareId,
 				((int)(secondField.Length / 2)).ToString("X2"),
                 secondField,
-				((int)(str.Length / 2)).ToString("X2"),
-				str,
+				((int)(randomHex.Length / 2)).ToString("X2"),
+				randomHex,
 				ret.Count.ToString("X2"),
 			}) + transferCommands + assemblyNames + hives + appDomainNames;
-			string data6 = ((int)(CardType.SET_ASSEMBLIES)).ToString("X2") + ((int)(data5.Length / 2)).ToString("X2") + data5;
-			Transmit(Util.HexStringToByteArray(data6));
+			string command = ((int)(CardType.SET_ASSEMBLIES)).ToString("X2") + ((int)(payload.Length / 2)).ToString("X2") + payload;
+			Transmit(Util.HexStringToByteArray(command));
 			return ret;
 		}
 		/// <summary>
@@ -566,31 +566,31 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				// The assembly's position becomes P2 of every transfer for it. It is cast to a
 				// byte, so indexes wrap after 255.
 				byte assemblyIndex = (byte)i;
-				int iBuilderCount = (int)Util.GetUIn32(assemblyInfo.Hive);
-				log.InfoFormat("Sending assembly '{0}' {1} byte binary", assemblyInfo.AssemblyName, iBuilderCount);
-				byte[] destinationArray = new byte[iBuilderCount];
+				int binaryLength = (int)Util.GetUIn32(assemblyInfo.Hive);
+				log.InfoFormat("Sending assembly '{0}' {1} byte binary", assemblyInfo.AssemblyName, binaryLength);
+				byte[] binary = new byte[binaryLength];
 				// Skips the 4-byte length prefix and copies exactly N binary bytes.
-				Array.Copy(assemblyInfo.Hive, 4, destinationArray, 0, iBuilderCount);
+				Array.Copy(assemblyInfo.Hive, 4, binary, 0, binaryLength);
 				// Sends the binary in 128-byte pieces. Each piece is preceded by its 2-byte
 				// offset; for example, the third piece starts with 0100.
-				for (int j = 0; j < iBuilderCount; j += 128)
+				for (int j = 0; j < binaryLength; j += 128)
 				{
-					int num4 = iBuilderCount - j;
-					if (num4 > 128)
+					int chunkLength = binaryLength - j;
+					if (chunkLength > 128)
 					{
-						num4 = 128;
+						chunkLength = 128;
 					}
-					string data2 = j.ToString("X4") + Util.ByteArrayToHexString(destinationArray, j, num4);
+					string chunk = j.ToString("X4") + Util.ByteArrayToHexString(binary, j, chunkLength);
 					// P1 identifies the part being sent: 33 binary, 34 assembly name, 35 hive
 					// tail, 36 app domain name.
-					TransferBinary(data2, 33, assemblyIndex);
+					TransferBinary(chunk, 33, assemblyIndex);
 				}
 				string text = Util.AsciiStringToHexString(assemblyInfo.AssemblyName);
 				TransferBinary(text, 34, assemblyIndex);
 				// The hive tail starts after the 4-byte prefix and the N binary bytes.
-				int num5 = 4 + iBuilderCount;
-				string data3 = Util.ByteArrayToHexString(assemblyInfo.Hive, num5, assemblyInfo.Hive.Length - num5);
-				TransferBinary(data3, 35, assemblyIndex);
+				int hiveTailOffset = 4 + binaryLength;
+				string hiveTail = Util.ByteArrayToHexString(assemblyInfo.Hive, hiveTailOffset, assemblyInfo.Hive.Length - hiveTailOffset);
+				TransferBinary(hiveTail, 35, assemblyIndex);
 
 				if (string.IsNullOrEmpty(assemblyInfo.AppDomainName))
 				{
@@ -598,21 +598,21 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 					TransferBinary(item, 36, assemblyIndex);
 					continue;
 				}
-				string data4 = Util.AsciiStringToHexString(assemblyInfo.AppDomainName);
-				TransferBinary(data4, 36, assemblyIndex);
+				string appDomainNameHex = Util.AsciiStringToHexString(assemblyInfo.AppDomainName);
+				TransferBinary(appDomainNameHex, 36, assemblyIndex);
 			}
 
 			// SNMP keys
-			string data5 = ((int)(CardType.SET_AUTHENTICATION_KEY)).ToString("X2");
-            data5 = data5 + "" + ((int)(parameters.SNMPAuthenticationKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPAuthenticationKeyItem.Oid;
-			Transmit(Util.HexStringToByteArray(data5));
-            data5 = ((int)(CardType.SET_PRIVACY_KEY)).ToString("X2");
-            data5 = data5 + "" + ((int)(parameters.SNMPPrivacyKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPPrivacyKeyItem.Oid;
-            Transmit(Util.HexStringToByteArray(data5));
+			string data = ((int)(CardType.SET_AUTHENTICATION_KEY)).ToString("X2");
+            data = data + "" + ((int)(parameters.SNMPAuthenticationKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPAuthenticationKeyItem.Oid;
+			Transmit(Util.HexStringToByteArray(data));
+            data = ((int)(CardType.SET_PRIVACY_KEY)).ToString("X2");
+            data = data + "" + ((int)(parameters.SNMPPrivacyKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPPrivacyKeyItem.Oid;
+            Transmit(Util.HexStringToByteArray(data));
 
 			//Finalize
-			data5 = ((int)(CardType.FINALIZE_PERSONALIZATION)).ToString("X2");
-			Transmit(Util.HexStringToByteArray(data5));
+			data = ((int)(CardType.FINALIZE_PERSONALIZATION)).ToString("X2");
+			Transmit(Util.HexStringToByteArray(data));
 		}
 
 
