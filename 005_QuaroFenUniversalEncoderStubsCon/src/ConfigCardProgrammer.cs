@@ -146,7 +146,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				count++;
 				// Each OID is preceded by its byte length. The item count comes right after the
 				// command byte.
-				enablesStringBuilder.Append(((int)(configItem.Oid.Length / 2)).ToString("X2"));
+				enablesStringBuilder.Append((configItem.Oid.Length / 2).ToString("X2"));
 				enablesStringBuilder.Append(configItem.Oid);
 			}
 			string data = ((int)CardType.ENABLE_DISABLE_SECRET_KEYS_FEATURES).ToString("X2") + count.ToString("X2") + enablesStringBuilder.ToString();
@@ -335,7 +335,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			InterpreterResponse interpreterResponse = Transmit(Util.HexStringToByteArray(data));
 
 			// Major and minor are the response bytes at indexes 2 and 3.
-			Version returnVersion = new Version((int)interpreterResponse.CommandResponse[2], (int)interpreterResponse.CommandResponse[3]);
+			Version returnVersion = new Version(interpreterResponse.CommandResponse[2], interpreterResponse.CommandResponse[3]);
 			return returnVersion;
 		}
 
@@ -405,35 +405,35 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
             {
                 data = ((int)(CardType.SET_KEYS)).ToString("X2");
                 // An empty default key sends a zero length byte and no data.
-                data = data + "" + ((int)(defaultKeyValue.Length / 2)).ToString("X2") + defaultKeyValue;
+                data = data + "" + (defaultKeyValue.Length / 2).ToString("X2") + defaultKeyValue;
                 Transmit(Util.HexStringToByteArray(data));
                 data = ((int)(CardType.SET_KEYS)).ToString("X2");
-                data = data + "" + ((int)(key1Value.Length / 2)).ToString("X2") + key1Value;
+                data = data + "" + (key1Value.Length / 2).ToString("X2") + key1Value;
                 Transmit(Util.HexStringToByteArray(data));
             }
             else
             {
                 data = ((int)(CardType.SET_KEYS)).ToString("X2");
-                data = data + "" + ((int)(defaultKeyValue.Length / 2)).ToString("X2") + defaultKeyValue;
+                data = data + "" + (defaultKeyValue.Length / 2).ToString("X2") + defaultKeyValue;
                 Transmit(Util.HexStringToByteArray(data));
                 data = ((int)(CardType.SET_KEYS)).ToString("X2");
 
-                data = data + "" + ((int)(key1Value.Length / 2)).ToString("X2") + key1Value;
+                data = data + "" + (key1Value.Length / 2).ToString("X2") + key1Value;
                 Transmit(Util.HexStringToByteArray(data));
             }
 
 			// Send SNMP keys
 			data = ((int)(CardType.SET_AUTHENTICATION_KEY)).ToString("X2");
-			data = data + "" + ((int)(parameters.CurrentSNMPAuthenticationKeyItem.Oid.Length / 2)).ToString("X2") + parameters.CurrentSNMPAuthenticationKeyItem.Oid;
+			data = data + "" + (parameters.CurrentSNMPAuthenticationKeyItem.Oid.Length / 2).ToString("X2") + parameters.CurrentSNMPAuthenticationKeyItem.Oid;
 			Transmit(Util.HexStringToByteArray(data));
             data = ((int)(CardType.SET_PRIVACY_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.CurrentSNMPPrivacyKeyItem.Oid.Length / 2)).ToString("X2") + parameters.CurrentSNMPPrivacyKeyItem.Oid;
+            data = data + "" + (parameters.CurrentSNMPPrivacyKeyItem.Oid.Length / 2).ToString("X2") + parameters.CurrentSNMPPrivacyKeyItem.Oid;
             Transmit(Util.HexStringToByteArray(data));
             data = ((int)(CardType.SET_NEW_AUTHENTICATION_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.NewSNMPAuthenticationKeyItem.Oid.Length / 2)).ToString("X2") + parameters.NewSNMPAuthenticationKeyItem.Oid;
+            data = data + "" + (parameters.NewSNMPAuthenticationKeyItem.Oid.Length / 2).ToString("X2") + parameters.NewSNMPAuthenticationKeyItem.Oid;
             Transmit(Util.HexStringToByteArray(data));
             data = ((int)(CardType.SET_NEW_PRIVACY_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.NewSNMPPrivacyKeyItem.Oid.Length / 2)).ToString("X2") + parameters.NewSNMPPrivacyKeyItem.Oid;
+            data = data + "" + (parameters.NewSNMPPrivacyKeyItem.Oid.Length / 2).ToString("X2") + parameters.NewSNMPPrivacyKeyItem.Oid;
 			Transmit(Util.HexStringToByteArray(data));
 
 			//Finalize
@@ -488,13 +488,13 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				uint binaryLength = Util.GetUIn32(assemblyInfo.Hive);
 				totalTransferCommands += (int)binaryLength;
 				transferCommands += binaryLength.ToString("X4");
-				assemblyNames += ((int)(Util.AsciiStringToHexString(assemblyInfo.AssemblyName).Length / 2)).ToString("X2");
+				assemblyNames += (Util.AsciiStringToHexString(assemblyInfo.AssemblyName).Length / 2).ToString("X2");
 				totalAssemblyNames += Util.AsciiStringToHexString(assemblyInfo.AssemblyName).Length / 2;
 				// This is the size of the trailing section. For example, a 110-byte hive with N =
 				// 100 leaves 110 - 4 - 100 = 6 bytes.
 				long hiveLength = assemblyInfo.Hive.Length - (4u + binaryLength);
 				hives += hiveLength.ToString("X4");
-				totalHives += (int)(assemblyInfo.Hive.Length - (long)(ulong)(4u + binaryLength));
+				totalHives += (int)(assemblyInfo.Hive.Length - (4u + binaryLength));
 				if (string.IsNullOrEmpty(assemblyInfo.AppDomainName))
 				{
 					// "FF" stands in for a missing app domain name. Such an item adds nothing to
@@ -502,7 +502,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 					appDomainNames += "FF";
 					continue;
 				}
-				appDomainNames += ((int)(Util.AsciiStringToHexString(assemblyInfo.AppDomainName).Length / 2)).ToString("X2");
+				appDomainNames += (Util.AsciiStringToHexString(assemblyInfo.AppDomainName).Length / 2).ToString("X2");
 				totalAppDomainNames += Util.AsciiStringToHexString(assemblyInfo.AppDomainName).Length / 2;
 			}
 			log.InfoFormat("totalTransferCommands = {0}", totalTransferCommands);
@@ -521,17 +521,17 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
             {
                 "",
 				parameters.NumberOfReaders.ToString("X4"),
-				((int)(firstField.Length / 2)).ToString("X2"),
+				(firstField.Length / 2).ToString("X2"),
                 firstField,
-				((int)(samFirmwareId.Length / 2)).ToString("X2"),
+				(samFirmwareId.Length / 2).ToString("X2"),
                 samFirmwareId,
-				((int)(secondField.Length / 2)).ToString("X2"),
+				(secondField.Length / 2).ToString("X2"),
                 secondField,
-				((int)(randomHex.Length / 2)).ToString("X2"),
+				(randomHex.Length / 2).ToString("X2"),
 				randomHex,
 				ret.Count.ToString("X2"),
 			}) + transferCommands + assemblyNames + hives + appDomainNames;
-			string command = ((int)(CardType.SET_ASSEMBLIES)).ToString("X2") + ((int)(payload.Length / 2)).ToString("X2") + payload;
+			string command = ((int)(CardType.SET_ASSEMBLIES)).ToString("X2") + (payload.Length / 2).ToString("X2") + payload;
 			Transmit(Util.HexStringToByteArray(command));
 			return ret;
 		}
@@ -604,10 +604,10 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 
 			// SNMP keys
 			string data = ((int)(CardType.SET_AUTHENTICATION_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.SNMPAuthenticationKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPAuthenticationKeyItem.Oid;
+            data = data + "" + (parameters.SNMPAuthenticationKeyItem.Oid.Length / 2).ToString("X2") + parameters.SNMPAuthenticationKeyItem.Oid;
 			Transmit(Util.HexStringToByteArray(data));
             data = ((int)(CardType.SET_PRIVACY_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.SNMPPrivacyKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPPrivacyKeyItem.Oid;
+            data = data + "" + (parameters.SNMPPrivacyKeyItem.Oid.Length / 2).ToString("X2") + parameters.SNMPPrivacyKeyItem.Oid;
             Transmit(Util.HexStringToByteArray(data));
 
 			//Finalize
@@ -676,11 +676,11 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			OpenSecureChannel();
             // Key 1
             data = ((int)(CardType.SET_AUTHENTICATION_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.SNMPAuthenticationKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPAuthenticationKeyItem.Oid;
+            data = data + "" + (parameters.SNMPAuthenticationKeyItem.Oid.Length / 2).ToString("X2") + parameters.SNMPAuthenticationKeyItem.Oid;
 			Transmit(Util.HexStringToByteArray(data));
 			// Key 2
             data = ((int)(CardType.SET_PRIVACY_KEY)).ToString("X2");
-            data = data + "" + ((int)(parameters.SNMPPrivacyKeyItem.Oid.Length / 2)).ToString("X2") + parameters.SNMPPrivacyKeyItem.Oid;
+            data = data + "" + (parameters.SNMPPrivacyKeyItem.Oid.Length / 2).ToString("X2") + parameters.SNMPPrivacyKeyItem.Oid;
 			Transmit(Util.HexStringToByteArray(data));
 
 			// Internal keys
@@ -689,7 +689,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				foreach (ConfigurationItem configurationItem in parameters.KeyConfigurationItems)
 				{
                     data = ((int)(CardType.SET_OIDS)).ToString("X2");
-					data = data + ((int)(configurationItem.Oid.Length / 2)).ToString("X2") + configurationItem.Oid;
+					data = data + (configurationItem.Oid.Length / 2).ToString("X2") + configurationItem.Oid;
 					Transmit(Util.HexStringToByteArray(data));
 				}
 			}
@@ -707,13 +707,13 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				{
 					// Each item adds its 2-byte value length to the SET_CONFIG data, after any
 					// bytes from the card response.
-					configText += ((int)(configurationItem.Value.Length / 2)).ToString("X4");
+					configText += (configurationItem.Value.Length / 2).ToString("X4");
                     // SET_DATA carries a 2-byte length rather than the single byte used elsewhere.
-                    data = ((int)(CardType.SET_DATA)).ToString("X2") + ((int)(configurationItem.Value.Length / 2)).ToString("X4") + configurationItem.Value;
+                    data = ((int)(CardType.SET_DATA)).ToString("X2") + (configurationItem.Value.Length / 2).ToString("X4") + configurationItem.Value;
 					Transmit(Util.HexStringToByteArray(data));
 				}
 			}
-            data = ((int)(CardType.SET_CONFIG)).ToString("X2") + ((int)(configText.Length / 2)).ToString("X2") + configText;
+            data = ((int)(CardType.SET_CONFIG)).ToString("X2") + (configText.Length / 2).ToString("X2") + configText;
 			Transmit(Util.HexStringToByteArray(data));
 
 			if (parameters.KeyConfigurationItems != null)
@@ -721,7 +721,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				foreach (KeyConfigurationItem configurationItem in parameters.KeyConfigurationItems)
 				{
 					//Select fixed keys to load
-                    data = ((int)(CardType.SELECT_FIXED_KEYS)).ToString("X2") + ((int)(configurationItem.Oid.Length / 2)).ToString("X2") + configurationItem.Oid;
+                    data = ((int)(CardType.SELECT_FIXED_KEYS)).ToString("X2") + (configurationItem.Oid.Length / 2).ToString("X2") + configurationItem.Oid;
 					Transmit(Util.HexStringToByteArray(data));
 				}
 			}
@@ -730,7 +730,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 				foreach (ConfigurationItem configurationItem in parameters.ConfigurationItems)
 				{
 					//Select Generic data to load
-                    data = ((int)(CardType.SELECT_FIXED_KEYS)).ToString("X2") + ((int)(configurationItem.Oid.Length / 2)).ToString("X2") + configurationItem.Oid;
+                    data = ((int)(CardType.SELECT_FIXED_KEYS)).ToString("X2") + (configurationItem.Oid.Length / 2).ToString("X2") + configurationItem.Oid;
 					Transmit(Util.HexStringToByteArray(data));
 				}
 			}
@@ -774,14 +774,14 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			while (data.Length / 2 > 255)
 			{
 				byte[] chunk = Util.HexStringToByteArray(data.Substring(0, 510));
-				CommandAPDU commandapdu = new CommandAPDU(0xA0, 0xDA, (int)p1, (int)p2, chunk);
+				CommandAPDU commandapdu = new CommandAPDU(0xA0, 0xDA, p1, p2, chunk);
 				Transmit(commandapdu, secure);
 				data = data.Remove(0, 2 * chunk.Length);
 			}
 			// Sends whatever is left after the full 255-byte chunks, if anything.
 			if (data.Length / 2 > 0)
 			{
-				CommandAPDU commandapdu = new CommandAPDU(0xA0, 0xDA, (int)p1, (int)p2, Util.HexStringToByteArray(data));
+				CommandAPDU commandapdu = new CommandAPDU(0xA0, 0xDA, p1, p2, Util.HexStringToByteArray(data));
 				Transmit(commandapdu, secure);
 			}
 		}
@@ -823,7 +823,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 		private void DeleteInstance(String aid, SecurityLevel level)
 		{
 			List<byte> commandData = new List<byte>();
-			commandData.Add((byte)0x4f);
+			commandData.Add(0x4f);
 			// DELETE data is tag 0x4F, then the AID length in bytes, then the AID.
 			commandData.Add((byte)(aid.Length / 2));
 			commandData.AddRange(Util.HexStringToByteArray(aid));
@@ -855,8 +855,8 @@ namespace QuaroFen.UniversalEncoder.Stubs.ConfigCardProgrammer
 			installData.AddRange(SecurityDomain.DEFAULT_OPEN_SECURITYDOMAIN_AID);
 			installData.Add((byte)myApplet.Cap.HashBlock.Count);
 			installData.AddRange(myApplet.Cap.HashBlock);
-			installData.Add((byte)0);
-			installData.Add((byte)0);
+			installData.Add(0);
+			installData.Add(0);
 			CommandAPDU installCommand = new CommandAPDU(CLA._80, INS.INSTALL, P1.P1_2, P2.P2_0, installData.ToArray());
 			Transmit(installCommand, secure);
 
