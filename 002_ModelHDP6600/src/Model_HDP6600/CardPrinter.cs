@@ -401,7 +401,7 @@ namespace Model_HDP6600
             {
                 // The new value is turned into a JObject so it can be compared structurally with
                 // the current configuration.
-                var objJson = (JObject) JObject.FromObject(value);
+                var objJson = JObject.FromObject(value);
 
                 // A value that cannot round-trip back to ModelConfig is rejected before anything
                 // is written.
@@ -413,7 +413,7 @@ namespace Model_HDP6600
                 // The file is written only when the content differs. This reads Config first, so
                 // the comparison is against the user file if it exists and otherwise against the
                 // embedded default.
-                if (!JToken.DeepEquals((JObject) JObject.FromObject(Config), objJson))
+                if (!JToken.DeepEquals(JObject.FromObject(Config), objJson))
                 {
                     // The name comes from the executing assembly's file name, and the ".dll"
                     // replacement is case-sensitive.
