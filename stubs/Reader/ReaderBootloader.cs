@@ -316,7 +316,7 @@ namespace Reader
             }
             var encoded = MessageBuilder.Create().WithoutRoute().BuildAsByteArray(answer);
             if (uart)
-                encoded = Frame(new byte[] { 0x01, replyTo, 0x00, 0x00, 0x00, 0x00 }.Concat(encoded).ToArray());
+                encoded = Frame(new byte[] { CoreNode, replyTo, 0x00, 0x00, 0x00, 0x00 }.Concat(encoded).ToArray());
             QueueAnswer(encoded);
             Send(m_pendingAnswerPieces.Dequeue(), output);
             return false;
