@@ -689,8 +689,8 @@ namespace Android.StandIn
                 field.Text = text;
                 return true;
             }
-            var e2 = Layer().FirstOrDefault(e => e.StyleId == name);
-            switch (e2)
+            var named = Layer().FirstOrDefault(e => e.StyleId == name);
+            switch (named)
             {
                 case InputView iv:
                     iv.Text = text;
