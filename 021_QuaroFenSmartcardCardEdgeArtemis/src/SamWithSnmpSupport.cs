@@ -286,7 +286,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
 
             // The expected admin username depends on the concrete type: SnmpLoader looks for the
             // loader admin name, and every other subclass looks for the Artemis SAM admin name.
-            if ((object)this is SnmpLoader)
+            if (this is SnmpLoader)
             {
                 if (registeredUsernames.Contains(SNMPLOADER_ADMIN_USERNAME))
                 {
@@ -461,7 +461,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             string rapdu;
             // A reader needs the SNMP framing added by hand, and the status word is then taken
             // from the last 4 hex characters of the unwrapped reply.
-            if ((object)m_transmitInterface is IReader)
+            if (m_transmitInterface is IReader)
             {
                 // Explicit SNMPMessage Framing 
                 string command = Constants.SNMPLOADER_FRAMING_BEGIN; // SEQ Framing
@@ -534,7 +534,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             // This is always true for this class, so the extended length path is the one used by
             // SendSnmpMessage and ExchangeSnmpMessage.
             cachedIsLoader = true;
-            if ((object)transmitInterface is QuaroFen.Smartcard.Reader.IReader)
+            if (transmitInterface is QuaroFen.Smartcard.Reader.IReader)
             {
                 // A reader transport needs the framing. Any other ITransmit is sent raw unless
                 // OSDPMode is turned on later.
