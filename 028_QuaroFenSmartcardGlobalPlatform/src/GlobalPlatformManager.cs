@@ -462,7 +462,7 @@ namespace QuaroFen.Smartcard.GlobalPlatform
             StatusWord result = Send(cmd, out output);
             if (!result.Success)
             {
-                if (result.SW == (StatusWords)0x6A88)
+                if (result.SW == StatusWords.ReferencedDataNotFound)
                 {
                     // Return empty list
                     return new List<AID>();
