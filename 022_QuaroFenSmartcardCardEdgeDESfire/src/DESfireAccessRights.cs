@@ -39,7 +39,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire {
 		public static DESfireAccessRights FreeAccess {
 			get{
 				// Every nibble is set to 0x0E, which encodes as 0xEEEE through EncodedValue.
-				return new DESfireAccessRights((DESfireKeyId)0x0E, (DESfireKeyId)0x0E, (DESfireKeyId)0x0E, (DESfireKeyId)0x0E);
+				return new DESfireAccessRights(DESfireKeyId.FreeAccess, DESfireKeyId.FreeAccess, DESfireKeyId.FreeAccess, DESfireKeyId.FreeAccess);
 			}
 		}
 
