@@ -97,7 +97,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                                                           NodeID.EnumType.controller)
                                                .Build(payload);
                 string response;
-                ((ITransmit)iTransmit).Transmit(request, out response);
+                iTransmit.Transmit(request, out response);
 
                 Payload responsePayload = MessageBuilder.Create()
                                                         .Decode<Payload>(response);
@@ -433,7 +433,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                                                           NodeID.EnumType.controller)
                                                .Build(payload);
                 string response;
-                ((ITransmit)m_iPCSCTransmit).Transmit(request, out response);
+                m_iPCSCTransmit.Transmit(request, out response);
 
                 Payload responsePayload = MessageBuilder.Create()
                                                         .Decode<Payload>(response);
@@ -495,7 +495,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                                                           NodeID.EnumType.controller)
                                                .Build(payload);
                 string response;
-                ((ITransmit)m_iPCSCTransmit).Transmit(request, out response);
+                m_iPCSCTransmit.Transmit(request, out response);
 
                 Payload responsePayload = MessageBuilder.Create()
                                                         .Decode<Payload>(response);
@@ -691,7 +691,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                                                           NodeID.EnumType.controller)
                                                .Build(payload);
                 string response;
-                ((ITransmit)m_iPCSCTransmit).Transmit(request, out response);
+                m_iPCSCTransmit.Transmit(request, out response);
                 Payload responsePayload = MessageBuilder.Create()
                                                         .Decode<Payload>(response);
                 if (responsePayload.isErrorResponseSelected())
@@ -767,7 +767,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                                                           NodeID.EnumType.controller)
                                                .Build(payload);
                 string response;
-                ((ITransmit)m_iPCSCTransmit).Transmit(request, out response);
+                m_iPCSCTransmit.Transmit(request, out response);
                 Payload responsePayload = MessageBuilder.Create()
                                                         .Decode<Payload>(response);
                 if (responsePayload.isErrorResponseSelected())
@@ -891,7 +891,7 @@ namespace QuaroFen.Smartcard.CardEdge.Picopass
                                                           NodeID.EnumType.controller)
                                                .Build(payload);
                 string response;
-                ((ITransmit)m_iPCSCTransmit).Transmit(request, out response);
+                m_iPCSCTransmit.Transmit(request, out response);
 
                 Payload responsePayload = MessageBuilder.Create()
                                                         .Decode<Payload>(response);
