@@ -503,7 +503,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
                     ADFOid,
                     _encAlgo,
                     _macAlgo,
-                    (SEosKeyID)inputAuthenticationKeyObject.KeyId,
+                    inputAuthenticationKeyObject.KeyId,
                     true);
 
                 string macKeyValue = SEosCryptoUtils.DiversifyKey(
@@ -512,7 +512,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
                     ADFOid,
                     _encAlgo,
                     _macAlgo,
-                    (SEosKeyID)inputAuthenticationKeyObject.KeyId,
+                    inputAuthenticationKeyObject.KeyId,
                     false);
                 dataObject += encryptKeyValue + macKeyValue + cryptogramHeader;
                 dataToSend += ASN1Util.Build(identifier, dataObject);
