@@ -706,7 +706,7 @@ namespace QuaroFen.Smartcard.GlobalPlatform
                 {
                     ((PCSC.PCSC)_transceiver).Disconnect(CardDispositionMode.UnpowerCard);
                 }
-                ((IDisposable)_transceiver).Dispose();
+                _transceiver.Dispose();
             }
         }
     }

@@ -126,7 +126,7 @@ namespace QuaroFen.Smartcard.Discovery.Reader
             }
             finally
             {
-                ((RF_IReader)reader).SetProtocol(RF_Protocol.NONE);
+                reader.SetProtocol(RF_Protocol.NONE);
             }
             return icc;
         }
