@@ -936,7 +936,6 @@ public SamResponseSetContentElement SetContentElement(
                 m_transmitInterface.Transmit(directTransmit, out response);
                 // Skip reader headers
                 response = response.Remove(0, 12);
-                SnmpV3 snmpMessage = new SnmpV3();
                 byte tag;
                 int length;
                 response = QuaroFen.ASN1Util.GetNextObject(response, out tag, out length);

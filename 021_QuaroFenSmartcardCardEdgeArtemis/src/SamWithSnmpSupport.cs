@@ -475,7 +475,6 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
                 // Drops the 12 hex characters (6 bytes) of framing header before the ASN.1 object
                 // that holds the APDU response.
                 snmpAnswer = snmpAnswer.Remove(0, 12);
-                SnmpV3 snmpVarBind = new SnmpV3();
                 byte objectTag;
                 int objectLength;
                 snmpAnswer = ASN1Util.GetNextObject(snmpAnswer, out objectTag, out objectLength);
