@@ -82,7 +82,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
         /// Holds the chip specific engine ID, which is queried within the context of the current
         /// engine ID rather than the username.
         /// </summary>
-        private string cachedElbetoAdminEngineIdForCurrentUsername;
+        private string cachedChipSpecificEngineId;
         private List<string> cachedRegisteredEngineIds;
 
 
@@ -371,7 +371,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             cachedElbetoAdminEngineId = null;
             cachedElbetoAdminUsername = null;
             cachedRegisteredEngineIds = null;
-            cachedElbetoAdminEngineIdForCurrentUsername = null;
+            cachedChipSpecificEngineId = null;
         }
 
         /// <summary>
@@ -426,18 +426,18 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
         }
 
         /// <summary>
-        /// Cached in cachedElbetoAdminEngineIdForCurrentUsername, despite the field's name, and keyed
+        /// Cached in cachedChipSpecificEngineId and keyed
         /// only on the current engine ID.
         /// </summary>
         public string ChipSpecificEngineId
         {
             get
             {
-                if (cachedElbetoAdminEngineIdForCurrentUsername == null)
+                if (cachedChipSpecificEngineId == null)
                 {
-                    cachedElbetoAdminEngineIdForCurrentUsername = GetChipSpecificEngineId(CurrentElbetoAdminEngineId);
+                    cachedChipSpecificEngineId = GetChipSpecificEngineId(CurrentElbetoAdminEngineId);
                 }
-                return cachedElbetoAdminEngineIdForCurrentUsername;
+                return cachedChipSpecificEngineId;
             }
         }
 
