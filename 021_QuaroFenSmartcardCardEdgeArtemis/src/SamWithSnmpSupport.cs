@@ -156,11 +156,11 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
         /// Executes an SNMP request within the given SnmpV3 objects' contextEngineID, getting the answer
         /// from the target SAM and interpreting it to output a relevant list of answers.
         /// </summary>
-        private List<VarBind> ExecuteSnmpRequestInContext(SnmpV3 snmpVarBind, string snmpOid)
+        private List<VarBind> ExecuteSnmpRequestInContext(SnmpV3 snmpContext, string snmpOid)
         {
             // The request is built with the reportable flag, so a SAM that cannot serve it replies
             // with a report instead of staying silent.
-            string snmpMessage = snmpVarBind.buildSnmpMessage(
+            string snmpMessage = snmpContext.buildSnmpMessage(
                 PDUType.SNMP_V3_GET_REQ_MSG,
                 oid: snmpOid,
                 value: null,
@@ -169,7 +169,7 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             // This is a full round trip: the request is split into APDUs and the reply is
             // collected again before it is parsed.
             string snmpAnswer = ExchangeSnmpMessage(snmpMessage);
-            SnmpV3Message myAnswer = snmpVarBind.AnalyseSnmpAnswer(snmpAnswer);
+            SnmpV3Message myAnswer = snmpContext.AnalyseSnmpAnswer(snmpAnswer);
             return myAnswer.VarBinds;
         }
 
@@ -226,10 +226,10 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
 
             // The query runs in the context of the given engine ID. If that engine is not
             // registered, no matching VarBind comes back and the method throws.
-            SnmpV3 snmpVarBind = new SnmpV3();
-            snmpVarBind.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
+            SnmpV3 snmpContext = new SnmpV3();
+            snmpContext.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
 
-            List<VarBind> myAnswer = ExecuteSnmpRequestInContext(snmpVarBind, getUsernameSnmpOid);
+            List<VarBind> myAnswer = ExecuteSnmpRequestInContext(snmpContext, getUsernameSnmpOid);
 
             foreach (VarBind myVarBind in myAnswer)
             {
@@ -329,10 +329,10 @@ namespace QuaroFen.Smartcard.CardEdge.Artemis
             //Chip specific admin EngineID
             string engineIdRequestNumber = "2B0601040181E438010103040601";
 
-            SnmpV3 snmpVarBind = new SnmpV3();
-            snmpVarBind.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
+            SnmpV3 snmpContext = new SnmpV3();
+            snmpContext.SetConfiguration(username: null, authKey: null, contextEngineId: engineId, privKey: null);
 
-            List<VarBind> myAnswer = ExecuteSnmpRequestInContext(snmpVarBind, engineIdRequestNumber);
+            List<VarBind> myAnswer = ExecuteSnmpRequestInContext(snmpContext, engineIdRequestNumber);
 
             foreach (VarBind myVarBind in myAnswer)
             {
