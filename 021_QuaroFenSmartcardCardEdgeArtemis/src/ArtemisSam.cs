@@ -1096,16 +1096,16 @@ public SamResponseSetContentElement SetContentElement(
             CloseSecureChannel(clientSecureChannel, true);
         }
 
-        private String WrapCommandAPDUBy(ElbetoSecureChannelClient secureChannel, String response)
+        private String WrapCommandAPDUBy(ElbetoSecureChannelClient secureChannel, String command)
         {
             // The first 12 hex characters are a 6-byte header, and byte 5 carries the secure
             // channel UID that the module routes on. Only the body object after the header is
             // wrapped.
-            String apduHeader = response.Substring(0, 12);
+            String apduHeader = command.Substring(0, 12);
             byte[] headerByTab = apduHeader.HexStringToByteArray();
             headerByTab[5] = secureChannel.secureChannelUID;
             apduHeader = headerByTab.ByteArrayToHexString();
-            String apduDataAndLength = response.Remove(0, 12);
+            String apduDataAndLength = command.Remove(0, 12);
             byte encodingType;
             int len;
             String data = ASN1Util.GetNextObject(apduDataAndLength, out encodingType, out len);
