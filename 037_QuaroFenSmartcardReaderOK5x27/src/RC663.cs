@@ -393,7 +393,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 
         private IOK5x27Connector connector;
         private bool m_disposed;
-        private bool hk;
+        private bool m_rfFieldOffOnDispose;
         #endregion
 
         #region Properties
@@ -404,8 +404,8 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
         /// </summary>
         public bool RfFieldOffOnDispose
         {
-            get { return hk; }
-            set { hk = value; }
+            get { return m_rfFieldOffOnDispose; }
+            set { m_rfFieldOffOnDispose = value; }
         }
 
         #endregion
