@@ -482,8 +482,8 @@ namespace QuaroFen.Smartcard.Reader
                 if (this.rxStatus != 0)
                     return this.rxStatus;
 
-                eachTxOffset += (ushort)frameLen;
-                capduLength -= (ushort)frameLen;
+                eachTxOffset += frameLen;
+                capduLength -= frameLen;
             }
 
             return this.rxStatus;

@@ -360,11 +360,11 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Applications.DataMapper
 
         private static void DecodeField(byte[] raw, int offset, DataMapDataField field)
         {
-            field.StartBit = (ushort)Util.GetUInt16(raw, offset + 2);
-            field.Length = (ushort)Util.GetUInt16(raw, offset + 4);
+            field.StartBit = Util.GetUInt16(raw, offset + 2);
+            field.Length = Util.GetUInt16(raw, offset + 4);
             field.DataMapDataRep = (DataMapDataRep)raw[offset + 6];
             field.DataMapDataType = (DataMapDataType)raw[offset + 7];
-            field.FixedValue = (uint)Util.GetUInt32(raw, offset + 8);
+            field.FixedValue = Util.GetUInt32(raw, offset + 8);
             field.OutputLength = raw[offset + 12];
         }
 

@@ -30,7 +30,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Applications.DataMapper
         /// they are.
         /// </summary>
         public UInt16 AID { get { return Util.GetUInt16(_raw, AID_OFFSET + 2); } set { Util.SetUInt16(_raw, AID_OFFSET + 2, value); } }
-        public byte StartingSector { get { return CardLocation; } set { CardLocation = (byte)value; } }
+        public byte StartingSector { get { return CardLocation; } set { CardLocation = value; } }
         public byte NumberOfSectorsToRead { get { return CardLength; } set { CardLength = value; } }
         public DataMapMifareKeyType AppKeyNumber { get { return (DataMapMifareKeyType)_raw[KEY_NUM_OFFSET]; } set { _raw[KEY_NUM_OFFSET] = (byte)value; } }
 

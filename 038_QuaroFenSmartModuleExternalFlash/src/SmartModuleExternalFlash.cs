@@ -92,7 +92,7 @@ namespace QuaroFen.SmartModule.ExternalFlash
             // Division by zero is possible here: EraseAll computes before Erase's zero checks run,
             // so after a failed GetInfo (MemorySize and MinErasableSectionSize both 0) this line
             // throws DivideByZeroException. Example: 1048576 / 4096 - 1 gives sections 0 to 255.
-            int maxSection = (int)(_info.MemorySize / _info.MinErasableSectionSize) - 1;
+            int maxSection = (_info.MemorySize / _info.MinErasableSectionSize) - 1;
 
             Erase(0, maxSection);
         }

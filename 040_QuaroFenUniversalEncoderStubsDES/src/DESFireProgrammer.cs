@@ -156,7 +156,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 
 			//Override the AID, if it wasn't set... 
             if (parameters.AID == 0)
-				parameters.AID = (int)DESFireProgrammer.SIO_DESFIRE_EV1_APP_AID;
+				parameters.AID = DESFireProgrammer.SIO_DESFIRE_EV1_APP_AID;
 
 			var createSoParams = parameters.GetBytes();
 
@@ -499,7 +499,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 
 			//Append the selected app to the payload; Application domain might not have selected application as of yet...
             if (parameters.AID == 0)
-			    parameters.AID = (int)SIO_DESFIRE_EV1_APP_AID;
+			    parameters.AID = SIO_DESFIRE_EV1_APP_AID;
 			
             //Override the parameter with the current card contents.			
 			parameters.SetRollingBitfield(ReadSOCredentials(parameters.AID, parameters.CurrentMediaAppKey1OID));
@@ -521,7 +521,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 
 			//Append the selected app to the payload; Application domain might not have selected application as of yet...
             if (parameters.AID == 0)
-			    parameters.AID = (int)SIO_DESFIRE_EV1_APP_AID;
+			    parameters.AID = SIO_DESFIRE_EV1_APP_AID;
 
 			//Convert parameter to bytes...
             SyncInterpretCommand(parameters.ConvertToBytes());
@@ -569,7 +569,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.DESFireProgrammer
 		public bool[] ReadSOCredentials(string authKeyOid)
 		{
 			// This overload always reads from the default AID 0x00D3494F.
-			return ReadSOCredentials((int)SIO_DESFIRE_EV1_APP_AID, authKeyOid);
+			return ReadSOCredentials(SIO_DESFIRE_EV1_APP_AID, authKeyOid);
         }
 
 		/// <summary>

@@ -46,19 +46,19 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                     //
                     // Each group holds six length-prefixed elements, skip the first three.
                     //
-                    iOldVal += ((byte)oldRelease[iOldVal] + 1);
-                    iOldVal += ((byte)oldRelease[iOldVal] + 1);
-                    iOldVal += ((byte)oldRelease[iOldVal] + 1);
+                    iOldVal += (oldRelease[iOldVal] + 1);
+                    iOldVal += (oldRelease[iOldVal] + 1);
+                    iOldVal += (oldRelease[iOldVal] + 1);
                     //
                     // The fourth element is written twice, so account for its extra size.
                     //
-                    valSize += (uint)((byte)oldRelease[iOldVal] + 1);
+                    valSize += (uint)(oldRelease[iOldVal] + 1);
                     //
                     // Skip the remaining three elements.
                     //
-                    iOldVal += ((byte)oldRelease[iOldVal] + 1);
-                    iOldVal += ((byte)oldRelease[iOldVal] + 1);
-                    iOldVal += ((byte)oldRelease[iOldVal] + 1);
+                    iOldVal += (oldRelease[iOldVal] + 1);
+                    iOldVal += (oldRelease[iOldVal] + 1);
+                    iOldVal += (oldRelease[iOldVal] + 1);
             }
             // The output is sized exactly, so the second pass has to copy the same elements in the
             // same order as the first pass counted them.
@@ -66,17 +66,17 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
             int dst = 0;
             // The loop header also moves src, which is why the last copy in the body leaves src on
             // the final element and does not move it.
-            for (int src = 0; src < oldRelease.Length; src += ((byte)oldRelease[src] + 1))
+            for (int src = 0; src < oldRelease.Length; src += (oldRelease[src] + 1))
             {
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1); src += ((byte)oldRelease[src] + 1);
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1); src += ((byte)oldRelease[src] + 1);
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1); src += ((byte)oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1); src += (oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1); src += (oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1); src += (oldRelease[src] + 1);
                 // src is not moved after this copy, so the next line copies the fourth element a
                 // second time.
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1);
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1); src += ((byte)oldRelease[src] + 1);
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1); src += ((byte)oldRelease[src] + 1);
-                Array.Copy(oldRelease, src, newRelease, dst, (byte)oldRelease[src] + 1); dst += ((byte)oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1); src += (oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1); src += (oldRelease[src] + 1);
+                Array.Copy(oldRelease, src, newRelease, dst, oldRelease[src] + 1); dst += (oldRelease[src] + 1);
             }
             return newRelease;
         }

@@ -207,7 +207,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Loaders
                 string record = firmware[i];
                 if(record.Length % (extFlash.Info.MinWritableSectionSize*2) >0) // 2 hex characters per byte
                 {
-                    int padded = Util.RoundUpN((int)extFlash.Info.MinWritableSectionSize*2,record.Length);
+                    int padded = Util.RoundUpN(extFlash.Info.MinWritableSectionSize*2,record.Length);
                     record =  record.PadRight(padded, 'F');
                 }                
                 extFlash.Write(flashAddress, record.HexToBytes());    
