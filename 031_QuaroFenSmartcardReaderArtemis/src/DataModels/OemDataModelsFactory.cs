@@ -45,11 +45,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.DataModels
         /// <returns>True if the data model type is marked as a customer application.</returns>
         public static bool IsCustomerApp(DataModelType dm)
         {
-            DataModelType dataModelType = dm;
             System.Type type = typeof(DataModelType);
             // Finds the enum field by the value's name, so the attribute must sit on that named
             // member.
-            FieldInfo finfo = type.GetField(dataModelType.ToString());
+            FieldInfo finfo = type.GetField(dm.ToString());
             // Inherited attributes are not searched; the marker must be on the field itself.
             CustomerAppAttribute[] attribs = (CustomerAppAttribute[])finfo.GetCustomAttributes(typeof(CustomerAppAttribute), false);
             if (attribs.Length > 0)
