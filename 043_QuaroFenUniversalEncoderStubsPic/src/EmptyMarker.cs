@@ -6,11 +6,6 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
     /// </summary>
     internal static class EmptyMarker
     {
-        internal static string g(this string value)
-        {
-            return value.StringPICOPasetoHex();
-        }
-
         internal static string StringPICOPasetoHex(this string value)
         {
             return Util.AsciiStringToHexString(value);

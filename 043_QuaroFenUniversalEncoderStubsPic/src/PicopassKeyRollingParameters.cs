@@ -392,7 +392,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
             else
             {
                 // Length is taken from the converted name, not from LegacyAppName itself.
-                string legacyAppName = EmptyMarker.g(this.LegacyAppName);
+                string legacyAppName = this.LegacyAppName.StringPICOPasetoHex();
                 commandBuilder.Append(((legacyAppName.Length) / 2).ToString("x2"));
                 commandBuilder.Append(legacyAppName);
             }
