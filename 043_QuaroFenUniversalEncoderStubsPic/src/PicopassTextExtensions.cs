@@ -4,7 +4,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.PicopassProgrammer
     /// Text conversions for the PIN and the legacy application name: the text is sent as the hex
     /// of its ASCII bytes and read back the same way.
     /// </summary>
-    internal static class EmptyMarker
+    internal static class PicopassTextExtensions
     {
         internal static string StringPICOPasetoHex(this string value)
         {
