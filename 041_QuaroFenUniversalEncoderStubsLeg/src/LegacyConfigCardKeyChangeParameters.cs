@@ -10,7 +10,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
     /// </summary>
     public class LegacyConfigCardKeyChangeParameters
     {
-        private static readonly ILog l = LogManager.GetLogger(typeof(LegacyConfigCardKeyChangeParameters));
+        private static readonly ILog log = LogManager.GetLogger(typeof(LegacyConfigCardKeyChangeParameters));
 
         /// <summary>
         /// OID of key to be used to read credit directory
@@ -40,11 +40,11 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
         internal void LogParameters()
         {
             // The check skips the three format calls when debug logging is off.
-            if (l.IsDebugEnabled)
+            if (log.IsDebugEnabled)
             {
-                l.DebugFormat("LegacyConfigCardKeyChangeParameters.CurrentCardDebitKeyOid = {0}", CurrentCardDebitKeyOid);
-                l.DebugFormat("LegacyConfigCardKeyChangeParameters.CurrentReaderDebitKeyOid = {0}", CurrentReaderDebitKeyOid);
-                l.DebugFormat("LegacyConfigCardKeyChangeParameters.NewReaderDebitKeyOid = {0}", NewReaderDebitKeyOid);
+                log.DebugFormat("LegacyConfigCardKeyChangeParameters.CurrentCardDebitKeyOid = {0}", CurrentCardDebitKeyOid);
+                log.DebugFormat("LegacyConfigCardKeyChangeParameters.CurrentReaderDebitKeyOid = {0}", CurrentReaderDebitKeyOid);
+                log.DebugFormat("LegacyConfigCardKeyChangeParameters.NewReaderDebitKeyOid = {0}", NewReaderDebitKeyOid);
             }
         }
         internal byte[] BuildPayload()

@@ -15,7 +15,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
     {
         protected const String DEFAULT_APPDOMAIN_NAME = "LegacyConfigCardProgrammerApp_app";
 
-        private static readonly ILog l = LogManager.GetLogger(typeof(LegacyConfigCardProgrammer));
+        private static readonly ILog log = LogManager.GetLogger(typeof(LegacyConfigCardProgrammer));
 
         public override String AppDomainName
         {
@@ -56,7 +56,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
         public void PersonalizeMedia(LegacyConfigCardKeyChangeParameters parameters)
         {
             Guard.NullArgument(parameters, ExceptionMessages.m_LegacyConfigCardProgrammer_parameters);
-            l.Info("Starting: PersonalizeMedia()");
+            log.Info("Starting: PersonalizeMedia()");
             byte[] commandBytes = parameters.BuildPayload();
             ExecuteCommand(commandBytes);
         }
@@ -125,7 +125,7 @@ namespace QuaroFen.UniversalEncoder.Stubs.LegacyConfigCardProgrammer
         }
         public void Dispose()
         {
-            l.Info("Releasing all resources");
+            log.Info("Releasing all resources");
             // The session is closed only when a secure client exists, so disposing before
             // authentication does nothing beyond logging.
             if (null != secClient)
