@@ -91,7 +91,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 
             if (BindingContext != null)
             {
-                ((IDisposable)(BindingContext as IViewModel))?.Dispose();
+                (BindingContext as IViewModel)?.Dispose();
             }
 
             _isDisposed = true;

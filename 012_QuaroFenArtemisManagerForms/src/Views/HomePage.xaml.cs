@@ -79,7 +79,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 
 			// Reads the list's SelectedItem, so this relies on selection being set before
 			// ItemTapped fires.
-			var learnSelectedItem = (QuaroFen.ArtemisManager.Portable.Models.MenuItem)(object)ListViewLearnOptions.SelectedItem;
+			var learnSelectedItem = (QuaroFen.ArtemisManager.Portable.Models.MenuItem)ListViewLearnOptions.SelectedItem;
 			var LearnViewModel = this.BindingContext;
 
 			var lvm = new LearnContentViewModel(learnSelectedItem.Title);
@@ -159,7 +159,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 		private async void OnSharedTemplateTapped(object sender, ItemTappedEventArgs e)
 		{
 			// Selection is read before clearing it; clearing first would leave templateInfo null.
-			var templateInfo = (SharedTemplateInfo)(object)ListViewSharedTemplates.SelectedItem;
+			var templateInfo = (SharedTemplateInfo)ListViewSharedTemplates.SelectedItem;
             ListViewSharedTemplates.SelectedItem = null;
 			var navigator = IoC.Get<INavigator>();
             await navigator.PushAsync("SharedTemplatePageKey", templateInfo);

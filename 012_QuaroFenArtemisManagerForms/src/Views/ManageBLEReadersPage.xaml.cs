@@ -154,7 +154,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
                     await navigationService.PushModalAsync("BasicInspectionReportPageKey", null, true, true);
                     break;
                 case "3. Remove Tag":
-                    ((CommandBase<BLEDeviceInfo>)vm.RemoveTagCommand).TryExecute(selectedDevice);
+                    vm.RemoveTagCommand.TryExecute(selectedDevice);
                     break;
             }
         }
