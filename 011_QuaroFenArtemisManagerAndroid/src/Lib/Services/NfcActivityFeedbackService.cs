@@ -38,7 +38,7 @@ namespace QuaroFen.ArtemisManager.Android.Lib.Services
         {
             // VibrationEffect needs API 26, so older devices get audio only. The waveform waits 0
             // ms, vibrates 100 ms, and -1 means it plays once.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 if (SettingsService.EnableNFCVibrationFeedbackInternal)
                 {
