@@ -26,9 +26,9 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             var authUserContext = IoC.Get<UserAuthenticationInfo>();
             var userDialogs = IoC.Get<IUserDialogs>();
             var navigator = IoC.Get<INavigator>();
-            var authService = IoC.Get<ITechnicianManagementService>();
+            var technicianManagementService = IoC.Get<ITechnicianManagementService>();
 
-            BindingContext = new AddNewTechnicianViewModel(authUserContext, navigator, userDialogs, authService);
+            BindingContext = new AddNewTechnicianViewModel(authUserContext, navigator, userDialogs, technicianManagementService);
         }
     }
 }

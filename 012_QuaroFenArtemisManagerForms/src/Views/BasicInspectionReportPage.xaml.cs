@@ -31,7 +31,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             var logger = IoC.Get<ILogService>();
             var nav = IoC.Get<INavigator>();
             var appSetting = IoC.Get<IAppSettingsService>();
-            var trays = IoC.Get<IBusyStackService>();
+            var busyStackService = IoC.Get<IBusyStackService>();
             var messenger = IoC.Get<IMessenger>();
             var reportingService = IoC.Get<IReportingService>();
             var appInsights = IoC.Get<IAppInsights>();
@@ -47,7 +47,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             var mixPanelApi = IoC.Get<IMixPanelApi>();
             var connectivtyService = IoC.Get<IConnectivityService>();
             var seosSecurityService = IoC.Get<ISeosSecureElement>();
-            var storageMigration = IoC.Get<ICacheManagementService>();
+            var cacheManagementService = IoC.Get<ICacheManagementService>();
             var firmwareInfoLocalCache = IoC.Get<IFirmwareInfoLocalCache>();
 
 

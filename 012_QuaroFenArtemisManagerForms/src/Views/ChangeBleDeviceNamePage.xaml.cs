@@ -27,7 +27,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 			var deviceContext = IoC.Get<DeviceContext>();
 			var logService = IoC.Get<ILogService>();
 			var seSecureElement = IoC.Get<ISeosSecureElement>();
-			var seosAdminService = IoC.Get<ISNMPEngineService>();
+			var snmpEngineService = IoC.Get<ISNMPEngineService>();
 			var userDialogs = IoC.Get<IUserDialogs>();
 
 			var navigator = IoC.Get<INavigator>();
@@ -37,9 +37,9 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 			// The reader connection and configuration service are built fresh for each page
 			// instance rather than taken from IoC.
 			var readerConnection = new ReaderConnectorService(logService, deviceContext);
-			var configurationService = new ConfigurationService(logService, readerConnection, seSecureElement, seosAdminService);
+			var configurationService = new ConfigurationService(logService, readerConnection, seSecureElement, snmpEngineService);
 
-			BindingContext = new ChangeBleDeviceNameViewModel(deviceContext.DeviceInfo.Address, logService, seosAdminService, navigator, userDialogs, connectivity, configurationService);
+			BindingContext = new ChangeBleDeviceNameViewModel(deviceContext.DeviceInfo.Address, logService, snmpEngineService, navigator, userDialogs, connectivity, configurationService);
 
 			// Behaviors on the entry do not inherit the page's BindingContext, so each one is
 			// given the view model explicitly.

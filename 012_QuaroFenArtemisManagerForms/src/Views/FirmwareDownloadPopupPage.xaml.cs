@@ -41,7 +41,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             var authorizationAnalysisService = IoC.Get<IAuthorizationAnalysisService>();
             var mixpanel = IoC.Get<IMixPanelApi>();
             var connectivityService = IoC.Get<IConnectivityService>();
-            var fileLogger = IoC.Get<IFirmwareInfoLocalCache>();
+            var firmwareInfoCache = IoC.Get<IFirmwareInfoLocalCache>();
             
             var batteryService = IoC.Get<IBattery>();
             var cacheService = IoC.Get<ICache>();
@@ -51,7 +51,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
             // the current device context.
             var readerConnectorService = new ReaderConnectorService(logService, deviceContext);
             // Takes the reader connector above, so it must be created after it.
-            var inspectionService = new InspectionService(logService, readerConnectorService, seosSecureElement, cacheManagementService, appInsights, fileLogger);
+            var inspectionService = new InspectionService(logService, readerConnectorService, seosSecureElement, cacheManagementService, appInsights, firmwareInfoCache);
 
             // The firmware view binds to this view model, which receives only the navigator,
             // device context, messenger and asset download service.

@@ -24,13 +24,13 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Templates
             Title = "Save Template";
             INavigator navigator = IoC.Get<INavigator>();
             List<IReaderConfiguration> configuration = parameters.Item2;
-            UserAuthenticationInfo appState = IoC.Get<UserAuthenticationInfo>();
+            UserAuthenticationInfo userInfo = IoC.Get<UserAuthenticationInfo>();
             GalaSoft.MvvmLight.Messaging.IMessenger messenger = IoC.Get<GalaSoft.MvvmLight.Messaging.IMessenger>();
             Acr.UserDialogs.IUserDialogs dialogService = IoC.Get<Acr.UserDialogs.IUserDialogs>();
             QuaroFen.ArtemisManager.Models.DeviceContext deviceContext = IoC.Get<QuaroFen.ArtemisManager.Models.DeviceContext>();
             ITemplateManagementService templateService =  IoC.Get<ITemplateManagementService>();
 
-            BindingContext = new SaveTemplateViewModel(appState, navigator, dialogService, messenger, templateService, parameters.Item1, configuration);
+            BindingContext = new SaveTemplateViewModel(userInfo, navigator, dialogService, messenger, templateService, parameters.Item1, configuration);
         }
 
         /// <summary>
