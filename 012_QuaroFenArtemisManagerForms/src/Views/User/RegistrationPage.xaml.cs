@@ -16,7 +16,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
         /// and not in order, e.g. 258 follows 263 and 100 sits near the end, so nothing may rely on
         /// id order or range.
         /// </summary>
-        static readonly Dictionary<int, string> nameToCode = new Dictionary<int, string>()
+        static readonly Dictionary<int, string> countryNamesById = new Dictionary<int, string>()
 {
             { 200,"Afghanistan"},
             { 201,"Aland Islands"},
@@ -295,9 +295,9 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
 
             // The picker lists names in the dictionary's enumeration order, which decides what the
             // user sees. Only names are added, so the picker index is not an id.
-            foreach (var count in nameToCode.Keys)
+            foreach (var countryId in countryNamesById.Keys)
             {
-                countryNameEntry.Items.Add(nameToCode[count]);
+                countryNameEntry.Items.Add(countryNamesById[countryId]);
             }
             
             
@@ -314,7 +314,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
                     // This is a linear scan of all keys on each change. It cannot come up empty
                     // because every picker item came from this dictionary; First would throw if a
                     // name were ever added to the picker from elsewhere.
-                    vm.CountryId = nameToCode.Keys.First(k => nameToCode[k] == countryName );
+                    vm.CountryId = countryNamesById.Keys.First(k => countryNamesById[k] == countryName );
                 }
             };
 

@@ -15,7 +15,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
     {
         /// <summary>
         /// Builds the profile page. The service lookups come first so the view model can be built,
-        /// the picker is filled from nameToCode, and the keyboard "Completed" chain is wired.
+        /// the picker is filled from countryNamesById, and the keyboard "Completed" chain is wired.
         /// BindingContext is set last, once every handler that captures vm is attached.
         /// </summary>
         public UpdateProfilePage()
@@ -29,9 +29,9 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
             // The picker lists names only, in the order the dictionary enumerates its entries. The
             // numeric key is never shown; it is recovered from the chosen name when the selection
             // changes.
-            foreach (int countryName in nameToCode.Keys)
+            foreach (int countryId in countryNamesById.Keys)
             {
-                countryNameEntry.Items.Add(nameToCode[countryName]);
+                countryNameEntry.Items.Add(countryNamesById[countryId]);
             }
             var vm = new UpdateProfileViewModel(navigator, dialog, userService, userInfo, appSettingsService);
             countryNameEntry.SelectedIndexChanged += (sender, e) =>
@@ -43,10 +43,10 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
                     // Maps the chosen name back to its numeric id by a linear scan over the keys.
                     // For example, "Canada" gives 240 and "United States of America" gives 100.
                     // First throws if no entry has that name, so every picker item must come from
-                    // nameToCode. If two entries ever shared a name, the lower-enumerated key
+                    // countryNamesById. If two entries ever shared a name, the lower-enumerated key
                     // would always win.
                     var countryName = countryNameEntry.Items[countryNameEntry.SelectedIndex];
-                    vm.CountryId = nameToCode.Keys.First(k => nameToCode[k] == countryName);
+                    vm.CountryId = countryNamesById.Keys.First(k => countryNamesById[k] == countryName);
                 }
             };
 
@@ -101,13 +101,13 @@ namespace QuaroFen.ArtemisManager.Forms.Views.User
         }
 
         /// <summary>
-        /// Despite its name, this maps numeric country ids to display names. Keys must be unique,
+        /// This maps numeric country ids to display names. Keys must be unique,
         /// because a repeated key in the initializer throws when the type is first used. Ids are
         /// not contiguous or ordered by name: 258 sits after 263, "Great Britain (UK)" is 4459 and
         /// "United States of America" is 100. Names must stay distinct, because the reverse lookup
         /// matches on the name text.
         /// </summary>
-        private static readonly Dictionary<int, string> nameToCode = new Dictionary<int, string>
+        private static readonly Dictionary<int, string> countryNamesById = new Dictionary<int, string>
         {
             { 200, "Afghanistan"},
             { 201, "Aland Islands"},
