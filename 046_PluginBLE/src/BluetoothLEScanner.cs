@@ -30,8 +30,8 @@ namespace Plugin.BLE
         public BluetoothLEScanner(ILogService logService)
         {
             m_log = logService;
-            var m = (BluetoothManager)CrossCurrentActivity.Current.Activity.GetSystemService("bluetooth");
-            m_bluetoothAdapter = m.Adapter;
+            var bluetoothManager = (BluetoothManager)CrossCurrentActivity.Current.Activity.GetSystemService("bluetooth");
+            m_bluetoothAdapter = bluetoothManager.Adapter;
             if (m_bluetoothAdapter == null)
             {
                 m_log.Error(LOG_SENDER, "Failed to get the Bluetooth Adapater");

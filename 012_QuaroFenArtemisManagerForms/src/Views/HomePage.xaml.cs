@@ -33,7 +33,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 
 			var deviceContext = IoC.Get<DeviceContext>();
 
-			var n = IoC.Get<INavigator>();
+			var navigator = IoC.Get<INavigator>();
 			var userDialogs = IoC.Get<IUserDialogs>();
 			var hostDeviceInfo = IoC.Get<QuaroFen.ArtemisManager.Interfaces.IHostDeviceInfoService>();
 			var templateManagementService = IoC.Get<ITemplateManagementService>();
@@ -52,7 +52,7 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 			ListViewLearnOptions.ItemTapped += (sender, e) => {
 				OnLearnItemsTapped(sender, e);
 			};
-            var homeViewModel = new HomeViewModel(n, userAuthenticationInfo, templateManagementService, hostDeviceInfo, permissions, userDialogs);
+            var homeViewModel = new HomeViewModel(navigator, userAuthenticationInfo, templateManagementService, hostDeviceInfo, permissions, userDialogs);
 
 			// Resizes the shared template list to fit its rows, since the list does not size
 			// itself.
