@@ -178,8 +178,7 @@ namespace Plugin.BLE
         public async Task<bool> EstablishConnectionAsync(IDeviceInfo deviceInfo, bool isReadBLEModuleVersion)
         {
             this.IsReadBLEModuleVersion = isReadBLEModuleVersion;
-           var res=  await EstablishConnectionAsync(deviceInfo);
-            return res;
+            return await EstablishConnectionAsync(deviceInfo);
         }
 
         public async Task<bool> EstablishConnectionAsync(IDeviceInfo deviceInfo)

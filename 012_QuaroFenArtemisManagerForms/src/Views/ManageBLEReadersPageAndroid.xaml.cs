@@ -125,10 +125,8 @@ namespace QuaroFen.ArtemisManager.Forms.Views
 		{
 			// ViewModel w/ Device Selected From ListView
             var vm = (BindingContext as ManageBLEReadersViewModel);
-            var deviceTapped = selectedDevice;
-            var selectedRssi = deviceTapped.RSSI;
-            globalInfo.RSSI = selectedRssi;
-            vm.BLEDeviceTappedCommand.Execute (deviceTapped);
+            globalInfo.RSSI = selectedDevice.RSSI;
+            vm.BLEDeviceTappedCommand.Execute (selectedDevice);
 
 			// Show Device Operations
 			var userDialogs = IoC.Get<IUserDialogs> ();
