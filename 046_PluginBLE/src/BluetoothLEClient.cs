@@ -356,7 +356,7 @@ namespace Plugin.BLE
                 // This is the standard Client Characteristic Configuration descriptor. Writing it
                 // switches notifications on at the reader, and the task completes in
                 // OnDescriptorWrite.
-                BtGattDescriptor descriptor = notifyCharacteristic.GetDescriptor(Java.Util.UUID.FromString("00002902-0000-1000-8000-00805f9b34fb"));
+                BtGattDescriptor descriptor = notifyCharacteristic.GetDescriptor(Java.Util.UUID.FromString(BLEConstants.CHARACTERISTIC_UPDATE_NOTIFICATION_DESCRIPTOR_UUID));
 
                 if (IsReadBLEModuleVersion)
                 {
@@ -748,13 +748,13 @@ namespace Plugin.BLE
                 {
                     // Android typically returns "0000XXXX-0000-1000-8000-00177A000002" where "XXXX" is the Alias/header.
                     string uuid = service.Uuid.ToString().Substring(0, 30).ToUpper();
-                    string uuidServiceUUID = "00009800-0000-1000-8000-00177A000002".Substring(0, 30);
+                    string uuidServiceUUID = BLEConstants.SEOS_SERVICE_UUID.Substring(0, 30);
                     if (uuid.Equals(uuidServiceUUID))
                     {
                         // The characteristic keeps the service's own last 6 characters. For
                         // service 00009800-0000-1000-8000-00177a000002 this gives
                         // 0000AA00-0000-1000-8000-00177A + 000002.
-                        string uuidCharacteristique = "0000AA00-0000-1000-8000-00177A000002".Substring(0, 30) + service.Uuid.ToString().Substring(30);
+                        string uuidCharacteristique = BLEConstants.SEOS_COMMAND_RESP_CHAR_UUID.Substring(0, 30) + service.Uuid.ToString().Substring(30);
                         channel.notifyCharacteristic = service.GetCharacteristic(Java.Util.UUID.FromString(uuidCharacteristique));
                         if (null != channel.notifyCharacteristic)
                             channel.log.Debug(LOG_SENDER, channel.notifyCharacteristic.Uuid.ToString());

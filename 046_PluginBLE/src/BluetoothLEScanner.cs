@@ -71,7 +71,7 @@ namespace Plugin.BLE
             });
             // The scanner runs for about 2 seconds per cycle; with the 5-second timer in Scan this
             // leaves roughly 3 seconds idle between scans.
-            await Task.Delay(2000);
+            await Task.Delay(BLEConstants.BLE_SCAN_START_DURATION);
             RunOnMainThread(() =>
             {
                 bleScanner.StopScan(m_scanCallback);
