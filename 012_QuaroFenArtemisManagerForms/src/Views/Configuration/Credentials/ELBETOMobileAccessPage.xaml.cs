@@ -32,14 +32,14 @@ namespace QuaroFen.ArtemisManager.Forms.Views.Configuration.Credentials
                 // The offset is 1 on other platforms and 1 - Count on Android. The Android height
                 // works out to Count * (RowHeight + 1) - 1. For example, 3 rows of 44 give 131 on
                 // Android and 131 elsewhere; with 0 rows, Android gets 1 and others get -1.
-                int isAndroid = Device.RuntimePlatform == Device.Android ? (1 - viewModel.MIFAREDESFireCredentials.Count) : 1;
-                MIFAREDESFireListViewCredentials.HeightRequest = viewModel.MIFAREDESFireCredentials.Count * MIFAREDESFireListViewCredentials.RowHeight - isAndroid;
+                int offset = Device.RuntimePlatform == Device.Android ? (1 - viewModel.MIFAREDESFireCredentials.Count) : 1;
+                MIFAREDESFireListViewCredentials.HeightRequest = viewModel.MIFAREDESFireCredentials.Count * MIFAREDESFireListViewCredentials.RowHeight - offset;
             };
 
             // Same sizing rule as the DESFire list, applied to the Classic credentials.
             viewModel.MIFAREClassicCredentials.CollectionChanged += async (sender, e) => {
-                int isAndroid = Device.RuntimePlatform == Device.Android ? (1 - viewModel.MIFAREClassicCredentials.Count) : 1;
-                MIFAREClassicListViewCredentials.HeightRequest = viewModel.MIFAREClassicCredentials.Count * MIFAREClassicListViewCredentials.RowHeight - isAndroid;
+                int offset = Device.RuntimePlatform == Device.Android ? (1 - viewModel.MIFAREClassicCredentials.Count) : 1;
+                MIFAREClassicListViewCredentials.HeightRequest = viewModel.MIFAREClassicCredentials.Count * MIFAREClassicListViewCredentials.RowHeight - offset;
             };
 
             BindingContext = viewModel;
