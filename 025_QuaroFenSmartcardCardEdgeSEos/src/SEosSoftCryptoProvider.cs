@@ -602,6 +602,12 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
             if (dataTag != 0x99)
                 throw new SEosException(Associations.ErrorSecurityStatusNotSatisfied + encryptedAdpu);
 
+            //The answer ends with the 8-byte MAC object over, as in Wrap, the counter and the padded objects before it
+            int macStart = Math.Max(0, encryptedAdpu.Length - 20);
+            string macInput = this.SessionKey + AddPadding2(encryptedAdpu.Substring(0, macStart), GetEngine().GetBlockSize());
+            if (!encryptedAdpu.Substring(macStart).Equals(ASN1Util.Build(Identifier.CRYPTOGRAM_MAC, GenerateMacFromHexEncodedString(macInput)), StringComparison.OrdinalIgnoreCase))
+                throw new SEosException(Associations.ErrorSecurityStatusNotSatisfied + encryptedAdpu);
+
             if (dataBytes.StartsWith(TWO_BYTE_PADDING_4F81))
                 IncrementLastByte();
 

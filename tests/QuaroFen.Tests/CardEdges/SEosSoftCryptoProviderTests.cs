@@ -86,6 +86,28 @@ namespace QuaroFen.Tests.CardEdges
             return Str(cardEnc) + cardMac;
         }
 
+        /// <summary>
+        /// Session keys: SHA-256 over counter 1, both key halves, the algorithm pair and both randoms.
+        /// </summary>
+        private static string SessionKeys(string keyIFD, string rndIFD)
+        {
+            byte[] input = Hex("00000000" + keyIFD.Substring(0, 16) + KeyICC.Substring(0, 16) + "0909" + RndICC + rndIFD);
+            Util.SetUInt32(input, 0, 1);
+            return Str(SHA256.Create().ComputeHash(input));
+        }
+
+        /// <summary>
+        /// The card's secured answer: the objects, then their MAC over the command's counter and the padded objects.
+        /// </summary>
+        private static string CardAnswer(string sessionKeys, string rndIFD, string objects)
+        {
+            byte[] counter = Hex(RndICC + rndIFD);
+            for (int i = counter.Length - 1; ++counter[i] == 0 && i > 0; i--) { }
+            string padded = objects + "80";
+            while (padded.Length % 32 != 0) padded += "00";
+            return objects + "8E08" + Mac8(sessionKeys.Substring(32, 32), Hex(Str(counter) + padded));
+        }
+
         [Fact]
         public void MutualAuthenticationOpensTheSession()
         {
@@ -116,10 +138,7 @@ namespace QuaroFen.Tests.CardEdges
             string rndIFD, keyIFD;
             provider.VerifyCryptogram(Authenticate(provider, false, out rndIFD, out keyIFD));
 
-            // Session keys: SHA-256 over counter 1, both key halves, the algorithm pair and both randoms.
-            byte[] input = Hex("00000000" + keyIFD.Substring(0, 16) + KeyICC.Substring(0, 16) + "0909" + RndICC + rndIFD);
-            Util.SetUInt32(input, 0, 1);
-            string sessionKeys = Str(SHA256.Create().ComputeHash(input));
+            string sessionKeys = SessionKeys(keyIFD, rndIFD);
             string encKey = sessionKeys.Substring(0, 32);
 
             string header = "00CB3FFF";
@@ -134,10 +153,28 @@ namespace QuaroFen.Tests.CardEdges
             Assert.StartsWith("97008E08", rest);
 
             // The card's answer: ciphered data, status word, MAC.
-            string answer = ASN1Util.Build("87", Str(Aes(true, encKey, Hex("AABB80" + new string('0', 26))))) + "99029000" + "8E080102030405060708";
+            string answer = CardAnswer(sessionKeys, rndIFD, ASN1Util.Build("87", Str(Aes(true, encKey, Hex("AABB80" + new string('0', 26))))) + "99029000");
             string clear;
             Assert.Equal("9000", provider.UnWrap(answer, out clear));
             Assert.Equal("AABB", clear);
+        }
+
+        [Theory]
+        [InlineData(7)]  // in the status word
+        [InlineData(12)] // in the MAC
+        public void UnWrapRefusesAnAnswerThatItsMacDoesNotCover(int changedDigit)
+        {
+            SEosSoftCryptoProvider provider = SelectedProvider();
+            string rndIFD, keyIFD;
+            provider.VerifyCryptogram(Authenticate(provider, false, out rndIFD, out keyIFD));
+            string header = "00CB3FFF";
+            provider.Wrap(ref header, "5C025F10");
+
+            string answer = CardAnswer(SessionKeys(keyIFD, rndIFD), rndIFD, "99029000");
+            answer = answer.Remove(changedDigit, 1).Insert(changedDigit, answer[changedDigit] == '0' ? "1" : "0");
+            string clear;
+
+            Assert.Throws<SEosException>(() => provider.UnWrap(answer, out clear));
         }
 
         [Fact]
