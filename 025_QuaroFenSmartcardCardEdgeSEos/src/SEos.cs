@@ -167,7 +167,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
             // SET PARAMETERS.
             do
             {
-                sw = Transmit("00A4040000", out selectResponse);
+                sw = Transmit("00A40400" + (AID.Length / 2).ToString("X2") + AID + "00", out selectResponse);
                 if (sw == "9000")
                 {
                     return selectResponse;
@@ -210,7 +210,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         {
             // This sends the same APDU as SelectByAID, but without the recovery loop, and discards
             // the response.
-            string sw = Transmit("00A4040000");
+            string sw = Transmit("00A40400" + (AID.Length / 2).ToString("X2") + AID + "00");
             if (sw != "9000")
             {
                 CheckResponse(sw);
