@@ -193,15 +193,15 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                 combinedRecord += firmwareRecords[ii];
             }
 
+            //get record length
+            int recordLen = firmwareRecords[0].Length;
+
             // Entries from the target onward are rebuilt from the joined text and cut to the
             // length of the first entry; only the last piece may be shorter.
             while (firmwareRecords.Count > targetRecordIndex)
             {
                 firmwareRecords.RemoveAt(firmwareRecords.Count - 1);
             }
-
-            //get record length
-            int recordLen = firmwareRecords[0].Length;
 
             //add combined rexords to firmwareRecords
             while (combinedRecord.Length > 0)

@@ -251,14 +251,14 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                             }
                             else
                             {
-                                if (maxN - minN <= 1)
-                                {
-                                    break;
-                                }
-
                                 if (N > minN)
                                 {
                                     minN = N;
+                                }
+
+                                if (maxN - minN <= 1)
+                                {
+                                    break;
                                 }
                                 N = minN + (maxN - minN) / 2;
                                 continue;

@@ -117,15 +117,17 @@ namespace QuaroFen.Tests.ArtemisFirmware
             Assert.Equal(0x2002, walker.MaximumAddress);
         }
 
-        [Fact]
-        public void RecordGoesInFrontOfTheActivationTagAndEntriesKeepTheirLength()
+        [Theory]
+        [InlineData(10)]
+        [InlineData(32)]    // one entry holds the whole image
+        public void RecordGoesInFrontOfTheActivationTagAndEntriesKeepTheirLength(int entrySize)
         {
             string before = "01000400001000" + "020003AABBCC";
-            var records = Chunks(before + "090000", 10);
+            var records = Chunks(before + "090000", entrySize);
 
             new LpcRecordWalker().AddBeforeActivationTag(records, "FE0001AA");
 
-            Assert.Equal(Chunks(before + "FE0001AA" + "090000", 10), records);
+            Assert.Equal(Chunks(before + "FE0001AA" + "090000", entrySize), records);
         }
 
         [Fact]
@@ -135,6 +137,17 @@ namespace QuaroFen.Tests.ArtemisFirmware
 
             var ex = Assert.Throws<Exception>(() => new LpcRecordWalker().AddBeforeActivationTag(records, "FE0001AA"));
             Assert.Contains("activation tag", ex.Message);
+        }
+
+        [Fact]
+        public void SnmpAnalysisKeepsAOneByteDataRecord()
+        {
+            var analyzer = new SnmpAnalyzer();
+
+            var analysis = System.Threading.Tasks.Task.Run(() => analyzer.Analyze(new List<string> { "01000400001000", "020001AA", "090000" }));
+
+            Assert.True(analysis.Wait(TimeSpan.FromSeconds(5)));
+            Assert.Equal(new[] { "01000400001000" + "020001AA" + "090000" }, analyzer.Records);
         }
     }
 }
