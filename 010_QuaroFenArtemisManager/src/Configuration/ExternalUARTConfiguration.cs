@@ -48,8 +48,8 @@ namespace QuaroFen.ArtemisManager.Configuration
                 // Each field is written as fixed-width uppercase hex, so the result is always 12
                 // characters.
                 sb.Append(((uint)BaudRate).ToString("X8"));
-                sb.Append(((byte)Parity).ToString("X2"));
                 sb.Append(((byte)StopBit).ToString("X2"));
+                sb.Append(((byte)Parity).ToString("X2"));
 
                 return sb.ToString();
             }

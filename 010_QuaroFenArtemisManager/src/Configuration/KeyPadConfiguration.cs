@@ -347,17 +347,17 @@ namespace QuaroFen.ArtemisManager.Configuration
                             break;
                     }
 
-                    // PinBehaviorFlags holds one flag only: each later set bit overwrites the
-                    // earlier one. Example: 0x22 ends as AppendEnterCode while Keybeep stays true.
+                    // PinBehaviorFlags collects every flag bit set. Example: 0x22 gives Keybeep and
+                    // AppendEnterCode.
                     if ((arr[11] & 0x02) == 0x02)
                     {
                         Keybeep = true;
-                        PinBehaviorFlags = BehaviorFlags.Keybeep;
+                        PinBehaviorFlags |= BehaviorFlags.Keybeep;
                     }
                     if ((arr[11] & 0x04) == 0x04)
                     {
                         AddParity = true;
-                        PinBehaviorFlags = BehaviorFlags.AddParity;
+                        PinBehaviorFlags |= BehaviorFlags.AddParity;
 
                     }
 
@@ -365,26 +365,26 @@ namespace QuaroFen.ArtemisManager.Configuration
                     if ((arr[11] & 0x08) == 0x08)
                     {
                         ClearAndEnterAreFunctions = true;
-                        PinBehaviorFlags = BehaviorFlags.ClearAndEnterAreFunctions;
+                        PinBehaviorFlags |= BehaviorFlags.ClearAndEnterAreFunctions;
                     }
 
                     if ((arr[11] & 0x10) == 0x10)
                     {
                         ClearAndEnterEncodedAs0xEAnd0xFIfCheckedElse0xAAnd0xB = true;
-                        PinBehaviorFlags = BehaviorFlags.ClearAndEnterEncodedAs0xEAnd0xFIfCheckedElse0xAAnd0xB;
+                        PinBehaviorFlags |= BehaviorFlags.ClearAndEnterEncodedAs0xEAnd0xFIfCheckedElse0xAAnd0xB;
                     }
 
 
                     if ((arr[11] & 0x20) == 0x20)
                     {
                         AppendEnterCode = true;
-                        PinBehaviorFlags = BehaviorFlags.AppendEnterCode;
+                        PinBehaviorFlags |= BehaviorFlags.AppendEnterCode;
                     }
 
                     // 0x0E = 0000 1110
                     if ((arr[11] & 0x0E) == 0x0E)
                     {
-                        PinBehaviorFlags = BehaviorFlags.AddParityClearAndEnterAreFunctionsClearAndEnterCodeFalse;
+                        PinBehaviorFlags |= BehaviorFlags.AddParityClearAndEnterAreFunctionsClearAndEnterCodeFalse;
                     }
 
 

@@ -78,15 +78,10 @@ namespace QuaroFen.ArtemisManager.Configuration
             // currentOidValues must not be null here, unlike in the other configurations.
             if (currentOidValues.Count > 0 && currentOidValues[0].Value != null && _cfgItem == null)
             {
-                // Raw holds the re-encoded value, not the text as read, so the byte order follows
-                // Encode.
+                // Raw holds the re-encoded value, not the text as read.
                 Props.Raw = new Properties(currentOidValues[0].Value).Encode();
 
                 Props.BaudRate = (BaudRate)UInt32.Parse(currentOidValues[0].Value.Substring(0, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
-                // Parsing reads the byte after the baud rate as StopBit and the last byte as
-                // Parity, while Encode writes Parity first. A value that is decoded and then
-                // encoded therefore swaps those two bytes. Example: "000025800102" becomes
-                // "000025800201".
                 Props.StopBit = (StopBit)Byte.Parse(currentOidValues[0].Value.Substring(8, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
                 Props.Parity = (Parity)Byte.Parse(currentOidValues[0].Value.Substring(10, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
 
@@ -184,8 +179,8 @@ namespace QuaroFen.ArtemisManager.Configuration
                 var sb = new StringBuilder();
                 // Baud rate is written as 8 hex digits. Example: 9600 gives "00002580".
                 sb.Append(((UInt32)BaudRate).ToString("X8"));
-                sb.Append(((Byte)Parity).ToString("X2"));
                 sb.Append(((Byte)StopBit).ToString("X2"));
+                sb.Append(((Byte)Parity).ToString("X2"));
                 return sb.ToString();
             }
         }

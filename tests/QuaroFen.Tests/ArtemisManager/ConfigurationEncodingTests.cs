@@ -22,7 +22,7 @@ namespace QuaroFen.Tests.ArtemisManager
         }
 
         [Fact]
-        public void UartValueIsWrittenAsBaudRateParityAndStopBit()
+        public void UartValueIsWrittenAsBaudRateStopBitAndParity()
         {
             var props = new UARTConfiguration.Properties(null)
             {
@@ -31,7 +31,32 @@ namespace QuaroFen.Tests.ArtemisManager
                 StopBit = StopBit.One,
             };
 
-            Assert.Equal("0001C2000201", props.Encode());
+            Assert.Equal("0001C2000102", props.Encode());
+        }
+
+        [Fact]
+        public void UartValueReadFromTheReaderIsWrittenBackUnchanged()
+        {
+            var configuration = new UARTConfiguration();
+            var readerInfo = new ReaderInfo();
+            readerInfo.HardwareInfo.CoreBoardInfo = new CoreBoardInfo
+            {
+                BoardRev = new CoreBoardRev { Value = CoreBoardRev.EnumType.CoreBoardGalaxy }
+            };
+
+            var items = configuration.BuildReaderConfigurationItemList(readerInfo,
+                new List<OidValue> { new OidValue { OID = "030107014C", Value = "000025800203" } }, false);
+
+            Assert.Equal("000025800203", items[0].Value);
+        }
+
+        [Fact]
+        public void ExternalUartValueReadFromTheReaderIsWrittenBackUnchanged()
+        {
+            var items = new ExternalUARTConfiguration().BuildReaderConfigurationItemList(null,
+                new List<OidValue> { new OidValue { OID = "030107014C", Value = "000025800203" } }, false);
+
+            Assert.Equal("000025800203", items[0].Value);
         }
 
         [Fact]
@@ -144,6 +169,17 @@ namespace QuaroFen.Tests.ArtemisManager
             Assert.Equal(BacklightModes.OnByKeypress, props.KeypadBacklight);
             Assert.Equal(0xFF, props.FacilityCode);
             Assert.Equal(value, props.Encode());
+        }
+
+        [Theory]
+        [InlineData("22")]
+        [InlineData("2E")]
+        [InlineData("16")]
+        public void KeypadBehaviourByteWithSeveralFlagsRoundTrips(string behaviour)
+        {
+            var value = "0A14030504060201FF0001" + behaviour;
+
+            Assert.Equal(value, new KeyPadConfiguration.Properties(value).Encode());
         }
 
         [Fact]
