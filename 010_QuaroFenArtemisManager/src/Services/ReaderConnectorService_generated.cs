@@ -456,7 +456,7 @@ namespace QuaroFen.ArtemisManager.Services {
                 var serialNumberAsStringHexa = Util.ByteArrayToHexString(await GetSamSerialNumber());
                 string oidStr = null;
                 // Requires GetCoreBoardInfoAsync to have run. Any revision not listed leaves
-                // oidStr null.
+                // oidStr null, and the engine ID stays null.
                 if (ReaderInfo.HardwareInfo.CoreBoardInfo.BoardRev.Value == CoreBoardRev.EnumType.Rev1)
                 {
                     oidStr = "1.3.6.1.4.1.29240.1.1.3.5.15." + new BigInteger(serialNumberAsStringHexa, 16).ToString(10);
@@ -489,8 +489,8 @@ namespace QuaroFen.ArtemisManager.Services {
                 {
                     oidStr = "1.3.6.1.4.1.29240.1.1.3.5.30." + new BigInteger(serialNumberAsStringHexa, 16).ToString(10);
                 }
-                var oidByteArray = SnmpV3.OIDEncode(oidStr);
-                this.ReaderInfo.ComputedFinalElbetoAdminEngineId = oidByteArray.ToHex();
+                var oidByteArray = oidStr == null ? null : SnmpV3.OIDEncode(oidStr);
+                this.ReaderInfo.ComputedFinalElbetoAdminEngineId = oidByteArray?.ToHex();
             }            
             return this.ReaderInfo.ComputedFinalElbetoAdminEngineId;
         }

@@ -9,6 +9,7 @@ using Plugin.Logging.Abstractions;
 using QuaroFen.ArtemisManager;
 using QuaroFen.ArtemisManager.Models;
 using QuaroFen.ArtemisManager.Services;
+using QuaroFen.Asn1.Messaging.Artemis;
 using Xunit;
 
 namespace QuaroFen.Tests.ArtemisManager
@@ -48,13 +49,13 @@ namespace QuaroFen.Tests.ArtemisManager
             public string Address => "reader";
         }
 
-        private static ReaderConnectorService Connect(ScriptedChannel channel)
+        private static ReaderConnectorService Connect(ScriptedChannel channel, ReaderInfo readerInfo = null)
         {
             var context = new DeviceContext
             {
                 CommunicationChannel = channel,
                 DeviceInfo = new BleDevice(),
-                ReaderInfo = new ReaderInfo(),
+                ReaderInfo = readerInfo ?? new ReaderInfo(),
             };
             return new ReaderConnectorService(new Plugin.Logging.LogService(TextWriter.Null), context);
         }
@@ -70,6 +71,17 @@ namespace QuaroFen.Tests.ArtemisManager
             await Connect(channel).SendOperationSelectionResponse(operation, parameter);
 
             Assert.Equal(expected, Util.ByteArrayToHexString(channel.Sent.Single()));
+        }
+
+        [Theory]
+        [InlineData(CoreBoardRev.EnumType.Rev8, "2B0601040181E438010103051E8F7F")]
+        [InlineData(CoreBoardRev.EnumType.Unsupported, null)]
+        public async Task EngineIdFollowsTheBoardRevisionAndStaysUnsetForOtherBoards(CoreBoardRev.EnumType board, string expected)
+        {
+            var readerInfo = new ReaderInfo { SamSerialNumber = new byte[] { 0x07, 0xFF } };
+            readerInfo.HardwareInfo.CoreBoardInfo = new CoreBoardInfo { BoardRev = new CoreBoardRev { Value = board } };
+
+            Assert.Equal(expected, await Connect(new ScriptedChannel(608), readerInfo).GetComputedFinalElbetoAdminEngineId());
         }
 
         [Fact]
