@@ -20,18 +20,12 @@ namespace QuaroFen.ArtemisManager.Extensions
             int index = -1;
             var enumerator = self.GetEnumerator();
 
-            // Reset lets some enumerators throw NotSupportedException, so this call can fail for
-            // those sequences.
-            enumerator.Reset();
-
             int currentPosition = 0;
 
             while (enumerator.MoveNext())
             {
 
-                // == on object compares references, so equal boxed values or different string
-                // instances are not found.
-                if (enumerator.Current == obj)
+                if (Equals(enumerator.Current, obj))
                 {
                     index = currentPosition;
                     break;
