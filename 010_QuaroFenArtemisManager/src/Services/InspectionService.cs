@@ -690,8 +690,8 @@ namespace QuaroFen.ArtemisManager.Services
                
 
                 // The loop walks the slot table from index 0 and stops early once the count of
-                // visited slots reaches AllocatedSlotNumber, or at the last slot of
-                // TotalSlotNumber.
+                // assembly slots found reaches AllocatedSlotNumber, or at the last slot of
+                // TotalSlotNumber. Free slots in between are not counted.
                 for(var segNumber = 0; segNumber < persistentInfo.TotalSlotNumber; segNumber ++)
                 {
                     bool lastRequest = segNumber == (persistentInfo.TotalSlotNumber - 1);
@@ -718,9 +718,10 @@ namespace QuaroFen.ArtemisManager.Services
                             assemblyInfo.AssociatedAsset = assetInfo;
                             m_currentReaderInfo.ResidentAssemblies.Add(assemblyInfo);
                         }
+
+                        ++allocatedSlots;
                     }
 
-                    ++allocatedSlots;
                     incrementSum += increment;
                     UpgradeProgress(progress, gp, (int)(startProgress + incrementSum));
 
