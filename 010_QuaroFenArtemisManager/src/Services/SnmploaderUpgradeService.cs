@@ -63,6 +63,7 @@ namespace QuaroFen.ArtemisManager.Services
                 }
 
                 m_log.Info(nameof(SamUpgradeService), "Calling SetupSamBootloadCommunication");
+                await SetupSamBootloadCommunication();
 
                 m_log.Info(nameof(SamUpgradeService), "After SetupSamBootloadCommunication");
                 sanityCheck = true;
