@@ -49,6 +49,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     freeGetValueEnabled = (limitedCreditOptions & 0x02) != 0;
                     break;
 
+                case DESfireFileType.Linear:
                 case DESfireFileType.Cyclic:
 
                     // 3-byte little-endian fields, each 6 hex characters: "100000" swaps to
@@ -58,9 +59,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                     this.currentNumberRecords = (int)Util.Swap3(uint.Parse(fileSettings.Substring(20, 6), NumberStyles.HexNumber));
                     break;
 
-                // Any unknown type falls through to the Linear layout and reads only a 3-byte file
-                // size.
-                case DESfireFileType.Linear:
+                // Standard, backup and any unknown type read only a 3-byte file size.
                 default:
                 fileSize = Util.Swap3(uint.Parse(fileSettings.Substring(8, 6), NumberStyles.HexNumber));
                     break;
@@ -130,7 +129,7 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
 
         public override string ToString()
         {
-            // Always shows fileSize, which stays 0 for value and cyclic files.
+            // Always shows fileSize, which stays 0 for value and record files.
             StringBuilder builder = new StringBuilder();
             builder.AppendLine(string.Format(Resources.STR_FILE_TYPE, fileType));
             builder.AppendLine(String.Format(Resources.STR_FILE_SIZE, fileSize));

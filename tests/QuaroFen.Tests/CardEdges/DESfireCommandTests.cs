@@ -125,6 +125,19 @@ namespace QuaroFen.Tests.CardEdges
         }
 
         [Theory]
+        [InlineData("0300EEEE100000050000020000")]
+        [InlineData("0400EEEE100000050000020000")]
+        public void RecordFileSettingsReadRecordSizeAndCounts(string settings)
+        {
+            DESfireFileSettings fileSettings = new DESfireFileSettings(settings);
+
+            Assert.Equal(16, fileSettings.RecordSize);
+            Assert.Equal(5, fileSettings.MaxNumberRecords);
+            Assert.Equal(2, fileSettings.CurrentNumberRecords);
+            Assert.Equal(0u, fileSettings.FileSize);
+        }
+
+        [Theory]
         [InlineData(DESfireSetConfigOption.Configuration, new byte[] { 0x04 })]
         [InlineData(DESfireSetConfigOption.Configuration, new byte[] { 0x01, 0x00 })]
         [InlineData(DESfireSetConfigOption.Personalize, new byte[] { 0x00 })]
