@@ -36,7 +36,7 @@ namespace QuaroFen.Smartcard.Discovery
             m_reader.SetProtocol(RF_Protocol.BPICO);
             m_reader.SetSpeed(RF_Speed.SPEED_212, RF_Speed.SPEED_212, true);
             // This loop only ends through the return below, which is reached when a probe gets no
-            // bytes and a status other than RX_OK. Each selected card is halted so that the next
+            // bytes and no collision. Each selected card is halted so that the next
             // round can answer with a different card.
             while (true)
             {
@@ -53,9 +53,9 @@ namespace QuaroFen.Smartcard.Discovery
                     ushort numRxBits;
                     byte[] actRespBytes = new byte[12];
                     RF_RxStatus rxStatus = Identify(out numRxBits, actRespBytes);
-                    // Zero bits together with an error status means no card answered, so discovery
-                    // stops with whatever was collected so far.
-                    if ((numRxBits == 0) && ((rxStatus & RF_RxStatus.RXBITMASK) != RF_RxStatus.RX_OK))
+                    // Zero bits without a collision means no card answered, so discovery stops with
+                    // whatever was collected so far.
+                    if ((numRxBits == 0) && ((rxStatus & RF_RxStatus.RX_COLLISION) != RF_RxStatus.RX_COLLISION))
                     {
                         return;
                     }
@@ -208,7 +208,7 @@ namespace QuaroFen.Smartcard.Discovery
                     ushort numRxBits;
                     byte[] actRespBytes = new byte[12];
                     RF_RxStatus rxStatus = Identify(out numRxBits, actRespBytes);
-                    if ((numRxBits == 0) && ((rxStatus & RF_RxStatus.RXBITMASK) != RF_RxStatus.RX_OK))
+                    if ((numRxBits == 0) && ((rxStatus & RF_RxStatus.RX_COLLISION) != RF_RxStatus.RX_COLLISION))
                     {
                         return null;
                     }

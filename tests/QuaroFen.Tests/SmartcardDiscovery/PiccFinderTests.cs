@@ -109,6 +109,24 @@ namespace QuaroFen.Tests.SmartcardDiscovery
             Assert.Empty(found);
         }
 
+        [Fact]
+        public void PicoTypeBFinderRetriesAnIdentifyThatCollided()
+        {
+            var found = new List<PICCInfo>();
+
+            new PICOISO1443_BFinder(new PicoTypeBField("1122334455667788", "8877665544332211")).Find(found);
+
+            Assert.Equal(new[] { "1122334455667788", "8877665544332211" }, found.ConvertAll(p => p.SerialNumber).ToArray());
+        }
+
+        [Fact]
+        public void PicoTypeBAnticollisionRetriesAnIdentifyThatCollided()
+        {
+            PICCInfo picc = new PICOISO1443_BFinder(new PicoTypeBField("1122334455667788")).RunAnticollision();
+
+            Assert.Equal("1122334455667788", picc?.SerialNumber);
+        }
+
         /// <summary>
         /// An inventory reply followed by its ISO 15693 CRC, or by a wrong one.
         /// </summary>
@@ -151,6 +169,65 @@ namespace QuaroFen.Tests.SmartcardDiscovery
                 numRxBits = 0;
                 rxStatus = RF_RxStatus.OK;
                 rxFrameTime = 0;
+            }
+
+            public RxData Transceive(TxData txData, int maxRxSize)
+            {
+                throw new NotSupportedException();
+            }
+        }
+
+        /// <summary>
+        /// PicoPass cards in a Type B field: the first identify collides, each later one is answered
+        /// by the next card, and a select gets the serial number back. Once all cards answered, the
+        /// field stays silent.
+        /// </summary>
+        private class PicoTypeBField : RF_IReader
+        {
+            private readonly Queue<string> serials;
+            private bool collided;
+
+            public PicoTypeBField(params string[] serials)
+            {
+                this.serials = new Queue<string>(serials);
+            }
+
+            public void SetProtocol(RF_Protocol protocol)
+            {
+            }
+
+            public void SetSpeed(RF_Speed txSpeed, RF_Speed rxSpeed, bool disableFraming)
+            {
+            }
+
+            public void Transceive(byte[] txData, ushort numTxBytes, byte numRxTxBits, RF_Flags flags, byte[] rxData, out ushort numRxBytes, out byte numRxBits, out RF_RxStatus rxStatus, uint timeOut, uint guardTime, out uint rxFrameTime)
+            {
+                Transceive(txData, numTxBytes, numRxTxBits, flags, rxData, 0, out numRxBytes, out numRxBits, out rxStatus, timeOut, guardTime, out rxFrameTime);
+            }
+
+            public void Transceive(byte[] txData, ushort numTxBytes, byte numRxTxBits, RF_Flags flags, byte[] rxData, int rxOffset, out ushort numRxBytes, out byte numRxBits, out RF_RxStatus rxStatus, uint timeOut, uint guardTime, out uint rxFrameTime)
+            {
+                numRxBits = 0;
+                rxFrameTime = 0;
+                numRxBytes = 0;
+                rxStatus = RF_RxStatus.TIMEOUT;
+                string answer = null;
+                if (txData[0] == 0x0C && !collided)
+                {
+                    collided = true;
+                    rxStatus = RF_RxStatus.COLLISION;
+                    return;
+                }
+                if (txData[0] == 0x0C && serials.Count > 0)
+                    answer = serials.Peek();
+                else if (txData[0] == 0x8E && numTxBytes > 1)
+                    answer = serials.Dequeue();
+                if (answer == null)
+                    return;
+                byte[] frame = Util.HexStringToByteArray(answer + Crc16.Compute(0xE012, answer));
+                Array.Copy(frame, 0, rxData, rxOffset, frame.Length);
+                numRxBytes = (ushort)frame.Length;
+                rxStatus = RF_RxStatus.OK;
             }
 
             public RxData Transceive(TxData txData, int maxRxSize)
