@@ -277,12 +277,12 @@ namespace QuaroFen.Smartcard.PCSC
 
 		private void smartButton_Click(object sender, EventArgs e)
 		{
-			EnumerateReaders(ReaderEnumerationMode.AllReaders);
+			EnumerateReaders(ReaderEnumerationMode.ReadersWithCards);
 		}
 
 		private void allReadersButton_Click(object sender, EventArgs e)
 		{
-			EnumerateReaders(ReaderEnumerationMode.ReadersWithCards);
+			EnumerateReaders(ReaderEnumerationMode.AllReaders);
 		}
 
 		private void EnumerateReaders(ReaderEnumerationMode mode)
