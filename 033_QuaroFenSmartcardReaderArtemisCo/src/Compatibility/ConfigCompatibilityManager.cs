@@ -137,9 +137,9 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                 // A null result drops the entry from the output list.
                 if (newEntry != null)
                 {
-                    // The list counts as changed when a handler returns several entries or one
-                    // entry that differs from the input. An empty result makes newEntry[0] throw.
-                    if (!ret && (newEntry.Count > 1 || !entry.AreEqual(newEntry[0])))
+                    // The list counts as changed when a handler returns no entry, several entries or
+                    // one entry that differs from the input.
+                    if (!ret && (newEntry.Count != 1 || !entry.AreEqual(newEntry[0])))
                         ret = true;
                     newEntries.AddRange(newEntry);
                 }

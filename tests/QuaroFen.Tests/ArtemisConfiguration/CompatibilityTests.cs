@@ -121,6 +121,20 @@ namespace QuaroFen.Tests.ArtemisConfiguration
         }
 
         [Fact]
+        public void AnEntryDroppedByItsHandlerLeavesTheOthers()
+        {
+            ConfigCompatibilityManager.AddHandler(new DroppingHandler());
+            List<ConfigurationItem> entries = new List<ConfigurationItem>
+            {
+                new ConfigurationItem(DroppingHandler.Oid, "AA", "dropped"),
+                new ConfigurationItem("0301070113", "BB", "kept"),
+            };
+
+            Assert.True(ConfigCompatibilityManager.Process(ref entries, Release.R8));
+            Assert.Equal("BB", Assert.Single(entries).Value);
+        }
+
+        [Fact]
         public void HandlersAreAddedOnceAndRemovedByDescription()
         {
             IConfigCompatibility keypad = ConfigCompatibilityManager.CompatibilityHandlers.First(h => h is KeypadConfigCompatibility);
@@ -131,6 +145,35 @@ namespace QuaroFen.Tests.ArtemisConfiguration
 
             Assert.DoesNotContain(keypad, ConfigCompatibilityManager.CompatibilityHandlers);
             Assert.Null(ConfigCompatibilityManager.MatchEntry(MobileIdConfigurator.OID_KEYPAD_CONFIGURATION, Release.R8));
+        }
+
+        /// <summary>
+        /// A handler that removes the entries of its OID.
+        /// </summary>
+        private class DroppingHandler : BaseConfigCompatibility, IConfigCompatibility
+        {
+            public const string Oid = "0301070199";
+
+            public DroppingHandler()
+            {
+                description = "Drops " + Oid;
+                compatibleOid = Oid;
+            }
+
+            public bool Matches(string OID, Release targetRelease)
+            {
+                return OID == Oid;
+            }
+
+            public List<ConfigurationItem> Process(ConfigurationItem entry, Release targetRelease, bool keepOldEntry)
+            {
+                return new List<ConfigurationItem>();
+            }
+
+            public List<SimpleConfigEntry> Process(SimpleConfigEntry entry, Release targetRelease, bool keepOldEntry)
+            {
+                return new List<SimpleConfigEntry>();
+            }
         }
     }
 }
