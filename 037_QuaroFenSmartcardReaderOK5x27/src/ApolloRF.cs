@@ -299,7 +299,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
                 case RF_Protocol.RF_FELICA_OCTO_C:
                 case RF_Protocol.RF_FELICA_OCTO_NON_C:
                 case RF_Protocol.RF_FELICA_EASY_LINK:
-                    protocolType = OKProtocol.POLL_FELICA_OCTO_C;
+                    protocolType = MapRFProtocolToOKProtocol(protocol);
                     break;
             }
 
