@@ -112,6 +112,21 @@ namespace QuaroFen.Tests.PacFormats
             }
         }
 
+        [Fact]
+        public void AcceptsUnusedParityRowsOfDotsOnly()
+        {
+            var lines = Wiegand26();
+            for (int i = 24; i < 30; i++)
+                lines[i] = "...........................";
+
+            using (var encoder = new CDFtoBEREncoder(Write(lines)))
+            {
+                encoder.Convert();
+
+                Assert.Equal(4, Decoder.Decode<Format>(encoder.BerEndodedByteArray).NumberOfFields);
+            }
+        }
+
         [Theory]
         [InlineData(1, "13", "manufacturer field value has to be lower than 13")]
         [InlineData(4, "org.example.test26", "unique ID has to start with domain name")]

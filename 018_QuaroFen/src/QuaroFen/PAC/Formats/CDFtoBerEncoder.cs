@@ -621,10 +621,10 @@ namespace QuaroFen.PAC.Formats
 
                             if (line.IndexOf('E') == -1 && line.LastIndexOf('O') == -1)// the line is just blank(after ripping out legal letters)    
                             {
-                                // A row with no E or O passes only if removing every "X." leaves
-                                // nothing. "X.X." and an empty row pass. "...." and "XX.." are
-                                // rejected.
-                                string noOdd = line.Replace("X.", string.Empty);
+                                // A row with no E or O passes only if removing every "X." and
+                                // then every '.' leaves nothing. "X.X.", "...." and an empty row
+                                // pass. "XX.." is rejected.
+                                string noOdd = line.Replace("X.", string.Empty).Replace(".", string.Empty);
 
                                 if (noOdd != String.Empty)
                                     throw new InvalidDataException();
