@@ -19,6 +19,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         public const string RID = "A000000440";
         public const string PIX = "0001010001";
         public const string AID = RID + PIX;
+        private static readonly string SELECT_AID_APDU = "00A40400" + (AID.Length / 2).ToString("X2") + AID + "00";
 
         #endregion
 
@@ -167,7 +168,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
             // SET PARAMETERS.
             do
             {
-                sw = Transmit("00A40400" + (AID.Length / 2).ToString("X2") + AID + "00", out selectResponse);
+                sw = Transmit(SELECT_AID_APDU, out selectResponse);
                 if (sw == "9000")
                 {
                     return selectResponse;
@@ -210,7 +211,7 @@ namespace QuaroFen.Smartcard.CardEdge.SEos
         {
             // This sends the same APDU as SelectByAID, but without the recovery loop, and discards
             // the response.
-            string sw = Transmit("00A40400" + (AID.Length / 2).ToString("X2") + AID + "00");
+            string sw = Transmit(SELECT_AID_APDU);
             if (sw != "9000")
             {
                 CheckResponse(sw);
