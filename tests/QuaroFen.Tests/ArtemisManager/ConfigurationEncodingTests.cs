@@ -35,28 +35,21 @@ namespace QuaroFen.Tests.ArtemisManager
         }
 
         [Fact]
-        public void UartValueReadFromTheReaderIsWrittenBackUnchanged()
+        public void UartValuesReadFromTheReaderAreWrittenBackUnchanged()
         {
-            var configuration = new UARTConfiguration();
             var readerInfo = new ReaderInfo();
             readerInfo.HardwareInfo.CoreBoardInfo = new CoreBoardInfo
             {
                 BoardRev = new CoreBoardRev { Value = CoreBoardRev.EnumType.CoreBoardGalaxy }
             };
 
-            var items = configuration.BuildReaderConfigurationItemList(readerInfo,
-                new List<OidValue> { new OidValue { OID = "030107014C", Value = "000025800203" } }, false);
+            foreach (IReaderConfiguration configuration in new IReaderConfiguration[] { new UARTConfiguration(), new ExternalUARTConfiguration() })
+            {
+                var items = configuration.BuildReaderConfigurationItemList(readerInfo,
+                    new List<OidValue> { new OidValue { OID = "030107014C", Value = "000025800203" } }, false);
 
-            Assert.Equal("000025800203", items[0].Value);
-        }
-
-        [Fact]
-        public void ExternalUartValueReadFromTheReaderIsWrittenBackUnchanged()
-        {
-            var items = new ExternalUARTConfiguration().BuildReaderConfigurationItemList(null,
-                new List<OidValue> { new OidValue { OID = "030107014C", Value = "000025800203" } }, false);
-
-            Assert.Equal("000025800203", items[0].Value);
+                Assert.Equal("000025800203", items[0].Value);
+            }
         }
 
         [Fact]
