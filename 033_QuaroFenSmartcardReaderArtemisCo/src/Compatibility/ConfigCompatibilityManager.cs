@@ -134,7 +134,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                 }
 
                 List<ConfigurationItem> newEntry = compatibilityHandler.Process(entry, targetRelease, KeepOldEntries);
-                // A null result drops the entry from the output list.
+                // A null result drops the entry from the output list and counts as a change.
                 if (newEntry != null)
                 {
                     // The list counts as changed when a handler returns no entry, several entries or
@@ -143,6 +143,8 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                         ret = true;
                     newEntries.AddRange(newEntry);
                 }
+                else
+                    ret = true;
             }
 
             // The caller's list is replaced with a new list, not changed in place.
@@ -213,9 +215,16 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility
                 Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
                 foreach (Assembly assembly in assemblies)
                 {
-                    // GetTypes throws when an assembly has types that cannot be loaded, and that
-                    // aborts the whole reload.
-                    Type[] types = assembly.GetTypes();
+                    // An assembly with types that cannot be loaded contributes the types that can.
+                    Type[] types;
+                    try
+                    {
+                        types = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
                     foreach (Type type in types)
                     {
                         // Only concrete classes in a namespace containing "Configuration.Compatibility" are

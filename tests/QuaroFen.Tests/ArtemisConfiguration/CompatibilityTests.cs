@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using QuaroFen.Smartcard.Reader.Artemis.Configuration;
 using QuaroFen.Smartcard.Reader.Artemis.Configuration.Compatibility;
 using Xunit;
@@ -120,10 +124,12 @@ namespace QuaroFen.Tests.ArtemisConfiguration
                 Assert.Single(entries);
         }
 
-        [Fact]
-        public void AnEntryDroppedByItsHandlerLeavesTheOthers()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnEntryDroppedByItsHandlerLeavesTheOthers(bool returnsNull)
         {
-            ConfigCompatibilityManager.AddHandler(new DroppingHandler());
+            ConfigCompatibilityManager.AddHandler(new DroppingHandler(returnsNull));
             List<ConfigurationItem> entries = new List<ConfigurationItem>
             {
                 new ConfigurationItem(DroppingHandler.Oid, "AA", "dropped"),
@@ -132,6 +138,24 @@ namespace QuaroFen.Tests.ArtemisConfiguration
 
             Assert.True(ConfigCompatibilityManager.Process(ref entries, Release.R8));
             Assert.Equal("BB", Assert.Single(entries).Value);
+        }
+
+        [Fact]
+        public void AnAssemblyWithAnUnloadableTypeDoesNotStopTheLoad()
+        {
+            // The base type's assembly is never saved, so the derived type cannot be loaded.
+            string folder = Path.Combine(Path.GetTempPath(), "compat_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            AssemblyBuilder missing = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Missing" + Path.GetFileName(folder)), AssemblyBuilderAccess.RunAndSave, folder);
+            Type baseType = missing.DefineDynamicModule("Missing.dll", "Missing.dll").DefineType("MissingBase", TypeAttributes.Public).CreateType();
+            AssemblyBuilder broken = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Broken" + Path.GetFileName(folder)), AssemblyBuilderAccess.RunAndSave, folder);
+            broken.DefineDynamicModule("Broken.dll", "Broken.dll").DefineType("Unloadable", TypeAttributes.Public, baseType).CreateType();
+            broken.Save("Broken.dll");
+            Assembly.LoadFile(Path.Combine(folder, "Broken.dll"));
+
+            ConfigCompatibilityManager.LoadDefaultCompatibility();
+
+            Assert.Contains(ConfigCompatibilityManager.CompatibilityHandlers, h => h is KeypadConfigCompatibility);
         }
 
         [Fact]
@@ -148,16 +172,18 @@ namespace QuaroFen.Tests.ArtemisConfiguration
         }
 
         /// <summary>
-        /// A handler that removes the entries of its OID.
+        /// A handler that removes the entries of its OID, returning an empty list or null.
         /// </summary>
         private class DroppingHandler : BaseConfigCompatibility, IConfigCompatibility
         {
             public const string Oid = "0301070199";
+            private readonly bool returnsNull;
 
-            public DroppingHandler()
+            public DroppingHandler(bool returnsNull)
             {
                 description = "Drops " + Oid;
                 compatibleOid = Oid;
+                this.returnsNull = returnsNull;
             }
 
             public bool Matches(string OID, Release targetRelease)
@@ -167,12 +193,12 @@ namespace QuaroFen.Tests.ArtemisConfiguration
 
             public List<ConfigurationItem> Process(ConfigurationItem entry, Release targetRelease, bool keepOldEntry)
             {
-                return new List<ConfigurationItem>();
+                return returnsNull ? null : new List<ConfigurationItem>();
             }
 
             public List<SimpleConfigEntry> Process(SimpleConfigEntry entry, Release targetRelease, bool keepOldEntry)
             {
-                return new List<SimpleConfigEntry>();
+                return returnsNull ? null : new List<SimpleConfigEntry>();
             }
         }
     }
