@@ -13,7 +13,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
     /// <summary>
     /// Collects key, key-reference and profile entries in _configItems and writes them to an XML
     /// configuration file. Entries taken from CommConfig.xml need it to have loaded in the
-    /// constructor; otherwise _configXml is left unloaded and the node lookups find nothing.
+    /// constructor, which throws when it cannot be loaded.
     /// </summary>
     public class MediaKeysBuilder : KeySetBuilder
     {
@@ -28,8 +28,8 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
 
         /// <summary>
         /// Tries the executing assembly's directory first, then one directory per referenced
-        /// assembly name, and stops at the first place where CommConfig.xml loads. Every failure is
-        /// swallowed, so a missing or malformed file leaves no error, only an empty document.
+        /// assembly name, and stops at the first place where CommConfig.xml loads. A failed load
+        /// moves on to the next directory; when none loads, FileNotFoundException is thrown.
         /// </summary>
         private void LoadConfiguration()
         {
@@ -62,6 +62,9 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Configuration
                 }
                 catch { }
             }
+
+            if (!foundAssembly)
+                throw new FileNotFoundException("CommConfig.xml could not be loaded from any searched directory", "CommConfig.xml");
         }
 
 

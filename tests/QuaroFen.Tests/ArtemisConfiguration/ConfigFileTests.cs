@@ -41,6 +41,12 @@ namespace QuaroFen.Tests.ArtemisConfiguration
             "</SAMconfiguration></Data>";
 
         [Fact]
+        public void TheMediaKeysBuilderReportsAMissingCommConfigFile()
+        {
+            Assert.Throws<FileNotFoundException>(() => new MediaKeysBuilder());
+        }
+
+        [Fact]
         public void TheReaderTurnsSettingsIntoTypedItems()
         {
             string path = Write("sam.xml", SamConfiguration);
