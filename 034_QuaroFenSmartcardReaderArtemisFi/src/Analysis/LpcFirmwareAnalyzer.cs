@@ -132,6 +132,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
             // address is where the run starts.
             UInt32 expectedDataRecordLoadAddress = 0; // for verifying load-data record address continuity
             UInt32 currentDataRecordLoadAddress = 0;  // for verifying load-data record address continuity
+            bool sessionAddressSet = false;           // address zero is a valid target, so it cannot mean "none"
             String aggregator = string.Empty;
 
             for (int index = 0; index < records.Count; index++)
@@ -140,6 +141,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                 if (records[index].Substring(0, 2) == "01")
                 {
                     UInt32 sessionAddress = UInt32.Parse(records[index].Substring(6, 8), NumberStyles.HexNumber);
+                    sessionAddressSet = true;
 
                     // the new session target address can be duplicated with previous session target address due to 
                     // data record being split because of the data record length limit
@@ -162,10 +164,10 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                 else if (records[index].Substring(0, 2) == "02")
                 {
                     //we should have set-session-target-address before
-                    System.Diagnostics.Trace.Assert(currentDataRecordLoadAddress != 0);
+                    System.Diagnostics.Trace.Assert(sessionAddressSet);
 
                     // Verify Address Continuity
-                    System.Diagnostics.Trace.Assert(expectedDataRecordLoadAddress != 0);
+                    System.Diagnostics.Trace.Assert(sessionAddressSet);
 
                     // The length is a byte count, and the payload is twice that many hex
                     // characters.
@@ -210,6 +212,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
 
                         // reset the state used for aggregation
                         currentDataRecordLoadAddress = 0;
+                        sessionAddressSet = false;
                         // Clears the run state, so the next load-data must follow an address
                         // record, which the asserts check.
                         expectedDataRecordLoadAddress = 0;
@@ -242,6 +245,7 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
             // and its load record in one string, so every entry stands on its own.
             List<string> linkLossResistantRecords = new List<string>();
             UInt32 currentDataRecordLoadAddress = 0;  // for verifying load-data record address continuity
+            bool sessionAddressSet = false;
 
             for (int index = 0; index < aggregatedFwRecords.Count; index++)
             {
@@ -250,12 +254,13 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                 {
                     // generate Set-Target-Session-Address based on maximum load record size
                     currentDataRecordLoadAddress = UInt32.Parse(aggregatedFwRecords[index].Substring(6, 8), NumberStyles.HexNumber);
+                    sessionAddressSet = true;
                 }
                 // Load-Data
                 else if (aggregatedFwRecords[index].Substring(0, 2) == "02")
                 {
                     // we should have set-session-target-address before
-                    System.Diagnostics.Trace.Assert(currentDataRecordLoadAddress != 0);
+                    System.Diagnostics.Trace.Assert(sessionAddressSet);
 
                     UInt16 length = UInt16.Parse(aggregatedFwRecords[index].Substring(2, 4), NumberStyles.HexNumber);
                     string data = aggregatedFwRecords[index].Substring(6, length * 2);

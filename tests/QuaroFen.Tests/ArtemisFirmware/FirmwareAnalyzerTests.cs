@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis;
 using Xunit;
 
@@ -30,6 +32,43 @@ namespace QuaroFen.Tests.ArtemisFirmware
                 "01000400003000" + "020001FF",
                 "090000",
             }, analyzer.Records);
+        }
+
+        [Fact]
+        public void LpcRunAtAddressZeroIsLoadedThereWithoutAFailedAssert()
+        {
+            var failures = new AssertRecorder();
+            var analyzer = new LpcFirmwareAnalyzer();
+
+            Trace.Listeners.Add(failures);
+            try
+            {
+                analyzer.Analyze(new List<string> { "01000400000000", "020002AABB", "01000400000002", "020001CC" });
+            }
+            finally
+            {
+                Trace.Listeners.Remove(failures);
+            }
+
+            Assert.Empty(failures.Messages);
+            Assert.Equal(new[] { "01000400000000" + "020003AABBCC" }, analyzer.Records);
+        }
+
+        /// <summary>Records the failed asserts of the thread that created it.</summary>
+        private class AssertRecorder : TraceListener
+        {
+            private readonly int thread = Thread.CurrentThread.ManagedThreadId;
+            public readonly List<string> Messages = new List<string>();
+
+            public override void Fail(string message, string detailMessage)
+            {
+                if (Thread.CurrentThread.ManagedThreadId == thread)
+                    Messages.Add(message ?? string.Empty);
+            }
+
+            public override void Write(string message) { }
+
+            public override void WriteLine(string message) { }
         }
 
         [Fact]
