@@ -564,10 +564,11 @@ namespace QuaroFen.OSDP
         /// <param name="message"></param>
         public TextPromptCommand(string message) : base((byte)CommandCode.PROMPT_SET)
         {
-            // The message length sits in byte 7, and the message itself follows from byte 8.
-            data = new byte[8 + message.Length];
-            data[7] = (byte)message.Length;
-            Buffer.BlockCopy(Encoding.ASCII.GetBytes(message), 0, data, 8, data[7]); ;
+            // The locale takes bytes 3 to 7, the message length sits in byte 8, and the message
+            // itself follows from byte 9.
+            data = new byte[9 + message.Length];
+            data[8] = (byte)message.Length;
+            Buffer.BlockCopy(Encoding.ASCII.GetBytes(message), 0, data, 9, data[8]); ;
         }
         /// <summary>Sets the reader number.</summary>
         /// <value>The reader number.</value>
@@ -603,7 +604,7 @@ namespace QuaroFen.OSDP
             set
             {
                 var pValue = value.PadRight(5, '\0');
-                Buffer.BlockCopy(Encoding.ASCII.GetBytes(pValue), 0, this.data, 2, 5);
+                Buffer.BlockCopy(Encoding.ASCII.GetBytes(pValue), 0, this.data, 3, 5);
             }
         }
     }

@@ -253,6 +253,19 @@ namespace QuaroFen.Tests.OSDP
         }
 
         [Fact]
+        public void TextPromptCommand_LocaleKeepsStringIndexAndLength()
+        {
+            TextPromptCommand command = new TextPromptCommand("Hi");
+            command.ReaderNumber = 1;
+            command.DictionaryIndex = 2;
+            command.StringIndex = 3;
+
+            command.Locale = "en-US";
+
+            Assert.Equal(new byte[] { 0x01, 0x02, 0x03, 0x65, 0x6E, 0x2D, 0x55, 0x53, 0x02, 0x48, 0x69 }, command.Data);
+        }
+
+        [Fact]
         public void BioMatchCommand_StoresTemplateLengthLittleEndian()
         {
             byte[] template = new byte[300];
