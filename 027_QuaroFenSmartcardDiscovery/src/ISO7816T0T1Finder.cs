@@ -68,9 +68,9 @@ namespace QuaroFen.Smartcard.Discovery
         /// </remarks>
         public PICCInfo RunAnticollision()
         {
-            // Only RF and vendor reader types are listed; the first reader that accepts a
+            // Every reader is listed, contact readers included; the first reader that accepts a
             // connection wins.
-            List<string> readerList = PCSC.PCSC.GetReaderNameList(ReaderEnumerationMode.SCARD_READERTYPE_RF | ReaderEnumerationMode.SCARD_READERTYPE_VENDOR);
+            List<string> readerList = PCSC.PCSC.GetReaderNameList(ReaderEnumerationMode.ALL);
             foreach (string readerName in readerList)
             {
                 try

@@ -127,6 +127,16 @@ namespace QuaroFen.Tests.SmartcardDiscovery
             Assert.Equal("1122334455667788", picc?.SerialNumber);
         }
 
+        [Fact]
+        public void ContactFinderReadsTheAtrOfTheCardInAContactReader()
+        {
+            // In the PC/SC stand-in's readers (winscard.json) only the SAM in the contact reader is
+            // in from the start.
+            PICCInfo picc = new ISO7816T0T1Finder(null).RunAnticollision();
+
+            Assert.Equal("3B83800153414D5D", picc?.ATS);
+        }
+
         /// <summary>
         /// An inventory reply followed by its ISO 15693 CRC, or by a wrong one.
         /// </summary>
