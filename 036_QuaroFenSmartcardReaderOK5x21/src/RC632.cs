@@ -674,8 +674,9 @@ namespace QuaroFen.Smartcard.Reader.OK5x21 {
                     break;
 
                 case RF_Speed.Rfs_1695:
-                    txParam1 = "20030000000008";
-                    txParam2 = "20030000000008";
+                    // 847 and 1695 send the same transmit values.
+                    txParam1 = "24";
+                    txParam2 = "A0";
                     break;
 
                 default:
