@@ -157,10 +157,10 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 
             public GetParametersReply( string raw ) : base( raw )
             {
-                // Reads the hex pair at character 20 as the protocol number; the remaining
-                // characters become ProtocolData.
-                ProtocolNumber = (ProtocolNum)int.Parse( raw.Substring( 20, 2 ), System.Globalization.NumberStyles.HexNumber );
-                ProtocolData = Util.HexStringToByteArray( raw.Substring( 22 ) );
+                // The protocol number is the last header byte (character 18); the data after the
+                // ten-byte header becomes ProtocolData.
+                ProtocolNumber = (ProtocolNum)int.Parse( raw.Substring( 18, 2 ), System.Globalization.NumberStyles.HexNumber );
+                ProtocolData = Util.HexStringToByteArray( raw.Substring( 20 ) );
             }
 
             public ProtocolNum ProtocolNumber { get; set; }

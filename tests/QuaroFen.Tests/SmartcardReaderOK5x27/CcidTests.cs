@@ -25,6 +25,18 @@ namespace QuaroFen.Tests.SmartcardReaderOK5x27
         }
 
         [Fact]
+        public void SetParametersT1ReadsTheProtocolFromTheReplyHeader()
+        {
+            var ccid = new CCID(new OneSlotCcidReader());
+            var t1 = new CCID.T1Parameters { FIndexDIndex = 0x96, Tcckst1 = 0x10, WaitingInts = 0x55, IFSC = 0xFE };
+
+            CCID.GetParametersReply reply = ccid.SetParametersT1(0, t1);
+
+            Assert.Equal(CCID.ProtocolNum.T1, reply.ProtocolNumber);
+            Assert.Equal("96100055" + "00FE00", Util.ByteArrayToHexString(reply.ProtocolData));
+        }
+
+        [Fact]
         public void FailedCommandStatusRaisesTheCcidError()
         {
             var reader = new OneSlotCcidReader();
@@ -57,7 +69,7 @@ namespace QuaroFen.Tests.SmartcardReaderOK5x27
                     case 0x63:
                         return Reply(0x81, seq, 0x01, 0x00, 0x00, "");
                     case 0x61:
-                        return Reply(0x82, seq, 0x00, 0x00, 0x01, "01" + input.Substring(26));
+                        return Reply(0x82, seq, 0x00, 0x00, command[7], input.Substring(20));
                     case 0x6F:
                         return Mute ? Reply(0x80, seq, 0x40, 0xFE, 0x00, "") : Reply(0x80, seq, 0x00, 0x00, 0x00, Answer);
                     default:
