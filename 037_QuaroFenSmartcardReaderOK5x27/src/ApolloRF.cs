@@ -299,12 +299,13 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
                 case RF_Protocol.RF_FELICA_OCTO_C:
                 case RF_Protocol.RF_FELICA_OCTO_NON_C:
                 case RF_Protocol.RF_FELICA_EASY_LINK:
+                case RF_Protocol.RF_NFC:
                     protocolType = MapRFProtocolToOKProtocol(protocol);
                     break;
             }
 
-			// A protocol equal to the last one is not resent. A protocol with no case above, such
-			// as RF_NFC, keeps the previous value and sends nothing.
+			// A protocol equal to the last one is not resent. A protocol with no case above keeps
+			// the previous value and sends nothing.
 			if (lastProtocol!=protocolType)
 			{
 				// For example, ISO 14443-A gives FF680E00 + 01 + 02 = FF680E000102.
@@ -462,17 +463,17 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 
 			log.Info("Test if " + pcsc.ReaderName + " is an Apollo reader");
 
-            ApolloRF rf = new ApolloRF(pcsc,true);
-            // An instance made here keeps the field on at Dispose, but Dispose still leaves ICAO
-            // mode.
-            rf.RfFieldOffOnDispose = false;
+            ApolloRF rf = null;
 
             try
             {
+                rf = new ApolloRF(pcsc,true);
+                // An instance made here keeps the field on at Dispose, but Dispose still leaves ICAO
+                // mode.
+                rf.RfFieldOffOnDispose = false;
             }
             catch
             {
-                rf.Dispose();
                 rf = null;
             }
 
@@ -602,7 +603,15 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 
         ~ApolloRF()
         {
-            Dispose();
+            // A reader that is gone or refuses to leave test mode must not end the process from
+            // the finalizer.
+            try
+            {
+                Dispose();
+            }
+            catch
+            {
+            }
         }
     }
 }
