@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using System.Linq;
 using System.Threading.Tasks;
@@ -20,6 +21,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
         readonly ITechnicianManagementService _technicianManagementService;
         readonly ITemplateManagementService _templateManagementService;
         readonly ConfigurationTemplateInfo _templateInfo;
+        readonly NotifyCollectionChangedEventHandler _techniciansChangedHandler;
 
         public ObservableRangeCollection<TechnicianItem> Technicians { get; } = new ObservableRangeCollection<TechnicianItem>();
 
@@ -40,14 +42,15 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
             // Filled once now, then rebuilt on every change to the service's collection, since the
             // service may update it after loading.
             ReloadTechnicians();
-            // The handler is never removed, so the service keeps this view model alive as long as
-            // it holds the collection.
-            technicianManagementService.Technicians.CollectionChanged += (sender, e) =>
+            // Detached while the page is away, so the service does not keep this view model alive;
+            // OnActivate attaches it again.
+            _techniciansChangedHandler = (sender, e) =>
             {
                 ReloadTechnicians();
                 RaisePropertyChanged(nameof(NoTechniciansFound));
                 RaisePropertyChanged(nameof(IsTechniciansListVisible));
             };
+            technicianManagementService.Technicians.CollectionChanged += _techniciansChangedHandler;
             Title = templateInfo.Title;
         }
 
@@ -66,7 +69,21 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
         public override async void OnActivate()
         {
             base.OnActivate();
+            // Attached once, and rebuilt only for changes made while the page was away, so the
+            // selection is otherwise kept.
+            _technicianManagementService.Technicians.CollectionChanged -= _techniciansChangedHandler;
+            _technicianManagementService.Technicians.CollectionChanged += _techniciansChangedHandler;
+            if (!Technicians.Select(technician => technician.UserInfo).SequenceEqual(_technicianManagementService.Technicians))
+            {
+                _techniciansChangedHandler(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
             await LoadTechnicians();
+        }
+
+        public override void OnDeactivate()
+        {
+            base.OnDeactivate();
+            _technicianManagementService.Technicians.CollectionChanged -= _techniciansChangedHandler;
         }
 
         /// <summary>

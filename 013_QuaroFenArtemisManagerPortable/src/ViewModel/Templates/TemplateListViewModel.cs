@@ -5,6 +5,7 @@ using QuaroFen.ArtemisManager.Portable.Exceptions;
 using QuaroFen.ArtemisManager.Portable.Interfaces;
 using QuaroFen.ArtemisManager.Portable.Models;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -25,6 +26,7 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
         private readonly INavigator _navService;
         private readonly IUserDialogs _dialogService;
         private readonly ITemplateManagementService _templateManagementService;
+        private readonly NotifyCollectionChangedEventHandler _templatesChangedHandler;
         public string FilterText
         {
             get { return _filterText; }
@@ -105,14 +107,15 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
             _enableApply = enableApply;
             _templateManagementService = templateManagementService;
             BuildGroupedCollection();
-            // The handler is never detached, so the shared service keeps this view model alive.
-            // Each new instance adds another rebuild on every change.
-            _templateManagementService.ConfigurationTemplates.CollectionChanged += (sender, e) =>
+            // Detached while the page is away, so the shared service does not keep this view model
+            // alive; OnActivate attaches it again.
+            _templatesChangedHandler = (sender, e) =>
             {
                 BuildGroupedCollection();
                 RaisePropertyChanged(nameof(NoTemplatesFound));
                 RaisePropertyChanged(nameof(IsTemplateListVisible));
             };
+            _templateManagementService.ConfigurationTemplates.CollectionChanged += _templatesChangedHandler;
         }
 
         #region Navigation
@@ -124,7 +127,17 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel.Templates
         public override async void OnActivate()
         {
             base.OnActivate();
+            // Attached once, and rebuilt for changes made while the page was away.
+            _templateManagementService.ConfigurationTemplates.CollectionChanged -= _templatesChangedHandler;
+            _templateManagementService.ConfigurationTemplates.CollectionChanged += _templatesChangedHandler;
+            BuildGroupedCollection();
             await LoadConfigurationTemplates();
+        }
+
+        public override void OnDeactivate()
+        {
+            base.OnDeactivate();
+            _templateManagementService.ConfigurationTemplates.CollectionChanged -= _templatesChangedHandler;
         }
 
         /// <summary>
