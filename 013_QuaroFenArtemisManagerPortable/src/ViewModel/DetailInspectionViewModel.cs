@@ -250,11 +250,10 @@ namespace QuaroFen.ArtemisManager.Portable.ViewModel
 
                 if (readerInfo.SeosPACSConfiguration != null)
                 {
-                    // Find returns null when no hidmobileaccess protocol entry exists, and the
-                    // HasDatamodel call would then throw, landing in the general catch.
+                    // Without a hidmobileaccess protocol entry the data model counts as absent.
                     var HiddataModel = new DataModelsAndProtocolsTable(readerInfo.DataModelVsProtocolTable_R8).Table.Find(
-                                       (pe) => pe.Protocol == QuaroFen.Asn1.Messaging.Artemis.FrameProtocol.EnumType.hidmobileaccess).
-                                       HasDatamodel(1283979105u);
+                                       (pe) => pe.Protocol == QuaroFen.Asn1.Messaging.Artemis.FrameProtocol.EnumType.hidmobileaccess)?.
+                                       HasDatamodel(1283979105u) == true;
                     var mobileAccessConfiguration = new ELBETOMobileAccessConfiguration(HiddataModel, readerInfo.SeosPACSConfiguration.SoftKeyReferences);
                     viewModels.Add("ELBETOMobileAccessPageKey", new ELBETOMobileAccessViewModel(true, _navService,
                                   _dialogService, mobileAccessConfiguration, _messenger, _deviceContext));
