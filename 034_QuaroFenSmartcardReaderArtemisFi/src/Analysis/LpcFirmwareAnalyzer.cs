@@ -166,9 +166,6 @@ namespace QuaroFen.Smartcard.Reader.Artemis.Firmware.Analysis
                     //we should have set-session-target-address before
                     System.Diagnostics.Trace.Assert(sessionAddressSet);
 
-                    // Verify Address Continuity
-                    System.Diagnostics.Trace.Assert(sessionAddressSet);
-
                     // The length is a byte count, and the payload is twice that many hex
                     // characters.
                     UInt16 length = UInt16.Parse(records[index].Substring(2, 4), NumberStyles.HexNumber);
