@@ -321,6 +321,8 @@ namespace QuaroFen.Smartcard.CardEdge.DESfire
                 m_iPCSCTransmit.Transmit(apdu, out sData);
 
                 Payload payload = MessageBuilder.Create().Decode<Payload>(sData);
+                if (payload.isErrorResponseSelected())
+                    throw new ArtemisMessageException(payload);
 
                 data = Util.ByteArrayToHexString(payload.Response.SamResponse.Value);
                 return;

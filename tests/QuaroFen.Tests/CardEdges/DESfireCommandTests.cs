@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using QuaroFen.Asn1.Messaging.Artemis;
+using QuaroFen.Asn1.Messaging.Artemis.Support;
 using QuaroFen.Smartcard.CardEdge.DESfire;
+using QuaroFen.Smartcard.Reader;
 using Xunit;
 
 namespace QuaroFen.Tests.CardEdges
@@ -9,9 +12,9 @@ namespace QuaroFen.Tests.CardEdges
     {
         /// <summary>
         /// A PC/SC style transmit: records each command and answers from a script of
-        /// "data|status word" entries.
+        /// "data|status word" entries. As a reader it carries the Artemis messages.
         /// </summary>
-        private sealed class ScriptedCard : ITransmit
+        private sealed class ScriptedCard : IReader
         {
             private readonly Queue<string> answers;
             public readonly List<string> Commands = new List<string>();
@@ -36,13 +39,19 @@ namespace QuaroFen.Tests.CardEdges
             }
 
             public void Dispose() { }
+
+            public void RebootEvent(bool commSpeedAutoDetectionRequested, bool maxSpeedActivationRequested) { }
+
+            public ushort Transmit(byte[] apdu) { throw new NotSupportedException(); }
+
+            public ushort Transmit(byte[] apdu, out byte[] answer) { throw new NotSupportedException(); }
         }
 
         private static DESfire10 Open(ScriptedCard card)
         {
             DESfireSoftCryptoProvider provider = new DESfireSoftCryptoProvider();
             provider.SelectApplication("000000");
-            return new DESfire10(card, provider);
+            return new DESfire10((ITransmit)card, provider);
         }
 
         [Fact]
@@ -122,6 +131,18 @@ namespace QuaroFen.Tests.CardEdges
 
             Assert.Equal("90BD00000702100000030000" + "00", card.Commands[0]);
             Assert.Equal("CAFE01", data);
+        }
+
+        [Fact]
+        public void AnErrorAnswerToAReadOverAnArtemisReaderIsThrown()
+        {
+            // Payload [30] errorResponse: errorCode [0] ENUMERATED, data [1] OCTET STRING 6A 82.
+            ScriptedCard card = new ScriptedCard("0A440A000000" + "BE07" + "8001"
+                + MessageBuilder.GetEnumTag(ErrorCode.EnumType.AuthenticationFailed).ToString("X2") + "81026A82|");
+            DESfire10 desfire = new DESfire10(card, new DESfireSoftCryptoProvider());
+            string data;
+
+            Assert.Throws<ArtemisMessageException>(() => desfire.ReadData(DESfireFileId.FileIdFN02, 0, 3, DESfireCommunicationSettings.Plain, out data));
         }
 
         [Theory]
