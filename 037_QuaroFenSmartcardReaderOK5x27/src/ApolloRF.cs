@@ -136,6 +136,11 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
         /// Only the PCSC constructor fills this; built from a connector alone it stays empty.
         /// </summary>
         string readerName = "";
+        /// <summary>
+        /// The connection the PCSC constructor makes, released at Dispose; a connector handed in
+        /// stays the caller's.
+        /// </summary>
+        PCSCConnector ownConnector;
 
         public bool RfFieldOffOnDispose
         {
@@ -165,6 +170,7 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
             // Runs after the chained constructor, so the reader is already in test mode with the
             // field off.
             readerName = pcsc.ReaderName;
+            ownConnector = (PCSCConnector)connector;
         }
 
         /// <summary>
@@ -228,6 +234,8 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
                 // Reached only if leaving ICAO mode succeeded. If that throws, the instance stays
                 // undisposed and a later call tries again.
                 m_disposed = true;
+                if (ownConnector != null)
+                    ownConnector.Dispose();
             }
         }
 
@@ -520,8 +528,8 @@ namespace QuaroFen.Smartcard.Reader.OK5x27
 				PCSC.PCSC pcsc = new PCSC.PCSC(readerName, PCSC.ShareMode.Direct, PCSC.ProtocolType.Undefined);
 
 				ApolloRF rf = GetApolloRF(pcsc);
-				// The PCSC instance is closed only when the reader is rejected. Otherwise it stays
-				// open for the returned instance.
+				// The PCSC instance is closed here only when the reader is rejected. Otherwise it stays
+				// open for the returned instance, whose Dispose closes it.
 				if (rf == null)
 					pcsc.Dispose();
 
