@@ -47,8 +47,8 @@ namespace ReaderManager.Tests.Account
         /// <summary>The lines of a first start that agree to the privacy policy and sign in.</summary>
         public static string[] SignIn(params string[] then)
         {
-            // Tapping the Home tab waits for the main page, which shows once the assets are ready.
-            var lines = new[] { "tap Agree", "type emailEntry " + Email, "type passwordEntry " + Password, "tap Sign In", "tap Home" };
+            // The main page shows once the assets are ready, which on a first start may take a while.
+            var lines = new[] { "tap Agree", "type emailEntry " + Email, "type passwordEntry " + Password, "tap Sign In", "until === Home ===", "tap Home" };
             var all = new string[lines.Length + then.Length];
             lines.CopyTo(all, 0);
             then.CopyTo(all, lines.Length);
