@@ -59,12 +59,17 @@ namespace ReaderManager.Tests.Firmware
         {
             var reader = AuthorizedForAnOutdatedReader();
             var peripheral = (ReaderPeripheral)Android.StandIn.SimulatedPeripherals.Find(reader.Address);
-            // The link breaks once, while the reader's bootloader takes the new image.
+            // The link breaks once, while the reader's bootloader takes the new image: once the
+            // reader has restarted in its bootloader and the phone has connected back.
             var cut = System.Threading.Tasks.Task.Run(() =>
             {
                 while (!reader.InBootloader)
                     System.Threading.Thread.Sleep(10);
-                System.Threading.Thread.Sleep(300);
+                while (reader.IsConnected)
+                    System.Threading.Thread.Sleep(10);
+                while (!reader.IsConnected)
+                    System.Threading.Thread.Sleep(10);
+                System.Threading.Thread.Sleep(50);
                 peripheral.DropLink();
             });
 
