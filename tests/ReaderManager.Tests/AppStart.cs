@@ -53,6 +53,14 @@ namespace ReaderManager.Tests
             }
         }
 
+        /// <summary>
+        /// The lines of a first start that agree to the privacy policy, sign in and wait for the
+        /// Home page, which shows once the assets are ready and may take a while; then the lines given.
+        /// </summary>
+        public static string[] SigningIn(string email, string password, params string[] then) =>
+            new[] { "tap Agree", "type emailEntry " + email, "type passwordEntry " + password, "tap Sign In", "until === Home ===" }
+                .Concat(then).ToArray();
+
         /// <summary>Runs one start to its end and returns what the screen showed.</summary>
         public string Run(params string[] lines)
         {

@@ -98,9 +98,9 @@ namespace ReaderManager.Tests
                 change?.Invoke(settings);
             });
             string code = backend.Store.Grant(Tech, KeyReference, "Acme", DateTime.UtcNow.AddDays(30));
-            phone.Run("tap Agree", "type emailEntry " + Tech, "type passwordEntry " + Password, "tap Sign In", "until === Home ===",
+            phone.Run(AppStart.SigningIn(Tech, Password,
                 "tap Settings", "tap Enter Invitation Code", "type inviteCodeEntry " + code, "tap Register",
-                "until This phone is registered with the invitation code.");
+                "until This phone is registered with the invitation code."));
             return reader;
         }
 

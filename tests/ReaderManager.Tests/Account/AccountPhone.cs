@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -45,15 +46,7 @@ namespace ReaderManager.Tests.Account
         }
 
         /// <summary>The lines of a first start that agree to the privacy policy and sign in.</summary>
-        public static string[] SignIn(params string[] then)
-        {
-            // The main page shows once the assets are ready, which on a first start may take a while.
-            var lines = new[] { "tap Agree", "type emailEntry " + Email, "type passwordEntry " + Password, "tap Sign In", "until === Home ===", "tap Home" };
-            var all = new string[lines.Length + then.Length];
-            lines.CopyTo(all, 0);
-            then.CopyTo(all, lines.Length);
-            return all;
-        }
+        public static string[] SignIn(params string[] then) => AppStart.SigningIn(Email, Password, new[] { "tap Home" }.Concat(then).ToArray());
 
         /// <summary>What the screen showed after the typed line given (its last occurrence).</summary>
         public static string After(string shown, string line)

@@ -14,8 +14,7 @@ namespace ReaderManager.Tests.Reader
     public sealed class ReaderJobs : ReaderBench
     {
         static string[] Scanning(params string[] then) =>
-            new[] { "tap Agree", "type emailEntry " + Tech, "type passwordEntry " + Password, "tap Sign In", "until === Home ===", "tap Scan For iCLASS SE Readers" }
-                .Concat(then).ToArray();
+            AppStart.SigningIn(Tech, Password, new[] { "tap Scan For iCLASS SE Readers" }.Concat(then).ToArray());
 
         [Fact]
         public void ScanningListsTheAdvertisingReadersStrongestSignalFirst()

@@ -39,8 +39,7 @@ namespace ReaderManager.Tests.Templates
         }
 
         static string[] SignedIn(string email, params string[] then) =>
-            new[] { "tap Agree", "type emailEntry " + email, "type passwordEntry " + Password, "tap Sign In", "until === Home ===", "tap Templates" }
-                .Concat(then).ToArray();
+            AppStart.SigningIn(email, Password, new[] { "tap Templates" }.Concat(then).ToArray());
 
         string UserId(string email) => QuaroFen.ArtemisManager.Portable.Models.UserInfo.ComputeFirebaseUserId(new QuaroFen.ArtemisManager.Portable.Models.Email(email));
 
